@@ -1,0 +1,44 @@
+using System;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
+using DataBase;
+
+/// <summary>
+/// BarcodeParts Data structures.
+/// </summary>
+[Serializable]
+public class BarcodePartsData : DataBasis
+{
+	// Inspector에서 갱신중에 예기치않게 값이 변경 되지 않도록 상수로만 열어둔다.
+	public enum Type
+	{
+		/// <summary>
+		/// None is 0, so an unset type reads as None.
+		/// </summary>
+		None = 0,
+		Hair,
+		Face,
+		Wrinkle,
+		Eye,
+		Eyebrow,
+		Mouth,
+		Bread,
+		Skin,
+	}
+		
+	public readonly int    id;
+	public readonly Type   type;
+	public readonly int    parts_id;
+
+	private BarcodePartsData(){}
+
+	/// <summary>
+	/// JsonFx Deserialize sequence
+	/// Do not delete or modify!
+	/// </summary>
+	protected BarcodePartsData(SerializationInfo info, StreamingContext context)
+	{
+		// 시리얼라이즈후 호출되는 초기화 함수를 생성자에서 호출한다.
+		SerializeHelper.Constructor(this, info, context);
+	}
+}

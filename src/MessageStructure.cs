@@ -1,0 +1,23 @@
+/// <summary>
+/// ダイアログ設定用ボタンタイプ
+/// </summary>
+public enum eLegendDialogButtonType
+{
+	/// <summary>
+	/// MAX is the count of button types, 2.
+	/// </summary>
+	OK,
+	YESNO,
+	MAX
+}
+
+public enum eLegendDialogCallBackType
+{
+	/// <summary>
+	/// MAX is the count of callback types, 3.
+	/// </summary>
+	ENTRY,
+	RESULT,
+	SKILLSLOT,
+	MAX
+}
