@@ -49,7 +49,7 @@ public class FriendData
 
 	#region Method
 	//コンストラクタ
-	public FriendData(UserData _user, STATE _state, string _login, bool _isGreeting)
+	public FriendData(UserData _user, STATE _state, string _login, bool _isGreeting = false)
 	{
 		userData = _user;
 		friendState = _state;

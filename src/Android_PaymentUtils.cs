@@ -1,9 +1,7 @@
 using System;
 using Zalrarel;
 using UnityEngine;
-using Mumbo;
 using Network;
-using Network.Message;
 
 public class Android_PaymentUtils
 {

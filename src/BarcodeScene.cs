@@ -1150,7 +1150,7 @@ public class BarcodeScene : UnityEngine.MonoBehaviour
 		{
 			// The guidance state names are swapped relative to isExistCode; keep this mapping when
 			// editing the guidance steps.
-			GuidanceState state = this.isExistCode ? GuidanceState.BARCODE_CREATE_NEW_FOOTBALLER : GuidanceState.BARCODE_CREATE_FOUND_FOOTBALLER;
+			GuidanceState state = this.isExistCode ? GuidanceState.BARCODE_NEW_FOOTBALLER_EFFECT : GuidanceState.BARCODE_EXIST_FOOTBALLER_EFFECT;
 			GuidanceManager.EndGuidanceStateEasy(state);
 		}
 		else

@@ -12,7 +12,7 @@ using System;
 public class CLegendAppearanceScene : MonoBehaviour
 {
     // オーバーライドメソッドのデリゲート宣言
-    public delegate void _callBack(int in_index, LegendScheduleData in_scheduleData);
+    public delegate void _callBack(int in_index, LegendScheduleData in_scheduleData = null);
 
 
     public CObjectAnimation m_legendStringText;
@@ -232,7 +232,7 @@ public class CLegendAppearanceScene : MonoBehaviour
             // 主人公データを取得
             var userData = GameStateManager.UserData.Value;
 
-            PcFootballerData legendData = DataBase.PcFootballerDataManager.Get(m_legendScheduleData.captain_id);
+            PcFootballerData legendData = PcFootballerDataManager.Get(m_legendScheduleData.captain_id);
 
             // If either lookup fails the avatar and label are left untouched, but the engine
             // rotation below still runs so the sequence continues.

@@ -101,7 +101,7 @@ public class CharaMakeScene : MonoBehaviour
 
         bundle = abLoader.LoadAssetBundleFromLocal(AssetBundleData.Type.PLAYER.GetLabel());
         // The model prefab is taken from the player bundle before the bundle is unloaded below.
-        PlayerAvatar.AvatarController.SetupPrefab((object)(AssetBundleDownloader.Load(bundle, "playermodel", typeof(GameObject)) as GameObject));
+        PlayerAvatar.AvatarController.SetupPrefab((AssetBundleDownloader.Load(bundle, "playermodel", typeof(GameObject)) as GameObject));
         PlayerAvatar.AvatarController.InitialCheck();
 
         AssetBundleLoader.UnLoadCurrentAssetBundle();

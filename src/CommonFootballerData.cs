@@ -139,7 +139,7 @@ public class CommonFootballerData : DataBasis {
 	/// </summary>
 	public static Texture LoadPositionIcon(FootballerPositionType position) {
 		Texture icon = null;
-		if(position != FootballerPositionType.NULL) {
+		if(position != FootballerPositionType.Non) {
 			string path = position.GetLabel();
 			icon = Resources.Load(path) as Texture;
 			if(icon == null) {
@@ -157,7 +157,7 @@ public class CommonFootballerData : DataBasis {
 	public bool IsValid() {
 		if(rarity_id <= 0) { return false; }
 		// Relies on the enum ordering: NULL or anything declared below it fails the check.
-		if(position_id <= FootballerPositionType.NULL) { return false; }
+		if(position_id <= FootballerPositionType.Non) { return false; }
 		if(nationality_id <= 0) { return false; }
 		// A null or empty name makes the record invalid even when every stat is in range.
 		if(string.IsNullOrEmpty(name)) { return false; }

@@ -11,11 +11,8 @@ using MiniJSON;
 using PlayerAvatar;
 
 using DataBase;
-using Master;
 
-using ModalWindow;
 
-using braritro.Json;
 
 /// <summary>
 /// Screen for the daily activities tabs. Each nested tab class owns its widgets and redraws itself

@@ -990,10 +990,10 @@ public class UniformItemSet : ICloneable
     {
         int[][] ids = new int[][] {
             new int[] { shirt_item_id, (int)ItemAvatarPartType.SHIRT },
-            new int[] { pants_item_id, (int)ItemAvatarPartType.PANTS },
+            new int[] { pants_item_id, (int)ItemAvatarPartType.TROUSERS },
             new int[] { socks_item_id, (int)ItemAvatarPartType.SOCKS  },
             new int[] { shoes_item_id, (int)ItemAvatarPartType.SHOES  },
-            new int[] { gloves_item_id, (int)ItemAvatarPartType.GLOVES }
+            new int[] { gloves_item_id, (int)ItemAvatarPartType.GLOVE }
         };
         var player_type = GetPlayerType();
         foreach (var id in ids) {

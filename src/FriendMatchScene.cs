@@ -393,7 +393,7 @@ public class FriendMatchScene : MonoBehaviour
 	/// </summary>
 	private void CallbackFriendList(FD_FriendDataManager.RESULT _result)
 	{
-		if (_result == FD_FriendDataManager.RESULT.RESULT_SUCCESS)
+		if (_result == FD_FriendDataManager.RESULT.SUCCESS)
 		{
 			SetupFriendList();
 			SetupMyFriendCount();
@@ -406,7 +406,7 @@ public class FriendMatchScene : MonoBehaviour
 	/// </summary>
 	private void CallbackFriendMatchStats(FD_FriendDataManager.RESULT _result)
 	{
-		if (_result == FD_FriendDataManager.RESULT.RESULT_SUCCESS)
+		if (_result == FD_FriendDataManager.RESULT.SUCCESS)
 		{
 			// firstCheckFriend is set true in SetUp and never cleared here, so as shown this
 			// callback does not rebuild the list.

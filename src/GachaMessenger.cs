@@ -304,7 +304,7 @@ public class GachaMessenger
                         //購入データ反映
                         int oldLevel = 0;
                         int newLevel = 0;
-                        if (elevenData.gacha_result == Network.MessagePlayGachaEleven.Status.JOINED_TEAM)
+                        if (elevenData.gacha_result == (int)Network.MessagePlayGachaEleven.Status.JOINED_TEAM)
                         {
                             OwnedFootballerData data = elevenData.user_footballer;
                             if ((data != null) && (playGachaElevenMessage.TeamData != null))
@@ -315,7 +315,7 @@ public class GachaMessenger
                                 GameStateManager.TeamData.UpdateData(playGachaElevenMessage.TeamData);
                             }
                         }
-                        else if (elevenData.gacha_result == Network.MessagePlayGachaEleven.Status.LEVEL_UP)
+                        else if (elevenData.gacha_result == (int)Network.MessagePlayGachaEleven.Status.LEVEL_UP)
                         {
                             OwnedFootballerData data = elevenData.user_footballer;
                             newLevel = data.level; //新しい情報から新レベルを取得しておく

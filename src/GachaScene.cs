@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Network;
-using SpriteText;
 using PlayerAvatar;
 
 public class  GachaScene: MonoBehaviour
@@ -51,6 +50,7 @@ public class  GachaScene: MonoBehaviour
 
     public const int ORDER_ONE = 0;
     public const int ORDER_TWO = 1;
+    public enum ResultPanelType { AVATAR_VIEW_INFO = ORDER_ONE }
     public const int ORDER_COUNT = 2;
 
     public const int CATEGORY_ITEM_MAX = 6;

@@ -582,7 +582,7 @@ public class GameStateManager : MonoBehaviour
             ShortTutorialState st = userData.GetShortTutorial();
             // Tutorial progress without a short-tutorial state counts as broken. The server is
             // asked to restart the tutorial, and the user is reloaded before the chain continues.
-            if (t > TutorialState.NONE && st == ShortTutorialState.NONE)
+            if (t > TutorialState.START && st == ShortTutorialState.START)
             {
                 new MessageRestartTutorial(CallbackMessageRestartTutorial).Send();
                 return;
@@ -917,7 +917,7 @@ public class GameStateManager : MonoBehaviour
                 //次
 				if(0 == UserData.Value.use_agreement)
 				{
-                	LoginScene.setState(LoginScene.STATE.USER_AGREEMENT);
+                	LoginScene.setState(LoginScene.STATE_OPEN_USER_POLICY_WINDOW);
 				}
 				else
 				{
@@ -1349,13 +1349,13 @@ public class GameStateManager : MonoBehaviour
         }
     }
     /// <summary>
-    /// Highlights the menu item for the current scene. Scenes up to Help map by their enum value,
+    /// Highlights the menu item for the current scene. Scenes up to Config map by their enum value,
     /// and SelfTraining shares the Barcode entry. Other scenes leave the selection unchanged.
     /// </summary>
     private static void UpdateNowScene()
     {
         int curIdx = -1;
-        if (scene <= GameScene.Help)
+        if (scene <= GameScene.Config)
         {
             curIdx = (int)scene;
         }
@@ -2577,7 +2577,7 @@ DebugTool.LogWarning("registration " + registration);
     /// <summary>
     /// GameObjectと子の有効・無効切替
     /// </summary>
-    public static void DeactivateChildren(GameObject g, bool a)
+    public static void DeactivateChildren(GameObject g, bool a = true)
     {
         g.SetActive(a);
         foreach (Transform child in g.transform)
@@ -2715,7 +2715,7 @@ DebugTool.LogWarning("registration " + registration);
     }
 
     //TalkingData イベント送信メソッド
-    public static void TalkingDataEvent(string EventID, string Key, object val)
+    public static void TalkingDataEvent(string EventID, string Key, object val = null)
     {
         Dictionary<string, object> talkingDataDic = new Dictionary<string, object>();
         talkingDataDic.Add(Key, val);

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Network;
-using Network.MessageGetUserBoxItems;
+using static Network.MessageGetUserBoxItems;
 
 /// <summary>
 /// Scene controller for the inbox: loads boxed items in pages, gates each accept behind club-money

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using Network;
-using Network.MessageGetUserBoxSendHistoryItems;
+using static Network.MessageGetUserBoxSendHistoryItems;
 
 /// <summary>
 /// Keeps the send-history data list in step with the UI list: item i in the list shows

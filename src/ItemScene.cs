@@ -218,7 +218,7 @@ public class ItemScene : MonoBehaviour
 		{
 			ItemData itemData = pair.Key as ItemData;
 			
-			if (itemData.avatar_player_type == PlayerAvatarType.Player)
+			if (itemData.avatar_player_type == PlayerAvatarType.FieldPlayer)
 			{
 				mAvatarList.Add(pair.Key, pair.Value);
 			}

@@ -144,9 +144,9 @@ public class ItemTabPanelChildPlayerDetail : ItemTabPanelChild
 		int _id = 0;
 		// Only an exact PcFootballerData type counts as PC. Any other CommonFootballerData,
 		// including subclasses, gets the barcode icon.
-		if (itemData.GetType() == typeof( Network.PcFootballerData ) )
+		if (itemData.GetType() == typeof( PcFootballerData ) )
 		{
-			_id = (( Network.PcFootballerData )itemData).id;
+			_id = (( PcFootballerData )itemData).id;
 
 			if (Utility.IsBarcodeAwards(_id))
 			{

@@ -6,7 +6,6 @@ using UnityEngine;
 
 using Network;
 
-using SmartLocalization;
 
 [AddComponentMenu("Scenes/LoginScene")]
 public class LoginScene : MonoBehaviour
@@ -641,7 +640,7 @@ public class LoginScene : MonoBehaviour
             return;
         }
         isPushButton = true;
-        GameStateManager.LoadLevelAndEffect(GameScene.Option);
+        GameStateManager.LoadLevelAndEffect(GameScene.Config.GetLabel());
     }
 
     public void OnButtonClickTest()
@@ -657,7 +656,7 @@ public class LoginScene : MonoBehaviour
 
         DialogManager.Instance.CallAppliDialog("UIID[" + NetworkManager.Instance.Uiid + "]。\n削除しますか？", SystemDialog.AppearanceType.Confirm, SystemDialog.ButtonType.YesNo, delegate(Dialog dialog, int result)
         {
-            if (result == Dialog.RESULT_PRIMARY)
+            if (result == (int)SystemDialog.Result.Yes)
             {
                 UiidUtility.Reset();
                 NetworkManager.Instance.UpdateUiid();

@@ -48,7 +48,7 @@ public class MessagePurchaseShopItemState : Network.Message
     protected override bool SendContent(ref string url, ref IDictionary data)
     {
         url = GetUrlWithStandardParam(Command);
-        data = Network.JsonHelper.ToJson(this.Parameter);
+        data = JsonHelper.ToJson(this.Parameter);
         return true;
     }
 

@@ -40,7 +40,7 @@ public class MessagePurchaseShopSOLMELORPointState : Network.Message
     protected override bool SendContent(ref string url, ref IDictionary data)
     {
         url = GetUrlWithStandardParam(this.Command);
-        data = Network.JsonHelper.ToJson(this.Parameter);
+        data = JsonHelper.ToJson(this.Parameter);
         return true;
     }
 

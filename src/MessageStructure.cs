@@ -6,6 +6,7 @@ public enum eLegendDialogButtonType
 	/// <summary>
 	/// MAX is the count of button types, 2.
 	/// </summary>
+	NONE = -1,
 	OK,
 	YESNO,
 	MAX
@@ -16,6 +17,7 @@ public enum eLegendDialogCallBackType
 	/// <summary>
 	/// MAX is the count of callback types, 3.
 	/// </summary>
+	NONE = -1,
 	ENTRY,
 	RESULT,
 	SKILLSLOT,

@@ -267,6 +267,7 @@ public class NetManager
 	{
 		public const int VALUE_TYPE_STRING = 0;
 		public const int VALUE_TYPE_INT = 1;
+		public const int SENDTYPE_POST = VALUE_TYPE_STRING;
 
 		public string strKey;
 		public string strValue;
@@ -278,6 +279,7 @@ public class NetManager
 			strValue = _strValue;
 			nValueType = _nValueType;
 		}
+		public KeyValue( string _strKey, string _strValue ) : this( _strKey, _strValue, VALUE_TYPE_STRING ) {}
 	}
 
 	public class WWWParam

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using SupportClass.Database;
 using DataBase;
 
 public class NightCupAwardsWindow : MonoBehaviour 

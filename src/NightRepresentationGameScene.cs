@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using PlayerAvatar;
-using live.NGUI.Extension;
 
 public class NightRepresentationGameScene : MonoBehaviour
 {
@@ -484,7 +483,7 @@ public class NightRepresentationGameScene : MonoBehaviour
 				dialog.CallAppliDialog(TextDataManager.Change("C_CUP_MESSAGE_CONFIRM_USE_ITEM"),
 				                       SystemDialog.AppearanceType.Confirm, SystemDialog.ButtonType.YesNo,
 				                       (Dialog dlg, int result)=>{
-					if(result == (int)SystemDialog.RESULT.YES)
+					if(result == (int)SystemDialog.Result.Yes)
 					{
 						GameStateManager.GotoSceneFromMenuBar(GameScene.Inventory, item_id);
 					}
@@ -500,7 +499,7 @@ public class NightRepresentationGameScene : MonoBehaviour
 				dialog.CallAppliDialog(TextDataManager.Change("C_CUP_MESSAGE_CONFIRM_BUY_ITEM"),
 				                       SystemDialog.AppearanceType.Confirm, SystemDialog.ButtonType.YesNo,
 				                       (Dialog dlg, int result)=>{
-					if(result == (int)SystemDialog.RESULT.YES)
+					if(result == (int)SystemDialog.Result.Yes)
 					{
 						// 時限戦で補充ページを見た通知
 						new Network.MessageSaveAccessHistory(
@@ -1468,7 +1467,7 @@ public class NightRepresentationGameScene : MonoBehaviour
 			image = SystemDialog.AppearanceType.Infomation;
 			if(callback != null)
 			{
-				callback((int)SystemDialog.RESULT.YES);
+				callback((int)SystemDialog.Result.Yes);
 			}
 		}
 		else if(_result == FD_FriendDataManager.RESULT.INVITER_OVER)
@@ -1495,7 +1494,7 @@ public class NightRepresentationGameScene : MonoBehaviour
 			image = SystemDialog.AppearanceType.Warning;
 			if(callback != null)
 			{
-				callback((int)SystemDialog.RESULT.YES);
+				callback((int)SystemDialog.Result.Yes);
 			}
 		}
 		else if(_result == FD_FriendDataManager.RESULT.ALREADY_INVITED)
@@ -1504,7 +1503,7 @@ public class NightRepresentationGameScene : MonoBehaviour
 			image = SystemDialog.AppearanceType.Warning;
 			if(callback != null)
 			{
-				callback((int)SystemDialog.RESULT.YES);
+				callback((int)SystemDialog.Result.Yes);
 			}
 		}
 		else if(_result == FD_FriendDataManager.RESULT.ALREADY_FRIEND)
@@ -1513,7 +1512,7 @@ public class NightRepresentationGameScene : MonoBehaviour
 			image = SystemDialog.AppearanceType.Warning;
 			if(callback != null)
 			{
-				callback((int)SystemDialog.RESULT.YES);
+				callback((int)SystemDialog.Result.Yes);
 			}
 		}
 		else if(_result == FD_FriendDataManager.RESULT.NOT_FRIEND)
@@ -2280,7 +2279,7 @@ public class NightRepresentationGameScene : MonoBehaviour
 			                       SystemDialog.AppearanceType.Confirm, SystemDialog.ButtonType.YesNo,
 			                       (Dialog dialog2, int result) => 
 			                       {
-										if(result == (int)SystemDialog.RESULT.YES)
+										if(result == (int)SystemDialog.Result.Yes)
 										{
 											CheckStartMatch(false);
 										}

@@ -1,6 +1,4 @@
 using UnityEngine;
-using TALVORA.Net;
-using TALVORA.Common;
 
 /// <summary>
 /// Credits window: shows help text for id -1 plus the master data version.

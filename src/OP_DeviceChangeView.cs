@@ -1,6 +1,4 @@
 using UnityEngine;
-using TALVORA.Net;
-using TALVORA.Common;
 
 /// <summary>
 /// Device change window: validates a password locally, saves it on the server and shows the

@@ -1,6 +1,4 @@
 using UnityEngine;
-using TALVORA.Net;
-using TALVORA.Common;
 
 /// <summary>
 /// Help window: a menu list on one side and the body for the selected menu entry on the other.

@@ -1,6 +1,4 @@
 using UnityEngine;
-using TALVORA.Net;
-using TALVORA.Common;
 
 /// <summary>
 /// Serial code input window: sends the code and reports the server result in a dialog.

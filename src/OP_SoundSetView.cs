@@ -1,6 +1,4 @@
 using UnityEngine;
-using TALVORA.Net;
-using TALVORA.Common;
 
 /// <summary>
 /// Sound settings window: toggles BGM and SE, saves each change at once and shows the on or off

@@ -187,7 +187,7 @@ public class OptionScene : MonoBehaviour
 			}
 		}
 
-		int terminalchanenable = DataBase.GameConstantDataManager.Get ("TERMINAL_CHANGE_ENABLE").intValue;
+		int terminalchanenable = GameConstantDataManager.Get ("TERMINAL_CHANGE_ENABLE").intValue;
 		// A constant of 0 hides the device change button; a missing button object is ignored.
 		if (terminalchanenable == 0) {
 			GameObject deviceButtonObject = GameObject.Find ("OP_Button_DeviceChange");
@@ -197,7 +197,7 @@ public class OptionScene : MonoBehaviour
 			}
 		}
 
-        int questionEnable = DataBase.GameConstantDataManager.Get("OPTION_QUESTIONNAIRE_BUTTON_ENABLE").intValue;
+        int questionEnable = GameConstantDataManager.Get("OPTION_QUESTIONNAIRE_BUTTON_ENABLE").intValue;
         if (questionEnable == 0)
         {
             GameObject uaiQuestion = GameObject.Find("OP_Button_Questionnaire");
@@ -460,7 +460,7 @@ public class OptionScene : MonoBehaviour
 	{	// 邮件button的开关 default off（0）
 		// The credit button is hidden in both branches; only the newsletter button depends on this
 		// constant.
-		int nMailMagajinEnable = DataBase.GameConstantDataManager.Get("OPTION_MAILMAGAJIN_BUTTON_ENABLE").intValue;
+		int nMailMagajinEnable = GameConstantDataManager.Get("OPTION_MAILMAGAJIN_BUTTON_ENABLE").intValue;
 		if (nMailMagajinEnable == 0)
 		{
 			GameObject obj_mailMagajin = GameObject.Find("OP_Button_MaikMagajin");
@@ -551,7 +551,7 @@ public class OptionScene : MonoBehaviour
 	
 	public static bool IsEnableInvite ()
 	{
-		int version = DataBase.GameConstantDataManager.Get ("NO_INVITATION_VIEW_VERSION").intValue;
+		int version = GameConstantDataManager.Get ("NO_INVITATION_VIEW_VERSION").intValue;
 
 		// バージョンによって処理を変える
 		return ((version > 0) && (version != Network.NetworkDefine.CLIENT_VERSION));

@@ -1,6 +1,5 @@
 using UnityEngine;
 using PlayerAvatar;
-using ServerDataDefine;
 /// <summary>
 /// Numeric stats are stored XORed with a fresh random mask on every write, so the raw field never
 /// holds the real value in memory; always read and write through the properties.

@@ -1,4 +1,5 @@
 using UnityEngine;
+using PlayerAvatar;
 
 public class PlayerGetScene : MonoBehaviour
 {

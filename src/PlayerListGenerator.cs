@@ -5,6 +5,7 @@ public class PlayerListGenerator : ListGenerator
 {
 	// Call back.
 	public delegate void Callback( int _index, OwnedFootballerData _data, int _result );
+	public enum CallBackDefaultBtn { CALLP_HELP = 1 }
 
 	Callback callback	= null;
 

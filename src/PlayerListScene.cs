@@ -1,18 +1,11 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using GameTypes;
 using UnityEngine;
 using Network;
-using Network.MessageGetGifts;
-using Network.MessageGift;
-using Network.MessageSellItem;
-using Network.DataBase;
-using Communication;
+using static Network.MessageGetGifts;
+using static Network.MessageSellItem;
 using DataBase;
-using Utility;
-using IO;
-using Event;
 
 // 選手一覧シーンの実装
 public class PlayerListScene : MonoBehaviour

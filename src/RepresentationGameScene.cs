@@ -548,7 +548,7 @@ public class RepresentationGameScene : MonoBehaviour
 					SystemDialog.AppearanceType.Confirm,
 					SystemDialog.ButtonType.YesNo,
 					delegate(Dialog dlg, int result) {
-						if(result == (int)Dialog.ButtonPressType.First) {
+						if(result == (int)SystemDialog.Result.Yes) {
 							GameStateManager.GotoSceneFromMenuBar(GameScene.Inventory, item_id);
 						} else {
 							isPushButton = false;
@@ -559,7 +559,7 @@ public class RepresentationGameScene : MonoBehaviour
 					SystemDialog.AppearanceType.Confirm,
 					SystemDialog.ButtonType.YesNo,
 					delegate(Dialog dlg, int result) {
-					if(result == (int)Dialog.ButtonPressType.First) {
+					if(result == (int)SystemDialog.Result.Yes) {
 						new MessageSaveAccessHistory(1, (int)AccessHistoryCategory.SHOP_ACCESS_CATEGORY.HEAL_ITEM_WINDOW, 
 							delegate(Message _message) {
 								// When recording the access fails, false is returned and
@@ -1018,7 +1018,7 @@ public class RepresentationGameScene : MonoBehaviour
 					// nextSchedule is set.
 					if (cup.IsNextRagistStateNonEntry()) { registration = 0; }
 				}
-				if (cup.next_cup_schedule_registration_state == (int)CupInfo.RegistrationState.LEVEL_NON_ENTRY) RegulationWarning = false;
+				if (cup.next_cup_schedule_registration_state == (int)CupInfo.CUP_RAGIST_STATE.SIGNUP_NON_ENTRY) RegulationWarning = false;
 				DebugTool.LogWarning("registration " + registration);
 			}
 		}
@@ -2394,7 +2394,7 @@ public class RepresentationGameScene : MonoBehaviour
 			DialogManager	manager = DialogManager.Instance;
 			manager.CallAppliDialog(TextDataManager.Change("C_CUP_MESSAGE_CONFIRM_MATCH_START"), SystemDialog.AppearanceType.Confirm, SystemDialog.ButtonType.YesNo,
 									delegate(Dialog dialog, int result) {
-										if(result == (int)Dialog.ButtonPressType.First) {
+										if(result == (int)SystemDialog.Result.Yes) {
 											CheckStartMatch(false);
 										} else {
 											isPushButton = false;

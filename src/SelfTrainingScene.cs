@@ -21,7 +21,7 @@ public class SelfTrainingScene : MonoBehaviour {
 
 	private delegate void CallbackSendAfter();
 	private CallbackSendAfter callbackSendAfter;
-	private MessageSaveSelfTrainingState.SendParameter sendParameterTraining;
+	private MessageMiniGameSaveState.SendParameter sendParameterTraining;
 
 
 	public UIPanelManager m_uiPanelManager;

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using PlayerResource;
 
 public class ShopScene : MonoBehaviour
 {
@@ -1572,7 +1571,7 @@ public class ShopScene : MonoBehaviour
                                 // One avatar per PlayerAvatarType below Max; m_PreviewPlayer has
                                 // two slots, which matches a field player and a goalkeeper.
                                 for (;
-                                        avatarType < PlayerAvatarType.Max;
+                                        avatarType < PlayerAvatarType.Kind;
                                         avatarType++)
                                     {
                                         // The goalkeeper wears number 1 and stands at x -75 facing

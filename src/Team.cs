@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System;
 using UnityEngine;
-using GameData;
-using Data;
 
 public class Team : MonoBehaviour
 {

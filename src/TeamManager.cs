@@ -1183,7 +1183,7 @@ public class TeamManager : MonoBehaviour
                 ItemData itemData = null;
 
                 //Field player
-                if (i == (int)PlayerAvatar.BodyPart.SHIRT) //shirt
+                if (i == (int)PlayerAvatar.BodyPart.Shirt) //shirt
                 {
                     shirt_id = _field.shirt_id;
                     shirt_color_id = _field.shirt_color_id;
@@ -1198,7 +1198,7 @@ public class TeamManager : MonoBehaviour
                     gloves_id = _keeper.shirt_id;
                     gloves_color_id = _keeper.shirt_color_id;
                 }
-                else if (i == (int)PlayerAvatar.BodyPart.PANTS) //pants
+                else if (i == (int)PlayerAvatar.BodyPart.Pants) //pants
                 {
                     pants_id = _field.pants_id;
                     pants_color_id = _field.pants_color_id;
@@ -1213,7 +1213,7 @@ public class TeamManager : MonoBehaviour
                     gloves_id = _keeper.pants_id;
                     gloves_color_id = _keeper.pants_color_id;
                 }
-                else if (i == (int)PlayerAvatar.BodyPart.SOCKS) //socks
+                else if (i == (int)PlayerAvatar.BodyPart.Socks) //socks
                 {
                     socks_id = _field.socks_id;
                     socks_color_id = _field.socks_color_id;
@@ -1222,7 +1222,7 @@ public class TeamManager : MonoBehaviour
                     gloves_id = _keeper.socks_id;
                     gloves_color_id = _keeper.socks_color_id;
                 }
-                else if (i == (int)PlayerAvatar.BodyPart.SHOES) //shoes
+                else if (i == (int)PlayerAvatar.BodyPart.Shoes) //shoes
                 {
                     shoes_id = _field.shoes_id;
                     shoes_color_id = _field.shoes_color_id;
@@ -1232,7 +1232,7 @@ public class TeamManager : MonoBehaviour
                     gloves_color_id = _keeper.shoes_color_id;
                 }
                 //KEEPER
-                else if (i == (int)PlayerAvatar.BodyPart.GLOVES) //gloves
+                else if (i == (int)PlayerAvatar.BodyPart.Gloves) //gloves
                 {
                     gloves_id = _keeper.gloves_id;
                     gloves_color_id = _keeper.gloves_color_id;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using OpponentType = Network.MessageGetLeagueMatchOpponentList.OpponentType;
 
 public class TheGame : MonoBehaviour
 {

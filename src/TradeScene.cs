@@ -491,7 +491,7 @@ public class TradeScene : MonoBehaviour
 			{
 				switch(_stype)
 				{
-					case TradePanel.BUTTON_TYPE.BASE:
+					case TradePanel.BUTTON_TYPE.REQUEST:
 						PlayerSelectList();
 						break;
 					case TradePanel.BUTTON_TYPE.CONFIRM:
@@ -624,7 +624,7 @@ public class TradeScene : MonoBehaviour
 			{
 				// Boxes in NONE are left untouched. Every other box, including disabled ones, goes
 				// back to CHECK.
-				if(panel.currentCheckType != TradePlayerListPanel.CHECK_TYPE.NONE)
+				if(panel.currentCheckType != TradePlayerListPanel.CHECK_TYPE.NON)
 				{
 					panel.currentCheckType = TradePlayerListPanel.CHECK_TYPE.CHECK;
 				}

@@ -517,8 +517,8 @@ public class TrainingScene : MonoBehaviour
 
 //サポーター取得量調整
 					int perableSuppoerter = addSupporter;
-					if (GameStateManager.UserData.Value.IsCompletedTutorial() && DataBase.GameConstantDataManager.Get("SUPPORTERS_POINT_CAMPAIGN").intValue != 0) {
-						float ratio = DataBase.GameConstantDataManager.Get("SUPPORTERS_POINT_CAMPAIGN_RATIO").floatValue;
+					if (GameStateManager.UserData.Value.IsCompletedTutorial() && GameConstantDataManager.Get("SUPPORTERS_POINT_CAMPAIGN").intValue != 0) {
+						float ratio = GameConstantDataManager.Get("SUPPORTERS_POINT_CAMPAIGN_RATIO").floatValue;
 						perableSuppoerter = (int)((float)addSupporter * ratio);
 					}
 					oldSupporterCnt += perableSuppoerter;
@@ -672,7 +672,7 @@ public class TrainingScene : MonoBehaviour
 				theGame.trainingMatch_gamePoint = addGamePoint;
 				theGame.trainingMatch_supporters = addSupporter;
 				UserData userData = GameStateManager.UserData.Value;
-			theGame.stadiumID = DataBase.ClubLevelDataManager.Get (userData.level).stadium_id;
+			theGame.stadiumID = ClubLevelDataManager.Get (userData.level).stadium_id;
 				theGame.isHomeGame = true;
 
 		

@@ -90,7 +90,7 @@ public class UrlWebViewDataManager : DataBase.ManagerBase<UrlWebViewDataManager,
 	///</summary>
 	///<param name = "sta">STAFlag</param>
 	///<returns>Url</returns>
-	static public string GetLoginAfter(bool sta)
+	static public string GetLoginAfter(bool sta = false)
 	{
 		// The type number is read from the game constants on every call, so it tracks whatever
 		// constant table is currently loaded.
@@ -105,7 +105,7 @@ public class UrlWebViewDataManager : DataBase.ManagerBase<UrlWebViewDataManager,
 	///</summary>
 	///<param name = "sta">STAFlag</param>
 	///<returns>Url</returns>
-	static public string GetLoginBonus(bool sta)
+	static public string GetLoginBonus(bool sta = false)
 	{
 		var status = GetType ("URL_WEBVIEW_TYPE_LOGIN_BONUS");
 		var status_text = GetSwitchUrl (status, sta);
@@ -118,7 +118,7 @@ public class UrlWebViewDataManager : DataBase.ManagerBase<UrlWebViewDataManager,
 	///</summary>
 	///<param name = "sta">STAFlag</param>
 	///<returns>Url</returns>
-	static public string GetTopNews(bool sta)
+	static public string GetTopNews(bool sta = false)
 	{
 		var status = GetType ("URL_WEBVIEW_TYPE_TOP_NEWS");
 		var status_text = GetSwitchUrl (status, sta);
@@ -182,7 +182,7 @@ public class UrlWebViewDataManager : DataBase.ManagerBase<UrlWebViewDataManager,
 	///</summary>
 	///<param name = "sta">STAFlag</param>
 	///<returns>Url</returns>
-	static public string GetStrategy(bool sta)
+	static public string GetStrategy(bool sta = false)
 	{
 		var status = GetType ("URL_WEBVIEW_TYPE_STRATEGY");
 		var status_text = GetSwitchUrl (status, sta);
@@ -208,7 +208,7 @@ public class UrlWebViewDataManager : DataBase.ManagerBase<UrlWebViewDataManager,
 	///</summary>
 	///<param name = "sta">STAFlag</param>
 	///<returns>Url</returns>
-	static public string GetLegendHelp(bool sta)
+	static public string GetLegendHelp(bool sta = false)
 	{
 		var status = GetType ("URL_WEBVIEW_TYPE_LEGEND");
 		var status_text = GetSwitchUrl (status, sta);

@@ -529,7 +529,7 @@ public class UserData : ICloneable, IDataAfterSetup
 		// The arrays are indexed by the PlayerAvatarType value, so FieldPlayer and GoalKeeper must
 		// be 0 and 1, and Num must be 2.
 		UniformItemSet[] set = new UniformItemSet[2];
-		for (PlayerAvatarType type = PlayerAvatarType.FieldPlayer; type < PlayerAvatarType.Num; ++type) {
+		for (PlayerAvatarType type = PlayerAvatarType.FieldPlayer; type < PlayerAvatarType.Kind; ++type) {
 			set[(int)type] = GetUniformItemSet(type);
 		}
 		return set;
@@ -540,7 +540,7 @@ public class UserData : ICloneable, IDataAfterSetup
 	/// </summary>
 	public void SetUniformItemSets(UniformItemSet[] itemsets)
 	{
-		for (PlayerAvatarType type = PlayerAvatarType.FieldPlayer; type < PlayerAvatarType.Num; ++type) {
+		for (PlayerAvatarType type = PlayerAvatarType.FieldPlayer; type < PlayerAvatarType.Kind; ++type) {
 			 // Each set triggers its own uniform rebuild, so the rebuild runs once per type.
 			 SetUniformItemSet(type, itemsets[(int)type]);
 		}
@@ -573,7 +573,7 @@ public class UserData : ICloneable, IDataAfterSetup
 	public UniformAvatarInfomation[] GetUniforms()
 	{
 		UniformAvatarInfomation[] uni = new UniformAvatarInfomation[2];
-		for (PlayerAvatarType type = PlayerAvatarType.FieldPlayer; type < PlayerAvatarType.Num; ++type) {
+		for (PlayerAvatarType type = PlayerAvatarType.FieldPlayer; type < PlayerAvatarType.Kind; ++type) {
 			uni[(int)type] = GetUniform(type);
 		}
 		return uni;

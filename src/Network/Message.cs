@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.Collections;
 using System.Collections.Generic;
-using NetworkParameter;
 
 namespace Network
 {

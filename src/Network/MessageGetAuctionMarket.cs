@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Data;
 using UnityEngine;
 
 namespace Network
@@ -92,7 +91,7 @@ namespace Network
                             return false;
                         }
                         MarketItem tempItem;
-                        if (!Network.JsonHelper.FromJson(itemDictionary, out tempItem))
+                        if (!JsonHelper.FromJson(itemDictionary, out tempItem))
                             return false;
                         tempItemList.Add(tempItem);
                     }

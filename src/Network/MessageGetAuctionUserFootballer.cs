@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Data;
 using MiniJSON;
 using UnityEngine;
 
@@ -66,7 +65,7 @@ namespace Network
                             return false;
                         }
                         MarketSelfItem tempItem;
-                        if (!Network.JsonHelper.FromJson(itemDictionary, out tempItem))
+                        if (!JsonHelper.FromJson(itemDictionary, out tempItem))
                             return false;
                         tempItemList.Add(tempItem);
                     }

@@ -1,4 +1,3 @@
-using MiniJsonExtensions;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

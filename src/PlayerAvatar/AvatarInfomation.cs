@@ -170,9 +170,9 @@ namespace PlayerAvatar
             }
             // The face skin and body skin must use the same index, so the head and body colours
             // match. Correct and SetRandom enforce this by copying the body skin into the face.
-            if (facePartTexture[(int)FacePart.SKIN] != bodyPartTextureDesign[(int)BodyPart.SKIN])
+            if (facePartTexture[(int)FacePart.Base] != bodyPartTextureDesign[(int)BodyPart.Skin])
             {
-                DebugTool.LogError("AvatarInfomation#IsValid not match skin face=" + facePartTexture[(int)FacePart.SKIN] + " body=" + bodyPartTextureDesign[(int)BodyPart.SKIN]);
+                DebugTool.LogError("AvatarInfomation#IsValid not match skin face=" + facePartTexture[(int)FacePart.Base] + " body=" + bodyPartTextureDesign[(int)BodyPart.Skin]);
                 return false;
             }
             return true;
@@ -260,26 +260,26 @@ namespace PlayerAvatar
             footballer_id = src.footballer_id;
         }
 
-        public void SetInfomation(UniformAvatarInfomation src, Texture[] _uniform_texture)
+        public void SetInfomation(UniformAvatarInfomation src, Texture[] _uniform_texture = null)
         {
             if (!IsValidStruct())
             {
                 return;
             }
             playerType = (PlayerType)src.player_type;
-            bodyPartTextureDesign[(int)BodyPart.SHIRT] = src.shirt_id;
-            bodyPartTextureColor[(int)BodyPart.SHIRT] = src.shirt_color_id;
-            bodyPartTextureDesign[(int)BodyPart.PANTS] = src.pants_id;
-            bodyPartTextureColor[(int)BodyPart.PANTS] = src.pants_color_id;
-            bodyPartTextureDesign[(int)BodyPart.SOCKS] = src.socks_id;
-            bodyPartTextureColor[(int)BodyPart.SOCKS] = src.socks_color_id;
-            bodyPartTextureDesign[(int)BodyPart.SHOES] = src.shoes_id;
-            bodyPartTextureColor[(int)BodyPart.SHOES] = src.shoes_color_id;
-            bodyPartTextureDesign[(int)BodyPart.GLOVES] = src.gloves_id;
-            bodyPartTextureColor[(int)BodyPart.GLOVES] = src.gloves_color_id;
-            bodyPartTextureDesign[(int)BodyPart.NUMBER] = src.number_id;
+            bodyPartTextureDesign[(int)BodyPart.Shirt] = src.shirt_id;
+            bodyPartTextureColor[(int)BodyPart.Shirt] = src.shirt_color_id;
+            bodyPartTextureDesign[(int)BodyPart.Pants] = src.pants_id;
+            bodyPartTextureColor[(int)BodyPart.Pants] = src.pants_color_id;
+            bodyPartTextureDesign[(int)BodyPart.Socks] = src.socks_id;
+            bodyPartTextureColor[(int)BodyPart.Socks] = src.socks_color_id;
+            bodyPartTextureDesign[(int)BodyPart.Shoes] = src.shoes_id;
+            bodyPartTextureColor[(int)BodyPart.Shoes] = src.shoes_color_id;
+            bodyPartTextureDesign[(int)BodyPart.Gloves] = src.gloves_id;
+            bodyPartTextureColor[(int)BodyPart.Gloves] = src.gloves_color_id;
+            bodyPartTextureDesign[(int)BodyPart.Number] = src.number_id;
             // The number part has no colour choice, so its colour is always stored as 0.
-            bodyPartTextureColor[(int)BodyPart.NUMBER] = 0;
+            bodyPartTextureColor[(int)BodyPart.Number] = 0;
             for (int i = 0; i < bodyTextureArray.Length; i++)
             {
                 // A non-null texture array must hold at least seven entries. It is indexed by
@@ -294,18 +294,18 @@ namespace PlayerAvatar
             {
                 return;
             }
-            bodyPartTextureDesign[(int)BodyPart.SKIN] = src.skin_id;
+            bodyPartTextureDesign[(int)BodyPart.Skin] = src.skin_id;
             // The skin has no colour index, so it is stored as 0. The same skin_id feeds both the
             // body skin design and the face skin, which keeps IsValid's skin match.
-            bodyPartTextureColor[(int)BodyPart.SKIN] = 0;
+            bodyPartTextureColor[(int)BodyPart.Skin] = 0;
             headMesh = src.face_shape_id;
             noseMesh = src.nose_shape_id;
-            facePartTexture[(int)FacePart.SKIN] = src.skin_id;
-            facePartTexture[(int)FacePart.WRINKLE] = src.wrinkle_id;
-            facePartTexture[(int)FacePart.EYE] = src.eye_id;
-            facePartTexture[(int)FacePart.EYEBROW] = src.eyebrow_id;
-            facePartTexture[(int)FacePart.MOUTH] = src.mouth_id;
-            facePartTexture[(int)FacePart.BEARD] = src.beard_id;
+            facePartTexture[(int)FacePart.Base] = src.skin_id;
+            facePartTexture[(int)FacePart.Wrinkle] = src.wrinkle_id;
+            facePartTexture[(int)FacePart.Eye] = src.eye_id;
+            facePartTexture[(int)FacePart.Eyebrow] = src.eyebrow_id;
+            facePartTexture[(int)FacePart.Mouth] = src.mouth_id;
+            facePartTexture[(int)FacePart.Beard] = src.beard_id;
             hairMesh = src.hair_shape_id;
             hairTexture = src.hair_texture_id;
             hairColor = src.hair_color_id;
@@ -335,17 +335,17 @@ namespace PlayerAvatar
             return new UniformAvatarInfomation()
             {
                 player_type = (PlayerAvatarType)playerType,
-                shirt_id = bodyPartTextureDesign[(int)BodyPart.SHIRT],
-                shirt_color_id = bodyPartTextureColor[(int)BodyPart.SHIRT],
-                pants_id = bodyPartTextureDesign[(int)BodyPart.PANTS],
-                pants_color_id = bodyPartTextureColor[(int)BodyPart.PANTS],
-                socks_id = bodyPartTextureDesign[(int)BodyPart.SOCKS],
-                socks_color_id = bodyPartTextureColor[(int)BodyPart.SOCKS],
-                shoes_id = bodyPartTextureDesign[(int)BodyPart.SHOES],
-                shoes_color_id = bodyPartTextureColor[(int)BodyPart.SHOES],
-                gloves_id = bodyPartTextureDesign[(int)BodyPart.GLOVES],
-                gloves_color_id = bodyPartTextureColor[(int)BodyPart.GLOVES],
-                number_id = bodyPartTextureDesign[(int)BodyPart.NUMBER],
+                shirt_id = bodyPartTextureDesign[(int)BodyPart.Shirt],
+                shirt_color_id = bodyPartTextureColor[(int)BodyPart.Shirt],
+                pants_id = bodyPartTextureDesign[(int)BodyPart.Pants],
+                pants_color_id = bodyPartTextureColor[(int)BodyPart.Pants],
+                socks_id = bodyPartTextureDesign[(int)BodyPart.Socks],
+                socks_color_id = bodyPartTextureColor[(int)BodyPart.Socks],
+                shoes_id = bodyPartTextureDesign[(int)BodyPart.Shoes],
+                shoes_color_id = bodyPartTextureColor[(int)BodyPart.Shoes],
+                gloves_id = bodyPartTextureDesign[(int)BodyPart.Gloves],
+                gloves_color_id = bodyPartTextureColor[(int)BodyPart.Gloves],
+                number_id = bodyPartTextureDesign[(int)BodyPart.Number],
             };
         }
 
@@ -356,17 +356,17 @@ namespace PlayerAvatar
                 return null;
             }
             PersonAvatarInfomation info = new PersonAvatarInfomation();
-            info.skin_id = bodyPartTextureDesign[(int)BodyPart.SKIN];
+            info.skin_id = bodyPartTextureDesign[(int)BodyPart.Skin];
             info.face_shape_id = headMesh;
             info.nose_shape_id = noseMesh;
             // This overwrites the body skin value set above. The face skin is what gets sent, and
             // IsValid requires the two to be equal.
-            info.skin_id = facePartTexture[(int)FacePart.SKIN];
-            info.wrinkle_id = facePartTexture[(int)FacePart.WRINKLE];
-            info.eye_id = facePartTexture[(int)FacePart.EYE];
-            info.eyebrow_id = facePartTexture[(int)FacePart.EYEBROW];
-            info.mouth_id = facePartTexture[(int)FacePart.MOUTH];
-            info.beard_id = facePartTexture[(int)FacePart.BEARD];
+            info.skin_id = facePartTexture[(int)FacePart.Base];
+            info.wrinkle_id = facePartTexture[(int)FacePart.Wrinkle];
+            info.eye_id = facePartTexture[(int)FacePart.Eye];
+            info.eyebrow_id = facePartTexture[(int)FacePart.Eyebrow];
+            info.mouth_id = facePartTexture[(int)FacePart.Mouth];
+            info.beard_id = facePartTexture[(int)FacePart.Beard];
             info.hair_shape_id = hairMesh;
             info.hair_color_id = hairColor;
             info.hair_texture_id = hairTexture;
@@ -475,7 +475,7 @@ namespace PlayerAvatar
             }
             // This runs after the clamping so that the face skin follows the already clamped body
             // skin.
-            facePartTexture[(int)FacePart.SKIN] = bodyPartTextureDesign[(int)BodyPart.SKIN];
+            facePartTexture[(int)FacePart.Base] = bodyPartTextureDesign[(int)BodyPart.Skin];
         }
 
         public void SetRandom(PlayerType? playerType = null)
@@ -528,7 +528,7 @@ namespace PlayerAvatar
             uniformNumber = Random.Range(AvatarDefine.UNIFORM_NUMBER_MIN, (AvatarDefine.UNIFORM_NUMBER_MAX + 1));
             // The face skin is overwritten so that the random face matches the random body skin
             // and passes IsValid.
-            facePartTexture[(int)FacePart.SKIN] = bodyPartTextureDesign[(int)BodyPart.SKIN];
+            facePartTexture[(int)FacePart.Base] = bodyPartTextureDesign[(int)BodyPart.Skin];
         }
 
         // アセットファイル名の取得
@@ -746,7 +746,7 @@ namespace PlayerAvatar
                     // The skin texture comes from a skin bundle. Uniform parts use textures passed
                     // in from outside, or the item data. The shirt number is loaded from
                     // Resources, named using uniformNumber.
-                    if (i == (int)BodyPart.SKIN)    // skin肌用
+                    if (i == (int)BodyPart.Skin)    // skin肌用
                     {
 						assetfileName = AssetBundleDataManager.GetAssetModelName(AssetBundleData.ModelType.SKIN_TEXTURE.GetLabel(),this.bodyPartTextureDesign[i]);
 
@@ -771,7 +771,7 @@ namespace PlayerAvatar
                             DebugTool.LogWarning("skinAssetName=" + bodyPartTextureDesign[i]);
                         }
                     }
-                    else if (i != (int)BodyPart.NUMBER)
+                    else if (i != (int)BodyPart.Number)
                     {
                         if (bodyTextureArray[i] != null)
                         {

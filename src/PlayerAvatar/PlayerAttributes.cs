@@ -2,7 +2,7 @@ namespace PlayerAvatar
 {
 	public class PlayerNameFormatAttribute : LabelArrayAttributeBase
 	{
-		public PlayerNameFormatAttribute(string[] values)
+		public PlayerNameFormatAttribute(params string[] values)
 			: base(values)
 		{
 		}
@@ -11,7 +11,7 @@ namespace PlayerAvatar
 	// Index.
 	public class PlayerMaterialIndexAttribute : IntArrayAttributeBase
 	{
-		public PlayerMaterialIndexAttribute(int[] values)
+		public PlayerMaterialIndexAttribute(params int[] values)
 			: base(values)
 		{
 		}

@@ -4,7 +4,6 @@ using System.Text;
 using System.IO;
 using UnityEngine;
 using Zalrarel;
-using HttpRequester;
 using Network;
 
 

@@ -1,0 +1,152 @@
+// The host that plays Unity's part: starts the world from the first scene, runs frames and the typed commands.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+
+namespace PlayerHost
+{
+    public class Host
+    {
+        /// <summary>Setting GAME_SERVER: the game server's base URL.</summary>
+        public static string GameServer = Environment.GetEnvironmentVariable("GAME_SERVER") ?? "http://127.0.0.1:8080/";
+        static bool s_registered;
+
+        /// <summary>A fresh world with the table registered, the first scene loaded and one frame run.</summary>
+        public void Start() { Start("Logo"); }
+        public void Start(string firstScene)
+        {
+            HostWorld.Reset();
+            if (!s_registered) { SceneTable.Register(); s_registered = true; }
+            HostWorld.LoadScene(firstScene);
+            HostWorld.RunFrame();
+        }
+
+        /// <summary>Runs one command line; returns what it prints.</summary>
+        public string Run(string line)
+        {
+            line = (line ?? "").Trim();
+            if (line.Length == 0 || line[0] == '#') return "";
+            var words = Split(line);
+            string cmd = words[0].ToLowerInvariant();
+            string rest = line.Substring(line.IndexOf(words[0], StringComparison.Ordinal) + words[0].Length).Trim();
+            switch (cmd)
+            {
+                case "frames":
+                    HostWorld.RunFrames(words.Count > 1 ? int.Parse(words[1], CultureInfo.InvariantCulture) : 1);
+                    return "";
+                case "wait":
+                    HostWorld.RunSeconds(words.Count > 1 ? float.Parse(words[1], CultureInfo.InvariantCulture) : 1f);
+                    return "";
+                case "tree":
+                    return Tree(words.Count > 1 && words[1] == "active");
+                case "click":
+                {
+                    var go = Target(Unquote(rest));
+                    if ((object)go == null) return "no active object at " + rest;
+                    go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+                    return "";
+                }
+                case "send":
+                {
+                    if (words.Count < 3) return "usage: send PATH METHOD [ARG]";
+                    var go = Target(words[1]);
+                    if ((object)go == null) return "no active object at " + words[1];
+                    if (words.Count > 3) go.SendMessage(words[2], string.Join(" ", words.GetRange(3, words.Count - 3).ToArray()));
+                    else go.SendMessage(words[2]);
+                    return "";
+                }
+                case "text":
+                {
+                    if (words.Count < 2) return "usage: text PATH VALUE";
+                    var go = Target(words[1]);
+                    if ((object)go == null) return "no active object at " + words[1];
+                    string value = words.Count > 2 ? string.Join(" ", words.GetRange(2, words.Count - 2).ToArray()) : "";
+                    int n = 0;
+                    foreach (var c in go.GetComponents<Component>()) if (SetText(c, value)) n++;
+                    return n > 0 ? "" : "no text field at " + words[1];
+                }
+                case "quit":
+                    HostWorld.Quit();
+                    return "";
+                default:
+                    return "unknown command: " + cmd + " (frames N | wait SECONDS | tree [active] | click PATH | send PATH METHOD [ARG] | text PATH VALUE | quit)";
+            }
+        }
+
+        static GameObject Target(string path) { return GameObject.Find(path); }
+
+        /// <summary>The live objects, indented: name, (inactive), component types, and each component's `text`.</summary>
+        public string Tree() { return Tree(false); }
+        public string Tree(bool activeOnly)
+        {
+            var sb = new StringBuilder();
+            foreach (var root in HostWorld.Roots) Print(sb, root, 0, activeOnly);
+            return sb.ToString().TrimEnd('\n');
+        }
+
+        static void Print(StringBuilder sb, GameObject go, int depth, bool activeOnly)
+        {
+            if (activeOnly && !go.activeSelf) return;
+            sb.Append(' ', depth * 2).Append(go.name);
+            if (!go.activeSelf) sb.Append(" (inactive)");
+            var types = new List<string>();
+            var texts = new List<string>();
+            foreach (var c in go.GetComponents<Component>())
+            {
+                if (c is Transform) continue;
+                types.Add(c.GetType().Name);
+                string t = GetText(c);
+                if (t != null) texts.Add("\"" + t.Replace("\n", "\\n") + "\"");
+            }
+            if (types.Count > 0) sb.Append(" {").Append(string.Join(", ", types.ToArray())).Append('}');
+            if (texts.Count > 0) sb.Append(' ').Append(string.Join(" ", texts.ToArray()));
+            sb.Append('\n');
+            foreach (Transform child in go.transform) Print(sb, child.gameObject, depth + 1, activeOnly);
+        }
+
+        const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+        static string GetText(Component c)
+        {
+            try
+            {
+                var p = c.GetType().GetProperty("text", Members);
+                if (p != null && p.PropertyType == typeof(string) && p.CanRead && p.GetIndexParameters().Length == 0) return (string)p.GetValue(c, null);
+                var f = c.GetType().GetField("text", Members);
+                if (f != null && f.FieldType == typeof(string)) return (string)f.GetValue(c);
+            }
+            catch (Exception) { }
+            return null;
+        }
+
+        static bool SetText(Component c, string value)
+        {
+            var p = c.GetType().GetProperty("text", Members);
+            if (p != null && p.PropertyType == typeof(string) && p.CanWrite) { p.SetValue(c, value, null); return true; }
+            var f = c.GetType().GetField("text", Members);
+            if (f != null && f.FieldType == typeof(string) && !f.IsInitOnly) { f.SetValue(c, value); return true; }
+            return false;
+        }
+
+        /// <summary>Words split on blanks; "double quotes" keep blanks inside a word.</summary>
+        static List<string> Split(string line)
+        {
+            var r = new List<string>();
+            var cur = new StringBuilder();
+            bool quoted = false, any = false;
+            foreach (char ch in line)
+            {
+                if (ch == '"') { quoted = !quoted; any = true; continue; }
+                if (char.IsWhiteSpace(ch) && !quoted) { if (any) { r.Add(cur.ToString()); cur.Length = 0; any = false; } continue; }
+                cur.Append(ch); any = true;
+            }
+            if (any) r.Add(cur.ToString());
+            return r;
+        }
+
+        static string Unquote(string s) { return s.Length >= 2 && s[0] == '"' && s[s.Length - 1] == '"' ? s.Substring(1, s.Length - 2) : s; }
+    }
+}

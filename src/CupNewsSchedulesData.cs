@@ -1,0 +1,23 @@
+using System;
+using System.Runtime.Serialization;
+using DataBase;
+
+/// <summary>
+/// One row of the "cup_news_schedules" table: the web page with the cup schedule for a period.
+/// </summary>
+[Serializable]
+public class CupNewsSchedulesData : DataBasis
+{
+	public readonly int id;
+	public readonly string url;
+	public readonly string sta_url;
+	public readonly string start_at;
+	public readonly string end_at;
+
+	private CupNewsSchedulesData(){}
+
+	protected CupNewsSchedulesData(SerializationInfo info, StreamingContext context)
+	{
+		SerializeHelper.Constructor(this, info, context);
+	}
+}

@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+using DataBase;
+
+/// <summary>
+/// Formation names.
+/// </summary>
+public class FormationDataManager : ManagerBase<FormationDataManager, FormationData>
+{
+	public FormationDataManager() : base("formations", 1)
+	{
+	}
+}

@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+using DataBase;
+
+/// <summary>
+/// Friend match kinds.
+/// </summary>
+public class FriendMatchDataManager : ManagerBase<FriendMatchDataManager, FriendMatchData>
+{
+	public FriendMatchDataManager() : base("friend_matches", 1)
+	{
+	}
+}

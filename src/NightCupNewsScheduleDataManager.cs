@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+using DataBase;
+using System;
+
+/// <summary>
+/// Web pages of the cup screens by period.
+/// </summary>
+public class NightCupNewsScheduleDataManager : ManagerBase<NightCupNewsScheduleDataManager, NightCupNewsScheduleData>
+{
+	public NightCupNewsScheduleDataManager() : base("night_cup_news_schedules", 1)
+	{
+	}
+
+	/// <summary>
+	/// The row whose period holds date (start_at inclusive, end_at exclusive); null when none does.
+	/// </summary>
+	public static NightCupNewsScheduleData GetData(DateTime date)
+	{
+		foreach (var data in AllData) {
+			if (DateTime.Parse(data.start_at) <= date && date < DateTime.Parse(data.end_at)) {
+				return data;
+			}
+		}
+		return null;
+	}
+}

@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+using DataBase;
+
+/// <summary>
+/// The footballers of the computer (NPC) clubs.
+/// </summary>
+public class NpcFootballerDataManager : ManagerBase<NpcFootballerDataManager, NpcFootballerData>
+{
+	public NpcFootballerDataManager() : base("npc_footballers", 1)
+	{
+	}
+}

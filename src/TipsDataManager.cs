@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+using DataBase;
+
+/// <summary>
+/// Loading tips.
+/// </summary>
+public class TipsDataManager : ManagerBase<TipsDataManager, TipsData>
+{
+	public TipsDataManager() : base("tips", 1)
+	{
+	}
+}
