@@ -473,7 +473,7 @@ public class DialogManager : MonoBehaviour
         //システムダイアログ
 
         public SystemDialog CallSystemDialog(string message, SystemDialog.AppearanceType appearanceType,
-                SystemDialog.ButtonType buttonType, Dialog.Callback callback, float _wait = 0f)
+                SystemDialog.ButtonType buttonType, Dialog.Callback callback = null, float _wait = 0f)
         {
 
                 // System calls accept only Error appearance; the check in CreateSystemDialog also
@@ -603,7 +603,7 @@ public class DialogManager : MonoBehaviour
         //アプリケーションダイアログ
 
         public SystemDialog CallAppliDialog(string message, SystemDialog.AppearanceType appearanceType,
-                SystemDialog.ButtonType buttonType, Dialog.Callback callback, float _wait = 0f)
+                SystemDialog.ButtonType buttonType, Dialog.Callback callback = null, float _wait = 0f)
         {
 
                 if (appearanceType == SystemDialog.AppearanceType.Error)

@@ -666,10 +666,10 @@ public class GameStateManager : MonoBehaviour
 
         // Ark誘導中はバーコードスキャンまでチュートリアル用チームを取得する
         ShortTutorialState ark = UserData.Value.GetShortTutorial();
-        // During the short tutorial up to the barcode stage, the tutorial team set is loaded as
-        // well as the normal data.
+        // During the short tutorial up to its last gacha (the stage before club creation), the
+        // tutorial team set is loaded as well as the normal data.
         bool isArkInCode = (ShortTutorialManager.IsExec()
-            && ark <= ShortTutorialState.BARCODE);
+            && ark <= ShortTutorialState.GACHAPON_PLAY_RESULT_FW);
 
         if (isArkInCode)
         {

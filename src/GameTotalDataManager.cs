@@ -100,7 +100,7 @@ public class GameTotalDataManager : MonoBehaviour
                 // GetInstance呼び出しでインスタンス取得
                 object singleton = t.InvokeMember(
                     "GetInstance",
-                    BindingFlags.InvokeMethod | BindingFlags.FlattenHierarchy,
+                    BindingFlags.InvokeMethod | BindingFlags.FlattenHierarchy | BindingFlags.Public | BindingFlags.Static,
                     null,
                     null,
                     null

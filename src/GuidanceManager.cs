@@ -63,24 +63,32 @@ public class GuidanceManager : MonoBehaviour
 	/// <summary>Shows the current step's mask again (after the screen took it away).</summary>
 	public static void StartGuidanceStateEasy()
 	{
-		if (IsExec()) {
-			GetInstance().RunStep(state, true);
+		if (!IsExec()) {
+			return;
+		}
+		GuidanceManager manager = GetInstance();
+		if (IsFirstDialog(state)) {
+			PointAt(manager.target);
+		} else {
+			manager.RunStep(state, true);
 		}
 	}
 
 	/// <summary>
-	/// Starts a step. A first-dialog step starts a guidance; any other step only continues one that
-	/// is running. isExist false means what the guidance is about is missing (no bench member, no
+	/// Starts a step. A first-dialog step starts a guidance; any other step only continues the one
+	/// whose next step it is. isExist false means what the guidance is about is missing (no bench member, no
 	/// points to allocate): its "nothing" message is shown and the guidance ends. target is what to
 	/// press, when the screen knows it.
 	/// </summary>
 	public static void StartGuidanceStateEasy(GuidanceState _state, bool isExist = true, GameObject target = null)
 	{
-		if (!IsExec() && !_state.ToString().EndsWith("_FIRST_DIALOG")) {
+		if (!IsFirstDialog(_state) && !(IsExec() && NextState(state) == _state)) {
 			return;
 		}
 		GuidanceManager manager = GetInstance();
-		manager.callbackFinish = null;
+		if (IsFirstDialog(_state)) {
+			manager.callbackFinish = null;
+		}
 		manager.target = target;
 		state = _state;
 		manager.RunStep(_state, isExist);
@@ -146,6 +154,11 @@ public class GuidanceManager : MonoBehaviour
 		}
 	}
 
+	private static bool IsFirstDialog(GuidanceState _state)
+	{
+		return _state.ToString().EndsWith("_FIRST_DIALOG");
+	}
+
 	private static bool IsBarcodeEffect(GuidanceState _state)
 	{
 		return _state == GuidanceState.BARCODE_NEW_FOOTBALLER_EFFECT || _state == GuidanceState.BARCODE_EXIST_FOOTBALLER_EFFECT;
@@ -202,9 +215,7 @@ public class GuidanceManager : MonoBehaviour
 		case GuidanceState.BARCODE_NEW_FOOTBALLER_EFFECT:
 		case GuidanceState.BARCODE_EXIST_FOOTBALLER_EFFECT:
 		case GuidanceState.BARCODE_FINISH:
-		case GuidanceState.UNIFORM_CONFIRM:
-		case GuidanceState.EMBLEM_CONFIRM:
-			// The screen plays, asks or confirms these itself and reports the end.
+			// The screen plays these or asks itself, and reports the end.
 			break;
 		default:
 			ShowMessage(_state, isExist);
@@ -213,9 +224,8 @@ public class GuidanceManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The explanation of a first-dialog step. With what it is about present, the step then waits
-	/// on the target (or ends when the screen gave none and has nothing to report); otherwise the
-	/// "nothing" message ends the guidance.
+	/// The explanation of a step. A step the screen ends itself then waits, pointing at its target
+	/// when given; any other ends with the message, as does a missing subject ("nothing" message).
 	/// </summary>
 	private void ShowMessage(GuidanceState _state, bool isExist)
 	{

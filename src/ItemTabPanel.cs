@@ -25,7 +25,6 @@ public abstract class ItemTabPanel : MonoBehaviour, ItemTabPanelChildItemDetail.
 	public Texture mBgImage;
 
 	protected UIPanelManager mPanelManager;
-	protected Camera mUiCamera;
 	protected Dictionary<DataBasis, int> mItemList;
 	protected int mSpecifiedItemId;
 	/// <summary>The scene a tab opened for one item was reached from.</summary>
@@ -42,7 +41,6 @@ public abstract class ItemTabPanel : MonoBehaviour, ItemTabPanelChildItemDetail.
 	public virtual void initialize(UIPanelManager panelManager, Camera uiCamera)
 	{
 		mPanelManager = panelManager;
-		mUiCamera = uiCamera;
 		if (mCoverFlow != null) {
 			mCoverFlow.m_Camera = uiCamera;
 		}

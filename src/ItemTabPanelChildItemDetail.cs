@@ -1,4 +1,5 @@
 using UnityEngine;
+using Network;
 
 /**
  * アイテムウィンドウ詳細用クラス

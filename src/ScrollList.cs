@@ -30,8 +30,9 @@ public class ScrollList : UIScrollList
 	}
 
 	/// <summary>
-	/// Scrolls so that the selected item is shown; animated over scrollTimeToSelected, otherwise at
-	/// once. Without a selection nothing moves.
+	/// Scrolls so that the selected item is shown. Animated, it scrolls over scrollTimeToSelected
+	/// and snaps onto the item (calling the snap delegates); otherwise it jumps there without a
+	/// snap. Without a selection nothing moves.
 	/// </summary>
 	public void SetPositionToSelectedItem(bool animated)
 	{
@@ -39,6 +40,10 @@ public class ScrollList : UIScrollList
 		if (item == null) {
 			return;
 		}
-		ScrollToItem(item.Index, animated ? scrollTimeToSelected : 0f);
+		if (animated) {
+			ScrollToItem(item.Index, scrollTimeToSelected);
+		} else {
+			ScrollListTo(Count > 1 ? (float)item.Index / (Count - 1) : 0f);
+		}
 	}
 }

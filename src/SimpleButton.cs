@@ -27,7 +27,7 @@ public class SimpleButton : MonoBehaviour
 
 	void Update()
 	{
-		if (!m_bEnable || DialogManager.Instance.IsModal) {
+		if (!m_bEnable || (DialogManager.IsExistInstance && DialogManager.Instance.IsModal)) {
 			Release();
 			return;
 		}

@@ -7,11 +7,6 @@ namespace AndroidStandIn
     public class UnityPlayer
     {
         public static readonly UnityPlayerActivity currentActivity = new UnityPlayerActivity();
-
-        public static void UnitySendMessage(string gameObject, string method, string message)
-        {
-            AndroidJavaBridge.UnitySendMessage(gameObject, method, message);
-        }
     }
 
     /// <summary>The game's activity (what UnityPlayer.currentActivity holds).</summary>

@@ -75,11 +75,6 @@ public class AutoSpriteControlBase : AutoSpriteBase, IUIObject
         changeDelegate = del;
     }
 
-    public void AddValueChangedDelegate(EZValueChangedDelegate del)
-    {
-        changeDelegate += del;
-    }
-
     protected void CallChangeDelegate()
     {
         if (changeDelegate != null) changeDelegate(this);

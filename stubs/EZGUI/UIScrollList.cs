@@ -151,11 +151,6 @@ public class UIScrollList : MonoBehaviour
         snapDelegates += del;
     }
 
-    public void RemoveItemSnappedDelegate(ItemSnappedDelegate del)
-    {
-        snapDelegates -= del;
-    }
-
     /// <summary>An item of this list was tapped: it becomes the selection and the list's target method is called by name.</summary>
     public void DidClick(IUIListObject item)
     {

@@ -208,12 +208,13 @@ namespace GameServer
         {
             int current = 0, previous = 0, next = 0;
             DateTime prevEnd = DateTime.MinValue, nextStart = DateTime.MaxValue;
-            foreach (var row in Masters.Rows(table))
+            // Rows in id order; when several are open (a cup's phases), the first is the current one.
+            foreach (var row in Masters.Rows(table).OrderBy(r => MasterData.Int(r, "id")))
             {
                 DateTime start, end;
                 if (!Date(row, out start, "start_at", "started_at", "start_date") || !Date(row, out end, "end_at", "ended_at", "end_date")) continue;
                 int id = MasterData.Int(row, "id");
-                if (start <= now && now < end) current = id;
+                if (start <= now && now < end) { if (current == 0) current = id; }
                 else if (end <= now && end > prevEnd) { previous = id; prevEnd = end; }
                 else if (start > now && start < nextStart) { next = id; nextStart = start; }
             }

@@ -170,13 +170,18 @@ namespace GameServer
                 u.club_phrases_id1 = phrases.Count > 0 ? phrases[0] : 0;
                 u.club_phrases_id2 = phrases.Count > 1 ? phrases[1] : 0;
                 u.club_phrases_id3 = phrases.Count > 2 ? phrases[2] : 0;
-                u.max_footballer_cnt = masters.Constant("MAX_FOOTBALLER_CNT", 100);
                 u.tutorial2 = new Tutorial2();
                 u.played_at = now.ToString("yyyy-MM-dd HH:mm:ss");
-                acc.Training = new Points(masters.Constant("MAX_TRAINING_POINT", 100), masters.Constant("RECOVERY_TIME_TRAINING_POINT", 180), now);
-                acc.Match = new Points(masters.Constant("MAX_MATCH_POINT", 10), masters.Constant("RECOVERY_TIME_MATCH_POINT", 600), now);
-                acc.Legend = new Points(masters.Constant("MAX_LEGEND_POINT", 5), masters.Constant("RECOVERY_TIME_LEGEND_POINT", 1800), now);
+                // Maxima come from the club level (club_levels); the client refills legend points on the match-point clock.
+                var lv = LevelRow(1);
+                acc.Training = new Points(MasterData.Int(lv, "max_training_point", 10), masters.Constant("RECOVERY_TIME_TRAINING_POINT", 600), now);
+                acc.Match = new Points(MasterData.Int(lv, "max_match_point", 10), masters.Constant("RECOVERY_TIME_MATCH_POINT", 600), now);
+                acc.Legend = new Points(masters.Constant("MAX_LEGEND_POINT", 5), masters.Constant("RECOVERY_TIME_MATCH_POINT", 600), now);
                 acc.Emblems.Add(u.emblem_id);
+                // The drills of the first rank start unlocked.
+                var drills = masters.Rows("tactical_trainings");
+                int firstRank = drills.Count > 0 ? drills.Min(r => MasterData.Int(r, "rank_id")) : 0;
+                foreach (var d in drills.Where(r => MasterData.Int(r, "rank_id") == firstRank)) acc.Tactical[MasterData.Int(d, "id")] = new[] { 1, 0 };
                 DrawStartingTeam(acc);
                 Accounts.Add(acc);
                 return acc;
@@ -210,10 +215,15 @@ namespace GameServer
                 control = MasterData.Int(pc, "control"), defense = MasterData.Int(pc, "defense"), strategy = MasterData.Int(pc, "strategy"),
                 stamina = MasterData.Int(pc, "stamina"), jump = MasterData.Int(pc, "jump"), saving = MasterData.Int(pc, "saving"),
                 skill_id1 = MasterData.Int(pc, "skill_id1"), skill_id2 = MasterData.Int(pc, "skill_id2"), skill_id3 = MasterData.Int(pc, "skill_id3"),
-                can_gift = 1,
+                can_gift = MasterData.Int(pc, "can_gift", 1),
             };
             acc.Footballers.Add(f);
             return f;
+        }
+
+        Dictionary<string, string> LevelRow(int level)
+        {
+            return masters.Rows("club_levels").FirstOrDefault(r => MasterData.Int(r, "id") == level);
         }
 
         /// <summary>Fills the derived user fields (points, level, friends, inbox) from the account before a reply.</summary>
@@ -222,25 +232,32 @@ namespace GameServer
             lock (Sync)
             {
                 User u = acc.User;
+                // Level from the total supporters and club_levels (supporter_cnt = supporters needed within that level).
+                u.supporter_cnt = acc.SupporterTotal;
+                long rest = acc.SupporterTotal;
+                int level = 1;
+                foreach (var row in masters.Rows("club_levels").OrderBy(r => MasterData.Int(r, "id")))
+                {
+                    int need = MasterData.Int(row, "supporter_cnt");
+                    level = MasterData.Int(row, "id");
+                    if (need <= 0 || rest < need) break;
+                    rest -= need;
+                }
+                u.level = Math.Max(1, level);
+                u.level_supporter_cnt = (int)rest;
+                var lv = LevelRow(u.level);
+                if (lv != null)
+                {
+                    acc.Training.Max = MasterData.Int(lv, "max_training_point", acc.Training.Max);
+                    acc.Match.Max = MasterData.Int(lv, "max_match_point", acc.Match.Max);
+                    u.max_footballer_cnt = MasterData.Int(lv, "max_footballer_cnt", u.max_footballer_cnt);
+                }
                 u.seconds_to_recover_training_point = acc.Training.Refresh(now);
                 u.training_point = acc.Training.Value; u.max_training_point = acc.Training.Max;
                 u.seconds_to_recover_match_point = acc.Match.Refresh(now);
                 u.match_point = acc.Match.Value; u.max_match_point = acc.Match.Max;
                 u.seconds_to_recover_legend_point = acc.Legend.Refresh(now);
                 u.legend_point = acc.Legend.Value; u.max_legend_point = acc.Legend.Max;
-                // Level from the total supporters and club_levels (supporter_cnt = supporters needed within that level).
-                u.supporter_cnt = acc.SupporterTotal;
-                long rest = acc.SupporterTotal;
-                int level = 1;
-                foreach (var row in masters.Rows("club_levels").OrderBy(r => MasterData.Int(r, "level", MasterData.Int(r, "id"))))
-                {
-                    int need = MasterData.Int(row, "supporter_cnt");
-                    level = MasterData.Int(row, "level", MasterData.Int(row, "id"));
-                    if (need <= 0 || rest < need) break;
-                    rest -= need;
-                }
-                u.level = Math.Max(1, level);
-                u.level_supporter_cnt = (int)rest;
                 u.friend_count = acc.Friends.Count;
                 u.friend_inviting_count = acc.Inviting.Count;
                 u.friend_invited_count = acc.Invited.Count;

@@ -70,6 +70,13 @@ public class NGUIPopupList : MonoBehaviour
             finally { current = previous; }
         }
     }
+
+    /// <summary>Same as value (what the screen shows; the host's `text` command chooses an item through it).</summary>
+    public string text
+    {
+        get { return value; }
+        set { this.value = value; }
+    }
 }
 
 public static class NGUILocalization

@@ -15,12 +15,6 @@ public class NGUITweener : MonoBehaviour
     private float mDelayLeft;
     private bool mPlaying;
 
-    /// <summary>How far the tween is, 0 (start) to 1 (end).</summary>
-    public float tweenFactor
-    {
-        get { return mFactor; }
-    }
-
     public void PlayForward()
     {
         mPlaying = true;

@@ -93,13 +93,6 @@ public class iTween : MonoBehaviour
         if (t != null) t.makePoints = delegate { Vector3 r = t.GetAngles(); return new Vector3[] { r, t.TargetVector("rotation", r, false) }; };
     }
 
-    /// <summary>Rotates by "amount" (or x/y/z) whole turns.</summary>
-    public static void RotateBy(GameObject target, Hashtable args)
-    {
-        iTween t = Launch(target, args, Kind.Rotate);
-        if (t != null) t.makePoints = delegate { Vector3 r = t.GetAngles(); return new Vector3[] { r, r + t.TargetVector("amount", Vector3.zero, false) * 360f }; };
-    }
-
     public static void FadeTo(GameObject target, Hashtable args)
     {
         iTween t = Launch(target, args, Kind.Fade);
