@@ -20,8 +20,23 @@ namespace PlayerHost
         {
             HostWorld.Reset();
             if (!s_registered) { SceneTable.Register(); s_registered = true; }
+            PointAtServer(GameServer);
             HostWorld.LoadScene(firstScene);
             HostWorld.RunFrame();
+        }
+
+        /// <summary>Points every server URL of the game at one server. Request bodies go plain: the network
+        /// keys that NetTool's encoding needs are hidden in the code and stay so.</summary>
+        public static void PointAtServer(string baseUrl)
+        {
+            if (!baseUrl.EndsWith("/")) baseUrl += "/";
+            Zalrarel.ZalrarelCore.ServerListUrl = baseUrl + "ser/getAllSerData?group=android";
+            Zalrarel.ZalrarelCore.AppleServerListUrl = baseUrl + "ser/getAllSerData?group=android1";
+            Zalrarel.ZalrarelCore.Android_Server_Url = baseUrl;
+            Zalrarel.ZalrarelCore.SERVER_URL = baseUrl;
+            Zalrarel.ZalrarelCore.PaymentQuery = baseUrl + "paynotify";
+            Zalrarel.ZalrarelCore.checkURL = baseUrl + "api/checkVersion.php";
+            Zalrarel.ZalrarelCore.isEncode = false;
         }
 
         /// <summary>Runs one command line; returns what it prints.</summary>

@@ -113,6 +113,23 @@ public class Sound : MonoBehaviour
 		GetInstance().StartBgm(name, true);
 	}
 
+	/// <summary>
+	/// The music tracks of the sound bundle in their numbered order; PlayBgm(int) plays by
+	/// position in this list.
+	/// </summary>
+	public static readonly string[] BGM_TRACKS = {
+		"02_shiai_tyu", "03_shiai_jyunbi", "04_tujyou", "05_syouri", "06_haiboku", "07_draw", "10_gatya",
+	};
+
+	/// <summary>Plays looping music by track index (BGM_TRACKS); an unknown index plays nothing.</summary>
+	public static void PlayBgm(int track)
+	{
+		if (track >= 0 && track < BGM_TRACKS.Length)
+		{
+			PlayBgm(BGM_TRACKS[track]);
+		}
+	}
+
 	/// <summary>Plays music once, without looping.</summary>
 	public static void PlayBgmOnce(string name)
 	{

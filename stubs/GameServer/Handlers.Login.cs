@@ -71,7 +71,22 @@ namespace GameServer
             o["user_id"] = acc.User.id;
             o["login_bonus"] = newDay ? 1 : 0;
             o["login_bonus_friend_point"] = friendPoint;
-            o["login_bonus_items"] = new List<object>();
+            // The day's items: login_bonus_items rows of level (login days, cycling through the levels).
+            var items = new List<object>();
+            var rows = Masters.Rows("login_bonus_items");
+            if (newDay && rows.Count > 0)
+            {
+                int levels = rows.Max(x => MasterData.Int(x, "level")), level = levels <= 0 ? 0 : (acc.TotalLoginCount - 1) % levels + 1;
+                foreach (var row in rows.Where(x => MasterData.Int(x, "level") == level).OrderBy(x => MasterData.Int(x, "id")))
+                {
+                    int item = MasterData.Int(row, "item_id"), amount = MasterData.Int(row, "amount"), footballer = MasterData.Int(row, "footballer_id");
+                    if (item > 0) { int have; acc.Items.TryGetValue(item, out have); acc.Items[item] = have + amount; }
+                    var pc = Masters.Rows("pc_footballers").FirstOrDefault(x => MasterData.Int(x, "id") == footballer);
+                    if (pc != null) World.AddFootballer(acc, pc);
+                    items.Add(new Dictionary<string, object> { { "item_id", item }, { "amount", amount }, { "footballer_id", footballer } });
+                }
+            }
+            o["login_bonus_items"] = items;
             o["blacklist_type"] = acc.BlacklistType;
             return Code.Success;
         }

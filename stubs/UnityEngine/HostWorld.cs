@@ -140,8 +140,15 @@ namespace UnityEngine
             }
             set { s_runDir = value; PlayerPrefs.Forget(); }
         }
-        public static string ResourcesDir { get { return s_resourcesDir ?? Path.Combine(AppContext.BaseDirectory, "Resources"); } set { s_resourcesDir = value; } }
-        public static string StreamingAssetsDir { get { return s_streamingDir ?? Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } set { s_streamingDir = value; } }
+        /// <summary>The output copy of src/Resources: <base>/Resources (or <base>/src/Resources, where the build keeps the source path).</summary>
+        public static string ResourcesDir { get { return s_resourcesDir ?? BesideProgram("Resources"); } set { s_resourcesDir = value; } }
+        public static string StreamingAssetsDir { get { return s_streamingDir ?? BesideProgram("StreamingAssets"); } set { s_streamingDir = value; } }
+        static string BesideProgram(string name)
+        {
+            var d = Path.Combine(AppContext.BaseDirectory, name);
+            var s = Path.Combine(AppContext.BaseDirectory, "src", name);
+            return !Directory.Exists(d) && Directory.Exists(s) ? s : d;
+        }
         internal static string Dir(string sub) { var d = Path.Combine(RunDir, sub); Directory.CreateDirectory(d); return d; }
     }
 }
