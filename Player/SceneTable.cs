@@ -1,26 +1,687 @@
 // The one table of what the stand-in knows of the game's scenes and prefabs: names → root component types.
+// Each entry comes from the scripts themselves (the class a scene's loader or Awake log names, the components
+// the scripts GetComponent/FindObjectOfType/GameObject.Find there); nothing else of a scene is known.
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using PlayerAvatar;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 namespace PlayerHost
 {
     public static class SceneTable
     {
-        /// <summary>Fills HostWorld's tables. Scene order = Application.loadedLevel index.</summary>
+        /// <summary>Every Resources path this table registers as a prefab (for checks).</summary>
+        public static readonly List<string> PrefabPaths = new List<string>();
+
+        static bool s_registered;
+
+        /// <summary>Fills HostWorld's tables (once per process; they outlive HostWorld.Reset). Scene order = Application.loadedLevel index.</summary>
         public static void Register()
         {
-            // Scenes: name → root component types (one root GameObject per type, named after it).
-            Scene("Logo", typeof(LogoScene));
+            if (s_registered) return;
+            s_registered = true;
+            // ---- start flow
+            Scene("Logo", typeof(LogoScene), typeof(UnionSDKCallBackClz), typeof(S_AppleServer));   // LogoScene loads "Initial"; the UnionSDK bridge answers the object named
+                                                                                     // UnionSDKCallBackClz; S_AppleServer survives (DontDestroyOnLoad) only while its server check runs, and
+                                                                                     // LoginScene's Start button waits until no "S_AppleServer" is left
+            Scene("Initial", typeof(InitialScene), typeof(NGUILoading));            // "InitialScene#Awake"; NGUILoading shows GameTotalDataManager.processer
+            Scene("Login", typeof(LoginScene), R("NGUILogin", typeof(NLogin)), typeof(NStart), typeof(NewsView),   // [AddComponentMenu("Scenes/LoginScene")]; LoginScene drives NLogin/NStart/NewsView.Instance
+                R("LoginScene/loginUserPolicyScrollViewWindow/UserPolicyScrollView", typeof(UIScrollList)),   // Login_UserPolicyScrollViewWindow finds it by name
+                R("NGUILogin/serverBtn/State", typeof(NGUISprite)),                  // NLogin clones serverBtn per server: its label, its "State" badge
+                (Action)(() => Find<LoginScene>().needHide = new[] { GameObject.Find("NGUILogin") }));   // LoginScene.Start shows/hides the object named "NGUILogin" among needHide
+            Scene("CharaMake", typeof(CharaMakeScene));                               // LoginScene.OnButtonClickCMake
 
-            // Prefabs: Resources path → component types of the template.
-            // Prefab("LegendMission/LegendDialog", typeof(SomeComponent));
+            // ---- GameScene labels (src/GameScene.cs)
+            Scene("Top", R("Scene State", typeof(TopScene)));                        // "TopScene#Awake"; NGUIGuess sends OnClickNews to "Scene State"
+            Scene("Tutorial2", typeof(Tutorial2Scene));                              // label only; the menu instantiates Tutorial2/Tutorial2Manager
+            Scene("Lottery", typeof(LotteryScene));                                  // "LotteryScene#Awake"
+            Scene("Daily", typeof(DailyScene));                                      // "DailyScene#Awake"
+            Scene("Gachapon", R("GachaScene", typeof(GachaScene), typeof(GachaCategoryPanel), typeof(GachaCandidatePanel),
+                typeof(GachaGachaponPanel), typeof(GachaResultPanel), typeof(GachaHistoryPanel)));   // GachaScene.Awake GetComponents its panels
+            Scene("Inbox", R("InBoxScene", typeof(InBoxScene), typeof(InBoxListPanel), typeof(InBoxHistoryListPanel),
+                typeof(InBoxSendHistoryListPanel)));                                 // InBoxScene.Awake GetComponents its panels
+            Scene("Blank", typeof(BlankScene));                                      // "BlankScene#Awake" → Team
+            Scene("Training", typeof(TrainingScene));                                // "TrainingScene#Awake"
+            Scene("League", typeof(LeagueManager), R("Locker Room Button", typeof(LockerRoom)));   // league screen; LockerRoom.leagueManager; the tutorial points at "Locker Room Button"
+            Scene("RepresentationGame", typeof(RepresentationGameScene), typeof(FD_FriendDataManager)); // "RepresentationGameScene#Awake"
+            Scene("NightRepresentationGame", typeof(NightRepresentationGameScene), typeof(FD_FriendDataManager));
+            Scene("LegendMissionScene", typeof(LegendMissionScene));                 // label == class
+            Scene("Market", typeof(NGUITransfer));                                   // NGUITransfer logs "MarketScene#Awake"
+            Scene("Shop", R("SceneState", typeof(ShopScene)));                       // "ShopScene.Awake"; status bar/VIP send SetSOLMELORPointTab to "SceneState"
+            Scene("Inventory", typeof(ItemScene));                                   // item screen (SceneJumpToShop, item id delivery)
+            Scene("FriendList", typeof(FriendScene), typeof(FD_FriendDataManager), R("GUI Camera Default", typeof(Camera))); // "FriendScene#Awake"; FD_UserDetailedInfoView finds "GUI Camera Default"
+            Scene("FriendMatchList", typeof(FriendMatchScene), typeof(FD_FriendDataManager)); // "FriendMatchScene#Awake"
+            Scene("PlayerList", typeof(PlayerListScene));
+            Scene("Barcode", typeof(BarcodeScene));                                  // "BarcodeScene#Awake"
+            Scene("Stats", typeof(TP_ChangeEmblemView), R("GUI Camera Default", typeof(Camera))); // no class of its own: Top's emblem button opens it; TP_ChangeEmblemView finds its CoverFlowList and "GUI Camera Default"
+            Scene("Option", typeof(OptionScene));                                    // "OptionScene.Awake()"
+            Scene("SelfTraining", typeof(SelfTrainingScene));
+            Scene("RepresentationFriendSelect", typeof(FriendMatchScene), typeof(CupFriendListGenerator), typeof(FD_FriendDataManager)); // no class of its own: the cup friend rows (CupFriendPanel) look for a FriendMatchScene
+            Scene("LoadMotion", typeof(LoadMotionScene));                            // "LoadMotionScene#Awake"
+            Scene("Team", typeof(TeamManager), typeof(ReturnButton), R("Game Start Button", typeof(GameStartButton)), typeof(FormationMenu),
+                typeof(ScoutButton), typeof(DeckLimit));                             // "TeamManager Awake"; the buttons FindObjectOfType(TeamManager); tutorials point at "Game Start Button"
+            Scene("PurchaseRecoveryScene", typeof(PurchaseRecoveryScene));
+            Scene("LegendMissionFriendSelect", typeof(FriendMatchScene), typeof(CupFriendListGenerator), typeof(FD_FriendDataManager)); // as RepresentationFriendSelect
+            Scene("SkillSlotScene", typeof(CMainSlotGUI), typeof(CLever), typeof(SkillSlotCamera)); // no class of its own: the slot machine GUI, lever and reel camera
+            Scene("ChallengeBlank", typeof(ChallengeBlankScene));
+            Scene("Vip", typeof(VIPScene));                                          // "VIPScene#Awake"
 
-            // Untyped Resources.Load under these path prefixes gives this asset type (default: a GameObject).
-            // Asset("GUI/Nationality/", typeof(Texture2D));
+            // ---- other scene names the scripts load
+            Scene("MiniGame", typeof(MinigameMain));                                 // SelfTrainingScene; "Minigame#Awake"
+            Scene("Config", typeof(OptionScene));                                    // legacy MainMenu's name for the option screen
+            Scene("formationTest", typeof(TeamManager), typeof(ReturnButton), typeof(GameStartButton), typeof(FormationMenu)); // legacy MainMenu's formation screen
+
+            // ---- match cut scenes (CutScene.PlayTheScene, RunningAfterGoal, StartPK, StartResultScene, PromotionScene);
+            //      CutSceneManager moves the chain on, SceneSkipButton skips it
+            Cut("CtoC_Counter", typeof(CS_CtoC_Counter));
+            Cut("CtoC_Dribble", typeof(CS_CtoC_Dribble));
+            Cut("CtoC_Middle", typeof(CS_CtoC_Middle));
+            Cut("CtoC_PostPlay", typeof(CS_CtoC_PostPlay));
+            Cut("LtoC_CutInDribble", typeof(CS_CtoC_CutInDribble));
+            foreach (var name in new[] { "CtoC_Through", "CtoL_OneTwo", "LtoC_Cross", "LtoC_EarlyCross", "LtoC_Cross_backpass",
+                "LtoL_ShortPass", "R_CornerKick", "L_FreeKick", "Goal", "PenaltyKick", "LeaguePromotion" })
+                Cut(name, typeof(CutScene));
+            foreach (var name in new[] { "Result_Win", "Result_Loss", "Result_Draw" })
+                Cut(name, typeof(CutScene));
+
+            Prefabs();
+            Assets();
         }
 
-        static void Scene(string name, params Type[] rootComponents) { HostWorld.RegisterScene(name, rootComponents); }
-        static void Prefab(string resourcePath, params Type[] components) { HostWorld.RegisterPrefab(resourcePath, components); }
+        static void Prefabs()
+        {
+            // Persistent managers (GetInstance loads them)
+            Prefab("Game/GameStateManager", typeof(GameStateManager));              // its prefab fields: status bar, menu bar, background, level-up screen
+            Prefab("Host/GameMenuBar", MenuBar);                                     // GameStateManager.prefabMenuBar
+            Prefab("GUI/DialogManager", typeof(DialogManager));                      // masks, network mark and the SystemDialog template
+            Prefab("Host/MarkNetworkAccess", root => { root.AddComponent<MeshRenderer>(); root.transform.position = new Vector3(0f, 0f, -35f); });
+                                                                                     // DialogManager.Awake wants it between the system mask (z -40) and 30 before the app mask (z 0)
+            Prefab("Network/NetworkManager", root =>
+            {
+                var nm = root.AddComponent<NetworkManager>();
+                // The key TextAssets: files beside the prefab if src/Resources has them (it has none: they stay blank).
+                nm.textKeyNetwork = Resources.Load("Network/textKeyNetwork", typeof(TextAsset)) as TextAsset;
+                nm.textKeyNetwork_dev_sta = Resources.Load("Network/textKeyNetwork_dev_sta", typeof(TextAsset)) as TextAsset;
+                nm.textKeySave = Resources.Load("Network/textKeySave", typeof(TextAsset)) as TextAsset;
+                Fill(root, new List<Component> { nm });
+            });
+
+            // Overlays and dialogs
+            Prefab("NGUI/NGUILoadTips", typeof(NGUILoadTips));
+            Prefab("NGUI/NGUIGuess", typeof(NGUIGuess));
+            Prefab("CrossOver/DownloadProgress", typeof(DownloadProgress));
+            Prefab("LegendMission/LegendDialog", typeof(LegendDialog));
+            Prefab("LegendMission/StampMove", typeof(ProgressStampMove));
+            Prefab("RepresentationGame/Player Information Window", typeof(PlayerInformationWindow));
+            Prefab("Campaign/NCampaignManager", typeof(NCampaignScene));
+            Prefab("Campaign/Campaign2Manager", typeof(Campaign2Scene));
+            Prefab("Login/UserPolicyListItem", root => { Fill(root, new List<Component> { root.AddComponent<UIListItem>() }); HostWorld.CreateObject("Label", root.transform, typeof(Label)); });
+            Prefab("GUI/TopMenuListItemChallenge", root => { Fill(root, new List<Component> { root.AddComponent<UIListItem>() }); HostWorld.CreateObject("Mask", root.transform); });
+            Prefab("Top/TP_ButtonChallenge_Rookie", typeof(UIButton));
+            Prefab("Top/TP_ButtonChallenge_Young", typeof(UIButton));
+            Prefab("Top/TP_Banner", typeof(MeshRenderer));
+
+            // Short tutorial
+            Prefab("Tutorial/CreateClub", typeof(CreateClubScene));                  // "CreateClubScene#Awake": the club-creation panels
+            Prefab("Tutorial/ShortTutorialCover", typeof(MeshRenderer));
+            Prefab("Tutorial/PushIcon", typeof(MeshRenderer));
+
+            // Challenge (Tutorial2)
+            Prefab(Tutorial2Scene.PREFAB_PATH, typeof(Tutorial2Scene),                // the challenge board; the parts Tutorial2Scene finds by name:
+                R("objectsBase/BG", typeof(MeshRenderer)), R("objectsBase/Panels", typeof(MeshRenderer)),
+                R("objectsInfo/Assistant/Image_Assistant", typeof(MeshRenderer)), R("objectsInfo/Button_Challenge", typeof(LabelButton)),
+                R("objectsInfo/Button_Close", typeof(LabelButton)), R("objectsInfo/T2_Window_Mission", typeof(MeshRenderer)),
+                R("objectsInfo/T2_Window_Awards/Img_Award2", typeof(MeshRenderer)), R("objectsInfo/T2_Window_Awards/Label_Award2", typeof(Label)),
+                R("objectsInfo/T2_Window_Awards/Label_AwardName2", typeof(Label)), R("objectsInfo/T2_Window_Awards/Label_MissionClear", typeof(Label)),
+                R("objectsInfo/T2_Window_Awards/Label_MissionComplete", typeof(Label)),
+                R("objectsNormal/Assistant/Image_Assistant", typeof(MeshRenderer)), R("objectsNormal/Buttons/Button_Close", typeof(LabelButton)),
+                R("objectsNormal/T2_Bar_Challenge", typeof(MeshRenderer)),
+                R("objectsStart/Assistant/Image_Assistant", typeof(MeshRenderer)), R("objectsStart/T2_Window_Start", typeof(MeshRenderer)),
+                R("objectsStart/TouchScreen", typeof(MeshRenderer)));
+            Prefab("Tutorial2/Button_Close", typeof(LabelButton));
+            Prefab("Tutorial2/Button_Challenge", typeof(LabelButton));
+            foreach (var set in new[] { "Tutorial2/First_Panels", "Tutorial2/Second_Panels" })
+                Prefab(set, root => { for (int i = 1; i <= 9; i++) HostWorld.CreateObject("T2_Panel" + i, root.transform, typeof(MeshRenderer)); });
+
+            // Player models
+            Prefab("Character/Prefab/Player", typeof(Animation));                    // AvatarController.PrefabList: its .animation gets the clips
+            Prefab("Character/Motion/modelMotion", typeof(Animation));               // LoadMotion: FindObjectOfType(Animation)
+        }
+
+        /// <summary>The persistent menu bar: one list item per GameScene 0..20 (the item index is the scene), each with the
+        /// "Mask" child GameMenuBar hides and shows; item 3 (Daily) also has the "Cube" it blinks. Selecting an item calls
+        /// GameMenuBar.OnListSelectGotoScene, as the prefab's list was set up.</summary>
+        static void MenuBar(GameObject root)
+        {
+            Build(root, new List<Root> { R("", typeof(GameMenuBar)) });
+            var bar = root.GetComponent<GameMenuBar>();
+            var list = bar.menuList;
+            list.scriptWithMethodToInvoke = bar;
+            list.methodToInvokeOnSelect = "OnListSelectGotoScene";
+            var items = new List<GameObject>();
+            for (var scene = GameScene.Top; scene < GameScene.MenuKind; scene++)
+            {
+                var item = HostWorld.CreateObject(scene.ToString(), list.transform, typeof(UIListItem));
+                item.GetComponent<UIListItem>().Text = scene.GetLabel();
+                HostWorld.CreateObject("Mask", item.transform, typeof(MeshRenderer));
+                if (scene == GameScene.Daily) HostWorld.CreateObject("Cube", item.transform, typeof(MeshRenderer));
+                items.Add(item);
+            }
+            SceneItems(list, items);
+        }
+
+        /// <summary>Items already under a list in the scene/prefab: EZ GUI's UIScrollList.sceneItems (added at Start) where the
+        /// stand-in has it, else added now (which a clone of a template does not keep).</summary>
+        static void SceneItems(UIScrollList list, List<GameObject> items)
+        {
+            var f = typeof(UIScrollList).GetField("sceneItems");
+            if (f != null && f.FieldType == typeof(GameObject[])) f.SetValue(list, items.ToArray());
+            else foreach (var go in items) list.AddItem(go);
+        }
+
+        static void Assets()
+        {
+            // Untyped Resources.Load whose result the scripts cast to Texture/Texture2D.
+            foreach (var prefix in new[] { "GUI/BackGround/", "GUI/Emblem/", "GUI/Nationality/", "GUI/GachaIcon/", "GUI/Position/",
+                "Top/Banner/", "Inbox/", "Help/", "Character/Textures/" })
+                Asset(prefix, typeof(Texture2D));
+        }
+
+        // ================================================================= building
+        sealed class Root { public string Name; public Type[] Types; }
+        /// <summary>A root object with a name and components; a name "a/b/c" puts it under the object a/b of the scene.</summary>
+        static Root R(string name, params Type[] types) { return new Root { Name = name, Types = types }; }
+
+        static void Cut(string name, Type cutScene)
+        {
+            Scene(name, cutScene, typeof(CutSceneManager), typeof(SceneSkipButton), R("CutSceneCamera", typeof(Camera)));   // AnimationTrigger finds "CutSceneCamera" (and the CutScene's GUICamera)
+        }
+
+        /// <summary>A scene: roots are Types (a root named after the type) or R(name, types). Every scene has a GUI camera.</summary>
+        static void Scene(string name, params object[] roots)
+        {
+            var list = new List<Root>();
+            var then = new List<Action>();
+            foreach (var r in roots)
+            {
+                if (r is Action) { then.Add((Action)r); continue; }
+                var t = r as Type;
+                list.Add(t != null ? R(t.Name, t) : (Root)r);
+                if (list[list.Count - 1].Name.IndexOf('/') < 0)
+                    foreach (var rt in list[list.Count - 1].Types) if (typeof(MonoBehaviour).IsAssignableFrom(rt) && !IsEngine(rt)) s_shared.Add(rt);
+            }
+            list.Add(R("GUI Camera", typeof(Camera)));
+            HostWorld.RegisterScene(name, () => { Build(null, list); foreach (var a in then) a(); });
+        }
+
+        /// <summary>A prefab: Types go on the prefab's root object; R("a/b", types) adds objects under it.</summary>
+        static void Prefab(string resourcePath, params object[] parts)
+        {
+            var list = new List<Root>();
+            var own = new List<Type>();
+            foreach (var p in parts) { if (p is Type) own.Add((Type)p); else list.Add((Root)p); }
+            list.Insert(0, R("", own.ToArray()));
+            Prefab(resourcePath, root => Build(root, list));
+        }
+        static T Find<T>() where T : Object { return (T)Object.FindObjectOfType(typeof(T)); }
+
+        static void Prefab(string resourcePath, Action<GameObject> build)
+        {
+            PrefabPaths.Add(resourcePath);
+            HostWorld.RegisterPrefab(resourcePath, build);
+        }
         static void Asset(string pathPrefix, Type type) { HostWorld.RegisterAssetType(pathPrefix, type); }
+
+        /// <summary>
+        /// Builds roots (on the prefab root when given) and completes what the editor would have set on them:
+        /// a field whose type is one of the roots' components gets that component; the other null fields get
+        /// placeholders (HostWorld.Wire); then placeholders of shared types are dropped, placeholders of prefab
+        /// fields become prefab templates, editor-filled arrays get their elements, known parts are added.
+        /// </summary>
+        static void Build(GameObject prefabRoot, List<Root> list)
+        {
+            var comps = new List<Component>();
+            var gos = new List<GameObject>();
+            foreach (var r in list)
+            {
+                if (r.Name.IndexOf('/') >= 0) continue;
+                var go = (object)prefabRoot != null && r.Name == "" ? prefabRoot : new GameObject(r.Name);
+                if ((object)prefabRoot != null && go != prefabRoot) go.transform.SetParent(prefabRoot.transform, false);
+                gos.Add(go);
+                foreach (var t in r.Types) comps.Add(go.AddComponent(t));
+            }
+            foreach (var go in gos) Fill(go, comps);
+            // Objects under a path ("a/b/c"): added once what they sit under has been wired.
+            foreach (var r in list)
+            {
+                int slash = r.Name.LastIndexOf('/');
+                if (slash < 0) continue;
+                var parent = Under(prefabRoot, r.Name.Substring(0, slash));
+                if ((object)parent == null) { Debug.LogError("SceneTable: no object " + r.Name.Substring(0, slash)); continue; }
+                if ((object)parent.transform.Find(r.Name.Substring(slash + 1)) != null && r.Types.Length == 0) continue;
+                var go = new GameObject(r.Name.Substring(slash + 1));
+                go.transform.SetParent(parent.transform, false);
+                foreach (var t in r.Types) comps.Add(go.AddComponent(t));
+                Fill(go, comps);
+            }
+        }
+
+        /// <summary>The object at path (from the scene's roots, or under the prefab root); missing steps below the first
+        /// are added as blank objects (a renderer, as a bare scene object has).</summary>
+        static GameObject Under(GameObject prefabRoot, string path)
+        {
+            var parts = path.Split('/');
+            var go = (object)prefabRoot == null ? HostWorld.Find(parts[0], true) : Child(prefabRoot.transform, parts[0]);
+            for (int i = 1; i < parts.Length && (object)go != null; i++)
+            {
+                var next = Child(go.transform, parts[i]);
+                if ((object)next == null) next = HostWorld.CreateObject(parts[i], go.transform, typeof(MeshRenderer));
+                go = next;
+            }
+            return go;
+        }
+        static GameObject Child(Transform t, string name) { var c = t.Find(name); return (object)c != null ? c.gameObject : null; }
+
+        static void Fill(GameObject go, List<Component> roots)
+        {
+            foreach (var c in go.GetComponents<Component>())
+            {
+                if (c is Transform || IsEngine(c.GetType())) continue;
+                Link(c, roots);
+                HostWorld.Wire(c);
+            }
+            Tidy(go, roots, 0);
+        }
+
+        static void Link(Component c, List<Component> roots)
+        {
+            foreach (var f in ObjectFields(c.GetType()))
+            {
+                if (f.FieldType.IsArray || !IsNull(f.GetValue(c))) continue;
+                foreach (var r in roots)
+                    if (r != c && f.FieldType.IsInstanceOfType(r)) { f.SetValue(c, r); break; }
+            }
+        }
+
+        static void Tidy(GameObject go, List<Component> roots, int depth)
+        {
+            if (depth > 5) return;
+            foreach (var c in go.GetComponents<Component>())
+            {
+                if (c is Transform || IsEngine(c.GetType())) continue;
+                Type[] extra;
+                if (s_companions.TryGetValue(c.GetType(), out extra)) AddParts(go, extra, roots, depth);
+                foreach (var f in ObjectFields(c.GetType()))
+                {
+                    var v = f.GetValue(c);
+                    if (f.FieldType.IsArray) { FillArray(c, f, roots, depth); continue; }
+                    if (!typeof(Object).IsAssignableFrom(f.FieldType)) { Nested(c, f.Name, v, roots, depth, 0); continue; }
+                    Type concrete;
+                    if (IsNull(v) && s_concrete.TryGetValue(c.GetType().Name + "." + f.Name, out concrete))
+                    {
+                        var go2 = HostWorld.CreateObject(f.Name, c.transform, concrete);
+                        f.SetValue(c, v = go2.GetComponent(concrete));
+                    }
+                    var placeholder = Placeholder(c, f.Name, v);
+                    if ((object)placeholder == null) continue;
+                    Component linked = null;
+                    foreach (var r in roots) if (f.FieldType.IsInstanceOfType(r)) { linked = r; break; }
+                    if ((object)linked == null && IsPrefabField(f)) { Object.DestroyImmediate(placeholder); f.SetValue(c, Template(c.GetType(), f)); }
+                    else if ((object)linked != null || IsShared(f.FieldType)) { Object.DestroyImmediate(placeholder); f.SetValue(c, linked); }
+                    else
+                    {
+                        string key = c.GetType().Name + "." + f.Name;
+                        if (s_parts.TryGetValue(key, out extra) || s_parts.TryGetValue(go.name + "." + f.Name, out extra)) AddParts(placeholder, extra, roots, depth);
+                        if (s_disabled.Contains(key)) { if (v is Behaviour) ((Behaviour)v).enabled = false; else placeholder.SetActive(false); }
+                        if (v is UIButton || v is LabelButtonWrapper) Target(c, f.Name, (MonoBehaviour)v);
+                    }
+                }
+            }
+            foreach (Transform child in go.transform) Tidy(child.gameObject, roots, depth + 1);
+        }
+
+        static void AddParts(GameObject go, Type[] types, List<Component> roots, int depth)
+        {
+            foreach (var t in types)
+            {
+                if ((object)go.GetComponent(t) != null) continue;
+                var c = go.AddComponent(t);
+                if (!IsEngine(t)) { Link(c, roots); HostWorld.Wire(c); }
+            }
+        }
+
+        static readonly Regex s_buttonName = new Regex("^(m_)?(button|btn)?_?(?<s>.*?)(Button|Btn)?$", RegexOptions.IgnoreCase);
+
+        /// <summary>An EZ GUI button the editor pointed at its owner's handler: the project names the handler after the
+        /// button field (buttonStart → OnButtonClickStart, BackButton → OnClickBackButton, buttonOk → OnButtonClickOk).</summary>
+        static void Target(Component owner, string field, MonoBehaviour button)
+        {
+            var script = button.GetType().GetField("scriptWithMethodToInvoke");
+            var method = button.GetType().GetField("methodToInvoke");
+            if (script == null || method == null || script.GetValue(button) != null) return;
+            string sfx = s_buttonName.Match(field).Groups["s"].Value;
+            if (sfx.Length == 0) return;
+            foreach (var name in new[] { "OnButtonClick" + sfx, "OnClick" + sfx, "OnClick_" + sfx, "OnClick" + sfx + "Button", "Click" + sfx + "Button" })
+                for (var t = owner.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+                    foreach (var m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (m.GetParameters().Length == 0 && string.Equals(m.Name, name, StringComparison.OrdinalIgnoreCase))
+                        {
+                            script.SetValue(button, owner);
+                            method.SetValue(button, m.Name);
+                            return;
+                        }
+        }
+
+        /// <summary>Unity-object fields inside a [Serializable] class field get placeholders too (child "field.sub").</summary>
+        static void Nested(Component owner, string path, object v, List<Component> roots, int depth, int level)
+        {
+            if (v == null || level > 2 || v is string || v.GetType().IsPrimitive || v.GetType().IsEnum) return;
+            var type = v.GetType();
+            if ((type.Attributes & TypeAttributes.Serializable) == 0 || type.Assembly != typeof(TopScene).Assembly) return;
+            foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public))
+            {
+                if (f.IsInitOnly || f.IsNotSerialized) continue;
+                var ft = f.FieldType;
+                var fv = f.GetValue(v);
+                if (!typeof(Object).IsAssignableFrom(ft)) { if (!ft.IsArray) Nested(owner, path + "." + f.Name, fv, roots, depth, level + 1); continue; }
+                if (!IsNull(fv) || ft.IsAbstract || ft == typeof(Object) || IsShared(ft)) continue;
+                var go = HostWorld.CreateObject(path + "." + f.Name, owner.transform, ft == typeof(GameObject) || ft == typeof(Transform) ? new[] { typeof(MeshRenderer) } : new[] { ft });
+                f.SetValue(v, ft == typeof(GameObject) ? (object)go : ft == typeof(Transform) ? go.transform : (object)go.GetComponent(ft));
+                Tidy(go, roots, depth + 1);
+            }
+        }
+
+        /// <summary>The placeholder child Wire made for this field, if the field holds one.</summary>
+        static GameObject Placeholder(Component owner, string name, object v)
+        {
+            GameObject go = v is Component ? ((Component)v).gameObject : v as GameObject;
+            if ((object)go == null || go.name != name || (object)go.transform.parent != owner.transform) return null;
+            return go;
+        }
+
+        /// <summary>Arrays the editor filled: a script-sized array (new X[N]) holds nulls, and an array the scripts index
+        /// with fixed numbers gets the length they use (s_arrays). Each slot gets a placeholder child "fieldN".</summary>
+        static void FillArray(Component c, FieldInfo f, List<Component> roots, int depth)
+        {
+            var a = (Array)f.GetValue(c);
+            var et = f.FieldType.GetElementType();
+            int size;
+            if ((a == null || a.Length == 0) && s_arrays.TryGetValue(c.GetType().Name + "." + f.Name, out size))
+                f.SetValue(c, a = Array.CreateInstance(et, size));
+            if (a == null || a.Length == 0) return;
+            bool unity = typeof(Object).IsAssignableFrom(et);
+            if (unity && (et.IsAbstract || et == typeof(Object) || et == typeof(Component) || IsShared(et))) return;
+            for (int i = 0; i < a.Length; i++)
+            {
+                if (!IsNull(a.GetValue(i))) continue;
+                if (!unity)
+                {
+                    if ((et.Attributes & TypeAttributes.Serializable) != 0 && et.GetConstructor(Type.EmptyTypes) != null) a.SetValue(Activator.CreateInstance(et), i);
+                    continue;
+                }
+                if (!typeof(Component).IsAssignableFrom(et) && et != typeof(GameObject))
+                {
+                    var asset = Resources.Load(f.Name + i, et);   // a blank asset of that type (Texture2D, Material, ...)
+                    if (!IsNull(asset)) a.SetValue(asset, i);
+                    continue;
+                }
+                Type[] parts;
+                var types = et == typeof(GameObject) || et == typeof(Transform) ? new[] { typeof(MeshRenderer) } : new[] { et };
+                string prefix;
+                if (!s_arrayNames.TryGetValue(c.GetType().Name + "." + f.Name, out prefix)) prefix = f.Name;
+                var go = HostWorld.CreateObject(prefix + i, c.transform, types);
+                if (s_parts.TryGetValue(c.GetType().Name + "." + f.Name, out parts)) AddParts(go, parts, roots, depth);
+                a.SetValue(et == typeof(GameObject) ? (object)go : et == typeof(Transform) ? go.transform : (object)go.GetComponent(et), i);
+                Tidy(go, roots, depth + 1);
+            }
+        }
+
+        static bool IsPrefabField(FieldInfo f)
+        {
+            var n = f.Name.ToLowerInvariant();
+            return n.Contains("prefab") || n.Contains("prafab") || s_prefabFields.ContainsKey(f.DeclaringType.Name + "." + f.Name);
+        }
+
+        static string PrefabKey(Type owner, FieldInfo f, out Type[] types)
+        {
+            string key;
+            types = null;
+            Type[] row;
+            if (f.Name == "itemPrefab" && typeof(ListGenerator).IsAssignableFrom(owner))
+            {
+                if (!s_listRows.TryGetValue(owner, out row)) row = new[] { typeof(UIListItem) };
+                // A list generator's row: a list item carrying the row panel its SetListItem reads.
+                key = row.Length == 1 && row[0] == typeof(UIListItem) ? "ListItem" : owner.Name + "Row";
+                types = typeof(UIListItem).IsAssignableFrom(row[0]) ? row : new[] { typeof(UIListItem) }.Concat(row).ToArray();
+                return key;
+            }
+            if (!s_prefabFields.TryGetValue(f.DeclaringType.Name + "." + f.Name, out key))
+                key = typeof(Component).IsAssignableFrom(f.FieldType) && f.FieldType != typeof(Transform) ? f.FieldType.Name : f.Name;
+            return key;
+        }
+
+        /// <summary>What a prefab field refers to: a template (never in the scene, never awake) that Instantiate clones.</summary>
+        static Object Template(Type owner, FieldInfo f)
+        {
+            Type[] types;
+            bool component = typeof(Component).IsAssignableFrom(f.FieldType) && f.FieldType != typeof(Transform);
+            string key = PrefabKey(owner, f, out types);
+            if (types == null && !s_templates.TryGetValue(key, out types)) types = component ? new[] { f.FieldType } : new[] { typeof(MeshRenderer) };
+            string path = "Host/" + key;
+            if (s_building.Contains(path)) return null;
+            if (!PrefabPaths.Contains(path))
+                Prefab(path, root =>
+                {
+                    s_building.Add(path);
+                    try { Build(root, new List<Root> { R("", types) }); }
+                    finally { s_building.Remove(path); }
+                });
+            var o = Resources.Load(path, typeof(GameObject)) as GameObject;
+            if ((object)o == null) return null;
+            if (f.FieldType == typeof(GameObject)) return o;
+            return f.FieldType == typeof(Transform) ? (Object)o.transform : o.GetComponent(f.FieldType);
+        }
+        static readonly HashSet<string> s_building = new HashSet<string>();
+
+        static bool IsShared(Type t)
+        {
+            foreach (var s in s_shared) if (s.IsAssignableFrom(t)) return true;
+            return false;
+        }
+        static bool IsEngine(Type t) { return t.Assembly == typeof(GameObject).Assembly && t.Namespace == "UnityEngine"; }
+        static bool IsNull(object v) { return v == null || (v is Object && (Object)v == null); }
+
+        static readonly Dictionary<Type, List<FieldInfo>> s_fields = new Dictionary<Type, List<FieldInfo>>();
+        /// <summary>Serialized instance fields (public or [SerializeField]) holding Unity objects, arrays, or [Serializable] objects.</summary>
+        static List<FieldInfo> ObjectFields(Type type)
+        {
+            List<FieldInfo> r;
+            if (s_fields.TryGetValue(type, out r)) return r;
+            r = new List<FieldInfo>();
+            for (var t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
+                    var ft = f.FieldType;
+                    if (typeof(Object).IsAssignableFrom(ft) || ft.IsArray && ft.GetArrayRank() == 1
+                        || ft.IsClass && ft != typeof(string) && (ft.Attributes & TypeAttributes.Serializable) != 0 && ft.Assembly == typeof(TopScene).Assembly)
+                        r.Add(f);
+                }
+            return s_fields[type] = r;
+        }
+
+        // ================================================================= what the editor set
+        /// <summary>Types that live across scenes (DontDestroyOnLoad singletons, the match objects), debug-only tools,
+        /// and every scene's own controller (added by Scene): a field of such a type gets no placeholder of its own.</summary>
+        static readonly HashSet<Type> s_shared = new HashSet<Type>
+        {
+            typeof(TheGame), typeof(Team), typeof(FinishPattern), typeof(Player), typeof(GameStateManager), typeof(DialogManager),
+            typeof(NetworkManager), typeof(Sound), typeof(SaveDataManager), typeof(GameTotalDataManager), typeof(ShortTutorialManager),
+            typeof(GuidanceManager), typeof(NewsView), typeof(UnionSDKCallBackClz), typeof(Android_Utils), typeof(GameMenuBar),
+            typeof(GameStatusBar), typeof(ScreenCover), typeof(AssetBundleLoader), typeof(AssetBundleDownloader), typeof(S_AppleServer),
+            typeof(FD_FriendDataManager), typeof(PlayerGenerator),
+        };
+
+        /// <summary>Prefab fields whose instances the scripts GetComponent on, or find by their clone name → template name.</summary>
+        static readonly Dictionary<string, string> s_prefabFields = new Dictionary<string, string>
+        {
+            { "TrainingScene.prefabTheGame", "TheGame" }, { "LeagueManager.theGame", "TheGame" }, { "LockerRoom.theGame", "TheGame" },
+            { "RepresentationGameScene.theGame", "TheGame" }, { "NightRepresentationGameScene.theGame", "TheGame" },
+            { "LegendMissionScene.theGame", "TheGame" }, { "FriendMatchScene.theGame", "TheGame" },
+            { "TrainingScene.prefabResultScreen", "Result Screen" }, { "TheGame.finishPatternPreafab", "FinishPattern" },
+            { "GachaGachaponPanel.mPlayerGetScenePrefab", "PlayerGetScene" },
+            { "DialogManager.prefabDialog", "SystemDialog" }, { "DialogManager.prefabScreenMask", "ScreenMask" },
+            { "DialogManager.prefabScreenMaskForDisable", "ScreenMaskForDisable" }, { "DialogManager.prefabMarkNetworkAccess", "MarkNetworkAccess" },
+            { "PlayerInformationButton.theWindow", "Player Information Window" },
+            { "ScrollListForPrefab.m_ListItemPrefab", "ListItem" },
+            { "FormationList.itemPrefab", "LabelListItem" }, { "FormationMenu.itemPrefab", "LabelListItem" },
+            { "SelfTrainingMemberList.listItem", "MemberListItem" }, { "SelectStartingLinup.listItem", "PlayerListItem" },
+            { "SelfTrainingMemberList.startingLineupsLabel", "LabelListItem" }, { "SelfTrainingMemberList.subLabel", "LabelListItem" },
+            { "SelfTrainingMemberList.reserveLabel", "LabelListItem" }, { "SelectStartingLinup.startingLineupsLabel", "LabelListItem" },
+            { "SelectStartingLinup.subLabel", "LabelListItem" }, { "SelectStartingLinup.reserveLabel", "LabelListItem" },
+        };
+        /// <summary>Template name → its components (default: the field's component type, or a blank renderer).</summary>
+        static readonly Dictionary<string, Type[]> s_templates = new Dictionary<string, Type[]>
+        {
+            { "TheGame", new[] { typeof(TheGame) } },
+            { "Result Screen", new[] { typeof(GameResultScreen) } },
+            { "PlayerGetScene", new[] { typeof(PlayerGetScene) } },
+            { "SystemDialog", new[] { typeof(SystemDialog) } },
+            { "Player Information Window", new[] { typeof(PlayerInformationWindow) } },
+            { "ListItem", new[] { typeof(UIListItem) } },
+            { "MemberListItem", new[] { typeof(UIListItem), typeof(MemberListItem) } },
+            { "PlayerListItem", new[] { typeof(UIListItem), typeof(PlayerListItem) } },
+            { "LabelListItem", new[] { typeof(LabelListItem) } },
+        };
+
+        /// <summary>List generators → the components of their row (ListGenerator.itemPrefab): what SetListItem casts or GetComponents.</summary>
+        static readonly Dictionary<Type, Type[]> s_listRows = new Dictionary<Type, Type[]>
+        {
+            { typeof(TrainingTeamMenuListGenerator), new[] { typeof(TrainingTeamMenuListItem) } },
+            { typeof(TradePlayerListGenerator), new[] { typeof(TradePlayerListPanel) } },
+            { typeof(CupFriendPlayerListGenerator), new[] { typeof(CupFriendPlayerPanel) } },
+            { typeof(NightCupMatchListGenerator), new[] { typeof(NightCupMatchPanel) } },
+            { typeof(SelectPlayerListGenerator), new[] { typeof(SelectPlayerPanel) } },
+            { typeof(NightCupRecordListGenerator), new[] { typeof(NightCupRecordPanel) } },
+            { typeof(CupRecordListGenerator), new[] { typeof(NightCupRecordPanel) } },
+            { typeof(FD_SearchListGenerator), new[] { typeof(FD_SearchPanel) } },
+            { typeof(FM_SearchListGenerator), new[] { typeof(FD_SearchPanel) } },
+            { typeof(TradePlayerFixListGenerator), new[] { typeof(TradePlayerFixListPanel) } },
+            { typeof(CupMatchListGenerator), new[] { typeof(CupMatchPanel) } },
+            { typeof(CreateCampaignListGenerator), new[] { typeof(Label) } },
+            { typeof(TradeListGenerator), new[] { typeof(TradePanel) } },
+            { typeof(FD_ActivityListGenerator), new[] { typeof(FD_HistoryPanel) } },
+            { typeof(InBoxListGenerator), new[] { typeof(InBoxListItem) } },
+            { typeof(InBoxSendHistoryListGenerator), new[] { typeof(InBoxSendHistoryListItem) } },
+            { typeof(InBoxHistoryListGenerator), new[] { typeof(InBoxHistoryListItem) } },
+            { typeof(CupGameStatusListGenerator), new[] { typeof(CupGameStatePanel) } },
+            { typeof(CupFriendListGenerator), new[] { typeof(CupFriendPanel) } },
+            { typeof(PresentPlayerListGenerator), new[] { typeof(PresentPlayerListPanel) } },
+            { typeof(FD_FriendListGenerator), new[] { typeof(FD_FriendPanel) } },
+            { typeof(FM_FriendListGenerator), new[] { typeof(FM_FriendPanel) } },
+            { typeof(PlayerListGenerator), new[] { typeof(PlayerListPanel) } },
+        };
+
+        /// <summary>Editor-filled arrays the scripts index with fixed numbers → the length they use.</summary>
+        static readonly Dictionary<string, int> s_arrays = new Dictionary<string, int>
+        {
+            { "AwardWindow.image_Award", 2 }, { "AwardWindow.avatar_Award", 2 },   // Awake: image_Award[0], [1]; one avatar per image
+            { "DailyScene.panelBtns", 5 },                        // one per DailyScene.Tabs (TASK..LOGIN)
+            { "MinigameMain.scoreObject", 4 }, { "MinigameMain.timeObject", 4 }, { "MinigameMain.timeCountTexture", 10 }, { "MinigameMain.scoreCountTexture", 10 },   // four digits (SetScoreWindow up to scoreObject[3]), ten digit textures
+            { "LegendMissionScene.pMissionName", 4 }, { "LegendMissionScene.pSkills", 3 }, { "LegendMissionScene.pTabTex", 3 },
+            { "LegendMissionScene.pTexLockAdvent", 2 },
+            { "AwardWindow.clipCamera", 1 }, { "CupAwardsWindow.clipCamera", 1 }, { "Campaign2Scene.objectPanel", 2 },
+            { "CharaMakeScene.labelBarcodeParts", 8 },            // Skin .. Break
+            { "LoadingTextControl.textTextures", 1 }, { "NDropDownList.showItems", 2 }, { "SelectPlayerPanel.buttonInfo", 2 },
+            { "TopScene.TexTop3List", 2 }, { "NCampaignScene.panelList", 9 },   // "panelList must hold at least 9 sprites"
+            { "Tutorial2Scene.objectPanel", 10 }, { "Tutorial2Scene.buttonPanel", 10 }, { "Tutorial2Scene.path_Ball", 10 },   // panels 1..9 (and 10..18 reuse 1..9)
+            { "CMainSlotGUI.m_cBlueEffectGroup", 4 }, { "CMainSlotGUI.m_fBlueEffectGroup", 4 },   // "Four is fixed here"
+        };
+
+        /// <summary>Array elements the scripts know by name → the name before the index (default: the field's name).</summary>
+        static readonly Dictionary<string, string> s_arrayNames = new Dictionary<string, string>
+        {
+            { "DailyScene.panelBtns", "" },                      // OnTabClick: Convert.ToInt32(go.name)
+        };
+
+        /// <summary>Components the scripts GetComponent on a field's object (GameObject fields, or beside a component).</summary>
+        static readonly Dictionary<string, Type[]> s_parts = new Dictionary<string, Type[]>
+        {
+            // lists whose generator the scripts GetComponent on the list object
+            { "FriendMatchScene.friendList", new[] { typeof(FM_FriendListGenerator) } }, { "FriendMatchScene.searchList", new[] { typeof(FM_SearchListGenerator) } },
+            { "FriendScene.friendList", new[] { typeof(FD_FriendListGenerator) } }, { "FriendScene.historyList", new[] { typeof(FD_ActivityListGenerator) } },
+            { "FriendScene.searchList", new[] { typeof(FD_SearchListGenerator) } },
+            { "GachaHistoryPanel.historyList", new[] { typeof(GachaPlayerListGenerator) } },
+            { "InBoxHistoryListPanel.mInBoxScrollList", new[] { typeof(InBoxHistoryListGenerator) } },
+            { "InBoxListPanel.mInBoxScrollList", new[] { typeof(InBoxListGenerator) } },
+            { "InBoxSendHistoryListPanel.mInBoxScrollList", new[] { typeof(InBoxSendHistoryListGenerator) } },
+            { "NightRepresentationGameScene.ListFriend", new[] { typeof(CupFriendPlayerListGenerator) } },
+            { "NightRepresentationGameScene.ListGame", new[] { typeof(NightCupMatchListGenerator) } },
+            { "NightRepresentationGameScene.ListGameStatus", new[] { typeof(CupGameStatusListGenerator) } },
+            { "NightRepresentationGameScene.ListMyPage", new[] { typeof(NightCupRecordListGenerator) } },
+            { "NightRepresentationGameScene.ListRank", new[] { typeof(NightCupRecordListGenerator) } },
+            { "RepresentationGameScene.ListFriend", new[] { typeof(CupFriendPlayerListGenerator) } },
+            { "RepresentationGameScene.ListGame", new[] { typeof(CupMatchListGenerator) } },
+            { "RepresentationGameScene.ListGameStatus", new[] { typeof(CupGameStatusListGenerator) } },
+            { "RepresentationGameScene.ListMyPage", new[] { typeof(CupRecordListGenerator) } },
+            { "RepresentationGameScene.ListRank", new[] { typeof(CupRecordListGenerator) } },
+            { "PlayerListScene.playerList", new[] { typeof(PlayerListGenerator) } },
+            { "PresentScene.playerList", new[] { typeof(PresentPlayerListGenerator) } },
+            { "TradeScene.friendList", new[] { typeof(TradeListGenerator) } }, { "TradeScene.playerList", new[] { typeof(TradePlayerListGenerator) } },
+            { "TradeScene.tradeList", new[] { typeof(TradePlayerFixListGenerator) } },
+            { "TP_ChangeCommentView.phraseList1", new[] { typeof(TP_PhraseListGenerator) } }, { "TP_ChangeCommentView.phraseList2", new[] { typeof(TP_PhraseListGenerator) } },
+            { "TP_ChangeCommentView.phraseList3", new[] { typeof(TP_PhraseListGenerator) } },
+            // objects the scripts GetComponent/GetComponentInChildren on
+            { "CMainSlotGUI.m_screenMask", new[] { typeof(BoxCollider), typeof(LabelButton) } },
+            { "DailyLoginTemplate.Button", new[] { typeof(NGUILabel) } },
+            { "DailyScene.panelBtns", new[] { typeof(NGUILabel) } },
+            { "GachaCandidatePanel.mAvatarCamera", new[] { typeof(GuiCameraClipController) } },
+            { "GachaResultPanel.mAvatarCamera", new[] { typeof(GuiCameraClipController) } },
+            { "ItemTabPanelChildAvatarDetail.mAvatarPreview", new[] { typeof(AvatarController) } },
+            { "ItemTabPanelChildPlayerDetail.mAvatarPreview", new[] { typeof(AvatarController) } },
+            { "LotteryScene.ButtonLottery", new[] { typeof(NGUIButton), typeof(NGUILabel) } },
+            { "LotteryScene.ButtonRefresh", new[] { typeof(NGUIButton), typeof(NGUILabel) } },
+            { "LotteryScene.panelButton1", new[] { typeof(NGUILabel), typeof(NGUISprite) } },
+            { "LotteryScene.panelButton2", new[] { typeof(NGUILabel), typeof(NGUISprite) } },
+            { "OP_FpsView.closeBtn", new[] { typeof(NGUIButton) } }, { "OP_FpsView.fps30", new[] { typeof(NGUIButton) } },
+            { "OP_FpsView.fps60", new[] { typeof(NGUIButton) } },
+            { "PlayerListItem.posLabel", new[] { typeof(PlayerPositionLabel) } },
+            { "VIPNum.num1", new[] { typeof(NGUISprite) } },
+            { "VIPScene.ButtonGift", new[] { typeof(NGUIButton) } },
+            { "NLogin.serverBtn", new[] { typeof(NGUILabel) } },
+            // keyed by the owner's object name: the Choice's list in CreateClubScene
+            { "townChoice.list", new[] { typeof(CreateClubTownListGenerator) } }, { "areaChoice.list", new[] { typeof(CreateClubAreaListGenerator) } },
+        };
+
+        /// <summary>Fields of an abstract type → the concrete class the editor put there.</summary>
+        static readonly Dictionary<string, Type> s_concrete = new Dictionary<string, Type>
+        {
+            { "ItemScene.mItemTabPanelItem", typeof(ItemTabPanelItem) }, { "ItemScene.mItemTabPanelAvatar", typeof(ItemTabPanelAvatar) },
+            { "ItemScene.mItemTabPanelEmblem", typeof(ItemTabPanelEmblem) },
+            { "TrainingScene.teamListMenu", typeof(TrainingTeamMenuListGenerator) },
+        };
+
+        /// <summary>Components the scene has switched off (objects it has hidden) until the script turns them on.</summary>
+        static readonly HashSet<string> s_disabled = new HashSet<string>
+        {
+            "TeamManager.dAndD",                                  // TeamManager enables it once the team is loaded
+            "NLogin.serverBtn",                                   // a hidden template: NLogin clones it and SetActive(true)s each copy
+        };
+
+        /// <summary>Components that use their own object's camera/renderer/animation.</summary>
+        static readonly Dictionary<Type, Type[]> s_companions = new Dictionary<Type, Type[]>
+        {
+            { typeof(PlayerInformationCamera), new[] { typeof(Camera) } },
+            { typeof(ScreenFadeInOut), new[] { typeof(MeshRenderer) } },
+            { typeof(MenuIcon), new[] { typeof(MeshRenderer) } },
+            { typeof(SelfIntroduce), new[] { typeof(MeshRenderer) } },
+            { typeof(TextRenderer), new[] { typeof(MeshRenderer) } },
+            { typeof(SpriteAnimationControl), new[] { typeof(Animation) } },
+            { typeof(NumberRenderer), new[] { typeof(Label) } },
+        };
     }
 }

@@ -118,7 +118,7 @@ namespace Zalrarel
 				Url = "http://" + Url;
 			}
 
-			return "http://" + new System.Uri(Url).Host;
+			return "http://" + new System.Uri(Url).Authority;
 		}
 	}
 }

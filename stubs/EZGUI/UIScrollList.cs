@@ -13,6 +13,9 @@ public class UIScrollList : MonoBehaviour
     public float itemSpacing;
     public Camera renderCamera;
 
+    /// <summary>Items placed under the list in the scene or prefab; added in order when the list wakes.</summary>
+    public GameObject[] sceneItems = new GameObject[0];
+
     private readonly List<IUIListObject> items = new List<IUIListObject>();
     private IUIListObject selectedItem;
     private IUIListObject snappedItem;
@@ -23,6 +26,11 @@ public class UIScrollList : MonoBehaviour
     public int Count
     {
         get { return items.Count; }
+    }
+
+    void Awake()
+    {
+        foreach (GameObject go in sceneItems) if (go != null) AddItem(go);
     }
 
     /// <summary>0 at the top of the list, 1 at the bottom.</summary>

@@ -89,9 +89,9 @@ namespace GameServer
             Port = port;
             Masters = new MasterData(dataDir);
             World = new World(Masters);
-            RegisterLogin();
-            RegisterUser();
-            RegisterBilling();
+            // Each feature's handler file has its own Register<Feature>() method.
+            foreach (var m in typeof(Server).GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic))
+                if (m.Name.StartsWith("Register") && m.GetParameters().Length == 0) m.Invoke(this, null);
         }
 
         /// <summary>Adds (or replaces) a command under api/v1/.</summary>

@@ -7,7 +7,7 @@ using System.Linq;
 namespace GameServer
 {
     /// <summary>A player's account: the user record the client sees plus what the server keeps beside it.</summary>
-    public class Account
+    public partial class Account
     {
         public string Uuid;
         public string SessionId;
@@ -94,7 +94,7 @@ namespace GameServer
         public bool Credited;
     }
 
-    public class World
+    public partial class World
     {
         public readonly object Sync = new object();
         public readonly List<Account> Accounts = new List<Account>();

@@ -78,7 +78,8 @@ namespace UnityEngine
         public static string dataPath { get { return HostWorld.Dir("data"); } }
         public static string persistentDataPath { get { return HostWorld.Dir("persistent"); } }
         public static string temporaryCachePath { get { return HostWorld.Dir("cache"); } }
-        public static string streamingAssetsPath { get { return HostWorld.StreamingAssetsDir; } }
+        /// <summary>As on Android, a URL (there jar:file://…!/assets) that WWW reads, not a file path.</summary>
+        public static string streamingAssetsPath { get { return "file://" + HostWorld.StreamingAssetsDir; } }
 
         /// <summary>No browser headless: logged and remembered for the host (HostWorld.OpenedUrls).</summary>
         public static void OpenURL(string url) { HostWorld.OpenedUrls.Add(url); Debug.Log("Application.OpenURL: " + url); }
