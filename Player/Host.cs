@@ -37,6 +37,7 @@ namespace PlayerHost
             Zalrarel.ZalrarelCore.PaymentQuery = baseUrl + "paynotify";
             Zalrarel.ZalrarelCore.checkURL = baseUrl + "api/checkVersion.php";
             Zalrarel.ZalrarelCore.isEncode = false;
+            Network.NetworkDefine.Setup();
         }
 
         /// <summary>Runs one command line; returns what it prints.</summary>
@@ -50,10 +51,10 @@ namespace PlayerHost
             switch (cmd)
             {
                 case "frames":
-                    HostWorld.RunFrames(words.Count > 1 ? int.Parse(words[1], CultureInfo.InvariantCulture) : 1);
+                    Frames(words.Count > 1 ? int.Parse(words[1], CultureInfo.InvariantCulture) : 1);
                     return "";
                 case "wait":
-                    HostWorld.RunSeconds(words.Count > 1 ? float.Parse(words[1], CultureInfo.InvariantCulture) : 1f);
+                    Frames((int)Math.Round((words.Count > 1 ? float.Parse(words[1], CultureInfo.InvariantCulture) : 1f) * 30));
                     return "";
                 case "tree":
                     return Tree(words.Count > 1 && words[1] == "active");
@@ -89,6 +90,13 @@ namespace PlayerHost
                 default:
                     return "unknown command: " + cmd + " (frames N | wait SECONDS | tree [active] | click PATH | send PATH METHOD [ARG] | text PATH VALUE | quit)";
             }
+        }
+
+        /// <summary>Frames on the game's clock, each given a millisecond of real time so that replies from the
+        /// network, which arrive on other threads, come in as they would between frames.</summary>
+        public static void Frames(int n)
+        {
+            for (int i = 0; i < n && !HostWorld.QuitRequested; i++) { HostWorld.RunFrame(); System.Threading.Thread.Sleep(1); }
         }
 
         static GameObject Target(string path) { return GameObject.Find(path); }

@@ -12,14 +12,16 @@ namespace Game.Tests
         public readonly GameServer.Server Server;
         public readonly Host Host = new Host();
         public readonly string RunDir;
+        readonly bool ownServer;
 
         public GameHarness(string runDir = null, GameServer.Server server = null)
         {
             Server = server ?? new GameServer.Server(0);
-            if (server == null) { Server.Quiet = true; Server.Start(); }
+            ownServer = server == null;
+            if (ownServer) { Server.Quiet = true; Server.Start(); }
             RunDir = runDir ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
             HostWorld.RunDir = RunDir;
-            HostWorld.EchoLog = false;
+            HostWorld.EchoLog = System.Environment.GetEnvironmentVariable("GAME_TEST_LOG") == "1";
             Host.GameServer = Server.BaseUrl + "/";
         }
 
@@ -33,13 +35,15 @@ namespace Game.Tests
             return output;
         }
 
-        /// <summary>Runs frames until the condition holds; false if it never did within maxFrames.</summary>
+        /// <summary>Runs frames (as the host paces them) until the condition holds; false if it never did within
+        /// maxFrames, or within a minute of real time while replies are still awaited.</summary>
         public bool RunUntil(Func<bool> condition, int maxFrames = 3000)
         {
-            for (int i = 0; i < maxFrames; i++)
+            var deadline = DateTime.UtcNow.AddMinutes(1);
+            for (int i = 0; i < maxFrames && DateTime.UtcNow < deadline; i++)
             {
                 if (condition()) return true;
-                HostWorld.RunFrame();
+                Host.Frames(1);
             }
             return condition();
         }
@@ -51,10 +55,26 @@ namespace Game.Tests
 
         public string Tree() { return Host.Tree(); }
 
+        /// <summary>From Logo as a player: pick the recommended server, press Start, accept the terms if they
+        /// are shown (a new player), and wait for Top.</summary>
+        public bool StartToTop()
+        {
+            Start();
+            if (!RunUntilScene("Login")) return false;
+            Run("send NGUILogin ShowList");
+            if (!RunUntil(() => NLogin.hasServer, 300)) return false;
+            Run("send LoginScene OnButtonClickStart");
+            var policy = UnityEngine.Object.FindObjectOfType(typeof(Login_UserPolicyWindow));
+            var mask = typeof(Login_UserPolicyWindow).GetField("objectScreenMask", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            RunUntil(() => Application.loadedLevelName != "Login" || (policy != null && mask.GetValue(policy) != null), 1500);
+            if (Application.loadedLevelName == "Login") Run("send LoginScene/loginUserPolicyWindow OnButtonClickAgreement");
+            return RunUntilScene("Top");
+        }
+
         public void Dispose()
         {
             HostWorld.Reset();
-            Server.Stop();
+            if (ownServer) Server.Stop();
         }
     }
 }
