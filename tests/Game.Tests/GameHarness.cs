@@ -12,7 +12,7 @@ namespace Game.Tests
         public readonly GameServer.Server Server;
         public readonly Host Host = new Host();
         public readonly string RunDir;
-        readonly bool ownServer;
+        bool ownServer;
 
         public GameHarness(string runDir = null, GameServer.Server server = null)
         {
@@ -69,6 +69,20 @@ namespace Game.Tests
             RunUntil(() => Application.loadedLevelName != "Login" || (policy != null && mask.GetValue(policy) != null), 1500);
             if (Application.loadedLevelName == "Login") Run("send LoginScene/loginUserPolicyWindow OnButtonClickAgreement");
             return RunUntilScene("Top");
+        }
+
+        /// <summary>A club past its tutorial: a new player's first start, the server's record marked as having
+        /// finished the tutorial (the test's own call), then a second start of the same player to Top.</summary>
+        public static GameHarness ClubOnTop()
+        {
+            var server = new GameServer.Server(0) { Quiet = true };
+            server.Start();
+            string runDir;
+            using (var first = new GameHarness(null, server)) { if (!first.StartToTop()) throw new Exception("first start did not reach Top"); runDir = first.RunDir; }
+            foreach (var a in server.World.Accounts) a.User.tutorial = -1;
+            var g = new GameHarness(runDir, server) { ownServer = true };
+            if (!g.StartToTop()) throw new Exception("second start did not reach Top");
+            return g;
         }
 
         public void Dispose()
