@@ -84,11 +84,13 @@ namespace PlayerHost
                     foreach (var c in go.GetComponents<Component>()) if (SetText(c, value)) n++;
                     return n > 0 ? "" : "no text field at " + words[1];
                 }
+                case "scan":   // the camera reads a barcode (EasyCodeScanner stand-in), while the game's scanner is open
+                    return EasyCodeScanner.Scan(rest) ? "" : "no scanner open";
                 case "quit":
                     HostWorld.Quit();
                     return "";
                 default:
-                    return "unknown command: " + cmd + " (frames N | wait SECONDS | tree [active] | click PATH | send PATH METHOD [ARG] | text PATH VALUE | quit)";
+                    return "unknown command: " + cmd + " (frames N | wait SECONDS | tree [active] | click PATH | send PATH METHOD [ARG] | text PATH VALUE | scan CODE | quit)";
             }
         }
 
@@ -96,7 +98,17 @@ namespace PlayerHost
         /// network, which arrive on other threads, come in as they would between frames.</summary>
         public static void Frames(int n)
         {
-            for (int i = 0; i < n && !HostWorld.QuitRequested; i++) { HostWorld.RunFrame(); System.Threading.Thread.Sleep(1); }
+            for (int i = 0; i < n && !HostWorld.QuitRequested; i++) { HostWorld.RunFrame(); System.Threading.Thread.Sleep(Awaiting() ? 20 : 1); }
+        }
+
+        static readonly FieldInfo s_network = typeof(NetworkManager).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
+        static readonly PropertyInfo s_requests = typeof(NetworkManager).GetProperty("ProcessCount", Members);
+
+        /// <summary>Whether the game's network manager waits for a reply: frames then leave it more real time.</summary>
+        static bool Awaiting()
+        {
+            var manager = s_network == null ? null : s_network.GetValue(null) as NetworkManager;
+            return manager != null && s_requests != null && (int)s_requests.GetValue(manager, null) > 0;
         }
 
         static GameObject Target(string path) { return GameObject.Find(path); }

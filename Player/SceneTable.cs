@@ -25,9 +25,10 @@ namespace PlayerHost
             if (s_registered) return;
             s_registered = true;
             // ---- start flow
-            Scene("Logo", typeof(LogoScene), typeof(UnionSDKCallBackClz), typeof(S_AppleServer));   // LogoScene loads "Initial"; the UnionSDK bridge answers the object named
+            Scene("Logo", typeof(LogoScene), typeof(UnionSDKCallBackClz), typeof(S_AppleServer), (Action)(() => Find<LogoScene>().AndroidUtil.transform.parent = null));   // LogoScene loads "Initial"; the UnionSDK bridge answers the object named
                                                                                      // UnionSDKCallBackClz; S_AppleServer survives (DontDestroyOnLoad) only while its server check runs, and
                                                                                      // LoginScene's Start button waits until no "S_AppleServer" is left
+                                                                                     // AndroidUtil is a root of its own (Android_Utils' DontDestroyOnLoad keeps only roots)
             Scene("Initial", typeof(InitialScene), typeof(NGUILoading));            // "InitialScene#Awake"; NGUILoading shows GameTotalDataManager.processer
             Scene("Login", typeof(LoginScene), R("NGUILogin", typeof(NLogin)), typeof(NStart), typeof(NewsView),   // [AddComponentMenu("Scenes/LoginScene")]; LoginScene drives NLogin/NStart/NewsView.Instance
                 R("LoginScene/loginUserPolicyScrollViewWindow/UserPolicyScrollView", typeof(UIScrollList)),   // Login_UserPolicyScrollViewWindow finds it by name
@@ -38,10 +39,19 @@ namespace PlayerHost
             // ---- GameScene labels (src/GameScene.cs)
             Scene("Top", R("Scene State", typeof(TopScene)));                        // "TopScene#Awake"; NGUIGuess sends OnClickNews to "Scene State"
             Scene("Tutorial2", typeof(Tutorial2Scene));                              // label only; the menu instantiates Tutorial2/Tutorial2Manager
-            Scene("Lottery", typeof(LotteryScene));                                  // "LotteryScene#Awake"
-            Scene("Daily", typeof(DailyScene));                                      // "DailyScene#Awake"
+            Scene("Lottery", typeof(LotteryScene), typeof(OKDialog), (Action)(() => { var l = Find<LotteryScene>(); l.itemList = Rows<LotteryItemTemplate>(l, "itemList", 18); }));   // "LotteryScene#Awake"; the wheel's 18 cells
+            Scene("Daily", typeof(DailyScene), typeof(OKDialog), (Action)(() =>                        // "DailyScene#Awake"; each tab button has its "Alert" badge; the
+            {                                                                        // buttons the tabs GetComponent on; the login tab's day rows
+                var d = Find<DailyScene>();
+                foreach (var b in d.panelBtns) HostWorld.CreateObject("Alert", b.transform, typeof(NGUISprite));
+                foreach (var b in new[] { d.tabDaily.template.Button, d.tab30Day.button, d.tabHoliday.button }) Parts(b, typeof(NGUIButton), typeof(BoxCollider), typeof(NGUISprite), typeof(NGUILabel));
+                d.tabLogin.itemList = Rows<DailyLoginTemplate>(d, "tabLogin.itemList", 4);
+                foreach (var t in d.tabLogin.itemList) Parts(t.Button.gameObject, typeof(NGUILabel));
+            }));
             Scene("Gachapon", R("GachaScene", typeof(GachaScene), typeof(GachaCategoryPanel), typeof(GachaCandidatePanel),
-                typeof(GachaGachaponPanel), typeof(GachaResultPanel), typeof(GachaHistoryPanel)));   // GachaScene.Awake GetComponents its panels
+                typeof(GachaGachaponPanel), typeof(GachaResultPanel), typeof(GachaHistoryPanel)),    // GachaScene.Awake GetComponents its panels
+                (Action)(() => { foreach (var item in Find<GachaCategoryPanel>().mCategoryItems) foreach (var n in new[] { "Description", "Description2", "Description3" })
+                    HostWorld.CreateObject(n, item.transform, typeof(Label)); }));   // a banner slot's three price/own labels (GachaCategoryPanel.setText)
             Scene("Inbox", R("InBoxScene", typeof(InBoxScene), typeof(InBoxListPanel), typeof(InBoxHistoryListPanel),
                 typeof(InBoxSendHistoryListPanel)));                                 // InBoxScene.Awake GetComponents its panels
             Scene("Blank", typeof(BlankScene));                                      // "BlankScene#Awake" → Team
@@ -50,15 +60,29 @@ namespace PlayerHost
             Scene("RepresentationGame", typeof(RepresentationGameScene), typeof(FD_FriendDataManager)); // "RepresentationGameScene#Awake"
             Scene("NightRepresentationGame", typeof(NightRepresentationGameScene), typeof(FD_FriendDataManager));
             Scene("LegendMissionScene", typeof(LegendMissionScene));                 // label == class
-            Scene("Market", typeof(NGUITransfer));                                   // NGUITransfer logs "MarketScene#Awake"
+            Scene("Market", typeof(NGUITransfer), R("NGUITransfer/info.BtnOK/label", typeof(NGUILabel)), (Action)(() => { var t = Find<NGUITransfer>(); WrapRows(t.tab1.panel, typeof(NGUIFootballerItem)); WrapRows(t.tab2.panel, typeof(OwnTemplate)); })); // NGUITransfer logs "MarketScene#Awake"; each tab clones its panel and binds the rows of its first child (a wrap content)
             Scene("Shop", R("SceneState", typeof(ShopScene)));                       // "ShopScene.Awake"; status bar/VIP send SetSOLMELORPointTab to "SceneState"
-            Scene("Inventory", typeof(ItemScene));                                   // item screen (SceneJumpToShop, item id delivery)
+            Scene("Inventory", typeof(ItemScene), (Action)(() =>                     // item screen (SceneJumpToShop, item id delivery); each tab and pane is a panel
+            {                                                                        // it BringIns by GetComponent<UIPanel>(); a tab's pane (mItemTabPanelChildActivator) is its detail view
+                var s = Find<ItemScene>();
+                foreach (var p in new ItemTabPanel[] { s.mItemTabPanelItem, s.mItemTabPanelAvatar, s.mItemTabPanelEmblem }) Parts(p.gameObject, typeof(UIPanel));
+                foreach (var p in ((ItemTabPanelAvatar)s.mItemTabPanelAvatar).GetComponentsInChildren<ItemTabPanelChild>(true)) Parts(p.gameObject, typeof(UIPanel));
+                s.mItemTabPanelItem.mItemTabPanelChildActivator = HostWorld.CreateObject("ItemDetail", s.transform, typeof(ItemTabPanelChildItemDetail), typeof(UIPanel)).GetComponent<ItemTabPanelChildItemDetail>();
+                s.mItemTabPanelAvatar.mItemTabPanelChildActivator = HostWorld.CreateObject("AvatarDetail", s.transform, typeof(ItemTabPanelChildAvatarDetail), typeof(UIPanel)).GetComponent<ItemTabPanelChildAvatarDetail>();
+                s.mItemTabPanelEmblem.mItemTabPanelChildActivator = HostWorld.CreateObject("EmblemDetail", s.transform, typeof(ItemTabPanelChildEmblemDetail), typeof(UIPanel)).GetComponent<ItemTabPanelChildEmblemDetail>();
+            }));
             Scene("FriendList", typeof(FriendScene), typeof(FD_FriendDataManager), R("GUI Camera Default", typeof(Camera))); // "FriendScene#Awake"; FD_UserDetailedInfoView finds "GUI Camera Default"
             Scene("FriendMatchList", typeof(FriendMatchScene), typeof(FD_FriendDataManager)); // "FriendMatchScene#Awake"
             Scene("PlayerList", typeof(PlayerListScene));
             Scene("Barcode", typeof(BarcodeScene));                                  // "BarcodeScene#Awake"
             Scene("Stats", typeof(TP_ChangeEmblemView), R("GUI Camera Default", typeof(Camera))); // no class of its own: Top's emblem button opens it; TP_ChangeEmblemView finds its CoverFlowList and "GUI Camera Default"
-            Scene("Option", typeof(OptionScene));                                    // "OptionScene.Awake()"
+            Scene("Option", typeof(OptionScene), (Action)(() =>                      // "OptionScene.Awake()"; its comment window's drop-downs open
+            {                                                                        // the window's phrase lists and report a pick to OnChoicePanelPhraseN
+                var v = Find<OptionScene>().changeCommentPrefab;
+                var choices = new[] { v.phraseChoice1, v.phraseChoice2, v.phraseChoice3 };
+                var lists = new[] { v.phraseList1, v.phraseList2, v.phraseList3 };
+                for (int i = 0; i < 3; i++) { choices[i].list = lists[i]; choices[i].scriptWithMethodToInvoke = v; choices[i].methodToInvokeOnChoice = "OnChoicePanelPhrase" + (i + 1); }
+            }));
             Scene("SelfTraining", typeof(SelfTrainingScene));
             Scene("RepresentationFriendSelect", typeof(FriendMatchScene), typeof(CupFriendListGenerator), typeof(FD_FriendDataManager)); // no class of its own: the cup friend rows (CupFriendPanel) look for a FriendMatchScene
             Scene("LoadMotion", typeof(LoadMotionScene));                            // "LoadMotionScene#Awake"
@@ -68,12 +92,14 @@ namespace PlayerHost
             Scene("LegendMissionFriendSelect", typeof(FriendMatchScene), typeof(CupFriendListGenerator), typeof(FD_FriendDataManager)); // as RepresentationFriendSelect
             Scene("SkillSlotScene", typeof(CMainSlotGUI), typeof(CLever), typeof(SkillSlotCamera)); // no class of its own: the slot machine GUI, lever and reel camera
             Scene("ChallengeBlank", typeof(ChallengeBlankScene));
-            Scene("Vip", typeof(VIPScene));                                          // "VIPScene#Awake"
+            Scene("Vip", typeof(VIPScene), typeof(OKDialog), (Action)(() => Parts(Find<VIPScene>().panel, typeof(NGUIGrid))));   // "VIPScene#Awake"; OKDialog: the NGUI scenes' message box; SetItems lays the gifts out on the panel's grid
 
             // ---- other scene names the scripts load
             Scene("MiniGame", typeof(MinigameMain));                                 // SelfTrainingScene; "Minigame#Awake"
             Scene("Config", typeof(OptionScene));                                    // legacy MainMenu's name for the option screen
             Scene("formationTest", typeof(TeamManager), typeof(ReturnButton), typeof(GameStartButton), typeof(FormationMenu)); // legacy MainMenu's formation screen
+            Scene("Trade", typeof(TradeScene));                                      // friend trade ("TradeScene#Awake"): no loader names it; GameScene.Trade (the menu's trade item, with the
+                                                                                     // notify_trade icon) now loads "Market", so the enum member's own name is given to this screen
 
             // ---- match cut scenes (CutScene.PlayTheScene, RunningAfterGoal, StartPK, StartResultScene, PromotionScene);
             //      CutSceneManager moves the chain on, SceneSkipButton skips it
@@ -119,6 +145,12 @@ namespace PlayerHost
             Prefab("RepresentationGame/Player Information Window", typeof(PlayerInformationWindow));
             Prefab("Campaign/NCampaignManager", typeof(NCampaignScene));
             Prefab("Campaign/Campaign2Manager", typeof(Campaign2Scene));
+            Prefab("Host/TP_ChangeCommentView", root =>                              // OptionScene.changeCommentPrefab: each phrase Choice drops down its own phrase list
+            {
+                Build(root, new List<Root> { R("", typeof(TP_ChangeCommentView)) });
+                var v = root.GetComponent<TP_ChangeCommentView>();
+                v.phraseChoice1.list = v.phraseList1; v.phraseChoice2.list = v.phraseList2; v.phraseChoice3.list = v.phraseList3;
+            });
             Prefab("Login/UserPolicyListItem", root => { Fill(root, new List<Component> { root.AddComponent<UIListItem>() }); HostWorld.CreateObject("Label", root.transform, typeof(Label)); });
             Prefab("GUI/TopMenuListItemChallenge", root => { Fill(root, new List<Component> { root.AddComponent<UIListItem>() }); HostWorld.CreateObject("Mask", root.transform); });
             Prefab("Top/TP_ButtonChallenge_Rookie", typeof(UIButton));
@@ -148,8 +180,17 @@ namespace PlayerHost
                 Prefab(set, root => { for (int i = 1; i <= 9; i++) HostWorld.CreateObject("T2_Panel" + i, root.transform, typeof(MeshRenderer)); });
 
             // Player models
-            Prefab("Character/Prefab/Player", typeof(Animation));                    // AvatarController.PrefabList: its .animation gets the clips
-            Prefab("Character/Motion/modelMotion", typeof(Animation));               // LoadMotion: FindObjectOfType(Animation)
+            Prefab("Character/Prefab/Player", Motions);                              // AvatarController.PrefabList: its .animation gets the clips
+            Prefab("Character/Motion/modelMotion", Motions);                         // LoadMotion: FindObjectOfType(Animation)
+            // The avatar models of the asset bundles (AssetBundle.Load reads this table): AvatarInfomation.Generate takes the
+            // first SkinnedMeshRenderer of each (its root bone by name), the body's seven materials (BodyPart material indices)
+            Prefab("player", root => { Motions(root); ModelPart(root, "skin", 1); });
+            foreach (var body in new[] { "body_0000", "body_0001" }) Prefab(body, root => ModelPart(root, "body", 7));
+            for (int i = 0; i < 200; i++)                                           // model_hair_0000_0199, model_head_0000_0199
+            {
+                Prefab(string.Format("hair_{0:d4}", i), root => ModelPart(root, "hair", 1));
+                Prefab(string.Format("head_{0:d4}", i), root => ModelPart(root, "head", 1));
+            }
         }
 
         /// <summary>The persistent menu bar: one list item per GameScene 0..20 (the item index is the scene), each with the
@@ -183,11 +224,28 @@ namespace PlayerHost
             else foreach (var go in items) list.AddItem(go);
         }
 
+        /// <summary>An Animation with a one-second clip for every motion the scripts name (PlayerAvatar.AnimationId labels).</summary>
+        static void Motions(GameObject root)
+        {
+            var anim = root.AddComponent<Animation>();
+            foreach (AnimationId id in Enum.GetValues(typeof(AnimationId)))
+                if (id < AnimationId.Kind) anim.AddClip(new AnimationClip { name = id.GetLabel(), length = 1f }, id.GetLabel());
+        }
+
+        static void ModelPart(GameObject root, string name, int materials)
+        {
+            var smr = HostWorld.CreateObject(name, root.transform, typeof(SkinnedMeshRenderer)).GetComponent<SkinnedMeshRenderer>();
+            smr.sharedMaterials = Enumerable.Range(0, materials).Select(i => new Material()).ToArray();
+            smr.sharedMesh = new Mesh();
+            var skeleton = root.transform.Find("root") ?? HostWorld.CreateObject("root", root.transform).transform;   // AvatarDefine.SKELETON_ROOT
+            smr.rootBone = skeleton.Find("hips") ?? HostWorld.CreateObject("hips", skeleton).transform;
+        }
+
         static void Assets()
         {
             // Untyped Resources.Load whose result the scripts cast to Texture/Texture2D.
             foreach (var prefix in new[] { "GUI/BackGround/", "GUI/Emblem/", "GUI/Nationality/", "GUI/GachaIcon/", "GUI/Position/",
-                "Top/Banner/", "Inbox/", "Help/", "Character/Textures/" })
+                "Top/Banner/", "Inbox/", "Help/", "Character/Textures/", "skin_", "hair_", "face_all_" })
                 Asset(prefix, typeof(Texture2D));
         }
 
@@ -198,7 +256,20 @@ namespace PlayerHost
 
         static void Cut(string name, Type cutScene)
         {
-            Scene(name, cutScene, typeof(CutSceneManager), typeof(SceneSkipButton), R("CutSceneCamera", typeof(Camera)));   // AnimationTrigger finds "CutSceneCamera" (and the CutScene's GUICamera)
+            Scene(name, cutScene, typeof(CutSceneManager), typeof(SceneSkipButton), R("CutSceneCamera", typeof(Camera)),   // AnimationTrigger finds "CutSceneCamera" (and the CutScene's GUICamera)
+                (Action)(() =>
+                {
+                    // The cast of a highlight is the match's players, picked by the scene's script: no placeholders
+                    var cs = Find<CutScene>();
+                    foreach (var f in new[] { "initiator", "initiatorOpponent", "lastPasser", "lastPasserOpponent", "shooter", "shooter_PK", "shooterOpponent",
+                        "theKeeper", "otherAttackerA", "otherAttackerB", "otherAttackerC", "otherDefenderA", "otherDefenderB", "otherDefenderC" })
+                    {
+                        var field = typeof(CutScene).GetField(f);
+                        var go = field.GetValue(cs) as GameObject;
+                        if ((object)go != null) Object.DestroyImmediate(go);
+                        field.SetValue(cs, null);
+                    }
+                }));
         }
 
         /// <summary>A scene: roots are Types (a root named after the type) or R(name, types). Every scene has a GUI camera.</summary>
@@ -228,6 +299,22 @@ namespace PlayerHost
             Prefab(resourcePath, root => Build(root, list));
         }
         static T Find<T>() where T : Object { return (T)Object.FindObjectOfType(typeof(T)); }
+        static void Parts(GameObject go, params Type[] types) { AddParts(go, types, new List<Component>(), 0); }
+        /// <summary>Rows an editor put in a list field: n wired children named path0.. of the owner.</summary>
+        static List<T> Rows<T>(Component owner, string path, int n) where T : Component
+        {
+            var list = new List<T>();
+            for (int i = 0; i < n; i++) { var go = HostWorld.CreateObject(path + i, owner.transform, typeof(T)); Tidy(go, new List<Component>(), 1); list.Add(go.GetComponent<T>()); }
+            return list;
+        }
+
+        /// <summary>A scroll panel whose first child is a wrap content of 4 rows carrying rowType (NGUITransfer's market lists).</summary>
+        static void WrapRows(GameObject panel, Type rowType)
+        {
+            Parts(panel, typeof(NGUIScrollView));
+            var wrap = HostWorld.CreateObject("wrap", panel.transform, typeof(NGUIWrapContent));
+            for (int i = 0; i < 4; i++) Tidy(HostWorld.CreateObject("row" + i, wrap.transform, rowType), new List<Component>(), 1);
+        }
 
         static void Prefab(string resourcePath, Action<GameObject> build)
         {
@@ -534,11 +621,13 @@ namespace PlayerHost
             { "LegendMissionScene.theGame", "TheGame" }, { "FriendMatchScene.theGame", "TheGame" },
             { "TrainingScene.prefabResultScreen", "Result Screen" }, { "TheGame.finishPatternPreafab", "FinishPattern" },
             { "GachaGachaponPanel.mPlayerGetScenePrefab", "PlayerGetScene" },
+            { "BarcodeScene.prefabEffectGetFootballer", "PlayerGetScene" },
             { "DialogManager.prefabDialog", "SystemDialog" }, { "DialogManager.prefabScreenMask", "ScreenMask" },
             { "DialogManager.prefabScreenMaskForDisable", "ScreenMaskForDisable" }, { "DialogManager.prefabMarkNetworkAccess", "MarkNetworkAccess" },
             { "PlayerInformationButton.theWindow", "Player Information Window" },
             { "ScrollListForPrefab.m_ListItemPrefab", "ListItem" },
-            { "FormationList.itemPrefab", "LabelListItem" }, { "FormationMenu.itemPrefab", "LabelListItem" },
+            { "CoverFlowList.m_ListItemPrefab", "CoverFlowListItem" },   // shop, emblem lists: SetItem(typeof(CoverFlowListItem)) GetComponents it on each clone
+            { "FormationList.itemPrefab", "LabelListItem" }, { "FormationList.topLabel", "LabelListItem" }, { "FormationMenu.itemPrefab", "LabelListItem" },
             { "SelfTrainingMemberList.listItem", "MemberListItem" }, { "SelectStartingLinup.listItem", "PlayerListItem" },
             { "SelfTrainingMemberList.startingLineupsLabel", "LabelListItem" }, { "SelfTrainingMemberList.subLabel", "LabelListItem" },
             { "SelfTrainingMemberList.reserveLabel", "LabelListItem" }, { "SelectStartingLinup.startingLineupsLabel", "LabelListItem" },
@@ -553,6 +642,7 @@ namespace PlayerHost
             { "SystemDialog", new[] { typeof(SystemDialog) } },
             { "Player Information Window", new[] { typeof(PlayerInformationWindow) } },
             { "ListItem", new[] { typeof(UIListItem) } },
+            { "CoverFlowListItem", new[] { typeof(CoverFlowListItem) } },
             { "MemberListItem", new[] { typeof(UIListItem), typeof(MemberListItem) } },
             { "PlayerListItem", new[] { typeof(UIListItem), typeof(PlayerListItem) } },
             { "LabelListItem", new[] { typeof(LabelListItem) } },
@@ -593,9 +683,13 @@ namespace PlayerHost
             { "DailyScene.panelBtns", 5 },                        // one per DailyScene.Tabs (TASK..LOGIN)
             { "MinigameMain.scoreObject", 4 }, { "MinigameMain.timeObject", 4 }, { "MinigameMain.timeCountTexture", 10 }, { "MinigameMain.scoreCountTexture", 10 },   // four digits (SetScoreWindow up to scoreObject[3]), ten digit textures
             { "LegendMissionScene.pMissionName", 4 }, { "LegendMissionScene.pSkills", 3 }, { "LegendMissionScene.pTabTex", 3 },
-            { "LegendMissionScene.pTexLockAdvent", 2 },
-            { "AwardWindow.clipCamera", 1 }, { "CupAwardsWindow.clipCamera", 1 }, { "Campaign2Scene.objectPanel", 2 },
+            { "LegendMissionScene.pTexLockAdvent", 2 }, { "LegendMissionScene.pStamp", 5 },   // five stage stamps
+            { "AwardWindow.clipCamera", 2 }, { "AwardWindow.label_Name", 2 }, { "AwardWindow.image_Position", 2 }, { "AwardWindow.posStar", 7 }, { "CupAwardsWindow.clipCamera", 2 }, { "CupAwardsWindow.image_Award", 2 }, { "CupAwardsWindow.image_Position", 2 }, { "CupAwardsWindow.avatar_Award", 2 }, { "CupAwardsWindow.label_Name", 2 }, { "CupAwardsWindow.posStar", 2 },
+            { "NightCupAwardsWindow.clipCamera", 2 }, { "NightCupAwardsWindow.image_Award", 2 }, { "NightCupAwardsWindow.image_Position", 2 }, { "NightCupAwardsWindow.avatar_Award", 2 }, { "NightCupAwardsWindow.label_Name", 2 }, { "NightCupAwardsWindow.posStar", 2 }, { "Campaign2Scene.objectPanel", 2 },   // cup award windows: left and right slots
+            { "SelfTrainingScene.buttons", 3 }, { "SelfTrainingScene.windows", 3 }, { "SelfTrainingScene.m_objStars", 8 },   // PANEL_TYPE; eight stars
+            { "GameResultScreenListItem.viewName", 2 }, { "GameResultScreenListItem.viewValue", 2 },   // LEFT, RIGHT
             { "CharaMakeScene.labelBarcodeParts", 8 },            // Skin .. Break
+            { "BarcodeScene.labelSkill", 3 }, { "BarcodeScene.imageParamRarities", 7 },   // skill slots (SKILL_COUNT); stars up to the top rarity
             { "LoadingTextControl.textTextures", 1 }, { "NDropDownList.showItems", 2 }, { "SelectPlayerPanel.buttonInfo", 2 },
             { "TopScene.TexTop3List", 2 }, { "NCampaignScene.panelList", 9 },   // "panelList must hold at least 9 sprites"
             { "Tutorial2Scene.objectPanel", 10 }, { "Tutorial2Scene.buttonPanel", 10 }, { "Tutorial2Scene.path_Ball", 10 },   // panels 1..9 (and 10..18 reuse 1..9)
@@ -635,12 +729,16 @@ namespace PlayerHost
             { "TradeScene.tradeList", new[] { typeof(TradePlayerFixListGenerator) } },
             { "TP_ChangeCommentView.phraseList1", new[] { typeof(TP_PhraseListGenerator) } }, { "TP_ChangeCommentView.phraseList2", new[] { typeof(TP_PhraseListGenerator) } },
             { "TP_ChangeCommentView.phraseList3", new[] { typeof(TP_PhraseListGenerator) } },
+            { "OP_HelpView.HelpMenuList", new[] { typeof(OP_HelpMenuListGenerator) } }, { "OP_HelpView.HelpList", new[] { typeof(OP_HelpListGenerator) } },
             // objects the scripts GetComponent/GetComponentInChildren on
             { "CMainSlotGUI.m_screenMask", new[] { typeof(BoxCollider), typeof(LabelButton) } },
             { "DailyLoginTemplate.Button", new[] { typeof(NGUILabel) } },
             { "DailyScene.panelBtns", new[] { typeof(NGUILabel) } },
             { "GachaCandidatePanel.mAvatarCamera", new[] { typeof(GuiCameraClipController) } },
             { "GachaResultPanel.mAvatarCamera", new[] { typeof(GuiCameraClipController) } },
+            { "GachaCategoryPanel.mBanner", new[] { typeof(UIButton) } }, { "GachaCategoryPanel.mBanner_S", new[] { typeof(UIButton) } },   // each banner is a button onClick_Category0N
+            { "GachaCandidatePanel.mLeftAvatarTrans", new[] { typeof(AvatarController) } }, { "GachaCandidatePanel.mRightAvatarTrans", new[] { typeof(AvatarController) } },
+            { "GachaResultPanel.mLeftAvatarTrans", new[] { typeof(AvatarController) } }, { "GachaResultPanel.mRightAvatarTrans", new[] { typeof(AvatarController) } },
             { "ItemTabPanelChildAvatarDetail.mAvatarPreview", new[] { typeof(AvatarController) } },
             { "ItemTabPanelChildPlayerDetail.mAvatarPreview", new[] { typeof(AvatarController) } },
             { "LotteryScene.ButtonLottery", new[] { typeof(NGUIButton), typeof(NGUILabel) } },
@@ -650,6 +748,7 @@ namespace PlayerHost
             { "OP_FpsView.closeBtn", new[] { typeof(NGUIButton) } }, { "OP_FpsView.fps30", new[] { typeof(NGUIButton) } },
             { "OP_FpsView.fps60", new[] { typeof(NGUIButton) } },
             { "PlayerListItem.posLabel", new[] { typeof(PlayerPositionLabel) } },
+            { "SelfTrainingScene.m_objProgressBar", new[] { typeof(ProgressMeter) } },
             { "VIPNum.num1", new[] { typeof(NGUISprite) } },
             { "VIPScene.ButtonGift", new[] { typeof(NGUIButton) } },
             { "NLogin.serverBtn", new[] { typeof(NGUILabel) } },
@@ -676,12 +775,15 @@ namespace PlayerHost
         static readonly Dictionary<Type, Type[]> s_companions = new Dictionary<Type, Type[]>
         {
             { typeof(PlayerInformationCamera), new[] { typeof(Camera) } },
+            { typeof(PlayerParameterTextLabel), new[] { typeof(Label) } }, { typeof(PlayerNameLabel), new[] { typeof(Label) } },   // the player windows' labels
+            { typeof(PlayerParameterRenderer), new[] { typeof(Label) } },
             { typeof(ScreenFadeInOut), new[] { typeof(MeshRenderer) } },
             { typeof(MenuIcon), new[] { typeof(MeshRenderer) } },
             { typeof(SelfIntroduce), new[] { typeof(MeshRenderer) } },
             { typeof(TextRenderer), new[] { typeof(MeshRenderer) } },
             { typeof(SpriteAnimationControl), new[] { typeof(Animation) } },
             { typeof(NumberRenderer), new[] { typeof(Label) } },
+            { typeof(LabelButton), new[] { typeof(MeshRenderer) } },   // LabelButton.SetVisible switches its own renderer
         };
     }
 }

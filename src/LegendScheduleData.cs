@@ -47,6 +47,7 @@ public class LegendScheduleData : ScheduleDataBasis
 	/// </summary>
 	public override void AfterSetup()
 	{
+		if (UniformSetDataManager.Count == 0) UniformSetDataManager.Instance.Load();   // Top frees the table
 		UniformSetData set = UniformSetDataManager.Get(uniform_set_id);
 		field_uniform = (UniformAvatarInfomation)set.field_uniform.Clone();
 		keeper_uniform = (UniformAvatarInfomation)set.keeper_uniform.Clone();

@@ -51,6 +51,7 @@ public class NpcClubData : DataBasis
 	private void SetupUniform()
 	{
 		if (fieldUniform == null) {
+			if (UniformSetDataManager.Count == 0) UniformSetDataManager.Instance.Load();   // Top frees the table
 			UniformSetData set = UniformSetDataManager.Get(uniform_set_id);
 			fieldUniform = (UniformAvatarInfomation)set.field_uniform.Clone();
 			keeperUniform = (UniformAvatarInfomation)set.keeper_uniform.Clone();

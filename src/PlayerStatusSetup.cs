@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Pane for spending a footballer's bonus points on his stats. AddPoint/SubPoint move one point
-/// between the pool (bonus_point) and a stat; Decide adds the points to the footballer's growth
-/// (OwnedFootballerData.kick ...), recomputes dynamicData and ends; Cancel ends without change.
+/// between the pool (bonus_point) and a stat; Decide saves the points to the footballer's growth
+/// (assign_bonus_points; the reply's values are copied in) and ends; Cancel ends without change.
 /// Ending calls methodToInvoke on scriptWithMethodToInvoke (the window that opened the pane).
 /// Stat order: kick, heading, speed, toughness, finish, assist, control, defense, strategy,
 /// stamina for field players; jump, defense, saving, toughness, stamina for keepers.
@@ -58,22 +58,30 @@ public class PlayerStatusSetup : MonoBehaviour
 		UpdateSelectPlayer(player);
 	}
 
+	/// <summary>Sends the placed points (assign_bonus_points); the server's footballer replaces the cached one, then the pane ends.</summary>
 	public void OnClickDecide()
 	{
-		if (player != null)
+		if (player == null || rest == player.bonus_point)
 		{
-			for (int i = 0; i < stats.Length; i++)
-			{
-				System.Reflection.FieldInfo field = typeof(OwnedFootballerData).GetField(stats[i]);
-				field.SetValue(player, (int)field.GetValue(player) + added[i]);
-			}
-			player.bonus_point = rest;
-			if (player.dynamicData != null && player.commonData != null)
-			{
-				player.dynamicData.Setup(player);
-			}
+			End();
+			return;
 		}
-		End();
+		System.Collections.Generic.Dictionary<string, int> points = new System.Collections.Generic.Dictionary<string, int>();
+		for (int i = 0; i < stats.Length; i++)
+		{
+			points[stats[i]] = added[i];
+		}
+		new Network.MessageAssignBonusPoints(delegate(Network.Message message)
+		{
+			Network.MessageAssignBonusPoints m = (Network.MessageAssignBonusPoints)message;
+			if (!m.IsSuccess)
+			{
+				return false;
+			}
+			player.ParamCopyFrom(m.OwnedFootballer);
+			End();
+			return true;
+		}, player.id, points).Send();
 	}
 
 	public void OnClickCancel()

@@ -208,14 +208,23 @@ public class ShortTutorialManager : MonoBehaviour
 		int index = System.Array.IndexOf(STEPS, state);
 		if (index < 0 || index + 1 >= STEPS.Length) {
 			userData.SetShortTutorialCompletion();
-			new MessageSaveUser(null, userData).Send();
+			StartCoroutine(SaveUser(userData));
 			GameStateManager.GotoScene(GameScene.Top, true);
 			return;
 		}
 		ShortTutorialState next = STEPS[index + 1];
 		userData.SetShortTutorial(next);
-		new MessageSaveUser(null, userData).Send();
+		StartCoroutine(SaveUser(userData));
 		RunStep(next, true);
+	}
+
+	/// <summary>NetworkManager takes one request at a time: a save asked for during another request waits for it.</summary>
+	private IEnumerator SaveUser(UserData userData)
+	{
+		while (DialogManager.Instance.IsNetworkAccess) {
+			yield return null;
+		}
+		new MessageSaveUser(null, userData).Send();
 	}
 
 	/// <summary>entered is true when the state has just been reached, false when it is resumed.</summary>

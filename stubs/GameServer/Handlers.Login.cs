@@ -65,6 +65,7 @@ namespace GameServer
             acc.User.played_at = r.Now.ToString("yyyy-MM-dd HH:mm:ss");
             string token = r.Str("device_token");
             if (!string.IsNullOrEmpty(token)) acc.User.device_token = token;
+            acc.DeviceModel = r.Str("device_model");
             int friendPoint = newDay ? Masters.Constant("LOGIN_BONUS_FRIEND_POINT", 0) : 0;
             acc.User.greeting_point += friendPoint;
             o["session_id"] = World.NewSession(acc);

@@ -66,8 +66,8 @@ namespace GameServer
                 o["keeper_uniform_items"] = a.User.keeper_uniform_items;
                 return Code.Success;
             });
-            // No barcode footballer exists until one is created, so only known ids could be listed.
-            Add("get_barcode_footballers", (r, o) => { o["barcode_footballers"] = new Dictionary<string, object>(); return Code.Success; });
+            // The barcode footballers of the listed ids (made by create_barcode_footballer).
+            Add("get_barcode_footballers", (r, o) => { o["barcode_footballers"] = World.BarcodeRecords(r.Str("ids")); return Code.Success; });
             Add("get_tactical_training_states", (r, o) =>
             {
                 o["user_tactical_training_states"] = r.Account.Tactical.ToDictionary(kv => kv.Key.ToString(), kv => (object)new Dictionary<string, object>
@@ -96,10 +96,10 @@ namespace GameServer
                 o["previous_legend_schedule_id"] = s[1];
                 o["next_legend_schedule_id"] = s[2];
                 // Results exist only for schedules the user took part in; legend matches are not played yet.
-                o["legend_circle_result"] = null;
-                o["legend_mission_result"] = null;
-                o["previous_legend_circle_result"] = null;
-                o["previous_legend_mission_result"] = null;
+                o["legend_circle_result"] = LegendResults(r.Account, s[0], true);
+                o["legend_mission_result"] = LegendResults(r.Account, s[0], false);
+                o["previous_legend_circle_result"] = LegendResults(r.Account, s[1], true);
+                o["previous_legend_mission_result"] = LegendResults(r.Account, s[1], false);
                 return Code.Success;
             });
             Add("get_user_item_stacks", (r, o) =>
@@ -165,6 +165,7 @@ namespace GameServer
             u.notified_cup_schedule_id = from.notified_cup_schedule_id;
             if (from.nickname != null) u.nickname = from.nickname;
             u.user_nickname_id = from.user_nickname_id;
+            if (r.Account.Emblems.Contains(from.emblem_id)) u.emblem_id = from.emblem_id;   // only an emblem the club owns
             return Code.Success;
         }
 
@@ -185,9 +186,9 @@ namespace GameServer
             int[] s = Schedule(kind + "_schedules", r.Now);
             HashSet<int> entries = kind == "cup" ? a.CupEntries : a.NightCupEntries;
             o["current_" + kind + "_schedule_id"] = s[0];
-            o["current_" + kind + "_result"] = null;
+            o["current_" + kind + "_result"] = CupResultFor(a, kind, s[0]);
             o["previous_" + kind + "_schedule_id"] = s[1];
-            o["previous_" + kind + "_result"] = null;
+            o["previous_" + kind + "_result"] = CupResultFor(a, kind, s[1]);
             o["next_" + kind + "_schedule_id"] = s[2];
             // Rank by supporters within the user's league, and within that league and hometown.
             User me = World.Refresh(a, r.Now);

@@ -166,7 +166,7 @@ namespace GameServer
                 u.level = 1;
                 var leagues = masters.Rows("leagues");
                 u.league_id = leagues.Count > 0 ? leagues.Min(r => MasterData.Int(r, "id")) : 1;
-                var phrases = masters.Rows("club_phrases").Select(r => MasterData.Int(r, "id")).Take(3).ToList();
+                var phrases = masters.Rows("club_phrases").GroupBy(r => MasterData.Int(r, "category")).OrderBy(c => c.Key).Select(c => MasterData.Int(c.First(), "id")).Take(3).ToList();   // one opening, middle and closing phrase
                 u.club_phrases_id1 = phrases.Count > 0 ? phrases[0] : 0;
                 u.club_phrases_id2 = phrases.Count > 1 ? phrases[1] : 0;
                 u.club_phrases_id3 = phrases.Count > 2 ? phrases[2] : 0;
@@ -182,6 +182,7 @@ namespace GameServer
                 var drills = masters.Rows("tactical_trainings");
                 int firstRank = drills.Count > 0 ? drills.Min(r => MasterData.Int(r, "rank_id")) : 0;
                 foreach (var d in drills.Where(r => MasterData.Int(r, "rank_id") == firstRank)) acc.Tactical[MasterData.Int(d, "id")] = new[] { 1, 0 };
+                u.tactical_training_id = drills.Count > 0 ? drills.Min(r => MasterData.Int(r, "id")) : 0;   // the drill Training shows first
                 DrawStartingTeam(acc);
                 Accounts.Add(acc);
                 return acc;
@@ -209,11 +210,8 @@ namespace GameServer
         {
             var f = new Footballer
             {
+                // The stats of an owned footballer are its growth over the master's (0 when new): the client adds the two.
                 id = nextFootballerId++, user_id = acc.User.id, footballer_type = 1, footballer_id = MasterData.Int(pc, "id"), level = 1,
-                kick = MasterData.Int(pc, "kick"), heading = MasterData.Int(pc, "heading"), speed = MasterData.Int(pc, "speed"),
-                toughness = MasterData.Int(pc, "toughness"), finish = MasterData.Int(pc, "finish"), assist = MasterData.Int(pc, "assist"),
-                control = MasterData.Int(pc, "control"), defense = MasterData.Int(pc, "defense"), strategy = MasterData.Int(pc, "strategy"),
-                stamina = MasterData.Int(pc, "stamina"), jump = MasterData.Int(pc, "jump"), saving = MasterData.Int(pc, "saving"),
                 skill_id1 = MasterData.Int(pc, "skill_id1"), skill_id2 = MasterData.Int(pc, "skill_id2"), skill_id3 = MasterData.Int(pc, "skill_id3"),
                 can_gift = MasterData.Int(pc, "can_gift", 1),
             };

@@ -291,6 +291,18 @@ namespace UnityEngine
     public class Animation : Behaviour, IEnumerable
     {
         readonly List<AnimationState> m_states = new List<AnimationState>();
+        // The clips and their names are what Instantiate copies; the states are rebuilt from them in a copy.
+        [SerializeField] List<AnimationClip> m_Clips = new List<AnimationClip>();
+        [SerializeField] List<string> m_ClipNames = new List<string>();
+        List<AnimationState> S
+        {
+            get
+            {
+                if (m_states.Count != m_ClipNames.Count)
+                { m_states.Clear(); for (int i = 0; i < m_ClipNames.Count; i++) m_states.Add(new AnimationState { m_owner = this, clip = m_Clips[i], name = m_ClipNames[i] }); }
+                return m_states;
+            }
+        }
         [SerializeField] AnimationClip m_Animation;
         [SerializeField] bool m_PlayAutomatically = true;
         public WrapMode wrapMode { get; set; }
@@ -299,22 +311,27 @@ namespace UnityEngine
         public AnimationState this[string name] { get { return State(name, false); } }
         AnimationState State(string name, bool create)
         {
-            foreach (var s in m_states) if (s.name == name) return s;
+            foreach (var s in S) if (s.name == name) return s;
             if (!create) return null;
             var c = new AnimationClip(); c.name = name;
             AddClip(c, name);
-            return m_states[m_states.Count - 1];
+            return S[S.Count - 1];
         }
         public void AddClip(AnimationClip clip, string newName)
         {
             RemoveClip(newName);
-            m_states.Add(new AnimationState { m_owner = this, clip = clip, name = newName });
+            S.Add(new AnimationState { m_owner = this, clip = clip, name = newName });
+            m_Clips.Add(clip); m_ClipNames.Add(newName);
             if ((object)m_Animation == null) m_Animation = clip;
         }
-        public void RemoveClip(string clipName) { m_states.RemoveAll(s => s.name == clipName); }
+        public void RemoveClip(string clipName)
+        {
+            S.RemoveAll(s => s.name == clipName);
+            for (int i = m_ClipNames.Count - 1; i >= 0; i--) if (m_ClipNames[i] == clipName) { m_ClipNames.RemoveAt(i); m_Clips.RemoveAt(i); }
+        }
         public AnimationClip GetClip(string name) { var s = State(name, false); return s == null ? null : s.clip; }
-        public int GetClipCount() { return m_states.Count; }
-        public bool isPlaying { get { foreach (var s in m_states) if (s.playing) return true; return false; } }
+        public int GetClipCount() { return S.Count; }
+        public bool isPlaying { get { foreach (var s in S) if (s.playing) return true; return false; } }
         public bool IsPlaying(string name) { var s = State(name, false); return s != null && s.playing; }
         public bool Play() { return Play(PlayMode.StopSameLayer); }
         public bool Play(PlayMode mode) { return (object)m_Animation != null && Play(m_Animation.name, mode); }
@@ -323,7 +340,7 @@ namespace UnityEngine
         {
             var s = State(animation, false);
             if (s == null) return false;
-            foreach (var o in m_states) if (o != s && (mode == PlayMode.StopAll || o.layer == s.layer)) o.enabled = false;
+            foreach (var o in S) if (o != s && (mode == PlayMode.StopAll || o.layer == s.layer)) o.enabled = false;
             s.enabled = true; s.m_startTime = Time.time;
             return true;
         }
@@ -331,10 +348,10 @@ namespace UnityEngine
         public void CrossFade(string animation, float fadeLength) { Play(animation, PlayMode.StopSameLayer); }
         public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
         public void Blend(string animation) { var s = State(animation, false); if (s != null) { s.enabled = true; s.m_startTime = Time.time; } }
-        public void Stop() { foreach (var s in m_states) s.enabled = false; }
+        public void Stop() { foreach (var s in S) s.enabled = false; }
         public void Stop(string name) { var s = State(name, false); if (s != null) s.enabled = false; }
         public void Sample() { }
-        public IEnumerator GetEnumerator() { return m_states.ToArray().GetEnumerator(); }
+        public IEnumerator GetEnumerator() { return S.ToArray().GetEnumerator(); }
     }
 
     public class ParticleEmitter : Component

@@ -413,6 +413,8 @@ namespace UnityEngine
                 RunCoroutines(true);
                 RunDestroys();
                 RunLoad();
+                // What the new scene's Awake destroyed is gone before the next frame, as in Unity.
+                RunDestroys();
             }
             finally { s_inFrame = false; }
         }

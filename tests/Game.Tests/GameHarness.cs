@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using PlayerHost;
 using UnityEngine;
 
@@ -16,6 +19,7 @@ namespace Game.Tests
 
         public GameHarness(string runDir = null, GameServer.Server server = null)
         {
+            FreshStatics();
             Server = server ?? new GameServer.Server(0);
             ownServer = server == null;
             if (ownServer) { Server.Quiet = true; Server.Start(); }
@@ -83,6 +87,46 @@ namespace Game.Tests
             var g = new GameHarness(runDir, server) { ownServer = true };
             if (!g.StartToTop()) throw new Exception("second start did not reach Top");
             return g;
+        }
+
+        static List<KeyValuePair<FieldInfo, object>> s_statics;
+
+        /// <summary>The game's static state as a new process has it: the scripts keep singletons, flags and event
+        /// handlers in statics, which outlive the engine's world between tests. Objects of the old world and
+        /// handlers bound to them go; values go back to what they were when first seen.</summary>
+        static void FreshStatics()
+        {
+            bool first = s_statics == null;
+            if (first)
+            {
+                s_statics = new List<KeyValuePair<FieldInfo, object>>();
+                foreach (var t in typeof(GameStateManager).Assembly.GetTypes())
+                {
+                    if (t.ContainsGenericParameters) continue;
+                    foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    {
+                        if (f.IsLiteral || f.IsInitOnly) continue;
+                        try
+                        {
+                            object v = f.GetValue(null);
+                            var ft = f.FieldType;
+                            // Values, texts, handlers, objects, and whatever the process starts without; a collection
+                            // it starts with keeps its contents.
+                            if (v == null || ft.IsValueType || ft == typeof(string) || typeof(Delegate).IsAssignableFrom(ft) || v is UnityEngine.Object)
+                                s_statics.Add(new KeyValuePair<FieldInfo, object>(f, v));
+                        }
+                        catch (Exception) { }
+                    }
+                }
+            }
+            foreach (var kv in s_statics)
+            {
+                object v = kv.Value;
+                if (v is UnityEngine.Object) v = null;
+                var d = v as Delegate;
+                if (d != null && d.GetInvocationList().Any(h => h.Target != null)) v = null;
+                try { kv.Key.SetValue(null, v); } catch (Exception) { }
+            }
         }
 
         public void Dispose()

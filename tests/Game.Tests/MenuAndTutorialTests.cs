@@ -1,38 +1,128 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
-    public class MenuAndTutorialTests
+    // Issue 7: the menu bar's choice of scene (GameMenuBar.OnListSelectGotoScene → GameStateManager.GotoSceneFromMenuBar,
+    // with the L_*_LOCK texts of the server's master data) and the short tutorial as the scenes drive it
+    // (ShortTutorialManager from TopScene, GachaScene and CreateClubScene; the state saved on the server).
+    public class MenuAndTutorialTests : IDisposable
     {
-        [Fact]
-        public void Probe()
+        const string Menu = "GameMenuBar(Clone)/menuList/";
+        readonly GameServer.Server server = new GameServer.Server(0) { Quiet = true };
+
+        public MenuAndTutorialTests() { server.Start(); }
+        public void Dispose() { server.Stop(); }
+
+        GameServer.User User { get { return server.World.Accounts.Single().User; } }
+        static int Saved(ShortTutorialState state) { return (int)state << 16; }
+
+        // "1" in an L_*_LOCK row of the served texts locks that place (before the first start, so every start loads it).
+        void Lock(params string[] keys)
         {
-            var log = new System.Text.StringBuilder();
-            Action<LogType, string> h = (t, m) => log.AppendLine(t + ": " + (m.Length > 300 ? m.Substring(0, 300) : m));
-            HostWorld.LogMessage += h;
-            var g0 = new GameHarness();
-            var cache = System.IO.Path.Combine(g0.RunDir, "cache");
-            System.IO.Directory.CreateDirectory(cache);
-            var lines = new System.Collections.Generic.List<string>();
-            for (int i = 0; i < 12; i++) lines.Add("f" + i + ";0;0");
-            lines.Add("ZipedSize:0"); lines.Add("UnzipedSize:0");
-            System.IO.File.WriteAllLines(System.IO.Path.Combine(cache, "res.cfg"), lines);
-            System.IO.File.WriteAllBytes(System.IO.Path.Combine(cache, "res.data"), new byte[0]);
-            using (var g = g0.Start())
+            foreach (var key in keys) server.Masters.Csv["texts"] = server.Masters.Csv["texts"].Replace("1," + key + ",0", "1," + key + ",1");
+        }
+
+        // A player back for another session: the first start made the account; the server's copy is then set up.
+        GameHarness Returning(int tutorial)
+        {
+            string runDir;
+            using (var first = new GameHarness(null, server)) { Assert.True(first.StartToTop()); runDir = first.RunDir; }
+            User.tutorial = tutorial;
+            var g = new GameHarness(runDir, server);
+            Assert.True(g.StartToTop());
+            return g;
+        }
+
+        [Fact]
+        public void HiddenMenuItemsShiftTheLaterOnesOntoTheirOwnScenes()
+        {
+            Lock("L_CAMPAIGN2_LOCK", "L_LEGEND_LOCK", "L_BARCODE_LOCK");
+            using (var g = Returning(-1))
             {
-                string last = "";
-                for (int i = 0; i < 4000; i++)
-                {
-                    if (Application.loadedLevelName != last) { last = Application.loadedLevelName; log.AppendLine("### frame " + i + " scene " + last); }
-                    HostWorld.RunFrame();
-                    if (i == 200) log.AppendLine("CMD " + g.Run("send NGUILogin ShowList", "frames 5", "send LoginScene OnButtonClickStart"));
-                }
-                log.AppendLine(g.Tree());
+                g.Run("frames 5");
+                var list = ((GameMenuBar)UnityEngine.Object.FindObjectOfType(typeof(GameMenuBar))).menuList;
+                // Challenge (no challenge under way), Lottery, Legend and Barcode are left out.
+                Assert.Equal("Top Daily Gachapon Inbox Blank Training League RepresentationGame NightRepresentationGame Trade Shop " +
+                    "Inventory Friends FriendMatchList PlayerList Stats Config",
+                    string.Join(" ", Enumerable.Range(0, list.Count).Select(i => list.GetItem(i).gameObject.name)));
+                g.Run("click " + Menu + "Stats");
+                Assert.True(g.RunUntilScene("Stats", 60));
+                Assert.Equal(GameScene.Stats, GameStateManager.Scene);
             }
-            HostWorld.LogMessage -= h;
-            System.IO.File.WriteAllText("/tmp/tplatform/probe.txt", log.ToString());
+        }
+
+        [Fact]
+        public void ALockedPlaceShowsItsDescriptionInsteadOfOpening()
+        {
+            Lock("L_LEGEND_LOCK");
+            using (var g = Returning(-1))
+            {
+                // A daily mission's go-button for the Legend, as DailyScene wires it (InitGo with the mission's target 5).
+                var mission = new GameObject("DailyMission").AddComponent<DailyMissionTemplate>();
+                mission.Button = new GameObject("Go");
+                mission.Button.transform.parent = mission.transform;
+                mission.InitGo(5);
+                g.Run("click DailyMission/Go", "frames 30");
+                Assert.Equal("Top", Application.loadedLevelName);
+                Assert.Equal(GameScene.Top, GameStateManager.Scene);
+                Assert.Contains("\"" + TextDataManager.Change("L_LEGEND_DESCRIPTION") + "\"", g.Tree());
+            }
+        }
+
+        [Fact]
+        public void ANewPlayerOnTopIsSentToTheLeagueForTheFirstMatch()
+        {
+            using (var g = new GameHarness(null, server))
+            {
+                Assert.True(g.StartToTop());
+                Assert.True(g.RunUntilScene("League", 30));
+                Assert.Equal(ShortTutorialState.PURPOSE, GameStateManager.UserData.Value.GetShortTutorial());
+                Assert.True(g.RunUntil(() => User.tutorial == Saved(ShortTutorialState.PURPOSE), 30));
+                Assert.NotNull(GameObject.Find(ShortTutorialManager.COVER_OBJECT_NAME));
+            }
+        }
+
+        [Fact]
+        public void DuringTheTutorialTheMenuOpensOnlyTheGacha()
+        {
+            using (var g = Returning(Saved(ShortTutorialState.TOP_PUSH_ICON_GACHAPON)))
+            {
+                Assert.True(g.RunUntil(() => GameObject.Find(Menu + "Gachapon/PushIcon") != null, 30));
+                g.Run("click " + Menu + "Shop", "frames 30");
+                Assert.Equal("Top", Application.loadedLevelName);
+                g.Run("click " + Menu + "Gachapon");
+                Assert.True(g.RunUntilScene("Gachapon", 60));
+                Assert.True(g.RunUntil(() => User.tutorial == Saved(ShortTutorialState.GACHAPON_PUSH_BUTTON_PREMIUM), 60));
+            }
+        }
+
+        [Fact]
+        public void CreatingTheClubLeadsThroughTwoMessagesToTheEndOfTheTutorial()
+        {
+            using (var g = Returning(Saved(ShortTutorialState.CREATECLUB)))
+            {
+                CreateClubScene club = null;
+                Assert.True(g.RunUntil(() => (club = UnityEngine.Object.FindObjectOfType(typeof(CreateClubScene)) as CreateClubScene) != null, 30));
+                // The player picks an area and a town from the two lists and types a name.
+                club.areaChoice.list.SetSelectedItem(1);
+                g.Run("send CreateClub(Clone) OnChoicePanelNameArea");
+                club.townChoice.list.SetSelectedItem(1);
+                g.Run("send CreateClub(Clone) OnChoicePanelNameTown", "text CreateClub(Clone)/nameInputField Tutorial_FC",
+                    "send CreateClub(Clone) OnFieldInputPanelName", "send CreateClub(Clone) OnButtonClickPanelNameDecide");
+                Assert.True(g.RunUntil(() => User.tutorial == Saved(ShortTutorialState.SUMMARY), 60));
+                Assert.Equal("Tutorial_FC", User.club_name);
+                foreach (var step in new[] { ShortTutorialState.SUMMARY, ShortTutorialState.GUIDE_TOUR })
+                {
+                    string message = "\"" + TextDataManager.Change("C_SHORT_TUTORIAL_MESSAGE_" + step) + "\"";
+                    Assert.True(g.RunUntil(() => g.Tree().Contains(message), 30));
+                    g.Run("send SystemDialog(Clone) OnButtonClickOk");
+                }
+                Assert.True(g.RunUntil(() => User.tutorial == -1, 60));
+                Assert.True(GameStateManager.UserData.Value.IsCompletedTutorial());
+            }
         }
     }
 }

@@ -1,0 +1,216 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // Login screen, its error paths, the club creation screens and the option screen, as a player reaches them.
+    public class BootLoginOptionsTests
+    {
+        const string Dialog = "DialogManager(Clone)/SystemDialog(Clone)";
+
+        /// <summary>From Logo to the Login screen with the server picked, then Start pressed.</summary>
+        static void PressStart(GameHarness g)
+        {
+            g.Start();
+            Assert.True(g.RunUntilScene("Login"));
+            g.Run("send NGUILogin ShowList");
+            Assert.True(Shows(g, "Server 1", 300));   // the list came (NLogin.hasServer is static: it may be left from an earlier run)
+            g.Run("send LoginScene OnButtonClickStart");
+        }
+
+        static bool Shows(GameHarness g, string text, int frames = 600)
+        {
+            return g.RunUntil(() => g.Tree().Contains("\"" + text + "\""), frames);
+        }
+
+        [Fact]
+        public void AWrongClientVersionOffersTheUpdateAndMaintenanceStopsAtTheFirstRequest()
+        {
+            using (var g = new GameHarness())
+            {
+                g.Server.ClientVersion = 32;
+                PressStart(g);
+                Assert.True(Shows(g, "Network message error version"));
+                g.Run("send " + Dialog + " OnButtonClickOk");
+                Assert.Contains(g.Server.BaseUrl + "/", HostWorld.OpenedUrls);
+                Assert.DoesNotContain("login", g.Server.Received);
+
+                g.Server.ClientVersion = 31;
+                g.Server.Maintenance = true;
+                PressStart(g);
+                // The first request after Start is the device's id change (MessageUiidSend); refused, the game offers
+                // a retry and the Login screen's server list and Start again; nothing was sent past it.
+                Assert.True(Shows(g, "重试", 1500));
+                g.Run("send " + Dialog + " OnButtonClickOk");
+                Assert.True(NStart.Instance.gameObject.activeSelf && NLogin.Instance.gameObject.activeSelf);
+                Assert.False(DialogManager.Instance.IsExistSystemDialog);
+                Assert.DoesNotContain("login", g.Server.Received);
+            }
+        }
+
+        [Fact]
+        public void ABlacklistedUserIsStoppedAtLoginAndARestrictedOneWarnedOnTopNewsShowsTheLoginPage()
+        {
+            using (var g = GameHarness.ClubOnTop())
+            {
+                var acc = g.Server.World.Accounts.Single();
+                acc.Banned = true;
+                g.Server.Received.Clear();
+                PressStart(g);
+                Assert.True(Shows(g, "Black list login blocked user"));
+                Assert.Equal("Login", Application.loadedLevelName);
+                Assert.DoesNotContain("get_user", g.Server.Received);
+                // The news button shows the login_before page of url_web_view (stage address in this debug build).
+                g.Run("send " + Dialog + " OnButtonClickOk", "send LoginScene OnButtonClickNews");
+                var web = NewsView.Instance.GetComponentInChildren<WebViewObject>();
+                Assert.True(NewsView.Instance.IsOpen() && web.visible);
+                Assert.Equal("https://web.example/sta/login_before", web.url);
+
+                acc.Banned = false;
+                acc.BlacklistType = 1;
+                acc.User.tutorial2.status = (int)ShortTutorial.Tutorial2.ID.END;   // past the challenge board, which comes first
+                Assert.True(g.StartToTop());
+                Assert.True(Shows(g, "Black list limit message"));
+            }
+        }
+
+        [Fact]
+        public void ASessionTheServerNoLongerKnowsEndsInTheSessionDialogAndLogin()
+        {
+            using (var g = GameHarness.ClubOnTop())
+            {
+                g.Server.World.Accounts.Single().SessionId = "expired";
+                g.Run("click GameStateManager(Clone)/GameMenuBar(Clone)/menuList/Config");
+                Assert.True(g.RunUntilScene("Option"));
+                g.Run("send OptionScene OnButtonClickSerial", "text OptionScene/serialView/inputField WELCOME", "send OptionScene/serialView OnButtonClickOK");
+                Assert.True(Shows(g, "Network message error session"));
+                g.Run("send " + Dialog + " OnButtonClickOk");
+                Assert.True(g.RunUntilScene("Login", 300));
+                Assert.Empty(g.Server.World.UsedSerials);
+            }
+        }
+
+        [Fact]
+        public void MasterDataIsDownloadedOnlyWhenTheServersVersionChanged()
+        {
+            using (var g = GameHarness.ClubOnTop())
+            {
+                // Unchanged: checkVersion.php's text equals the saved "check" (and the table versions match), so no get_masters.
+                g.Server.Received.Clear();
+                Assert.True(g.StartToTop());
+                Assert.DoesNotContain("get_masters", g.Server.Received);
+                Assert.Contains("GET /api/checkVersion.php", g.Server.Received);
+
+                g.Server.Masters.Versions["texts"]++;
+                g.Server.Received.Clear();
+                Assert.True(g.StartToTop());
+                Assert.Contains("get_masters", g.Server.Received);
+            }
+        }
+
+        [Fact]
+        public void TheCreateClubScreenRefusesAnEmptyNameAnNgWordAndCutsALongName()
+        {
+            var server = new GameServer.Server(0) { Quiet = true };
+            server.Start();
+            string runDir;
+            using (var first = new GameHarness(null, server)) { Assert.True(first.StartToTop()); runDir = first.RunDir; }
+            var user = server.World.Accounts.Single().User;
+            user.tutorial = (int)ShortTutorialState.CREATECLUB << 16;
+            using (var g = new GameHarness(runDir, server))
+            {
+                Assert.True(g.StartToTop());
+                Assert.True(g.RunUntil(() => GameObject.Find("CreateClub(Clone)") != null, 300));
+                const string Scene = "CreateClub(Clone)";
+                g.Run("send " + Scene + " OnButtonClickPanelNameDecide");
+                Assert.True(Shows(g, "Createclub message error nothing clubname"));
+                g.Run("send " + Dialog + " OnButtonClickOk", "text " + Scene + "/nameInputField Forbidden FC", "send " + Scene + " OnFieldInputPanelName",
+                    "send " + Scene + " OnButtonClickPanelNameDecide");
+                Assert.True(Shows(g, "Createclub message error wrong clubname"));
+                g.Run("send " + Dialog + " OnButtonClickOk", "text " + Scene + "/nameInputField Harbour Athletic", "send " + Scene + " OnFieldInputPanelName");
+                Assert.True(Shows(g, "Createclub message inputname max over: 12"));
+                Assert.Contains("\"Harbour Athl\"", g.Tree());
+                // With a name and a town (area, then town, from the choice lists) the club is signed up; that step
+                // does not run here (see the report): TopScene.Awake's Destroy of the uniform master outlives CreateClubScene.Awake.
+                Assert.Equal(ShortTutorialState.CREATECLUB, GameStateManager.UserData.Value.GetShortTutorial());
+                Assert.DoesNotContain("sign_up", server.Received);
+            }
+        }
+
+        [Fact]
+        public void LoginsAvatarEditorButtonOpensCharaMakeWhichStepsThroughTheBarcodeParts()
+        {
+            using (var g = GameHarness.ClubOnTop())
+            {
+                g.Start();
+                Assert.True(g.RunUntilScene("Login"));
+                g.Run("send LoginScene OnButtonClickCMake");
+                Assert.True(g.RunUntilScene("CharaMake", 30));
+                // It needs the player bundle and the barcode parts on the device: after a first start, as here.
+                Assert.True(Shows(g, "Hair:1", 5));
+                g.Run("send CharaMakeScene OnClickBarcodeHair_Inc");
+                Assert.True(Shows(g, "Hair:2", 2));
+            }
+        }
+
+        /// <summary>Opens a Choice's list and clicks the item showing that text (the items share one name).</summary>
+        static void Pick(GameHarness g, string choice, string text)
+        {
+            g.Run("click " + choice, "frames 2");
+            var item = GameObject.Find(choice).GetComponent<Choice>().list.GetComponentsInChildren<UIListItem>().First(i => i.Text == text);
+            item.gameObject.SendMessage("OnClick");
+            g.Run("frames 2");
+        }
+
+        [Fact]
+        public void TheOptionScreenSavesSoundOpensSupportShowsHelpAndChangesTheClubPhrase()
+        {
+            using (var g = GameHarness.ClubOnTop())
+            {
+                var acc = g.Server.World.Accounts.Single();
+                g.Run("click GameStateManager(Clone)/GameMenuBar(Clone)/menuList/Config");
+                Assert.True(g.RunUntilScene("Option"));
+                g.Run("send OptionScene OnButtonClickSound", "send OptionScene/soundView OnButtonClickBGM", "frames 2");
+                Assert.False(SaveDataManager.Data.soundBgmEnable);
+                Assert.Contains("\"背景音乐: 关\"", g.Tree());
+                g.Run("send OptionScene/soundView OnButtonClickCancel", "send OptionScene OnButtonClickSupport");
+                Assert.Contains(HostWorld.OpenedUrls, u => u.StartsWith("https://web.example/sta/support?id=" + CY_Encoder.GetEncodedString(acc.Uuid)));
+                g.Run("send OptionScene OnButtonClickHelp", "frames 2");
+                Assert.Contains("{UIListItem} \"Matches\"", g.Tree());   // help_menus
+                g.Run("send OptionScene/helpView ClickCloseButton", "send OptionScene OnButtonClickClubPhraseChange", "frames 2");
+                const string Phrases = "TP_ChangeCommentView(Clone)";
+                Pick(g, Phrases + "/phraseChoice1", "Welcome");
+                g.Run("send " + Phrases + " OnChoicePanelPhrase1", "send " + Phrases + " OnClickButtonOK");
+                Assert.True(g.RunUntil(() => acc.User.club_phrases_id1 == 14, 300));
+                Assert.Equal(21, acc.User.club_phrases_id2);
+                g.Run("send OptionScene OnButtonClickBack_Option");
+                Assert.True(g.RunUntilScene("Login", 300));
+            }
+        }
+
+        [Fact]
+        public void ASerialCodeGivesItsItemsOnceAndUnknownOrEmptyCodesAreRefused()
+        {
+            using (var g = GameHarness.ClubOnTop())
+            {
+                var acc = g.Server.World.Accounts.Single();
+                int drinks = acc.Items.ContainsKey(2) ? acc.Items[2] : 0;
+                g.Run("click GameStateManager(Clone)/GameMenuBar(Clone)/menuList/Config");
+                Assert.True(g.RunUntilScene("Option"));
+                g.Run("send OptionScene OnButtonClickSerial", "send OptionScene/serialView OnButtonClickOK");
+                Assert.True(Shows(g, "Campaign warnning serial input", 5));
+                g.Run("send " + Dialog + " OnButtonClickOk", "text OptionScene/serialView/inputField NOSUCHCODE", "send OptionScene/serialView OnButtonClickOK");
+                Assert.True(Shows(g, "Campaign error serial"));
+                g.Run("send " + Dialog + " OnButtonClickOk", "text OptionScene/serialView/inputField WELCOME", "send OptionScene/serialView OnButtonClickOK");
+                Assert.True(Shows(g, "Campaign success"));
+                Assert.Equal(drinks + 3, acc.Items[2]);
+                g.Run("send " + Dialog + " OnButtonClickOk", "send OptionScene OnButtonClickSerial", "text OptionScene/serialView/inputField WELCOME",
+                    "send OptionScene/serialView OnButtonClickOK");
+                Assert.True(Shows(g, "Campaign error performed"));
+                Assert.Equal(drinks + 3, acc.Items[2]);
+            }
+        }
+    }
+}

@@ -1,0 +1,226 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Top, the menu bar, VIP, Daily and the lottery, as a club past its tutorial plays them.</summary>
+    public class HomeMenuDailyTests
+    {
+        const string Menu = "GameStateManager(Clone)/GameMenuBar(Clone)/menuList/";
+
+        static string Label(string path) { return HostWorld.Find(path, false).GetComponent<NGUILabel>().text; }
+
+        static bool DialogShown(string text)
+        {
+            return OKDialog.Instance != null && OKDialog.Instance.transform.localPosition.z == -300f && OKDialog.Instance.label.text.Contains(text);
+        }
+
+        /// <summary>Opens a screen from the menu bar; the game routes it through PurchaseRecoveryScene (Top and Shop directly).</summary>
+        static void Open(GameHarness g, string item, string scene)
+        {
+            bool recovery = scene == "Top" || scene == "Shop";
+            g.Run("click " + Menu + item);
+            Assert.True(g.RunUntil(() => (recovery |= Application.loadedLevelName == "PurchaseRecoveryScene") && Application.loadedLevelName == scene, 600), "menu item " + item);
+            g.Run("frames 20");
+        }
+
+        [Fact]
+        public void TopShowsTheClubAndItsButtonsLeadToTheirScreens()
+        {
+            using (var g = GameHarness.ClubOnTop())
+            {
+                var acc = g.Server.World.Accounts.Single();
+                g.Run("frames 30");
+                string top = g.Tree();
+                Assert.Contains("clubNameView {MeshFilter, MeshRenderer, SystemFontRendererAutoBind, Label} \"" + acc.User.club_name + "\"", top);
+                // the next cup's awards from cup_awards: the left one's footballer is named (this threw while the window's arrays were empty)
+                Assert.NotEqual("", HostWorld.Find("Scene State/m_awardWindow/label_Name0", false).GetComponent<global::Label>().Text);
+                Assert.Contains(new[] { "get_award_tips", "get_user_vip_info" }, c => g.Server.Received.Contains(c));
+                // each button's screen, and back to Top the way that screen offers (cups: their back button, VIP: its close button)
+                foreach (var b in new[] { "OnClickGotoCup RepresentationGame RepresentationGameScene OnClickBackButton",
+                    "OnClickNightCup NightRepresentationGame NightRepresentationGameScene OnClickBackButton", "OnClickTeamInfo Vip VIPScene/MainButtonClose OnClick",
+                    "OnButtonClickEmblemChange Stats", "OnButtonClickSocial FriendList" })
+                {
+                    var p = b.Split(' ');
+                    g.Run("frames 10");   // Top takes presses once its Start has run
+                    g.Run("send \"Scene State\" " + p[0]);
+                    Assert.True(g.RunUntilScene(p[1], 600), b);
+                    g.Run("frames 10");
+                    if (p.Length > 2) { g.Run("send " + p[2] + " " + p[3]); Assert.True(g.RunUntilScene("Top", 600), b); }
+                    else Open(g, "Top", "Top");
+                }
+            }
+        }
+
+        [Fact]
+        public void MenuBarLeadsToScenesAndTheMoneyButtonOpensTheShopPointTab()
+        {
+            using (var g = GameHarness.ClubOnTop())
+            {
+                foreach (var s in new[] { "Inbox", "PlayerList", "Top", "Inventory" }) Open(g, s, s);
+                g.Run("send GameStateManager(Clone)/GameStatusBar(Clone) OnButtonClickMoneyAdd");   // the status bar's money button
+                Assert.True(g.RunUntilScene("Shop", 600));
+                g.Run("frames 20");
+                var shop = UnityEngine.Object.FindObjectOfType(typeof(ShopScene));
+                var sub = typeof(ShopScene).GetField("m_nSubMode", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+                Assert.Equal("BFBPOINT", Enum.GetName(typeof(ShopScene).GetNestedType("SUBMODE", System.Reflection.BindingFlags.NonPublic), sub.GetValue(shop)));
+            }
+        }
+
+        [Fact]
+        public void VipShowsProgressClaimsTheLevelGiftOnceAndChargeOpensTheShop()
+        {
+            using (var g = GameHarness.ClubOnTop())
+            {
+                var acc = g.Server.World.Accounts.Single();
+                acc.PaidTotal = 150;   // paid orders worth 150: VIP 1 (100), VIP 2 at 500
+                Open(g, "Daily", "Daily");
+                Open(g, "Top", "Top");   // Top asks get_user_vip_info again
+                Assert.True(g.RunUntil(() => GameStateManager.VipInfo != null && GameStateManager.VipInfo.level == "1", 600));
+                g.Run("send \"Scene State\" OnClickTeamInfo");
+                Assert.True(g.RunUntilScene("Vip", 600));
+                Assert.True(g.RunUntil(() => Label("VIPScene/labelBtnGift") == "领取VIP1礼包", 600));
+                Assert.Equal("150/500", Label("VIPScene/scrollLabel"));
+                Assert.True(HostWorld.Find("VIPScene/ButtonGift", false).GetComponent<NGUIButton>().isEnabled);
+                g.Run("click VIPScene/ButtonGift");
+                Assert.True(g.RunUntil(() => DialogShown("x1"), 600));
+                Assert.Equal(1, acc.Items[1]);
+                Assert.Equal(1, acc.Items[2]);   // level 1 gift of C_VIP_LEVEL_ITEMS: item 2 x1, item 1 x1
+                Assert.Equal("领取VIP2礼包", Label("VIPScene/labelBtnGift"));   // nothing left to claim: next level's preview, disabled
+                Assert.False(HostWorld.Find("VIPScene/ButtonGift", false).GetComponent<NGUIButton>().isEnabled);
+                g.Run("click VIPScene/ButtonGift");   // pos is 0 now: the server refuses
+                g.Run("frames 20");
+                Assert.Equal(1, acc.Items[1]);
+                g.Run("click VIPScene/ButtonCharge");
+                Assert.True(g.RunUntilScene("Shop", 600));
+            }
+        }
+
+        [Fact]
+        public void DailyTabsTasksSignInLoginRewardHolidayAndInfo()
+        {
+            using (var g = GameHarness.ClubOnTop())
+            {
+                var w = g.Server.World;
+                var acc = w.Accounts.Single();
+                DateTime now = DateTime.Now;
+                w.Holidays.Add(new GameServer.Holiday { Id = 9, Name = "Test Day", Month = now.Month, Day = now.Day, Days = 1, Award = new[] { new[] { 12, 1 } } });
+                Open(g, "Daily", "Daily");
+                Func<DailyMissionTemplate[]> rows = () => UnityEngine.Object.FindObjectsOfType(typeof(DailyMissionTemplate)).Cast<DailyMissionTemplate>()
+                    .Where(t => t.name.EndsWith("(Clone)") && t.gameObject.activeInHierarchy).ToArray();
+                var tasks = new[] { "Log in today", "Sign in today", "Play a league match" };   // the server's daily tasks, in order
+                Func<int, string> state = i => rows().Single(t => t.MissionInfo.text.StartsWith(tasks[i])).Button.GetComponent<NGUILabel>().text;
+                Assert.True(g.RunUntil(() => rows().Length == 3, 600));
+                // logged in: claimable; sign in: the first unfinished task, it jumps; the league match: locked behind it
+                Assert.Equal(new[] { "[i][b]领取奖励!", "[i][b]去完成任务!", "[i][b][666666]未开启任务" }, Enumerable.Range(0, 3).Select(state).ToArray());
+                rows().Single(t => t.MissionInfo.text.StartsWith(tasks[0])).Button.SendMessage("OnClick");
+                Assert.True(g.RunUntil(() => DialogShown("礼物盒") && state(0) == "[i][b]已领取", 600), state(0) + "|" + (OKDialog.Instance == null ? "no dialog" : OKDialog.Instance.label.text + OKDialog.Instance.transform.localPosition) + "|" + string.Join(",", g.Server.Received.Skip(g.Server.Received.Count - 4)));
+                Assert.Contains(w.Gifts, x => x.ToUserId == acc.User.id && x.ItemId == 1 && !x.Received);
+
+                g.Run("click DailyScene/1");   // 30-day sign-in
+                Assert.True(g.RunUntil(() => Label("DailyScene/tab30Day.button") == "[i][b]签到!", 600));
+                g.Run("click DailyScene/tab30Day.button");
+                Assert.True(g.RunUntil(() => Label("DailyScene/tab30Day.button") == "[i][b]已签到", 600));
+                Assert.Equal(1 << (now.Day - 1), acc.SigninMask);
+                int gifts = w.Gifts.Count;
+                g.Run("click DailyScene/tab30Day.button", "frames 60");   // signed in today already: refused, nothing given
+                Assert.Equal(gifts, w.Gifts.Count);
+
+                g.Run("click DailyScene/0");   // the sign-in task is done now
+                Assert.True(g.RunUntil(() => rows().Length == 3 && state(1) == "[i][b]领取奖励!", 600));
+
+                g.Run("click DailyScene/2");   // login reward: one day signed, the 3-day award not yet
+                Assert.True(g.RunUntil(() => Label("DailyScene/tabLogin.labelDays") == "1", 600));
+
+                g.Run("click DailyScene/3");   // holiday gift: today's holiday can be taken once
+                Assert.True(g.RunUntil(() => Label("DailyScene/tabHoliday.GiftName").Contains("Test Day"), 600));
+                g.Run("click DailyScene/tabHoliday.button");
+                Assert.True(g.RunUntil(() => !Label("DailyScene/tabHoliday.GiftName").Contains("Test Day"), 600));   // the next holiday is shown
+                Assert.Contains(w.Gifts, x => x.ToUserId == acc.User.id && x.ItemId == 12);
+
+                g.Run("click DailyScene/4", "frames 5");
+                Assert.Equal(TextDataManager.Change("C_DAILY_INFO"), Label("DailyScene/tabInfo.label"));
+            }
+        }
+
+        [Fact]
+        public void LotteryFreeThenPaidSpinsGiveTheCellAndNoMoneyIsRefused()
+        {
+            using (var g = GameHarness.ClubOnTop())
+            {
+                var w = g.Server.World;
+                var acc = w.Accounts.Single();
+                acc.User.money = 60;
+                Open(g, "Lottery", "Lottery");
+                Assert.True(g.RunUntil(() => Label("LotteryScene/ButtonLottery") == "[b]免费抽选", 600));
+                g.Run("click LotteryScene/ButtonLottery");
+                Assert.True(g.RunUntil(() => DialogShown("恭喜您获得"), 900));
+                var cell = acc.Lottery.Cells[int.Parse(g.Server.Log.Last(l => l.Contains("save_lottery")).Split(new[] { "\"pos\":\"" }, StringSplitOptions.None)[1].Split('"')[0])];
+                Assert.Contains(w.Gifts, x => x.ToUserId == acc.User.id && x.ItemId == cell[0] && x.Count == cell[1]);
+                g.Run("click OKDialog/BtnOK");
+                Assert.True(g.RunUntil(() => Label("LotteryScene/ButtonLottery") == "[b]50金币抽选", 600));   // the free draw is used: a paid one costs 50
+                g.Run("click LotteryScene/ButtonLottery");
+                Assert.True(g.RunUntil(() => acc.User.money == 10 && DialogShown("恭喜您获得"), 900));
+                g.Run("click OKDialog/BtnOK", "frames 30");
+                int draws = g.Server.Received.Count(c => c == "save_lottery");
+                g.Run("click LotteryScene/ButtonLottery", "frames 20");   // 10 left: refused on the device, nothing sent
+                Assert.True(DialogShown("BFB金币不足"));
+                Assert.Equal(draws, g.Server.Received.Count(c => c == "save_lottery"));
+            }
+        }
+
+        [Fact]
+        public void ChallengeBoardSavesItsStartAndJumpsToTheMissionSceneThroughChallengeBlank()
+        {
+            using (var g = GameHarness.ClubOnTop())
+            {
+                var acc = g.Server.World.Accounts.Single();
+                const string board = "Tutorial2Manager(Clone)";
+                Assert.True(g.RunUntil(() => HostWorld.Find(board, false) != null, 300));   // a club that has not started its challenges gets the board on Top
+                // the start window: a touch once it has faded in marks the intro seen (progress 1) on the server
+                Assert.True(g.RunUntil(() => { g.Run("send " + board + " OnClickScreenButton", "frames 5"); return acc.User.tutorial2.progress == 1; }, 300));
+                g.Run("frames 10", "send " + board + " OnClick_Panel1", "frames 10");
+                Assert.Contains("labelMissionName {MeshFilter, MeshRenderer, SystemFontRendererAutoBind, Label} \"Mission 1\"", g.Tree());
+                g.Run("send " + board + " OnClickChallengeButton");
+                Assert.True(g.RunUntilScene("Inbox", 600));   // mission 1's target
+                // from the target scene itself (the menu bar's challenge item), the jump goes through ChallengeBlank
+                g.Run("frames 20", "send GameStateManager(Clone)/GameMenuBar(Clone) StartT2Scene", "frames 30", "send " + board + " OnClick_Panel1", "frames 10",
+                    "send " + board + " OnClickChallengeButton");
+                Assert.True(g.RunUntilScene("ChallengeBlank", 300));
+                Assert.True(g.RunUntilScene("Inbox", 600));
+                GameStateManager.RequestChallengeGuidance = ChallengeGuidanceId.NONE;   // a static the next test's world would inherit (the guidance was not played out)
+            }
+        }
+
+        [Fact]
+        public void NewDayLoginBonusDialogsShowWhatTheServerGave()
+        {
+            var server = new GameServer.Server(0) { Quiet = true };
+            server.Start();
+            try
+            {
+                string runDir;
+                using (var first = new GameHarness(null, server)) { Assert.True(first.StartToTop()); runDir = first.RunDir; }
+                var acc = server.World.Accounts.Single();
+                acc.User.tutorial = -1;
+                acc.LastLogin = DateTime.Now.AddDays(-1);   // the last login was yesterday: today's first login has a bonus
+                int points = acc.User.greeting_point;
+                using (var g = new GameHarness(runDir, server))
+                {
+                    Assert.True(g.StartToTop());
+                    Assert.Equal(1, acc.Items[1]);   // login day 2: login_bonus_items level 2, item 1 x1
+                    Assert.Equal(points + 10, acc.User.greeting_point);   // LOGIN_BONUS_FRIEND_POINT
+                    foreach (var text in new[] { "Loginbonus get friend point: 10", "Loginbonus get item: Training Drink 1" })
+                    {
+                        Assert.True(g.RunUntil(() => g.Tree().Contains(text), 300), text);
+                        foreach (SystemDialog d in UnityEngine.Object.FindObjectsOfType(typeof(SystemDialog))) d.SendMessage("OnButtonClickOk");
+                        g.Run("frames 5");
+                    }
+                }
+            }
+            finally { server.Stop(); }
+        }
+    }
+}

@@ -1,0 +1,173 @@
+using System;
+using System.Linq;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class LeagueCupLegendTests
+    {
+        /// <summary>A club past its tutorial on Top; arrange changes the world, then the game starts again to Top (so the login chain reads it).</summary>
+        static GameHarness Club(Action<World, Account> arrange)
+        {
+            GameHarness g = GameHarness.ClubOnTop();
+            World w = g.Server.World;
+            Account me = w.Accounts.Single();
+            me.User.club_name = "Home FC";
+            arrange(w, me);
+            if (!g.StartToTop()) throw new Exception("did not reach Top");
+            return g;
+        }
+
+        static Account Rival(World w, string name)
+        {
+            User me = w.Accounts[0].User;
+            Account a = w.CreateUser("rival-" + name, new User { club_name = name, emblem_id = 2, hometown_id = me.hometown_id,
+                field_uniform_items = me.field_uniform_items, keeper_uniform_items = me.keeper_uniform_items }, DateTime.Now);
+            a.User.tutorial = -1;
+            return a;
+        }
+
+        static string Text(string path)
+        {
+            GameObject go = GameObject.Find(path);
+            Label l = go == null ? null : go.GetComponent<Label>();
+            return l == null ? null : l.Text;
+        }
+
+        /// <summary>Presses OK on the open system dialogs (their buttons' OnClick, as a tap does).</summary>
+        static void Ok(GameHarness g)
+        {
+            foreach (SystemDialog d in UnityEngine.Object.FindObjectsOfType(typeof(SystemDialog)))
+                foreach (LabelButton b in d.GetComponentsInChildren<LabelButton>()) b.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+            g.Run("frames 30");
+        }
+
+        static void Menu(GameHarness g, string item, string scene)
+        {
+            g.Run("frames 90", "click GameStateManager(Clone)/GameMenuBar(Clone)/menuList/" + item);
+            Assert.True(g.RunUntilScene(scene));
+            g.Run("frames 150");
+        }
+
+        [Fact]
+        public void League_ShowsPointsFromServerStatsAndAUserOpponentWithItsStats_ThenStartsTheMatch()
+        {
+            using (var g = Club((w, me) =>
+            {
+                Account rival = Rival(w, "Rival FC");
+                // One played match makes the next a user match (user_match_cnt 10): 3 points of the league's 10.
+                w.Matches.Add(new MatchRecord { Id = 1, UserId = me.User.id, Kind = "league", LeagueId = 1, OpponentType = 1, OpponentId = 1, UserScore = 2, OpponentScore = 0, CreatedAt = DateTime.Now });
+                w.Matches.Add(new MatchRecord { Id = 2, UserId = rival.User.id, Kind = "league", LeagueId = 1, OpponentType = 1, OpponentId = 1, UserScore = 0, OpponentScore = 1, CreatedAt = DateTime.Now });
+            }))
+            {
+                Menu(g, "League", "League");
+                Assert.Equal("1", Text("LeagueManager/winCountR"));
+                Assert.Equal("3", Text("LeagueManager/gamePointsR"));
+                Assert.Equal("3", Text("LeagueManager/neededWinsR"));   // 7 points short: 3 wins
+                Assert.Equal("Rival FC", Text("LeagueManager/opponentNameLabel"));
+                Assert.Equal("1", Text("LeagueManager/opponentLosts"));
+                Assert.Equal("0", Text("LeagueManager/opponentWins"));
+                g.Run("send LeagueManager GoToLockerRoom");
+                Assert.True(g.RunUntilScene("Team"));
+            }
+        }
+
+        [Fact]
+        public void Cup_MyPageShowsTheServerRecord_TheOtherEntrantIsTheOpponent_ThenTheMatchStarts()
+        {
+            using (var g = Club((w, me) =>
+            {
+                Account rival = Rival(w, "Rival FC");
+                me.CupDecks[1] = me.Team;
+                rival.CupDecks[1] = rival.Team;
+                w.CupRecordOf(me.User.id, "cup", 11, true).Win = 2;
+            }))
+            {
+                Menu(g, "RepresentationGame", "RepresentationGame");
+                g.Run("send RepresentationGameScene OnClickNextButton", "frames 100");
+                // win, lose, draw, points, goal difference of the current phase
+                Assert.Equal("Cup value record4: 2 0 0 6 0", Text("RepresentationGameScene/LabelMyPageNowCupRecord"));
+                g.Run("send RepresentationGameScene OnClickNextButton", "frames 100");
+                Assert.Equal("Rival FC", Text("RepresentationGameScene/LabelOpponentCulbName"));
+                Assert.Equal("2", Text("RepresentationGameScene/ValueMyWin"));
+                g.Run("send RepresentationGameScene OnClickMatchStart", "frames 30");
+                Ok(g);
+                Assert.True(g.RunUntilScene("Team"));
+            }
+        }
+
+        [Fact]
+        public void Cup_WithoutAnotherEntrantIsAWalkover_NoMatch()
+        {
+            using (var g = Club((w, me) => { Rival(w, "Rival FC"); me.CupDecks[1] = me.Team; }))
+            {
+                Menu(g, "RepresentationGame", "RepresentationGame");
+                g.Run("send RepresentationGameScene OnClickNextButton", "frames 100", "send RepresentationGameScene OnClickNextButton", "frames 100");
+                Assert.Equal("get_cup_match_opponent", g.Server.Received.Last());
+                Assert.True(string.IsNullOrEmpty(Text("RepresentationGameScene/LabelOpponentCulbName")));
+            }
+        }
+
+        [Fact]
+        public void NightCup_OpponentAndRecordFromTheServer()
+        {
+            using (var g = Club((w, me) =>
+            {
+                Rival(w, "Night FC");
+                w.CupRecordOf(me.User.id, "night_cup", 1, true).Lose = 1;
+            }))
+            {
+                Menu(g, "NightRepresentationGame", "NightRepresentationGame");
+                g.Run("send NightRepresentationGameScene OnClickNextButton", "frames 100");
+                g.Run("send NightRepresentationGameScene OnClickNextButton", "frames 100");
+                Assert.Equal("Night FC", Text("NightRepresentationGameScene/LabelOpponentCulbName"));
+                Assert.Equal("1", Text("NightRepresentationGameScene/ValueMyLose"));
+            }
+        }
+
+        [Fact]
+        public void Legend_StageFromTheServerResults_ThenTheLegendDeckIsSignedUp()
+        {
+            Account me = null;
+            using (var g = Club((w, a) =>
+            {
+                me = a;
+                me.LegendCircles[1] = new LegendCircleRecord { CircleId = 1, CircleNumber = 1, EntryViewed = true };
+                me.LegendMissions[11] = new[] { 1, 1 };   // stage 1 cleared
+            }))
+            {
+                Menu(g, "Legend", "LegendMissionScene");
+                Assert.Equal("Legend mission number: 2 3", Text("LegendMissionScene/pStageNum"));
+                Assert.Equal("Deck cost up to 25", Text("LegendMissionScene/pMissionName3"));
+                Assert.Contains("get_legend_helpers", g.Server.Received);
+                Assert.Null(me.LegendTeam);
+                g.Run("send LegendMissionScene OnClickTeamSignUpButton");
+                Assert.True(g.RunUntilScene("Team"));
+                g.Run("frames 60", "send ScoutButton ScoutOpponent");
+                Assert.True(g.RunUntil(() => me.LegendTeam != null, 300));
+                Assert.Equal(me.Team.user_footballer_id_keeper, me.LegendTeam.user_footballer_id_keeper);
+            }
+        }
+
+        [Fact]
+        public void ClubComment_APickedPhraseIsSavedThroughSaveUser()
+        {
+            Account me = null;
+            using (var g = Club((w, a) => me = a))
+            {
+                Menu(g, "Config", "Option");
+                g.Run("send OptionScene OnButtonClickClubPhraseChange", "frames 30", "click TP_ChangeCommentView(Clone)/phraseChoice1", "frames 5");
+                // The first phrase list opens; pick its second phrase.
+                var view = (TP_ChangeCommentView)UnityEngine.Object.FindObjectOfType(typeof(TP_ChangeCommentView));
+                Assert.True(view.phraseList1.gameObject.activeInHierarchy, "list shown");
+                GameObject pick = view.phraseList1.transform.GetChild(2).gameObject;
+                Assert.Equal("Nice to meet you", pick.GetComponent<UIListItem>().Text);
+                pick.SendMessage("OnClick");
+                g.Run("frames 5", "send TP_ChangeCommentView(Clone) OnClickButtonOK");
+                Assert.True(g.RunUntil(() => me.User.club_phrases_id1 == 12, 300), string.Join(",", g.Server.Received.Skip(g.Server.Received.Count - 4)));
+            }
+        }
+    }
+}

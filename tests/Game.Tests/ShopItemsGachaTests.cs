@@ -1,0 +1,273 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Game.Tests
+{
+    // Shop, inventory and gacha as a club past its tutorial reaches them from the menu bar on Top.
+    public class ShopItemsGachaTests
+    {
+        // A club past its tutorial whose server record the test sets up before its second start (so the game loads it at login).
+        sealed class Club : IDisposable
+        {
+            public GameHarness G;
+            public GameServer.Account Acc { get { return G.Server.World.Accounts.Single(); } }
+            public Club(Action<GameServer.Account> setup)
+            {
+                var server = new GameServer.Server(0) { Quiet = true };
+                server.Start();
+                string runDir;
+                using (var first = new GameHarness(null, server)) { Assert.True(first.StartToTop()); runDir = first.RunDir; }
+                var a = server.World.Accounts.Single();
+                a.User.tutorial = -1;
+                setup(a);
+                G = new GameHarness(runDir, server);
+                Assert.True(G.StartToTop());
+            }
+            public void Dispose() { G.Dispose(); G.Server.Stop(); }
+
+            public T Open<T>(string menuItem, string scene) where T : Component
+            {
+                G.Run("frames 10", "click GameStateManager(Clone)/GameMenuBar(Clone)/menuList/" + menuItem);
+                Assert.True(G.RunUntilScene(scene, 600));
+                G.Run("frames 10");
+                return (T)Object.FindObjectOfType(typeof(T));
+            }
+
+            // The text the open dialog shows.
+            public string DialogText(SystemDialog d) { return string.Join("|", d.GetComponentsInChildren<Label>(true).Select(l => l.Text).Where(t => !string.IsNullOrEmpty(t))); }
+            public SystemDialog Dialog() { SystemDialog d = null; G.RunUntil(() => (d = (SystemDialog)Object.FindObjectOfType(typeof(SystemDialog))) != null, 60); return d; }
+        }
+
+        static string Text(string key) { return TextDataManager.Change(key); }
+
+        // Picks entry i of the shop's current list (the player swipes the cover flow) and buys count of it.
+        static void Buy(Club c, ShopScene shop, CoverFlowList list, int i, int count = 1)
+        {
+            list.SelectIndex = i;
+            c.G.Run("frames 3");
+            shop.m_NumSelect.Index = count - 1;
+            c.G.Run("send SceneState OnClickBuy", "frames 3", "send SceneState OnClickBuyOk");
+        }
+
+        [Fact]
+        public void ShopSellsItemsByTheNumberSelectorAndTheBoughtItemOpensInTheInventory()
+        {
+            using (var c = new Club(a => a.User.money = 1000))
+            {
+                var shop = c.Open<ShopScene>("Shop", "Shop");
+                Assert.Equal("Match Drink", shop.m_labelName.Text);
+                Buy(c, shop, shop.m_ItemCoverFlowList, 0, 3);
+                Assert.True(c.G.RunUntil(() => shop.m_labelResult.Text != "", 300));
+                Assert.Equal(Text("C_SHOP_TEXT_BUY_SUCCESS"), shop.m_labelResult.Text);
+                Assert.Equal(700, c.Acc.User.money);
+                Assert.Equal(3, c.Acc.Have(2));
+                Assert.Equal(700, GameStateManager.UserData.Value.money);
+                Assert.Equal(3, GameStateManager.HaveItemStack(2));
+                c.G.Run("send SceneState OnClickUseItem");
+                Assert.True(c.G.RunUntilScene("Inventory", 600));
+                c.G.Run("frames 20");
+                var sc = (ItemScene)Object.FindObjectOfType(typeof(ItemScene));
+                Assert.Contains("Match Drink", c.G.Tree());
+            }
+        }
+
+        [Fact]
+        public void ShopRefusesAFullStackAndShortMoneyBeforeSendingAndOffersPointsForShortPremiumPoints()
+        {
+            using (var c = new Club(a => { a.User.money = 50; a.AddItem(2, 998); }))
+            {
+                var shop = c.Open<ShopScene>("Shop", "Shop");
+                Buy(c, shop, shop.m_ItemCoverFlowList, 0, 2);   // 998 + 2 > MAX_ITEM_STACK 999
+                var d = c.Dialog();
+                Assert.Equal(string.Format(Text("C_SHOP_TEXT_OVER_LIMIT"), 999), c.DialogText(d));
+                d.gameObject.SendMessage("OnButtonClickOk");
+                c.G.Run("frames 10", "send SceneState OnClickBuyCancel", "frames 5");
+                Buy(c, shop, shop.m_ItemCoverFlowList, 1);      // Training Drink: 500 club money, the club has none
+                d = c.Dialog();
+                Assert.Equal(Text("C_SHOP_TEXT_NOT_ENOUGH_MONEY"), c.DialogText(d));
+                d.gameObject.SendMessage("OnButtonClickOk");
+                c.G.Run("frames 10", "send SceneState OnClickBuyCancel", "frames 5");
+                Buy(c, shop, shop.m_ItemCoverFlowList, 0);      // Match Drink: 100 premium points, the club has 50
+                d = c.Dialog();
+                Assert.Equal(Text("C_SHOP_TEXT_NOT_ENOUGH_BFBPOINT"), c.DialogText(d));
+                d.gameObject.SendMessage("OnButtonClickYes");   // → the point tab
+                c.G.Run("frames 10");
+                Assert.Equal("Premium Point x100", shop.m_labelName.Text == "" ? ((System.Collections.Hashtable)shop.m_SOLMELORPointCoverFlowList.GetItem(0))["Name"] : shop.m_labelName.Text);
+                Assert.DoesNotContain("purchase_shop_item", c.G.Server.Received);
+                Assert.Equal(50, c.Acc.User.money);
+                Assert.Equal(998, c.Acc.Have(2));
+            }
+        }
+
+        [Fact]
+        public void ShopSellsAUniformSetAndAnEmblemOnceAndTheBoughtUniformIsWorn()
+        {
+            using (var c = new Club(a => { a.User.game_point = 1000; a.User.invitation_point = 10; }))
+            {
+                var shop = c.Open<ShopScene>("Shop", "Shop");
+                c.G.Run("send SceneState OnClickAvaterTab", "frames 3");
+                Buy(c, shop, shop.m_AvaterCoverFlowList, 0);     // Uniform Set 2 for 1000 club money
+                Assert.True(c.G.RunUntil(() => shop.m_labelResult.Text == Text("C_SHOP_TEXT_BUY_SUCCESS"), 300));
+                Assert.Equal(0, c.Acc.User.game_point);
+                Assert.Equal(1, c.Acc.Have(141));
+                c.G.Run("send SceneState OnClickUseItem");
+                Assert.True(c.G.RunUntil(() => GameStateManager.UserData.Value.field_uniform_items.shirt_item_id == 141, 300));
+                Assert.Equal(141, c.Acc.User.field_uniform_items.shirt_item_id);
+                Assert.Equal(151, c.Acc.User.keeper_uniform_items.shirt_item_id);
+                c.G.Run("frames 10");
+                Buy(c, shop, shop.m_AvaterCoverFlowList, 0);     // owned already: the confirmation says so and the buy is refused
+                Assert.True(shop.m_labelConfAlreadyHave.gameObject.activeSelf);
+                Assert.Equal(Text("C_SHOP_TEXT_ALREADY_HAVE"), c.DialogText(c.Dialog()));
+                c.Dialog().gameObject.SendMessage("OnButtonClickOk");
+                c.G.Run("frames 5", "send SceneState OnClickEmblemTab", "frames 3");
+                Buy(c, shop, shop.m_EmblemCoverFlowList, 0);     // Emblem 6 for 10 friend points
+                Assert.True(c.G.RunUntil(() => c.Acc.Emblems.Contains(6), 300));
+                Assert.Equal(0, c.Acc.User.invitation_point);
+                Assert.Equal(1, c.G.Server.Received.Count(x => x == "purchase_shop_item") - 1);
+            }
+        }
+
+        // (The unpaid answer of the billing is ChannelSdkTests.AnUnpaidPaymentLeavesTheShopUnpaid.)
+        [Fact]
+        public void PremiumPointsPaidThroughTheBillingAreCreditedOnlyOnceThePaymentQuerySaysPaid()
+        {
+            using (var c = new Club(a => { }))
+            {
+                var shop = c.Open<ShopScene>("Shop", "Shop");
+                c.G.Run("send SceneState OnClickSOLMELORPointButton", "frames 3");
+                AndroidStandIn.BillingStandIn.MakeNextPaymentPaid();
+                string before = Zalrarel.ZalrarelCore.PaymentOrder;
+                Buy(c, shop, shop.m_SOLMELORPointCoverFlowList, 0);   // Premium Point x100: the channel SDK pays
+                Assert.True(c.G.RunUntil(() => Zalrarel.ZalrarelCore.PaymentOrder != before, 60));
+                c.G.Run("wait 3");                                     // the first query: the server has no notice of the order yet
+                Assert.Contains("GET /paynotify", c.G.Server.Received);
+                Assert.Equal(0, GameStateManager.UserData.Value.money);
+                c.G.Server.World.MarkOrderPaid(Zalrarel.ZalrarelCore.PaymentOrder, c.Acc.User.id, 100);   // the payment platform's notice
+                Assert.True(c.G.RunUntil(() => shop.m_labelResult.Text == Text("C_SHOP_TEXT_BUY_SUCCESS"), 600));
+                Assert.Equal(100, c.Acc.User.money);
+                Assert.Equal(100, GameStateManager.UserData.Value.money);
+            }
+        }
+
+        [Fact]
+        public void AReceiptLeftFromAnEarlierPurchaseIsSentAgainAtTheNextLoginAndCreditedOncePaid()
+        {
+            using (var c = new Club(a => { }))
+            {
+                // A purchase the game could not report: its receipt stays in the save data for the next start.
+                SaveDataManager.Data.shopReceipt = "receipt-1";
+                SaveDataManager.Save();
+                c.G.Server.World.MarkOrderPaid("receipt-1", c.Acc.User.id, 300);
+                c.G.Dispose();
+                c.G = new GameHarness(c.G.RunDir, c.G.Server);
+                Assert.True(c.G.StartToTop());
+                Assert.Contains("purchase_money", c.G.Server.Received);
+                Assert.Equal(300, c.Acc.User.money);
+                Assert.Equal(300, GameStateManager.UserData.Value.money);
+                Assert.Null(SaveDataManager.Data.shopReceipt);
+            }
+        }
+
+        // Swipes a tab's cover flow to entry i and taps it: its detail pane opens on that item.
+        static void Pick(Club c, ItemTabPanel tab, int i, string name)
+        {
+            tab.mCoverFlow.SelectIndex = i;
+            c.G.Run("frames 3");
+            tab.gameObject.SendMessage("onSelectedItem");
+            Assert.True(c.G.RunUntil(() => tab.mItemTabPanelChildActivator.CurrentItemData != null && tab.mItemTabPanelChildActivator.CurrentItemData.name == name
+                && tab.mItemTabPanelChildActivator.gameObject.activeInHierarchy, 60));
+        }
+
+        [Fact]
+        public void InventoryUsesSellsAndWearsItems()
+        {
+            using (var c = new Club(a => { a.AddItem(2, 1); a.AddItem(5, 2); a.AddItem(202, 1); a.Emblems.Add(2); a.Match.Value = 1; }))
+            {
+                var inv = c.Open<ItemScene>("Inventory", "Inventory");
+                int max = c.Acc.Match.Max;
+                Pick(c, inv.mItemTabPanelItem, 0, "Match Drink");
+                c.G.Run("send ItemScene/ItemDetail onCLickOk");
+                Assert.True(c.G.RunUntil(() => c.Acc.Have(2) == 0, 300));
+                Assert.Equal(max, c.Acc.Match.Value);
+                c.Dialog().gameObject.SendMessage("OnButtonClickOk");
+                c.G.Run("frames 10");
+                Assert.Equal(max, GameStateManager.UserData.Value.match_point);
+
+                Pick(c, inv.mItemTabPanelItem, 0, "Level Up Ticket");   // sold for 10 club money
+                c.G.Run("send ItemScene/ItemDetail onCLickSale");
+                c.Dialog().gameObject.SendMessage("OnButtonClickYes");
+                Assert.True(c.G.RunUntil(() => c.Acc.Have(5) == 1, 300));
+                Assert.Equal(10, c.Acc.User.game_point);
+                c.G.Run("frames 5");
+                c.Dialog().gameObject.SendMessage("OnButtonClickOk");
+
+                c.G.Run("frames 10", "send ItemScene onSelectedTabEmblem", "frames 3");
+                Pick(c, inv.mItemTabPanelEmblem, 0, "Emblem 2");
+                c.G.Run("send ItemScene/EmblemDetail onCLickOk");
+                Assert.True(c.G.RunUntil(() => c.Acc.User.emblem_id == 2, 300));
+            }
+        }
+
+        static GachaScene OpenGacha(Club c)
+        {
+            var gacha = c.Open<GachaScene>("Gachapon", "Gachapon");
+            Assert.True(c.G.RunUntil(() => c.G.Server.Received.Contains("get_gacha_free_time"), 300));   // the free draw's clock is known
+            c.G.Run("frames 30");
+            return gacha;
+        }
+
+        static int Drawn(Club c, int before, int count) { Assert.True(c.G.RunUntil(() => c.Acc.Footballers.Count == before + count, 600)); c.G.Run("wait 3"); return before + count; }
+
+        [Fact]
+        public void GachaDrawsOneFreeThenForPointsAndElevenAtOnceAndListsTheHistory()
+        {
+            using (var c = new Club(a => a.User.money = 5000))
+            {
+                var gacha = OpenGacha(c);
+                int n = c.Acc.Footballers.Count;
+                Assert.Equal("可免费抽取一次", gacha.TimeLabel.Text);           // the premium gacha's free draw is ready
+                c.G.Run("send GachaScene onClick_Category01", "frames 5", "send GachaScene onClick_GachaStart");
+                n = Drawn(c, n, 1);
+                Assert.Equal(5000, c.Acc.User.money);
+                var got = c.Acc.Footballers.Last();
+                Assert.Contains(PcFootballerDataManager.Get(got.footballer_id).name, c.G.Tree());   // the new player is presented
+                Assert.StartsWith("剩余:", gacha.TimeLabel.Text);                // the next free draw counts down
+
+                c.G.Run("send GachaScene onClick_GachaRestart");                 // again, now for 300 points
+                n = Drawn(c, n, 1);
+                Assert.Equal(4700, c.Acc.User.money);
+                c.G.Run("send GachaScene onClick_Finish", "frames 5", "send GachaScene onClick_Category02", "frames 5", "send GachaScene onClick_GachaStart");
+                n = Drawn(c, n, 11);                                             // eleven at once: 2700 points the first time
+                Assert.Equal(2000, c.Acc.User.money);
+                var lineUp = c.G.Server.Masters.Rows("gachas").Where(r => GameServer.MasterData.Int(r, "gacha_group_id") <= 2).Select(r => GameServer.MasterData.Int(r, "pc_footballer_id"));
+                Assert.All(c.Acc.Footballers.Skip(n - 13), f => Assert.Contains(f.footballer_id, lineUp));   // from the gachas' line-ups
+                c.G.Run("send GachaScene ClickHistoryTab", "frames 30");
+                Assert.Contains("get_gacha_footballer_histories", c.G.Server.Received);
+            }
+        }
+
+        [Fact]
+        public void GachaWithoutEnoughPointsDrawsNothingAndOffersTheShopsPointTab()
+        {
+            using (var c = new Club(a => a.FreeGachaAt = DateTime.Now.AddHours(1)))
+            {
+                OpenGacha(c);
+                c.G.Run("send GachaScene onClick_Category01", "frames 5", "send GachaScene onClick_GachaStart");
+                var d = c.Dialog();
+                Assert.Equal(Text("C_GACHA_MESSAGE_LESS_SOLMELOR_POINT"), c.DialogText(d));   // not enough premium points
+                d.gameObject.SendMessage("OnButtonClickOk");
+                c.G.Run("frames 5");
+                d = c.Dialog();
+                d.gameObject.SendMessage("OnButtonClickYes");                    // go and buy some
+                Assert.True(c.G.RunUntilScene("Shop", 600));
+                c.G.Run("frames 10");
+                var shop = (ShopScene)Object.FindObjectOfType(typeof(ShopScene));
+                Assert.Equal("SOLMELORPointPanel", shop.m_uiPanelManager.CurrentPanel.name);
+                Assert.DoesNotContain("play_gacha", c.G.Server.Received);
+            }
+        }
+    }
+}
