@@ -67,7 +67,9 @@ namespace PlayerHost
                 var s = Find<ItemScene>();
                 foreach (var p in new ItemTabPanel[] { s.mItemTabPanelItem, s.mItemTabPanelAvatar, s.mItemTabPanelEmblem }) Parts(p.gameObject, typeof(UIPanel));
                 foreach (var p in ((ItemTabPanelAvatar)s.mItemTabPanelAvatar).GetComponentsInChildren<ItemTabPanelChild>(true)) Parts(p.gameObject, typeof(UIPanel));
-                s.mItemTabPanelItem.mItemTabPanelChildActivator = HostWorld.CreateObject("ItemDetail", s.transform, typeof(ItemTabPanelChildItemDetail), typeof(UIPanel)).GetComponent<ItemTabPanelChildItemDetail>();
+                var detail = HostWorld.CreateObject("ItemDetail", s.transform, typeof(ItemTabPanelChildItemDetail), typeof(UIPanel));
+                Tidy(detail, new List<Component>(), 1);                              // its player-select window (level-up, reset, skill items) is a template
+                s.mItemTabPanelItem.mItemTabPanelChildActivator = detail.GetComponent<ItemTabPanelChildItemDetail>();
                 s.mItemTabPanelAvatar.mItemTabPanelChildActivator = HostWorld.CreateObject("AvatarDetail", s.transform, typeof(ItemTabPanelChildAvatarDetail), typeof(UIPanel)).GetComponent<ItemTabPanelChildAvatarDetail>();
                 s.mItemTabPanelEmblem.mItemTabPanelChildActivator = HostWorld.CreateObject("EmblemDetail", s.transform, typeof(ItemTabPanelChildEmblemDetail), typeof(UIPanel)).GetComponent<ItemTabPanelChildEmblemDetail>();
             }));

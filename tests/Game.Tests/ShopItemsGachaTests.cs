@@ -211,6 +211,71 @@ namespace Game.Tests
             }
         }
 
+        // Level-up, status-reset and skill items open the player-select window; a row's select button uses the item on that footballer.
+        static GameServer.Footballer UseOnFirstRow(Club c, ItemScene inv, int index, string item)
+        {
+            Pick(c, inv.mItemTabPanelItem, index, item);
+            c.G.Run("send ItemScene/ItemDetail onCLickOk", "frames 5");
+            var chosen = GameStateManager.OwnedFootballerData.Value.Values.First();   // the window lists the owned footballers in this order
+            c.G.Run("click SelectPlayerWindow(Clone)/playerList/SelectPlayerListGeneratorRow(Clone)/buttonSelect");
+            Assert.True(c.G.RunUntil(() => Object.FindObjectOfType(typeof(SelectPlayerWindow)) == null, 300));
+            return c.Acc.Footballers.Single(f => f.id == chosen.id);
+        }
+
+        [Fact]
+        public void ItemsForOneFootballerAreUsedOnTheFootballerChosenInTheSelectWindowAndClosingItUsesNone()
+        {
+            using (var c = new Club(a => { a.AddItem(5, 2); a.AddItem(301, 1); a.AddItem(6, 1); }))
+            {
+                var inv = c.Open<ItemScene>("Inventory", "Inventory");
+                Pick(c, inv.mItemTabPanelItem, 0, "Level Up Ticket");
+                c.G.Run("send ItemScene/ItemDetail onCLickOk", "frames 5");
+                Assert.Contains("SelectPlayerListGeneratorRow(Clone)", c.G.Tree());
+                c.G.Run("send SelectPlayerWindow(Clone) OnClickClose", "frames 5");
+                Assert.Null(Object.FindObjectOfType(typeof(SelectPlayerWindow)));
+                Assert.Equal(2, c.Acc.Have(5));
+
+                var f = UseOnFirstRow(c, inv, 0, "Level Up Ticket");
+                Assert.Equal(2, f.level);
+                Assert.Equal(1, c.Acc.Have(5));
+                Assert.Equal(1, GameStateManager.HaveItemStack(5));
+                Assert.Equal(2, GameStateManager.OwnedFootballerData.Value[f.id].level);
+
+                c.G.Run("frames 10");
+                f = UseOnFirstRow(c, inv, 2, "Skill Ball: Intercept");
+                Assert.Contains(11, new[] { f.skill_id1, f.skill_id2, f.skill_id3 });   // an empty slot gets the ball's skill
+                Assert.Equal(0, c.Acc.Have(301));
+
+                // Nobody has allocated points yet, so no row offers the status reset.
+                c.G.Run("frames 10");
+                Pick(c, inv.mItemTabPanelItem, 1, "Status Reset");
+                c.G.Run("send ItemScene/ItemDetail onCLickOk", "frames 5");
+                Assert.All(Object.FindObjectsOfType(typeof(SelectPlayerPanel)).Cast<SelectPlayerPanel>(), p => Assert.False(p.buttonSelect.gameObject.activeSelf));
+            }
+        }
+
+        [Fact]
+        public void AnExperienceItemIsRefusedWhileItsDoubleTimeRuns()
+        {
+            using (var c = new Club(a => a.AddItem(24, 2)))
+            {
+                var inv = c.Open<ItemScene>("Inventory", "Inventory");
+                Pick(c, inv.mItemTabPanelItem, 0, "Player Exp Up");
+                c.G.Run("send ItemScene/ItemDetail onCLickOk");
+                Assert.True(c.G.RunUntil(() => c.Acc.Have(24) == 1, 300));
+                Assert.True(c.Acc.PlayerExpUntil > DateTime.Now);
+                c.Dialog().gameObject.SendMessage("OnButtonClickOk");
+                c.G.Run("frames 10");
+
+                Pick(c, inv.mItemTabPanelItem, 0, "Player Exp Up");
+                c.G.Run("send ItemScene/ItemDetail onCLickOk");
+                Assert.True(c.G.RunUntil(() => c.G.Server.Received.Count(x => x == "get_spec_status") == 2, 300));
+                c.G.Run("frames 10");
+                Assert.Contains("请在双倍时间结束后再使用该物品", c.DialogText(c.Dialog()));
+                Assert.Equal(1, c.Acc.Have(24));
+            }
+        }
+
         static GachaScene OpenGacha(Club c)
         {
             var gacha = c.Open<GachaScene>("Gachapon", "Gachapon");
