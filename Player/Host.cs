@@ -105,7 +105,7 @@ namespace PlayerHost
         static readonly PropertyInfo s_requests = typeof(NetworkManager).GetProperty("ProcessCount", Members);
 
         /// <summary>Whether the game's network manager waits for a reply: frames then leave it more real time.</summary>
-        static bool Awaiting()
+        public static bool Awaiting()
         {
             var manager = s_network == null ? null : s_network.GetValue(null) as NetworkManager;
             return manager != null && s_requests != null && (int)s_requests.GetValue(manager, null) > 0;

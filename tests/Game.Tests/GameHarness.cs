@@ -72,7 +72,16 @@ namespace Game.Tests
             var mask = typeof(Login_UserPolicyWindow).GetField("objectScreenMask", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
             RunUntil(() => Application.loadedLevelName != "Login" || (policy != null && mask.GetValue(policy) != null), 1500);
             if (Application.loadedLevelName == "Login") Run("send LoginScene/loginUserPolicyWindow OnButtonClickAgreement");
-            return RunUntilScene("Top");
+            if (!RunUntilScene("Top")) return false;
+            Settle();   // Top's own requests answered, as a player waits for them before pressing the menu
+            return true;
+        }
+
+        /// <summary>Runs on until no request has been in flight for 10 frames (the game sends one at a time, as a player waits).</summary>
+        public void Settle()
+        {
+            int quiet = 0;
+            RunUntil(() => (quiet = Host.Awaiting() ? 0 : quiet + 1) > 10, 900);
         }
 
         /// <summary>A club past its tutorial: a new player's first start, the server's record marked as having

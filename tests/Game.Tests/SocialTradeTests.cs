@@ -65,14 +65,7 @@ namespace Game.Tests
 
         static void Ok(GameHarness g) { g.Run("send " + Dialog + " OnButtonClickOk"); Settle(g); }
 
-        static readonly System.Reflection.PropertyInfo Busy = typeof(NetworkManager).GetProperty("ProcessCount", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-
-        /// <summary>Runs on until no request has been in flight for 10 frames (the game sends one at a time, as a player waits).</summary>
-        static void Settle(GameHarness g)
-        {
-            int quiet = 0;
-            g.RunUntil(() => { var n = UnityEngine.Object.FindObjectOfType(typeof(NetworkManager)); quiet = n != null && (int)Busy.GetValue(n) > 0 ? 0 : quiet + 1; return quiet > 10; }, 900);
-        }
+        static void Settle(GameHarness g) { g.Settle(); }
 
         /// <summary>Presses (click or send) once the game is idle, then lets it answer.</summary>
         static void Press(GameHarness g, string command) { Settle(g); g.Run(command); Settle(g); }
@@ -311,7 +304,54 @@ namespace Game.Tests
             }
         }
 
-        [Fact(Skip = "Passes alone and with its class; after the rest of the suite the friend list stays empty (state left by an earlier test, not yet found)")]
+        [Fact]
+        public void FriendTradeOffersTheCheckedReservesAndSwapsThemOnceTheFriendAnswers()
+        {
+            Account me, rival;
+            Footballer r1 = null, r2 = null;
+            using (var g = TwoClubs(out me, out rival, (h, a, b) =>
+            {
+                a.SupporterTotal = b.SupporterTotal = 100000;
+                a.TotalLoginCount = b.TotalLoginCount = 5;
+                a.Friends.Add(b.User.id); b.Friends.Add(a.User.id);
+                r1 = h.Server.World.NewFootballer(a, 1, 30); r2 = h.Server.World.NewFootballer(a, 1, 31);   // two reserves
+            }))
+            {
+                const string Request = "click TradeScene/friendList/TradeListGeneratorRow(Clone)/LabelButton(Clone)";
+                Application.LoadLevel("Trade");
+                Assert.True(g.RunUntilScene("Trade"));
+                Settle(g);
+                Press(g, Request);
+                // Only reserves can be checked: the starters and the bench are not offered.
+                var checkable = UnityEngine.Object.FindObjectsOfType(typeof(TradePlayerListPanel)).Cast<TradePlayerListPanel>().Where(p => p.currentCheckType == TradePlayerListPanel.CHECK_TYPE.CHECK).ToList();
+                Assert.Equal(new[] { r1.id, r2.id }, checkable.Select(p => p.data.id).OrderBy(x => x).ToArray());
+                foreach (var p in checkable) p.gameObject.SendMessage("onClickCheckBox");
+                Press(g, "send TradeScene onClickPlayerDeci");
+                Press(g, "send TradeScene OnClickConfirmOk");
+                Press(g, "send " + Dialog + " OnButtonClickYes");
+                Assert.True(Shows(g, "Trade request success message"));
+                var deal = g.Server.World.OpenDeal(me.User.id);
+                Assert.Equal(new[] { r1.id, r2.id }, deal.From.OrderBy(x => x).ToArray());
+
+                // The friend answers with one of theirs; the proposer sees the answer and accepts: the players change clubs.
+                var theirs = rival.Footballers.First(f => !World.InEleven(rival.Team, f.id));
+                Assert.Contains("\"result_code\":0", AsClub(g, rival, "accept_trade?trade_id=" + deal.Trade.Id + "&user_footballer_id1=" + theirs.id));
+                Ok(g);
+                Application.LoadLevel("Trade");
+                Assert.True(g.RunUntilScene("Trade"));
+                Assert.True(Shows(g, "Trade reception popup message"));
+                Ok(g);
+                Press(g, Request);
+                Assert.Equal(TradeScene.CONFIRM_TYPE.DECI, ((TradeScene)UnityEngine.Object.FindObjectOfType(typeof(TradeScene))).currentConfirmType);
+                Press(g, "send TradeScene OnClickConfirmOk");
+                Press(g, "send " + Dialog + " OnButtonClickYes");
+                Assert.True(Shows(g, "Trade complete message"));
+                Assert.True(new[] { r1.id, r2.id }.All(id => rival.Footballers.Any(f => f.id == id)));
+                Assert.Contains(me.Footballers, f => f.id == theirs.id);
+            }
+        }
+
+        [Fact]
         public void FriendlyMatchAgainstAFriendsTeamIsPlayedAndSaved()
         {
             Account me, rival;
