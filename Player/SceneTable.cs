@@ -732,6 +732,7 @@ namespace PlayerHost
             { "TP_ChangeCommentView.phraseList1", new[] { typeof(TP_PhraseListGenerator) } }, { "TP_ChangeCommentView.phraseList2", new[] { typeof(TP_PhraseListGenerator) } },
             { "TP_ChangeCommentView.phraseList3", new[] { typeof(TP_PhraseListGenerator) } },
             { "OP_HelpView.HelpMenuList", new[] { typeof(OP_HelpMenuListGenerator) } }, { "OP_HelpView.HelpList", new[] { typeof(OP_HelpListGenerator) } },
+            { "OP_CreditView.CreditList", new[] { typeof(OP_HelpListGenerator) } },   // OP_CreditView.SetupWindow GetComponents it
             // objects the scripts GetComponent/GetComponentInChildren on
             { "CMainSlotGUI.m_screenMask", new[] { typeof(BoxCollider), typeof(LabelButton) } },
             { "DailyLoginTemplate.Button", new[] { typeof(NGUILabel) } },

@@ -191,6 +191,34 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void CreditsShowTheirTextTheFrameRateIsSavedAndARecheckRestoresAMissingBundleAtTheNextStart()
+        {
+            using (var g = GameHarness.ClubOnTop())
+            {
+                g.Run("click GameStateManager(Clone)/GameMenuBar(Clone)/menuList/Config");
+                Assert.True(g.RunUntilScene("Option"));
+                g.Run("send OptionScene OnButtonClickCredits", "frames 3");
+                Assert.Contains("\"Credits: the people who made this game.\"", g.Tree());   // help_texts of help id -1
+                g.Run("send OptionScene/creditView OnButtonClickCancel", "send OptionScene OnButtonClickFPS", "frames 3", "send OptionScene/fpsView/fps30 OnClick", "frames 2");
+                Assert.Equal(30, PlayerPrefs.GetInt("fps"));
+                Assert.Equal(30, Application.targetFrameRate);
+
+                // A bundle lost from the cache stays lost while the saved check matches the server's...
+                string bundle = System.IO.Path.Combine(g.RunDir, "cache", "stadium9.unity3d");
+                System.IO.File.Delete(bundle);
+                Assert.True(g.StartToTop());
+                Assert.False(System.IO.File.Exists(bundle));
+                // ...and the recheck clears the saved check, so the next start checks every bundle again.
+                g.Run("click GameStateManager(Clone)/GameMenuBar(Clone)/menuList/Config");
+                Assert.True(g.RunUntilScene("Option"));
+                g.Run("send OptionScene OnButtonClickRecheck", "frames 2", "send DialogManager(Clone)/SystemDialog(Clone) OnButtonClickYes", "frames 2");
+                Assert.Equal("", PlayerPrefs.GetString("check"));
+                Assert.True(g.StartToTop());
+                Assert.True(System.IO.File.Exists(bundle));
+            }
+        }
+
+        [Fact]
         public void ASerialCodeGivesItsItemsOnceAndUnknownOrEmptyCodesAreRefused()
         {
             using (var g = GameHarness.ClubOnTop())
