@@ -111,7 +111,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheCreateClubScreenRefusesAnEmptyNameAnNgWordAndCutsALongName()
+        public void TheCreateClubScreenRefusesAnEmptyNameAnNgWordAndCutsALongNameThenSignsUp()
         {
             var server = new GameServer.Server(0) { Quiet = true };
             server.Start();
@@ -132,10 +132,15 @@ namespace Game.Tests
                 g.Run("send " + Dialog + " OnButtonClickOk", "text " + Scene + "/nameInputField Harbour Athletic", "send " + Scene + " OnFieldInputPanelName");
                 Assert.True(Shows(g, "Createclub message inputname max over: 12"));
                 Assert.Contains("\"Harbour Athl\"", g.Tree());
-                // With a name and a town (area, then town, from the choice lists) the club is signed up; that step
-                // does not run here (see the report): TopScene.Awake's Destroy of the uniform master outlives CreateClubScene.Awake.
-                Assert.Equal(ShortTutorialState.CREATECLUB, GameStateManager.UserData.Value.GetShortTutorial());
-                Assert.DoesNotContain("sign_up", server.Received);
+                // With a name and a town (area, then town, from the choice lists) the club is signed up with the preset kit and emblem.
+                g.Run("send " + Dialog + " OnButtonClickOk");
+                Pick(g, Scene + "/areaChoice", "Area 1");
+                g.Run("send " + Scene + " OnChoicePanelNameArea");
+                Pick(g, Scene + "/townChoice", "Hometown 2");
+                g.Run("send " + Scene + " OnChoicePanelNameTown", "text " + Scene + "/nameInputField Harbour FC", "send " + Scene + " OnFieldInputPanelName",
+                    "send " + Scene + " OnButtonClickPanelNameDecide");
+                Assert.True(g.RunUntil(() => user.club_name == "Harbour FC", 300));
+                Assert.Equal(2, user.hometown_id);
             }
         }
 
