@@ -621,7 +621,7 @@ namespace PlayerHost
             { "TrainingScene.prefabTheGame", "TheGame" }, { "LeagueManager.theGame", "TheGame" }, { "LockerRoom.theGame", "TheGame" },
             { "RepresentationGameScene.theGame", "TheGame" }, { "NightRepresentationGameScene.theGame", "TheGame" },
             { "LegendMissionScene.theGame", "TheGame" }, { "FriendMatchScene.theGame", "TheGame" },
-            { "TrainingScene.prefabResultScreen", "Result Screen" }, { "TheGame.finishPatternPreafab", "FinishPattern" },
+            { "TrainingScene.prefabResultScreen", "Result Screen" }, { "LeagueManager.resultScreen", "Result Screen" }, { "TheGame.finishPatternPreafab", "FinishPattern" },
             { "GachaGachaponPanel.mPlayerGetScenePrefab", "PlayerGetScene" },
             { "BarcodeScene.prefabEffectGetFootballer", "PlayerGetScene" },
             { "DialogManager.prefabDialog", "SystemDialog" }, { "DialogManager.prefabScreenMask", "ScreenMask" },

@@ -51,8 +51,23 @@ namespace Game.Tests
             g.Run("frames 150");
         }
 
+        static T Find<T>() where T : UnityEngine.Object { return (T)UnityEngine.Object.FindObjectOfType(typeof(T)); }
+
+        /// <summary>From Team: both halves as the match jobs play them (each half's chances skipped), until the result's scene.</summary>
+        static void PlayBothHalves(GameHarness g)
+        {
+            for (int half = 0; half < 2; half++)
+            {
+                Assert.True(g.RunUntilScene("Team", 900));
+                Assert.True(g.RunUntil(() => Find<TeamManager>() != null && Find<TeamManager>().teamSetUp && Find<TeamManager>().dAndD.enabled, 1500));
+                g.Run("send \"Game Start Button\" StartTheGame");
+                Assert.True(g.RunUntil(() => Find<CutScene>() != null, 600));
+                g.Run("frames 30", "send SceneSkipButton OnClickSkip");
+            }
+        }
+
         [Fact]
-        public void League_ShowsPointsFromServerStatsAndAUserOpponentWithItsStats_ThenStartsTheMatch()
+        public void League_ShowsPointsFromServerStatsAndAUserOpponentWithItsStats_ThenTheMatchIsPlayedAndCounts()
         {
             using (var g = Club((w, me) =>
             {
@@ -70,7 +85,18 @@ namespace Game.Tests
                 Assert.Equal("1", Text("LeagueManager/opponentLosts"));
                 Assert.Equal("0", Text("LeagueManager/opponentWins"));
                 g.Run("send LeagueManager GoToLockerRoom");
-                Assert.True(g.RunUntilScene("Team"));
+                PlayBothHalves(g);
+                Assert.True(g.RunUntilScene("League", 1500));
+                // save_league_match: the result is recorded and counts in the points the league page shows again.
+                var played = g.Server.World.Matches.Last();
+                Assert.Equal(new[] { "league", "Rival FC" }, new[] { played.Kind, played.OpponentName });
+                Assert.Equal(new[] { GameResult.playerTeamScore, GameResult.opposingTeamScore }, new[] { played.UserScore, played.OpponentScore });
+                int points = 3 + (played.UserScore > played.OpponentScore ? 3 : played.UserScore == played.OpponentScore ? 1 : 0);
+                Assert.True(g.RunUntil(() => Find<GameResultScreen>() != null, 300));   // the result first, then the page
+                Assert.Equal(played.OpponentScore.ToString(), Find<GameResultScreen>().opponentScore.text);
+                g.Settle();
+                g.Run("send \"Result Screen(Clone)\" HideIt");
+                Assert.True(g.RunUntil(() => Text("LeagueManager/gamePointsR") == points.ToString(), 900));
             }
         }
 
