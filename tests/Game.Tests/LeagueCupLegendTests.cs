@@ -60,6 +60,7 @@ namespace Game.Tests
             {
                 Assert.True(g.RunUntilScene("Team", 900));
                 Assert.True(g.RunUntil(() => Find<TeamManager>() != null && Find<TeamManager>().teamSetUp && Find<TeamManager>().dAndD.enabled, 1500));
+                g.Settle();
                 g.Run("send \"Game Start Button\" StartTheGame");
                 Assert.True(g.RunUntil(() => Find<CutScene>() != null, 600));
                 g.Run("frames 30", "send SceneSkipButton OnClickSkip");
@@ -101,7 +102,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Cup_MyPageShowsTheServerRecord_TheOtherEntrantIsTheOpponent_ThenTheMatchStarts()
+        public void Cup_MyPageShowsTheServerRecord_TheOtherEntrantIsTheOpponent_ThenTheMatchIsPlayedAndCounts()
         {
             using (var g = Club((w, me) =>
             {
@@ -120,7 +121,19 @@ namespace Game.Tests
                 Assert.Equal("2", Text("RepresentationGameScene/ValueMyWin"));
                 g.Run("send RepresentationGameScene OnClickMatchStart", "frames 30");
                 Ok(g);
-                Assert.True(g.RunUntilScene("Team"));
+                PlayBothHalves(g);
+                Assert.True(g.RunUntilScene("RepresentationGame", 1500));
+                // save_cup_match: the phase's record counts the match; the result screen, then my page with the new record.
+                var rec = g.Server.World.CupRecordOf(g.Server.World.Accounts[0].User.id, "cup", 11, false);
+                Assert.Equal(3, rec.Win + rec.Lose + rec.Draw);
+                Assert.Equal(GameResult.playerTeamScore - GameResult.opposingTeamScore, rec.GoalDiff);
+                Assert.True(g.RunUntil(() => Find<GameResultScreen>() != null, 300));
+                g.Settle();
+                g.Run("send GameResultScreen(Clone) HideIt");
+                g.Settle();
+                g.Run("send RepresentationGameScene OnClickNextButton");
+                string record = string.Format("Cup value record4: {0} {1} {2} {3} {4}", rec.Win, rec.Lose, rec.Draw, 3 * rec.Win + rec.Draw, rec.GoalDiff);
+                Assert.True(g.RunUntil(() => Text("RepresentationGameScene/LabelMyPageNowCupRecord") == record, 900), Text("RepresentationGameScene/LabelMyPageNowCupRecord"));
             }
         }
 
@@ -137,7 +150,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void NightCup_OpponentAndRecordFromTheServer()
+        public void NightCup_OpponentAndRecordFromTheServer_ThenTheMatchIsPlayedAndCounts()
         {
             using (var g = Club((w, me) =>
             {
@@ -150,6 +163,18 @@ namespace Game.Tests
                 g.Run("send NightRepresentationGameScene OnClickNextButton", "frames 100");
                 Assert.Equal("Night FC", Text("NightRepresentationGameScene/LabelOpponentCulbName"));
                 Assert.Equal("1", Text("NightRepresentationGameScene/ValueMyLose"));
+                g.Run("send NightRepresentationGameScene OnClickMatchStart", "frames 30");
+                Ok(g);
+                PlayBothHalves(g);
+                Assert.True(g.RunUntilScene("NightRepresentationGame", 1500));
+                var rec = g.Server.World.CupRecordOf(g.Server.World.Accounts[0].User.id, "night_cup", 1, false);   // save_night_cup_match
+                Assert.Equal(2, rec.Win + rec.Lose + rec.Draw);
+                Assert.True(g.RunUntil(() => Find<GameResultScreen>() != null, 300));
+                g.Settle();
+                g.Run("send GameResultScreen(Clone) HideIt");
+                g.Settle();
+                g.Run("send NightRepresentationGameScene OnClickNextButton", "frames 100", "send NightRepresentationGameScene OnClickNextButton");
+                Assert.True(g.RunUntil(() => Text("NightRepresentationGameScene/ValueMyLose") == rec.Lose.ToString() && Text("NightRepresentationGameScene/ValueMyWin") == rec.Win.ToString(), 600));
             }
         }
 
