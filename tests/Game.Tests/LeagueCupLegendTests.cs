@@ -203,6 +203,30 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Legend_AMatchIsPlayedAndItsMissionResultHashIsCheckedByTheServer()
+        {
+            Account me = null;
+            using (var g = Club((w, a) =>
+            {
+                me = a;
+                me.LegendCircles[1] = new LegendCircleRecord { CircleId = 1, CircleNumber = 1, EntryViewed = true };
+                me.LegendTeam = me.Team;
+            }))
+            {
+                Menu(g, "Legend", "LegendMissionScene");
+                g.Settle();
+                g.Run("send LegendMissionScene GoToLockerRoom");
+                PlayBothHalves(g);
+                Assert.True(g.RunUntilScene("LegendMissionScene", 1500));
+                // save_legend_match carries the hash of the missions' outcome: the server takes the stage as cleared only when
+                // the hash says every mission succeeded (stage 1: win, two goals, a clean sheet, the formation).
+                Assert.Equal(1, me.LegendMissions[11][0]);
+                bool cleared = GameResult.playerTeamScore > GameResult.opposingTeamScore && GameResult.playerTeamScore >= 2 && GameResult.opposingTeamScore == 0;
+                Assert.Equal(cleared ? 1 : 0, me.LegendMissions[11][1]);
+            }
+        }
+
+        [Fact]
         public void ClubComment_APickedPhraseIsSavedThroughSaveUser()
         {
             Account me = null;
