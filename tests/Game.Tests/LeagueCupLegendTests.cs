@@ -138,6 +138,45 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Cup_NewsPagesOldRecordsByYearAndTheHealItemButtonLeadsToTheInventory()
+        {
+            using (var g = Club((w, me) =>
+            {
+                me.CupDecks[1] = me.Team;
+                w.CupRecordOf(me.User.id, "cup", 11, true).Win = 2;
+                me.Match.Value = 1;
+                me.AddItem(2, 1);   // a match drink
+            }))
+            {
+                Menu(g, "RepresentationGame", "RepresentationGame");
+                g.Settle();
+                Ok(g);   // the first visit's guidance
+                // History, schedule and awards open the cup_news pages (this debug build: history's url, the others' sta_url).
+                var web = NewsView.Instance.webView;
+                foreach (var page in new[] { "History https://web.example/cup/news", "Schedule https://web.example/sta/cup/schedule", "Award https://web.example/sta/cup/awards" })
+                {
+                    g.Run("send RepresentationGameScene OnClick" + page.Split(' ')[0], "frames 5");
+                    Assert.True(NewsView.Instance.IsOpen());
+                    Assert.Equal(page.Split(' ')[1], web.url);
+                    NewsView.Instance.Close();
+                    g.Run("frames 30");
+                }
+                // Old records (get_user_cup_results): a tab for each year, the cups of the year listed under it.
+                g.Run("send RepresentationGameScene OnClickRecord");
+                g.Settle();
+                Assert.Equal("2020", GameObject.Find("RepresentationGameScene/TabButtons0").GetComponent<LabelButton>().Text);
+                Assert.Equal("■Cup 1", Text("RepresentationGameScene/ListGame/CupMatchListGeneratorRow(Clone)/labelName"));
+                // The heal button: with a drink in stock and the gauge not full, it offers the inventory.
+                g.Run("send RepresentationGameScene OnClickBackButton");
+                g.Settle();
+                g.Run("send RepresentationGameScene OnClickItemButton", "frames 5");
+                Assert.Contains("\"Cup message confirm use item\"", g.Tree());
+                g.Run("send DialogManager(Clone)/SystemDialog(Clone) OnButtonClickYes");
+                Assert.True(g.RunUntilScene("Inventory"));
+            }
+        }
+
+        [Fact]
         public void Cup_WithoutAnotherEntrantIsAWalkover_NoMatch()
         {
             using (var g = Club((w, me) => { Rival(w, "Rival FC"); me.CupDecks[1] = me.Team; }))
