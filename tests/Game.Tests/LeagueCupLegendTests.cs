@@ -68,7 +68,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void League_ShowsPointsFromServerStatsAndAUserOpponentWithItsStats_ThenTheMatchIsPlayedAndCounts()
+        public void League_ShowsPointsAndAUserOpponent_ThenTheMatchCountsAndTheOpenLegendIsAnnounced()
         {
             using (var g = Club((w, me) =>
             {
@@ -95,6 +95,15 @@ namespace Game.Tests
                 int points = 3 + (played.UserScore > played.OpponentScore ? 3 : played.UserScore == played.OpponentScore ? 1 : 0);
                 Assert.True(g.RunUntil(() => Find<GameResultScreen>() != null, 300));   // the result first, then the page
                 Assert.Equal(played.OpponentScore.ToString(), Find<GameResultScreen>().opponentScore.text);
+                // The open legend challenge not yet seen is announced over the result (get_legend_info): its appearance plays,
+                // a tap ends it, and the dialog's OK saves the entry as viewed.
+                g.Settle();
+                var ended = typeof(CLegendAppearanceScene).GetField("m_isEffectEnd", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+                Assert.True(g.RunUntil(() => Find<CLegendAppearanceScene>() != null && (bool)ended.GetValue(Find<CLegendAppearanceScene>()), 1500));
+                g.Run("send CLegendAppearanceScene(Clone) DestroyObj", "frames 10");
+                Assert.Equal("Legend message mission start: Legend Player 33", Text("LegendDialog(Clone)/m_mainTextLabel"));
+                g.Run("send LegendDialog(Clone) OnClickOK");
+                Assert.True(g.RunUntil(() => g.Server.World.Accounts[0].LegendCircles[1].EntryViewed, 300));
                 g.Settle();
                 g.Run("send \"Result Screen(Clone)\" HideIt");
                 Assert.True(g.RunUntil(() => Text("LeagueManager/gamePointsR") == points.ToString(), 900));
