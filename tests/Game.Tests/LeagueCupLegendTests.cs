@@ -186,6 +186,35 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Cup_AnEndedCupsUnviewedResultIsShownAndSavedAsViewed()
+        {
+            CupRecord mine = null;
+            using (var g = Club((w, me) =>
+            {
+                // Cup 3 ended in 2019: this club second in its first phase behind a rival.
+                mine = w.CupRecordOf(me.User.id, "cup", 31, true);
+                mine.Win = 1;
+                w.CupRecordOf(Rival(w, "Rival FC").User.id, "cup", 31, true).Win = 2;
+            }))
+            {
+                Menu(g, "RepresentationGame", "RepresentationGame");
+                g.Settle();
+                Assert.True(mine.Viewed);   // save_cup_result_viewed
+                var dialog = Find<CupResultDialog>();
+                Assert.NotNull(dialog);
+                // Rank, praise, awards and the next phase's notice, a tap each, then it closes.
+                for (int i = 0; i < 10 && Find<CupResultDialog>() != null; i++) { g.Run("frames 120", "send " + dialog.name + " OnClickButton"); g.Settle(); }
+                Assert.Null(Find<CupResultDialog>());
+                // Seen once: the next start's visit goes to the cup's top page.
+                Assert.True(g.StartToTop());
+                Menu(g, "RepresentationGame", "RepresentationGame");
+                g.Settle();
+                Assert.Null(Find<CupResultDialog>());
+                Assert.Equal(1, g.Server.Received.Count(c => c == "save_cup_result_viewed"));
+            }
+        }
+
+        [Fact]
         public void Cup_WithoutAnotherEntrantIsAWalkover_NoMatch()
         {
             using (var g = Club((w, me) => { Rival(w, "Rival FC"); me.CupDecks[1] = me.Team; }))
