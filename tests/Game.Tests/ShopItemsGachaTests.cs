@@ -225,7 +225,7 @@ namespace Game.Tests
         [Fact]
         public void ItemsForOneFootballerAreUsedOnTheFootballerChosenInTheSelectWindowAndClosingItUsesNone()
         {
-            using (var c = new Club(a => { a.AddItem(5, 2); a.AddItem(301, 1); a.AddItem(6, 1); }))
+            using (var c = new Club(a => { a.AddItem(5, 2); a.AddItem(301, 1); a.AddItem(6, 1); a.AddItem(7, 1); a.Footballers.ForEach(f => f.skill_slot_number = 3); }))
             {
                 var inv = c.Open<ItemScene>("Inventory", "Inventory");
                 Pick(c, inv.mItemTabPanelItem, 0, "Level Up Ticket");
@@ -242,9 +242,13 @@ namespace Game.Tests
                 Assert.Equal(2, GameStateManager.OwnedFootballerData.Value[f.id].level);
 
                 c.G.Run("frames 10");
-                f = UseOnFirstRow(c, inv, 2, "Skill Ball: Intercept");
+                f = UseOnFirstRow(c, inv, 3, "Skill Ball: Intercept");
                 Assert.Contains(11, new[] { f.skill_id1, f.skill_id2, f.skill_id3 });   // an empty slot gets the ball's skill
                 Assert.Equal(0, c.Acc.Have(301));
+                c.G.Run("frames 10");
+                f = UseOnFirstRow(c, inv, 2, "Skill Spoit");   // the spoit takes the last skill back out
+                Assert.DoesNotContain(11, new[] { f.skill_id1, f.skill_id2, f.skill_id3 });
+                Assert.Equal(0, c.Acc.Have(7));
 
                 // Nobody has allocated points yet, so no row offers the status reset.
                 c.G.Run("frames 10");
