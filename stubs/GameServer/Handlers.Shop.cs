@@ -10,7 +10,6 @@ namespace GameServer
     {
         // (ItemCountNotEnough 92 and UserFootballerNotFound 8 are Handlers.Players.cs's.)
         const int ItemCannotBeUsed = 91, ItemNeedNotBeUsed = 93, ShopItemNotFound = 40, InvalidPaymentMethod = 42, MaxLevel = 201, NoStatusBonus = 202;
-        static readonly string[] Stats = { "kick", "heading", "speed", "toughness", "finish", "assist", "control", "defense", "strategy", "stamina", "jump", "saving" };
         readonly Random gachaRandom = new Random(12);
 
         Dictionary<string, string> Row(string table, int id) { return Masters.Rows(table).FirstOrDefault(x => MasterData.Int(x, "id") == id); }
@@ -88,10 +87,9 @@ namespace GameServer
             }));
             Add("use_item_footballer_status_reset", (r, o) => FootballerItem(r, o, 8, 0, f =>
             {
-                // Allocated points go back to bonus points: each stat returns to the footballer's base value.
-                var pc = Row("pc_footballers", f.footballer_id);
+                // Allocated points go back to bonus points: an owned footballer's stats are its growth over the master's.
                 int spent = 0;
-                foreach (string s in Stats) { var fi = typeof(Footballer).GetField(s); int v = (int)fi.GetValue(f), b = MasterData.Int(pc, s, v); if (v > b) { spent += v - b; fi.SetValue(f, b); } }
+                foreach (string s in BonusStats) { var fi = typeof(Footballer).GetField(s); spent += (int)fi.GetValue(f); fi.SetValue(f, 0); }
                 if (spent == 0) return NoStatusBonus;
                 f.bonus_point += spent;
                 return Code.Success;

@@ -225,7 +225,7 @@ namespace Game.Tests
         [Fact]
         public void ItemsForOneFootballerAreUsedOnTheFootballerChosenInTheSelectWindowAndClosingItUsesNone()
         {
-            using (var c = new Club(a => { a.AddItem(5, 2); a.AddItem(301, 1); a.AddItem(6, 1); a.AddItem(7, 1); a.Footballers.ForEach(f => f.skill_slot_number = 3); }))
+            using (var c = new Club(a => { a.AddItem(5, 2); a.AddItem(301, 1); a.AddItem(6, 1); a.AddItem(7, 1); a.Footballers.ForEach(f => f.skill_slot_number = 3); a.Footballers[0].kick = 4; }))
             {
                 var inv = c.Open<ItemScene>("Inventory", "Inventory");
                 Pick(c, inv.mItemTabPanelItem, 0, "Level Up Ticket");
@@ -250,11 +250,16 @@ namespace Game.Tests
                 Assert.DoesNotContain(11, new[] { f.skill_id1, f.skill_id2, f.skill_id3 });
                 Assert.Equal(0, c.Acc.Have(7));
 
-                // Nobody has allocated points yet, so no row offers the status reset.
+                // Only a footballer with allocated points is offered the status reset; they go back to bonus points.
                 c.G.Run("frames 10");
                 Pick(c, inv.mItemTabPanelItem, 1, "Status Reset");
                 c.G.Run("send ItemScene/ItemDetail onCLickOk", "frames 5");
-                Assert.All(Object.FindObjectsOfType(typeof(SelectPlayerPanel)).Cast<SelectPlayerPanel>(), p => Assert.False(p.buttonSelect.gameObject.activeSelf));
+                Assert.Single(Object.FindObjectsOfType(typeof(SelectPlayerPanel)).Cast<SelectPlayerPanel>(), p => p.buttonSelect.gameObject.activeSelf);
+                f = c.Acc.Footballers[0];
+                int bonus = f.bonus_point;
+                c.G.Run("click SelectPlayerWindow(Clone)/playerList/SelectPlayerListGeneratorRow(Clone)/buttonSelect");
+                Assert.True(c.G.RunUntil(() => f.kick == 0, 300));
+                Assert.Equal(bonus + 4, f.bonus_point);
             }
         }
 
