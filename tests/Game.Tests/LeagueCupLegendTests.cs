@@ -215,6 +215,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Cup_TheDeckIsSignedUpFromTheTeamScreen()
+        {
+            Account me = null;
+            using (var g = Club((w, a) => me = a))
+            {
+                Menu(g, "RepresentationGame", "RepresentationGame");
+                g.Settle();
+                Ok(g);   // the first visit's guidance
+                Assert.False(me.CupDecks.ContainsKey(1));
+                g.Run("send RepresentationGameScene OnClickTeamSignUpButton");
+                Assert.True(g.RunUntilScene("Team"));
+                g.Settle();
+                g.Run("frames 60", "send ScoutButton ScoutOpponent");
+                Assert.True(g.RunUntil(() => me.CupDecks.ContainsKey(1), 300));   // save_user_team with the cup's number
+                Assert.Equal(me.Team.user_footballer_id_keeper, me.CupDecks[1].user_footballer_id_keeper);
+            }
+        }
+
+        [Fact]
         public void Cup_WithoutAnotherEntrantIsAWalkover_NoMatch()
         {
             using (var g = Club((w, me) => { Rival(w, "Rival FC"); me.CupDecks[1] = me.Team; }))
