@@ -173,6 +173,34 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void InboxPagesFiftyAtATime()
+        {
+            Account me, rival;
+            using (var g = TwoClubs(out me, out rival, (h, a, b) => { for (int i = 0; i < 51; i++) h.Server.World.GiveToBox(a, 1, 0, 1, DateTime.Now.AddMinutes(-i)); }))
+            {
+                Menu(g, "Inbox", "Inbox");
+                Settle(g);
+                var panel = (InBoxListPanel)UnityEngine.Object.FindObjectOfType(typeof(InBoxListPanel));
+                Func<string> pages = () => string.Join(" ", new[] { panel.labelpage, panel.labelpage2, panel.labelpage3, panel.labelpage4 }.Select(l => l.Text));
+                Func<int> rows = () => panel.mInBoxScrollList.GetComponentsInChildren<InBoxListItem>().Length;
+                Assert.Equal("1 50 1 2", pages());   // rows 1-50, page 1 of 2
+                Assert.Equal(50, rows());
+                // The list's own advance and back buttons (the history tabs have theirs): the next page holds the 51st.
+                var press = typeof(InBoxListPanel).GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+                press.Single(m => m.Name == "ClickAdvanceButton").Invoke(panel, null);
+                Settle(g);
+                Assert.Equal("51 51 2 2", pages());
+                Assert.Equal(1, rows());
+                press.Single(m => m.Name == "ClickAdvanceButton").Invoke(panel, null);   // no page 3
+                Settle(g);
+                Assert.Equal("51 51 2 2", pages());
+                press.Single(m => m.Name == "ClickBackButton").Invoke(panel, null);
+                Settle(g);
+                Assert.Equal("1 50 1 2", pages());
+            }
+        }
+
+        [Fact]
         public void InboxReceivesAnItemSellsAPresentAndShowsHistories()
         {
             Account me, rival;
