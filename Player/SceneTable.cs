@@ -692,6 +692,7 @@ namespace PlayerHost
             { "GameResultScreenListItem.viewName", 2 }, { "GameResultScreenListItem.viewValue", 2 },   // LEFT, RIGHT
             { "CharaMakeScene.labelBarcodeParts", 8 },            // Skin .. Break
             { "RepresentationGameScene.TabButtons", 3 }, { "NightRepresentationGameScene.TabButtons", 3 },   // a year tab each (OLD_RECORD_YEAR_NUM)
+            { "CupResultNameImage.TexPhaseList", 4 }, { "CupResultNameImage.TexNumberList", 10 }, { "CupResultRankImage.TexNumberList", 10 },   // four phases; digits
             { "LoginScene.pTexBg", 1 }, { "LoginScene.pTexPageNum", 1 },   // the start's explanation pages (ExplanationUpdate shows page 0 at least)
             { "BarcodeScene.labelSkill", 3 }, { "BarcodeScene.imageParamRarities", 7 },   // skill slots (SKILL_COUNT); stars up to the top rarity
             { "LoadingTextControl.textTextures", 1 }, { "NDropDownList.showItems", 2 }, { "SelectPlayerPanel.buttonInfo", 2 },

@@ -205,8 +205,9 @@ namespace Game.Tests
                 // Rank, praise, awards and the next phase's notice, a tap each, then it closes.
                 for (int i = 0; i < 10 && Find<CupResultDialog>() != null; i++) { g.Run("frames 120", "send " + dialog.name + " OnClickButton"); g.Settle(); }
                 Assert.Null(Find<CupResultDialog>());
-                // Seen once: the next start's visit goes to the cup's top page.
-                Assert.True(g.StartToTop());
+                // Seen once: the next visit goes to the cup's top page.
+                g.Run("send RepresentationGameScene OnClickBackButton");   // the cup's pages hide the menu bar: back leads home
+                Assert.True(g.RunUntilScene("Top"));
                 Menu(g, "RepresentationGame", "RepresentationGame");
                 g.Settle();
                 Assert.Null(Find<CupResultDialog>());
