@@ -235,6 +235,34 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void NightCup_AnEndedNightCupsUnviewedResultIsShownAndSavedAsViewed()
+        {
+            CupRecord mine = null;
+            using (var g = Club((w, me) =>
+            {
+                // Night cup 3 ended in 2019: this club second behind a rival.
+                mine = w.CupRecordOf(me.User.id, "night_cup", 3, true);
+                mine.Win = 1;
+                w.CupRecordOf(Rival(w, "Rival FC").User.id, "night_cup", 3, true).Win = 2;
+            }))
+            {
+                Menu(g, "NightRepresentationGame", "NightRepresentationGame");
+                g.Settle();
+                Assert.True(mine.Viewed);   // save_night_cup_result_viewed
+                var dialog = Find<NightCupResultDialog>();
+                Assert.NotNull(dialog);
+                for (int i = 0; i < 10 && Find<NightCupResultDialog>() != null; i++) { g.Run("frames 120", "send " + dialog.name + " OnClickButton"); g.Settle(); }
+                Assert.Null(Find<NightCupResultDialog>());
+                g.Run("send NightRepresentationGameScene OnClickBackButton");
+                Assert.True(g.RunUntilScene("Top"));
+                Menu(g, "NightRepresentationGame", "NightRepresentationGame");
+                g.Settle();
+                Assert.Null(Find<NightCupResultDialog>());
+                Assert.Equal(1, g.Server.Received.Count(c => c == "save_night_cup_result_viewed"));
+            }
+        }
+
+        [Fact]
         public void Cup_WithoutAnotherEntrantIsAWalkover_NoMatch()
         {
             using (var g = Club((w, me) => { Rival(w, "Rival FC"); me.CupDecks[1] = me.Team; }))
