@@ -185,33 +185,35 @@ namespace Game.Tests
             }
         }
 
-        [Fact]
-        public void Cup_AnEndedCupsUnviewedResultIsShownAndSavedAsViewed()
+        /// <summary>Cup 3 and night cup 3 ended in 2019 (schedule masters): this club second behind a rival.</summary>
+        [Theory]
+        [InlineData("cup", 31, "RepresentationGame", typeof(CupResultDialog))]
+        [InlineData("night_cup", 3, "NightRepresentationGame", typeof(NightCupResultDialog))]
+        public void AnEndedCupsUnviewedResultIsShownOnceAndSavedAsViewed(string kind, int scheduleId, string scene, Type dialogType)
         {
             CupRecord mine = null;
             using (var g = Club((w, me) =>
             {
-                // Cup 3 ended in 2019: this club second in its first phase behind a rival.
-                mine = w.CupRecordOf(me.User.id, "cup", 31, true);
+                mine = w.CupRecordOf(me.User.id, kind, scheduleId, true);
                 mine.Win = 1;
-                w.CupRecordOf(Rival(w, "Rival FC").User.id, "cup", 31, true).Win = 2;
+                w.CupRecordOf(Rival(w, "Rival FC").User.id, kind, scheduleId, true).Win = 2;
             }))
             {
-                Menu(g, "RepresentationGame", "RepresentationGame");
+                Menu(g, scene, scene);
                 g.Settle();
-                Assert.True(mine.Viewed);   // save_cup_result_viewed
-                var dialog = Find<CupResultDialog>();
+                Assert.True(mine.Viewed);   // save_<kind>_result_viewed
+                var dialog = UnityEngine.Object.FindObjectOfType(dialogType);
                 Assert.NotNull(dialog);
                 // Rank, praise, awards and the next phase's notice, a tap each, then it closes.
-                for (int i = 0; i < 10 && Find<CupResultDialog>() != null; i++) { g.Run("frames 120", "send " + dialog.name + " OnClickButton"); g.Settle(); }
-                Assert.Null(Find<CupResultDialog>());
-                // Seen once: the next visit goes to the cup's top page.
-                g.Run("send RepresentationGameScene OnClickBackButton");   // the cup's pages hide the menu bar: back leads home
+                for (int i = 0; i < 10 && UnityEngine.Object.FindObjectOfType(dialogType) != null; i++) { g.Run("frames 120", "send " + dialog.name + " OnClickButton"); g.Settle(); }
+                Assert.Null(UnityEngine.Object.FindObjectOfType(dialogType));
+                // Seen once: the next visit goes to the cup's top page (its pages hide the menu bar: back leads home).
+                g.Run("send " + scene + "Scene OnClickBackButton");
                 Assert.True(g.RunUntilScene("Top"));
-                Menu(g, "RepresentationGame", "RepresentationGame");
+                Menu(g, scene, scene);
                 g.Settle();
-                Assert.Null(Find<CupResultDialog>());
-                Assert.Equal(1, g.Server.Received.Count(c => c == "save_cup_result_viewed"));
+                Assert.Null(UnityEngine.Object.FindObjectOfType(dialogType));
+                Assert.Equal(1, g.Server.Received.Count(x => x == "save_" + kind + "_result_viewed"));
             }
         }
 
@@ -231,34 +233,6 @@ namespace Game.Tests
                 g.Run("frames 60", "send ScoutButton ScoutOpponent");
                 Assert.True(g.RunUntil(() => me.CupDecks.ContainsKey(1), 300));   // save_user_team with the cup's number
                 Assert.Equal(me.Team.user_footballer_id_keeper, me.CupDecks[1].user_footballer_id_keeper);
-            }
-        }
-
-        [Fact]
-        public void NightCup_AnEndedNightCupsUnviewedResultIsShownAndSavedAsViewed()
-        {
-            CupRecord mine = null;
-            using (var g = Club((w, me) =>
-            {
-                // Night cup 3 ended in 2019: this club second behind a rival.
-                mine = w.CupRecordOf(me.User.id, "night_cup", 3, true);
-                mine.Win = 1;
-                w.CupRecordOf(Rival(w, "Rival FC").User.id, "night_cup", 3, true).Win = 2;
-            }))
-            {
-                Menu(g, "NightRepresentationGame", "NightRepresentationGame");
-                g.Settle();
-                Assert.True(mine.Viewed);   // save_night_cup_result_viewed
-                var dialog = Find<NightCupResultDialog>();
-                Assert.NotNull(dialog);
-                for (int i = 0; i < 10 && Find<NightCupResultDialog>() != null; i++) { g.Run("frames 120", "send " + dialog.name + " OnClickButton"); g.Settle(); }
-                Assert.Null(Find<NightCupResultDialog>());
-                g.Run("send NightRepresentationGameScene OnClickBackButton");
-                Assert.True(g.RunUntilScene("Top"));
-                Menu(g, "NightRepresentationGame", "NightRepresentationGame");
-                g.Settle();
-                Assert.Null(Find<NightCupResultDialog>());
-                Assert.Equal(1, g.Server.Received.Count(c => c == "save_night_cup_result_viewed"));
             }
         }
 
