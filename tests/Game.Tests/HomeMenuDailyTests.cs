@@ -21,6 +21,7 @@ namespace Game.Tests
         static void Open(GameHarness g, string item, string scene)
         {
             bool recovery = scene == "Top" || scene == "Shop";
+            g.Settle();
             g.Run("click " + Menu + item);
             Assert.True(g.RunUntil(() => (recovery |= Application.loadedLevelName == "PurchaseRecoveryScene") && Application.loadedLevelName == scene, 600), "menu item " + item);
             g.Run("frames 20");

@@ -46,6 +46,7 @@ namespace Game.Tests
 
         static void Menu(GameHarness g, string item, string scene)
         {
+            g.Settle();
             g.Run("frames 90", "click GameStateManager(Clone)/GameMenuBar(Clone)/menuList/" + item);
             Assert.True(g.RunUntilScene(scene));
             g.Run("frames 150");

@@ -30,6 +30,7 @@ namespace Game.Tests
 
         static void Menu(GameHarness g, string item, string scene)
         {
+            g.Settle();
             g.Run("click GameStateManager(Clone)/GameMenuBar(Clone)/menuList/" + item);
             Assert.True(g.RunUntilScene(scene, 900));
         }

@@ -30,6 +30,7 @@ namespace Game.Tests
 
             public T Open<T>(string menuItem, string scene) where T : Component
             {
+                G.Settle();
                 G.Run("frames 10", "click GameStateManager(Clone)/GameMenuBar(Clone)/menuList/" + menuItem);
                 Assert.True(G.RunUntilScene(scene, 600));
                 G.Run("frames 10");

@@ -174,8 +174,10 @@ namespace Game.Tests
         {
             g.Run(Menu + "Training");
             Assert.True(g.RunUntilScene("Training"));
+            g.Settle();
             g.Run("send TrainingScene OnButtonClickCommonSelfTraining");
             Assert.True(g.RunUntilScene("SelfTraining"));
+            g.Settle();
             g.Run("frames 10", "send SelfTrainingScene OnClickSelectPlayer", "frames 5", "send SelfTrainingScene OnClickConfirmTraining");
         }
 
