@@ -213,9 +213,9 @@ namespace GameServer
             return list;
         }
 
-        Dictionary<string, string> PcRow(int id) { return Masters.Rows("pc_footballers").FirstOrDefault(p => MasterData.Int(p, "id") == id) ?? new Dictionary<string, string> { { "id", id.ToString() } }; }
+        Dictionary<string, string> PcRow(int id) { return Masters.Row("pc_footballers", id) ?? new Dictionary<string, string> { { "id", id.ToString() } }; }
 
-        string ItemName(int id) { return MasterData.Cell(Masters.Rows("items").FirstOrDefault(x => MasterData.Int(x, "id") == id), "name") ?? ""; }
+        string ItemName(int id) { return MasterData.Cell(Masters.Row("items", id), "name") ?? ""; }
 
         Dictionary<string, object> Award(int id, int cnt, int type)
         {

@@ -82,7 +82,7 @@ namespace GameServer
                 {
                     int item = MasterData.Int(row, "item_id"), amount = MasterData.Int(row, "amount"), footballer = MasterData.Int(row, "footballer_id");
                     if (item > 0) { int have; acc.Items.TryGetValue(item, out have); acc.Items[item] = have + amount; }
-                    var pc = Masters.Rows("pc_footballers").FirstOrDefault(x => MasterData.Int(x, "id") == footballer);
+                    var pc = Masters.Row("pc_footballers", footballer);
                     if (pc != null) World.AddFootballer(acc, pc);
                     items.Add(new Dictionary<string, object> { { "item_id", item }, { "amount", amount }, { "footballer_id", footballer } });
                 }

@@ -110,7 +110,7 @@ namespace GameServer
 
         Dictionary<string, string> Drill(int id)
         {
-            return Masters.Rows("tactical_trainings").FirstOrDefault(d => MasterData.Int(d, "id") == id);
+            return Masters.Row("tactical_trainings", id);
         }
 
         static int CeilDiv(int a, int b) { return b <= 0 ? 0 : (a + b - 1) / b; }
@@ -261,7 +261,7 @@ namespace GameServer
             return Code.Success;
         }
 
-        Dictionary<string, string> League(int id) { return Masters.Rows("leagues").FirstOrDefault(l => MasterData.Int(l, "id") == id); }
+        Dictionary<string, string> League(int id) { return Masters.Row("leagues", id); }
 
         /// <summary>A league match costs the user's league's match points.</summary>
         int StartLeagueMatch(Request r, MatchTransaction t)
@@ -286,7 +286,7 @@ namespace GameServer
             int emblem;
             if (type == 1)
             {
-                var npc = Masters.Rows("npc_clubs").FirstOrDefault(c => MasterData.Int(c, "id") == oid);
+                var npc = Masters.Row("npc_clubs", oid);
                 if (npc == null) return Code.InvalidParameter;
                 name = MasterData.Cell(npc, "name"); emblem = MasterData.Int(npc, "emblem_id");
             }

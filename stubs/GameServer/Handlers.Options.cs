@@ -45,7 +45,7 @@ namespace GameServer
         void GrantCampaign(Account a, int item, int footballer, int cnt)
         {
             if (item > 0) { int have; a.Items.TryGetValue(item, out have); a.Items[item] = have + Math.Max(1, cnt); }
-            var pc = footballer > 0 ? Masters.Rows("pc_footballers").FirstOrDefault(x => MasterData.Int(x, "id") == footballer) : null;
+            var pc = footballer > 0 ? Masters.Row("pc_footballers", footballer) : null;
             if (pc != null) World.AddFootballer(a, pc);
         }
     }

@@ -82,7 +82,7 @@ namespace GameServer
             int price;
             if (type == 1)
             {
-                var item = Masters.Rows("items").FirstOrDefault(row => MasterData.Int(row, "id") == id);
+                var item = Masters.Row("items", id);
                 int have;
                 if (item == null || MasterData.Int(item, "can_sell") == 0) return ItemCannotSell;
                 if (!a.Items.TryGetValue(id, out have) || have <= 0) return ItemCountNotEnough;
@@ -100,7 +100,7 @@ namespace GameServer
                 if ((state & 8) != 0) return CannotSellOnTrade;
                 if ((state & 16) != 0) return CannotSellInLegend;
                 if ((state & 1) != 0) return ItemCannotSell;
-                if (type == 2) price = MasterData.Int(Masters.Rows("pc_footballers").FirstOrDefault(row => MasterData.Int(row, "id") == id), "sell_price");
+                if (type == 2) price = MasterData.Int(Masters.Row("pc_footballers", id), "sell_price");
                 else { Dictionary<string, object> b; price = World.Barcodes.TryGetValue(id, out b) ? Convert.ToInt32(b["sell_price"]) : 0; }
                 World.RemoveFootballer(a, f);
             }

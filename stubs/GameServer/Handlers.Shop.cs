@@ -12,14 +12,13 @@ namespace GameServer
         const int ItemCannotBeUsed = 91, ItemNeedNotBeUsed = 93, ShopItemNotFound = 40, InvalidPaymentMethod = 42, MaxLevel = 201, NoStatusBonus = 202;
         readonly Random gachaRandom = new Random(12);
 
-        Dictionary<string, string> Row(string table, int id) { return Masters.Rows(table).FirstOrDefault(x => MasterData.Int(x, "id") == id); }
 
         void RegisterShop()
         {
             Add("purchase_shop_item", (r, o) =>
             {
                 Account a = r.Account; User u = a.User;
-                var shop = Row("shop_items", r.Int("shop_item_id"));
+                var shop = Masters.Row("shop_items", r.Int("shop_item_id"));
                 if (shop == null) { Write("purchase_shop_item: no shop item in " + r.RawBody); return ShopItemNotFound; }
                 var contents = Masters.Rows("shop_item_contents").Where(x => MasterData.Int(x, "shop_item_id") == MasterData.Int(shop, "id")).ToList();
                 int count = r.Int("count"), pay = r.Int("payment_method"), category = MasterData.Int(shop, "category_id");
@@ -60,7 +59,7 @@ namespace GameServer
             Add("use_item", (r, o) =>
             {
                 Account a = r.Account; int id = r.Int("item_id");
-                var item = Row("items", id);
+                var item = Masters.Row("items", id);
                 if (item == null || a.Have(id) < 1) return ItemCountNotEnough;
                 World.Refresh(a, r.Now);
                 Points gauge = null;
@@ -116,14 +115,14 @@ namespace GameServer
 
         static int[] Parts(UniformItems u) { return u == null ? new int[5] : new[] { u.shirt_item_id, u.pants_item_id, u.socks_item_id, u.shoes_item_id, u.gloves_item_id }; }
 
-        int Rarity(Footballer f) { return MasterData.Int(Row("pc_footballers", f.footballer_id), "rarity_id", 1); }
+        int Rarity(Footballer f) { return MasterData.Int(Masters.Row("pc_footballers", f.footballer_id), "rarity_id", 1); }
 
         /// <summary>Uses one item of the category (the given one, else the first owned) on one of the user's footballers; replies with the team.</summary>
         int FootballerItem(Request r, Dictionary<string, object> o, int category, int itemId, Func<Footballer, int> apply)
         {
             Account a = r.Account;
             if (itemId == 0) itemId = Masters.Rows("items").Where(x => MasterData.Int(x, "category_id") == category).Select(x => MasterData.Int(x, "id")).FirstOrDefault(i => a.Have(i) > 0);
-            var item = Row("items", itemId);
+            var item = Masters.Row("items", itemId);
             if (item == null || a.Have(itemId) < 1) return ItemCountNotEnough;
             if (MasterData.Int(item, "category_id") != category) return ItemCannotBeUsed;
             long fid; long.TryParse(r.Str("user_footballer_id"), out fid);
@@ -170,7 +169,7 @@ namespace GameServer
         Dictionary<string, object> Draw(Account a, int groupId, int pay, int price, DateTime now)
         {
             var rows = Masters.Rows("gachas").Where(x => MasterData.Int(x, "gacha_group_id") == groupId).ToList();
-            var pc = rows.Count == 0 ? null : Row("pc_footballers", MasterData.Int(rows[gachaRandom.Next(rows.Count)], "pc_footballer_id"));
+            var pc = rows.Count == 0 ? null : Masters.Row("pc_footballers", MasterData.Int(rows[gachaRandom.Next(rows.Count)], "pc_footballer_id"));
             if (pc == null) return null;
             Footballer f = World.AddFootballer(a, pc);
             a.GachaPlays.Add(new GachaPlay { Id = a.GachaPlays.Count + 1, GroupId = groupId, PcFootballerId = f.footballer_id, RarityId = Rarity(f), PaymentType = pay, Price = price, PlayedAt = now });
@@ -182,7 +181,7 @@ namespace GameServer
             Add("play_gacha", (r, o) =>
             {
                 Account a = r.Account;
-                var g = Row("gacha_groups", r.Int("gacha_group_id"));
+                var g = Masters.Row("gacha_groups", r.Int("gacha_group_id"));
                 if (g == null || MasterData.Int(g, "category_id") == 3) return Code.InvalidParameter;
                 int code = PayGacha(r, a, g);
                 if (code != Code.Success) return code;
@@ -196,8 +195,8 @@ namespace GameServer
             {
                 // One footballer from the eleven's high group, ten from its low group.
                 Account a = r.Account;
-                var g = Row("gacha_groups", r.Int("gacha_group_id"));
-                var eleven = g == null ? null : Row("gacha_elevens", MasterData.Int(g, "gacha_eleven_id"));
+                var g = Masters.Row("gacha_groups", r.Int("gacha_group_id"));
+                var eleven = g == null ? null : Masters.Row("gacha_elevens", MasterData.Int(g, "gacha_eleven_id"));
                 if (eleven == null) return Code.InvalidParameter;
                 int code = PayGacha(r, a, g);
                 if (code != Code.Success) return code;

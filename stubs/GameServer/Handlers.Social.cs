@@ -98,7 +98,7 @@ namespace GameServer
                 if (!a.Friends.Contains(b.User.id)) return SocialCode.NotFriend;
                 DateTime at;
                 if (a.GreetedAt.TryGetValue(b.User.id, out at) && at.Date == r.Now.Date) return SocialCode.AlreadyGreeted;
-                var comment = Masters.Rows("greeting_comments").FirstOrDefault(c => MasterData.Int(c, "id") == r.Int("comment_id"));
+                var comment = Masters.Row("greeting_comments", r.Int("comment_id"));
                 if (comment == null) return Code.InvalidParameter;
                 a.GreetedAt[b.User.id] = r.Now;
                 a.User.greeting_point = Math.Min(Masters.Constant("MAX_FRIEND_POINT", 99999), a.User.greeting_point + GreetingPoint);
@@ -196,7 +196,7 @@ namespace GameServer
                 if (g.FootballerId == 0)
                 {
                     // Friend points, premium points (money) and club money are balances, not stacks.
-                    int category = MasterData.Int(Masters.Rows("items").FirstOrDefault(x => MasterData.Int(x, "id") == g.ItemId), "category_id");
+                    int category = MasterData.Int(Masters.Row("items", g.ItemId), "category_id");
                     if (category == 3) a.User.greeting_point += g.Count;
                     else if (category == 103) a.User.money += g.Count;
                     else if (category == 104) a.User.game_point += g.Count;
@@ -465,7 +465,7 @@ namespace GameServer
         int MaxFriends(Account a, DateTime now)
         {
             int level = World.Refresh(a, now).level;
-            return MasterData.Int(Masters.Rows("club_levels").FirstOrDefault(x => MasterData.Int(x, "id") == level), "max_friend_cnt", 50);
+            return MasterData.Int(Masters.Row("club_levels", level), "max_friend_cnt", 50);
         }
 
         /// <summary>A command on another user named by user_id: the rule runs on both accounts; the reply carries "user".</summary>
@@ -480,7 +480,7 @@ namespace GameServer
 
         static string Stamp(DateTime t) { return t.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture); }
 
-        Dictionary<string, string> Pc(int id) { return Masters.Rows("pc_footballers").FirstOrDefault(p => MasterData.Int(p, "id") == id); }
+        Dictionary<string, string> Pc(int id) { return Masters.Row("pc_footballers", id); }
 
         Dictionary<string, string> FriendMatch() { return Masters.Rows("friend_matches").OrderBy(x => MasterData.Int(x, "id")).FirstOrDefault(); }
 
@@ -510,7 +510,7 @@ namespace GameServer
         string GiftName(Gift g)
         {
             if (g.FootballerId != 0) return MasterData.Cell(Pc(g.FootballerId), "name") ?? "";
-            return MasterData.Cell(Masters.Rows("items").FirstOrDefault(x => MasterData.Int(x, "id") == g.ItemId), "name") ?? "";
+            return MasterData.Cell(Masters.Row("items", g.ItemId), "name") ?? "";
         }
 
         static bool Between(Trade t, int a, int b) { return (t.FromUserId == a || t.ToUserId == a) && (b == 0 || t.FromUserId == b || t.ToUserId == b); }

@@ -103,6 +103,9 @@ namespace GameServer
             }
         }
 
+        /// <summary>The row of a table with that id; null when there is none.</summary>
+        public Dictionary<string, string> Row(string table, int id) { return Rows(table).FirstOrDefault(r => Int(r, "id") == id); }
+
         /// <summary>game_constants value by name, or the fallback when the row is missing.</summary>
         public int Constant(string name, int fallback)
         {

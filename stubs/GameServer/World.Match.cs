@@ -44,7 +44,7 @@ namespace GameServer
             if (exp <= 0) return;
             lock (Sync)
             {
-                var pc = masters.Rows("pc_footballers").FirstOrDefault(r => MasterData.Int(r, "id") == f.footballer_id);
+                var pc = masters.Row("pc_footballers", f.footballer_id);
                 int rarity = f.footballer_type == 1 && pc != null ? MasterData.Int(pc, "rarity_id", 1) : 1;
                 var levels = masters.Rows("footballer_levels").Where(r => MasterData.Int(r, "rarity_id") == rarity).ToList();
                 int top = levels.Count == 0 ? f.level : levels.Max(r => MasterData.Int(r, "level"));

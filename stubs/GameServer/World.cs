@@ -221,7 +221,7 @@ namespace GameServer
 
         Dictionary<string, string> LevelRow(int level)
         {
-            return masters.Rows("club_levels").FirstOrDefault(r => MasterData.Int(r, "id") == level);
+            return masters.Row("club_levels", level);
         }
 
         /// <summary>Fills the derived user fields (points, level, friends, inbox) from the account before a reply.</summary>

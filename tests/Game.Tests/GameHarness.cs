@@ -77,6 +77,21 @@ namespace Game.Tests
             return true;
         }
 
+        /// <summary>From Team: both halves as the match jobs play them (each half's chances skipped), until the result's scene.</summary>
+        public void PlayBothHalves()
+        {
+            for (int half = 0; half < 2; half++)
+            {
+                if (!RunUntilScene("Team", 900)) throw new Exception("no Team for half " + (half + 1));
+                var team = (TeamManager)null;
+                if (!RunUntil(() => (team = (TeamManager)UnityEngine.Object.FindObjectOfType(typeof(TeamManager))) != null && team.teamSetUp && team.dAndD.enabled, 1500)) throw new Exception("team not set up");
+                Settle();
+                Run("send \"Game Start Button\" StartTheGame");
+                if (!RunUntil(() => UnityEngine.Object.FindObjectOfType(typeof(CutScene)) != null, 600)) throw new Exception("no match in half " + (half + 1));
+                Run("frames 30", "send SceneSkipButton OnClickSkip");
+            }
+        }
+
         /// <summary>Runs on until no request has been in flight for 10 frames (the game sends one at a time, as a player waits).</summary>
         public void Settle()
         {

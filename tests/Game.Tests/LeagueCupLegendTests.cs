@@ -54,20 +54,6 @@ namespace Game.Tests
 
         static T Find<T>() where T : UnityEngine.Object { return (T)UnityEngine.Object.FindObjectOfType(typeof(T)); }
 
-        /// <summary>From Team: both halves as the match jobs play them (each half's chances skipped), until the result's scene.</summary>
-        static void PlayBothHalves(GameHarness g)
-        {
-            for (int half = 0; half < 2; half++)
-            {
-                Assert.True(g.RunUntilScene("Team", 900));
-                Assert.True(g.RunUntil(() => Find<TeamManager>() != null && Find<TeamManager>().teamSetUp && Find<TeamManager>().dAndD.enabled, 1500));
-                g.Settle();
-                g.Run("send \"Game Start Button\" StartTheGame");
-                Assert.True(g.RunUntil(() => Find<CutScene>() != null, 600));
-                g.Run("frames 30", "send SceneSkipButton OnClickSkip");
-            }
-        }
-
         [Fact]
         public void League_ShowsPointsAndAUserOpponent_ThenTheMatchCountsAndTheOpenLegendIsAnnounced()
         {
@@ -87,7 +73,7 @@ namespace Game.Tests
                 Assert.Equal("1", Text("LeagueManager/opponentLosts"));
                 Assert.Equal("0", Text("LeagueManager/opponentWins"));
                 g.Run("send LeagueManager GoToLockerRoom");
-                PlayBothHalves(g);
+                g.PlayBothHalves();
                 Assert.True(g.RunUntilScene("League", 1500));
                 // save_league_match: the result is recorded and counts in the points the league page shows again.
                 var played = g.Server.World.Matches.Last();
@@ -131,7 +117,7 @@ namespace Game.Tests
                 Assert.Equal("2", Text("RepresentationGameScene/ValueMyWin"));
                 g.Run("send RepresentationGameScene OnClickMatchStart", "frames 30");
                 Ok(g);
-                PlayBothHalves(g);
+                g.PlayBothHalves();
                 Assert.True(g.RunUntilScene("RepresentationGame", 1500));
                 // save_cup_match: the phase's record counts the match; the result screen, then my page with the new record.
                 var rec = g.Server.World.CupRecordOf(g.Server.World.Accounts[0].User.id, "cup", 11, false);
@@ -265,7 +251,7 @@ namespace Game.Tests
                 Assert.Equal("1", Text("NightRepresentationGameScene/ValueMyLose"));
                 g.Run("send NightRepresentationGameScene OnClickMatchStart", "frames 30");
                 Ok(g);
-                PlayBothHalves(g);
+                g.PlayBothHalves();
                 Assert.True(g.RunUntilScene("NightRepresentationGame", 1500));
                 var rec = g.Server.World.CupRecordOf(g.Server.World.Accounts[0].User.id, "night_cup", 1, false);   // save_night_cup_match
                 Assert.Equal(2, rec.Win + rec.Lose + rec.Draw);
@@ -316,7 +302,7 @@ namespace Game.Tests
                 Menu(g, "Legend", "LegendMissionScene");
                 g.Settle();
                 g.Run("send LegendMissionScene GoToLockerRoom");
-                PlayBothHalves(g);
+                g.PlayBothHalves();
                 Assert.True(g.RunUntilScene("LegendMissionScene", 1500));
                 // save_legend_match carries the hash of the missions' outcome: the server takes the stage as cleared only when
                 // the hash says every mission succeeded (stage 1: win, two goals, a clean sheet, the formation).

@@ -56,19 +56,10 @@ namespace Game.Tests
             return string.Join("|", go.GetComponentsInChildren<Label>().Select(l => l.Text).Concat(go.GetComponentsInChildren<NGUILabel>().Select(l => l.text)));
         }
 
-        /// <summary>The Team screen set up (its teams built, the line-up draggable), as the start button needs it.</summary>
-        static void TeamReady(GameHarness g)
-        {
-            Assert.True(g.RunUntilScene("Team", 900));
-            Assert.True(g.RunUntil(() => { var t = (TeamManager)UnityEngine.Object.FindObjectOfType(typeof(TeamManager)); return t != null && t.teamSetUp && t.dAndD.enabled; }, 1500));
-        }
-
-        static void Ok(GameHarness g) { g.Run("send " + Dialog + " OnButtonClickOk"); Settle(g); }
-
-        static void Settle(GameHarness g) { g.Settle(); }
+        static void Ok(GameHarness g) { g.Run("send " + Dialog + " OnButtonClickOk"); g.Settle(); }
 
         /// <summary>Presses (click or send) once the game is idle, then lets it answer.</summary>
-        static void Press(GameHarness g, string command) { Settle(g); g.Run(command); Settle(g); }
+        static void Press(GameHarness g, string command) { g.Settle(); g.Run(command); g.Settle(); }
 
         [Fact]
         public void FriendsAcceptARequestGreetAndEarnPoints()
@@ -179,7 +170,7 @@ namespace Game.Tests
             using (var g = TwoClubs(out me, out rival, (h, a, b) => { for (int i = 0; i < 51; i++) h.Server.World.GiveToBox(a, 1, 0, 1, DateTime.Now.AddMinutes(-i)); }))
             {
                 Menu(g, "Inbox", "Inbox");
-                Settle(g);
+                g.Settle();
                 var panel = (InBoxListPanel)UnityEngine.Object.FindObjectOfType(typeof(InBoxListPanel));
                 Func<string> pages = () => string.Join(" ", new[] { panel.labelpage, panel.labelpage2, panel.labelpage3, panel.labelpage4 }.Select(l => l.Text));
                 Func<int> rows = () => panel.mInBoxScrollList.GetComponentsInChildren<InBoxListItem>().Length;
@@ -188,14 +179,14 @@ namespace Game.Tests
                 // The list's own advance and back buttons (the history tabs have theirs): the next page holds the 51st.
                 var press = typeof(InBoxListPanel).GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
                 press.Single(m => m.Name == "ClickAdvanceButton").Invoke(panel, null);
-                Settle(g);
+                g.Settle();
                 Assert.Equal("51 51 2 2", pages());
                 Assert.Equal(1, rows());
                 press.Single(m => m.Name == "ClickAdvanceButton").Invoke(panel, null);   // no page 3
-                Settle(g);
+                g.Settle();
                 Assert.Equal("51 51 2 2", pages());
                 press.Single(m => m.Name == "ClickBackButton").Invoke(panel, null);
-                Settle(g);
+                g.Settle();
                 Assert.Equal("1 50 1 2", pages());
             }
         }
@@ -224,7 +215,7 @@ namespace Game.Tests
                 Press(g, "send " + Row + " onClick_Sale");
                 Press(g, "send " + Dialog + " OnButtonClickYes");
                 Assert.True(g.RunUntil(() => me.User.game_point == price && present.Received, 300));
-                Settle(g);
+                g.Settle();
                 Assert.DoesNotContain("Legend Player 30", Texts("InBoxScene/mInBoxScrollList"));
 
                 // The item goes to the club's stacks.
@@ -259,7 +250,7 @@ namespace Game.Tests
                 string name = MasterData.Cell(g.Server.Masters.Rows("pc_footballers").Single(r => MasterData.Int(r, "id") == sold.footballer_id), "name");
                 Menu(g, "Trade", "Market");
                 const string T = "NGUITransfer/";
-                Settle(g);
+                g.Settle();
                 Assert.Contains(name, Texts(T + "tab1.panel(Clone)/wrap/row0"));
 
                 Press(g, "click " + T + "tab1.panel(Clone)/wrap/row0/button");
@@ -314,7 +305,7 @@ namespace Game.Tests
             {
                 // notify_trade in the start chain lights the trade icon on the menu bar.
                 Assert.True(GameObject.Find("GameStateManager(Clone)/GameMenuBar(Clone)/labelTrade/windowObject").GetComponent<Renderer>().enabled);
-                Settle(g);
+                g.Settle();
                 Application.LoadLevel("Trade");
                 Assert.True(g.RunUntilScene("Trade"));
                 Assert.True(Shows(g, "Trade request reception message"));
@@ -348,7 +339,7 @@ namespace Game.Tests
                 const string Request = "click TradeScene/friendList/TradeListGeneratorRow(Clone)/LabelButton(Clone)";
                 Application.LoadLevel("Trade");
                 Assert.True(g.RunUntilScene("Trade"));
-                Settle(g);
+                g.Settle();
                 Press(g, Request);
                 // Only reserves can be checked: the starters and the bench are not offered.
                 var checkable = UnityEngine.Object.FindObjectsOfType(typeof(TradePlayerListPanel)).Cast<TradePlayerListPanel>().Where(p => p.currentCheckType == TradePlayerListPanel.CHECK_TYPE.CHECK).ToList();
@@ -392,16 +383,9 @@ namespace Game.Tests
                 Assert.True(g.RunUntilScene("Team"));
                 // The opponent is the friend's own team, fetched from the server (get_user_team&user_id=).
                 Assert.Contains("get_user_team", g.Server.Received);
-                // Two halves as the match jobs play them: each half's chances skipped, then the result and FriendMatchList.
-                TeamReady(g);
-                g.Run("send \"Game Start Button\" StartTheGame");
-                Assert.True(g.RunUntil(() => me.Match.Value == me.Match.Max - 1, 600));   // start_friend_match: friend_matches.match_point_cost
-                Assert.True(g.RunUntil(() => UnityEngine.Object.FindObjectOfType(typeof(CutScene)) != null, 600));
-                g.Run("frames 30", "send SceneSkipButton OnClickSkip");
-                TeamReady(g);
-                g.Run("send \"Game Start Button\" StartTheGame");
-                Assert.True(g.RunUntil(() => UnityEngine.Object.FindObjectOfType(typeof(CutScene)) != null, 600));
-                g.Run("frames 30", "send SceneSkipButton OnClickSkip");
+                // Two halves as the match jobs play them, then the result and FriendMatchList.
+                g.PlayBothHalves();
+                Assert.Equal(me.Match.Max - 1, me.Match.Value);   // start_friend_match: friend_matches.match_point_cost
                 Assert.True(g.RunUntilScene("FriendMatchList", 1500));
                 var match = g.Server.World.Matches.Single(x => x.Kind == "friend");
                 Assert.Equal(new[] { rival.User.id, GameResult.playerTeamScore, GameResult.opposingTeamScore }, new[] { match.OpponentId, match.UserScore, match.OpponentScore });
@@ -427,7 +411,7 @@ namespace Game.Tests
             {
                 const string T = "NGUITransfer/";
                 Menu(g, "Trade", "Market");
-                Settle(g);
+                g.Settle();
                 Assert.Equal("2", Texts(T + "tab1.totalPage"));
                 Assert.Contains("Player 21", Texts(T + "tab1.panel(Clone)/wrap/row0"));   // newest first
                 Press(g, "click " + T + "tab1.BtnR");
