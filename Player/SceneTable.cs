@@ -56,7 +56,8 @@ namespace PlayerHost
                 typeof(InBoxSendHistoryListPanel)));                                 // InBoxScene.Awake GetComponents its panels
             Scene("Blank", typeof(BlankScene));                                      // "BlankScene#Awake" → Team
             Scene("Training", typeof(TrainingScene));                                // "TrainingScene#Awake"
-            Scene("League", typeof(LeagueManager), R("Locker Room Button", typeof(LockerRoom)));   // league screen; LockerRoom.leagueManager; the tutorial points at "Locker Room Button"
+            Scene("League", typeof(LeagueManager), (Action)(() =>                    // league screen; its start button, which the tutorial points at by name
+            { var m = Find<LeagueManager>(); m.startButton.name = "Locker Room Button"; m.startButton.scriptWithMethodToInvoke = m; m.startButton.methodToInvoke = "GoToLockerRoom"; }));
             Scene("RepresentationGame", typeof(RepresentationGameScene), typeof(FD_FriendDataManager)); // "RepresentationGameScene#Awake"
             Scene("NightRepresentationGame", typeof(NightRepresentationGameScene), typeof(FD_FriendDataManager));
             Scene("LegendMissionScene", typeof(LegendMissionScene));                 // label == class
@@ -618,7 +619,7 @@ namespace PlayerHost
         /// <summary>Prefab fields whose instances the scripts GetComponent on, or find by their clone name → template name.</summary>
         static readonly Dictionary<string, string> s_prefabFields = new Dictionary<string, string>
         {
-            { "TrainingScene.prefabTheGame", "TheGame" }, { "LeagueManager.theGame", "TheGame" }, { "LockerRoom.theGame", "TheGame" },
+            { "TrainingScene.prefabTheGame", "TheGame" }, { "LeagueManager.theGame", "TheGame" },
             { "RepresentationGameScene.theGame", "TheGame" }, { "NightRepresentationGameScene.theGame", "TheGame" },
             { "LegendMissionScene.theGame", "TheGame" }, { "FriendMatchScene.theGame", "TheGame" },
             { "TrainingScene.prefabResultScreen", "Result Screen" }, { "LeagueManager.resultScreen", "Result Screen" }, { "TheGame.finishPatternPreafab", "FinishPattern" },

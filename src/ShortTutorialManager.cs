@@ -99,7 +99,7 @@ public class ShortTutorialManager : MonoBehaviour
 	private IEnumerator StartTutorialNextFrame()
 	{
 		yield return null;
-		if (IsHost(typeof(TopScene)) || IsHost(typeof(LeagueManager)) || IsHost(typeof(GachaScene))) {
+		if (IsHost(typeof(TopScene)) || IsHost(typeof(LeagueManager)) || IsHost(typeof(GachaScene)) || IsHost(typeof(LoadMotionScene))) {
 			StartTutorial();
 		}
 	}
@@ -200,7 +200,17 @@ public class ShortTutorialManager : MonoBehaviour
 	/// </summary>
 	public void EndTutorialState(ShortTutorialState state)
 	{
-		if (!IsExec() || CurrentState != state) {
+		if (!IsExec()) {
+			return;
+		}
+		TheGame game = FindObjectOfType(typeof(TheGame)) as TheGame;
+		if (state == ShortTutorialState.MATCH_PUSH_BUTTON_START && CurrentState == ShortTutorialState.MATCH_START && game != null && game.is2ndHalf) {
+			// The start button at half time reports the step already past: it starts the second half.
+			ResetMask();
+			game.StartingGame();
+			return;
+		}
+		if (CurrentState != state) {
 			return;
 		}
 		ResetMask();
@@ -214,17 +224,25 @@ public class ShortTutorialManager : MonoBehaviour
 		}
 		ShortTutorialState next = STEPS[index + 1];
 		userData.SetShortTutorial(next);
-		StartCoroutine(SaveUser(userData));
-		RunStep(next, true);
+		StartCoroutine(SaveUser(userData, next));
 	}
 
-	/// <summary>NetworkManager takes one request at a time: a save asked for during another request waits for it.</summary>
-	private IEnumerator SaveUser(UserData userData)
+	/// <summary>
+	/// NetworkManager takes one request at a time: the save waits for a request that the reporting
+	/// scene sends in the same frame, or one already under way, and the next step (completion: null)
+	/// begins once the save is answered, so that its own requests do not meet the save.
+	/// </summary>
+	private IEnumerator SaveUser(UserData userData, ShortTutorialState? next = null)
 	{
-		while (DialogManager.Instance.IsNetworkAccess) {
+		do {
 			yield return null;
-		}
-		new MessageSaveUser(null, userData).Send();
+		} while (DialogManager.Instance.IsNetworkAccess);
+		new MessageSaveUser(delegate(Message message) {
+			if (message.IsSuccess && next.HasValue) {
+				RunStep(next.Value, true);
+			}
+			return message.IsSuccess;
+		}, userData).Send();
 	}
 
 	/// <summary>entered is true when the state has just been reached, false when it is resumed.</summary>
@@ -254,19 +272,27 @@ public class ShortTutorialManager : MonoBehaviour
 			PointAt(GameObject.Find("Game Start Button"));
 			break;
 		case ShortTutorialState.MATCH_START:
-			// The start button only reports its press; the tutorial match starts here, once.
+			// The start button only reports its press; the tutorial match starts here, once. The
+			// motion scene leaves the first half's cut scenes to the tutorial (the second half's
+			// follow from TheGame), and at half time the start button is pointed at again.
+			TheGame game = FindObjectOfType(typeof(TheGame)) as TheGame;
+			if (game == null) {
+				break;
+			}
 			if (entered) {
-				TheGame game = FindObjectOfType(typeof(TheGame)) as TheGame;
-				if (game != null) {
-					game.StartingGame();
-				}
+				game.StartingGame();
+			} else if (!game.is2ndHalf && IsHost(typeof(LoadMotionScene))) {
+				StartCoroutine(CutScene.PlayTheScene(GameResult.FirstHalfResults[0].FinishPatternID));
+			} else if (game.is2ndHalf && IsHost(typeof(TeamManager))) {
+				PointAt(GameObject.Find("Game Start Button"));
 			}
 			break;
 		case ShortTutorialState.MATCH_END:
+			// The match's result is shown on the league screen; once it is closed, back to the top.
 			if (IsHost(typeof(TopScene))) {
 				EndTutorialState(state);
 			} else if (IsHost(typeof(LeagueManager))) {
-				GameStateManager.GotoScene(GameScene.Top);
+				StartCoroutine(GotoTopAfterResult());
 			}
 			break;
 		case ShortTutorialState.TOP_PUSH_ICON_GACHAPON:
@@ -324,6 +350,19 @@ public class ShortTutorialManager : MonoBehaviour
 			}
 			break;
 		}
+	}
+
+	private IEnumerator GotoTopAfterResult()
+	{
+		LeagueManager league = FindObjectOfType(typeof(LeagueManager)) as LeagueManager;
+		GameResultScreen result = FindObjectOfType(typeof(GameResultScreen)) as GameResultScreen;
+		if (result != null && result.closeButton != null) {
+			PointAt(result.closeButton.gameObject);
+		}
+		while (league != null && league.resultScreenIsOpen) {
+			yield return null;
+		}
+		GameStateManager.GotoScene(GameScene.Top);
 	}
 
 	private void ShowCover()

@@ -263,12 +263,13 @@ namespace GameServer
 
         Dictionary<string, string> League(int id) { return Masters.Row("leagues", id); }
 
-        /// <summary>A league match costs the user's league's match points.</summary>
+        /// <summary>A league match costs the user's league's match points; the short tutorial's match (tutorial not yet
+        /// -1), which the client never saves, costs none.</summary>
         int StartLeagueMatch(Request r, MatchTransaction t)
         {
             Account a = r.Account;
             World.Refresh(a, r.Now);
-            int cost = MasterData.Int(League(a.User.league_id), "match_point_cost", 1);
+            int cost = a.User.tutorial == -1 ? MasterData.Int(League(a.User.league_id), "match_point_cost", 1) : 0;
             if (a.Match.Value < cost) return MatchCode.NotEnoughMatchPoint;
             a.Match.Value -= cost;
             t.Value = a.User.league_id;

@@ -75,15 +75,7 @@ namespace GameServer
                 o["user"] = World.Refresh(a, r.Now);
                 return Code.Success;
             });
-            Add("use_item_footballer_level_up", (r, o) => FootballerItem(r, o, 7, 0, f =>
-            {
-                // The experience still needed for the next level (World.AddExperience levels up and gives the bonus point).
-                var levels = Masters.Rows("footballer_levels").Where(x => MasterData.Int(x, "rarity_id") == Rarity(f)).ToList();
-                var row = levels.FirstOrDefault(x => MasterData.Int(x, "level") == f.level);
-                if (row == null || f.level >= levels.Max(x => MasterData.Int(x, "level"))) return MaxLevel;
-                World.AddExperience(f, Math.Max(1, MasterData.Int(row, "experience") - f.level_experience));
-                return Code.Success;
-            }));
+            Add("use_item_footballer_level_up", (r, o) => FootballerItem(r, o, 7, 0, f => LevelUp(f) ? Code.Success : MaxLevel));
             Add("use_item_footballer_status_reset", (r, o) => FootballerItem(r, o, 8, 0, f =>
             {
                 // Allocated points go back to bonus points: an owned footballer's stats are its growth over the master's.
@@ -114,6 +106,17 @@ namespace GameServer
         }
 
         static int[] Parts(UniformItems u) { return u == null ? new int[5] : new[] { u.shirt_item_id, u.pants_item_id, u.socks_item_id, u.shoes_item_id, u.gloves_item_id }; }
+
+        /// <summary>One level up: the experience still needed for the next level (World.AddExperience levels up and gives the
+        /// bonus point); false at the rarity's top level.</summary>
+        bool LevelUp(Footballer f)
+        {
+            var levels = Masters.Rows("footballer_levels").Where(x => MasterData.Int(x, "rarity_id") == Rarity(f)).ToList();
+            var row = levels.FirstOrDefault(x => MasterData.Int(x, "level") == f.level);
+            if (row == null || f.level >= levels.Max(x => MasterData.Int(x, "level"))) return false;
+            World.AddExperience(f, Math.Max(1, MasterData.Int(row, "experience") - f.level_experience));
+            return true;
+        }
 
         int Rarity(Footballer f) { return MasterData.Int(Masters.Row("pc_footballers", f.footballer_id), "rarity_id", 1); }
 
@@ -166,14 +169,26 @@ namespace GameServer
             return Code.Success;
         }
 
+        /// <summary>One footballer of the group (gacha_result as MessagePlayGacha.Status): a new one joins the team (1), or goes
+        /// to the gift box when the club is full (3); one the club owns levels up (4), or at its top level is exchanged for
+        /// its sell price times GET_LAVELMAX_FOOTBALLER_BY_GACHA in game points (2).</summary>
         Dictionary<string, object> Draw(Account a, int groupId, int pay, int price, DateTime now)
         {
             var rows = Masters.Rows("gachas").Where(x => MasterData.Int(x, "gacha_group_id") == groupId).ToList();
             var pc = rows.Count == 0 ? null : Masters.Row("pc_footballers", MasterData.Int(rows[gachaRandom.Next(rows.Count)], "pc_footballer_id"));
             if (pc == null) return null;
-            Footballer f = World.AddFootballer(a, pc);
-            a.GachaPlays.Add(new GachaPlay { Id = a.GachaPlays.Count + 1, GroupId = groupId, PcFootballerId = f.footballer_id, RarityId = Rarity(f), PaymentType = pay, Price = price, PlayedAt = now });
-            return new Dictionary<string, object> { { "pc_footballer_id", f.footballer_id }, { "gacha_result", 1 }, { "user_footballer", f } };
+            int id = MasterData.Int(pc, "id"), result = 1;
+            Footballer f = a.Footballers.FirstOrDefault(x => x.footballer_type == 1 && x.footballer_id == id);
+            if (f == null && a.Footballers.Count >= World.Refresh(a, now).max_footballer_cnt) { World.GiveToBox(a, 0, id, 1, now); result = 3; }
+            else if (f == null) f = World.AddFootballer(a, pc);
+            else if (LevelUp(f)) result = 4;
+            else
+            {
+                a.User.game_point += MasterData.Int(pc, "sell_price") * Masters.Constant("GET_LAVELMAX_FOOTBALLER_BY_GACHA", 1);
+                result = 2;
+            }
+            a.GachaPlays.Add(new GachaPlay { Id = a.GachaPlays.Count + 1, GroupId = groupId, PcFootballerId = id, RarityId = MasterData.Int(pc, "rarity_id", 1), PaymentType = pay, Price = price, PlayedAt = now });
+            return new Dictionary<string, object> { { "pc_footballer_id", id }, { "gacha_result", result }, { "user_footballer", f } };
         }
 
         void RegisterShopGacha()

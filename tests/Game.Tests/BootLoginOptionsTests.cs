@@ -53,7 +53,7 @@ namespace Game.Tests
         [Fact]
         public void ABlacklistedUserIsStoppedAtLoginAndARestrictedOneWarnedOnTopNewsShowsTheLoginPage()
         {
-            using (var g = GameHarness.ClubOnTop())
+            using (var g = GameHarness.Club())
             {
                 var acc = g.Server.World.Accounts.Single();
                 acc.Banned = true;
@@ -79,7 +79,7 @@ namespace Game.Tests
         [Fact]
         public void ASessionTheServerNoLongerKnowsEndsInTheSessionDialogAndLogin()
         {
-            using (var g = GameHarness.ClubOnTop())
+            using (var g = GameHarness.Club())
             {
                 g.Server.World.Accounts.Single().SessionId = "expired";
                 g.Run("click GameStateManager(Clone)/GameMenuBar(Clone)/menuList/Config");
@@ -95,7 +95,7 @@ namespace Game.Tests
         [Fact]
         public void MasterDataIsDownloadedOnlyWhenTheServersVersionChanged()
         {
-            using (var g = GameHarness.ClubOnTop())
+            using (var g = GameHarness.Club())
             {
                 // Unchanged: checkVersion.php's text equals the saved "check" (and the table versions match), so no get_masters.
                 g.Server.Received.Clear();
@@ -113,16 +113,11 @@ namespace Game.Tests
         [Fact]
         public void TheCreateClubScreenRefusesAnEmptyNameAnNgWordAndCutsALongNameThenSignsUp()
         {
-            var server = new GameServer.Server(0) { Quiet = true };
-            server.Start();
-            string runDir;
-            using (var first = new GameHarness(null, server)) { Assert.True(first.StartToTop()); runDir = first.RunDir; }
-            var user = server.World.Accounts.Single().User;
-            user.tutorial = (int)ShortTutorialState.CREATECLUB << 16;
-            using (var g = new GameHarness(runDir, server))
+            using (var g = new GameHarness())
             {
                 Assert.True(g.StartToTop());
-                Assert.True(g.RunUntil(() => GameObject.Find("CreateClub(Clone)") != null, 300));
+                g.PlayTutorial("", ShortTutorialState.CREATECLUB);
+                var user = g.Server.World.Accounts.Single().User;
                 const string Scene = "CreateClub(Clone)";
                 g.Run("send " + Scene + " OnButtonClickPanelNameDecide");
                 Assert.True(Shows(g, "Createclub message error nothing clubname"));
@@ -147,7 +142,7 @@ namespace Game.Tests
         [Fact]
         public void LoginsAvatarEditorButtonOpensCharaMakeWhichStepsThroughTheBarcodeParts()
         {
-            using (var g = GameHarness.ClubOnTop())
+            using (var g = GameHarness.Club())
             {
                 g.Start();
                 Assert.True(g.RunUntilScene("Login"));
@@ -172,7 +167,7 @@ namespace Game.Tests
         [Fact]
         public void TheOptionScreenSavesSoundOpensSupportShowsHelpAndChangesTheClubPhrase()
         {
-            using (var g = GameHarness.ClubOnTop())
+            using (var g = GameHarness.Club())
             {
                 var acc = g.Server.World.Accounts.Single();
                 g.Run("click GameStateManager(Clone)/GameMenuBar(Clone)/menuList/Config");
@@ -198,7 +193,7 @@ namespace Game.Tests
         [Fact]
         public void CreditsShowTheirTextTheFrameRateIsSavedAndARecheckRestoresAMissingBundleAtTheNextStart()
         {
-            using (var g = GameHarness.ClubOnTop())
+            using (var g = GameHarness.Club())
             {
                 g.Run("click GameStateManager(Clone)/GameMenuBar(Clone)/menuList/Config");
                 Assert.True(g.RunUntilScene("Option"));
@@ -226,7 +221,7 @@ namespace Game.Tests
         [Fact]
         public void ASerialCodeGivesItsItemsOnceAndUnknownOrEmptyCodesAreRefused()
         {
-            using (var g = GameHarness.ClubOnTop())
+            using (var g = GameHarness.Club())
             {
                 var acc = g.Server.World.Accounts.Single();
                 int drinks = acc.Items.ContainsKey(2) ? acc.Items[2] : 0;

@@ -55,7 +55,7 @@ namespace Game.Tests
             Environment.SetEnvironmentVariable("SDK_CHANNEL", "21");
             try
             {
-                using (var g = GameHarness.ClubOnTop())
+                using (var g = GameHarness.Club())
                 {
                     var user = g.Server.World.Accounts.Single().User;
                     int money = user.money;

@@ -57,18 +57,11 @@ namespace Game.Tests
         [Fact]
         public void AnUnpaidPaymentLeavesTheShopUnpaid()
         {
-            var server = new GameServer.Server(0) { Quiet = true };
-            server.Start();
-            try
+            using (var g = GameHarness.Club())
             {
-                string runDir;
-                using (var first = new GameHarness(null, server)) { Assert.True(first.StartToTop()); runDir = first.RunDir; }
-                var user = server.World.Accounts.Single().User;
-                user.tutorial = -1;
-                user.money = 30;
-                using (var g = new GameHarness(runDir, server))
+                var user = g.Server.World.Accounts.Single().User;
+                int money = user.money;
                 {
-                    Assert.True(g.StartToTop());
                     // The status bar's "+" next to the points: the shop opens on the points packs.
                     g.Run("send GameStatusBar(Clone) OnButtonClickMoneyAdd");
                     Assert.True(g.RunUntilScene("Shop", 60));
@@ -79,12 +72,11 @@ namespace Game.Tests
                     g.Run("send SceneState OnClickBuy", "frames 5", "send SceneState OnClickBuyOk");
                     Assert.True(g.RunUntil(() => shop.m_labelResult.Text == TextDataManager.Change("C_SHOP_TEXT_BUY_FAILURE"), 60));
                     g.Run("frames 90");
-                    Assert.Equal(30, GameStateManager.UserData.Value.money);
-                    Assert.Equal(30, user.money);
-                    Assert.Empty(server.World.PaidOrders);
+                    Assert.Equal(money, GameStateManager.UserData.Value.money);
+                    Assert.Equal(money, user.money);
+                    Assert.Empty(g.Server.World.PaidOrders);
                 }
             }
-            finally { server.Stop(); }
         }
 
         [Fact]

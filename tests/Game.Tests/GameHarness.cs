@@ -92,6 +92,56 @@ namespace Game.Tests
             }
         }
 
+        static ShortTutorialState Step { get { return GameStateManager.UserData.Value.GetShortTutorial(); } }
+
+        /// <summary>A new player's short tutorial from Top, as the player presses: the league's start, both halves of the
+        /// first match, its result closed, the three tutorial draws, the club's area, town and name, the two closing
+        /// messages, until the tutorial is complete and Top is shown; or only until the step `until` is reached (on Top
+        /// for the gacha menu icon, in the gacha for club creation).</summary>
+        public void PlayTutorial(string clubName, ShortTutorialState until = ShortTutorialState.START)
+        {
+            Need(RunUntilScene("League", 300));
+            Settle();
+            Run("click \"Locker Room Button\"");
+            PlayBothHalves();
+            Need(RunUntil(() => GameObject.Find("Result Screen(Clone)") != null, 900));
+            Run("send \"Result Screen(Clone)\" HideIt");
+            Need(RunUntil(() => Step == ShortTutorialState.TOP_PUSH_ICON_GACHAPON && Application.loadedLevelName == "Top", 900));
+            Settle();
+            if (until == ShortTutorialState.TOP_PUSH_ICON_GACHAPON) return;
+            Run("click GameStateManager(Clone)/GameMenuBar(Clone)/menuList/Gachapon");
+            Need(RunUntil(() => Step == ShortTutorialState.GACHAPON_PUSH_BUTTON_PREMIUM && Application.loadedLevelName == "Gachapon", 900));
+            Settle();
+            Run("send GachaScene onClick_Category00");
+            foreach (var next in new[] { ShortTutorialState.GACHAPON_PUSH_BUTTON_PLAY_MF, ShortTutorialState.GACHAPON_PUSH_BUTTON_PLAY_FW, ShortTutorialState.CREATECLUB })
+            {
+                Settle();
+                Run(next == ShortTutorialState.GACHAPON_PUSH_BUTTON_PLAY_MF ? "send GachaScene onClick_GachaStart" : "send GachaScene onClick_GachaRestart");
+                const string reveal = "GachaScene/mGachaponPanel/PlayerGetScene(Clone)";
+                Need(RunUntil(() => GameObject.Find(reveal) != null, 900));
+                Run("send " + reveal + " SkipAction", "wait 3", "click " + reveal + "/screenButton");
+                Need(RunUntil(() => Step == next, 900));
+            }
+            CreateClubScene club = null;
+            Need(RunUntil(() => (club = (CreateClubScene)UnityEngine.Object.FindObjectOfType(typeof(CreateClubScene))) != null, 300));
+            Settle();
+            if (until == ShortTutorialState.CREATECLUB) return;
+            club.areaChoice.list.SetSelectedItem(2);
+            Run("send CreateClub(Clone) OnChoicePanelNameArea");
+            club.townChoice.list.SetSelectedItem(1);
+            Run("send CreateClub(Clone) OnChoicePanelNameTown", "text CreateClub(Clone)/nameInputField " + clubName,
+                "send CreateClub(Clone) OnFieldInputPanelName", "send CreateClub(Clone) OnButtonClickPanelNameDecide");
+            foreach (var message in new[] { ShortTutorialState.SUMMARY, ShortTutorialState.GUIDE_TOUR })
+            {
+                Need(RunUntil(() => Step == message && GameObject.Find("SystemDialog(Clone)/buttonOk") != null, 900));
+                Run("frames 5", "click SystemDialog(Clone)/buttonOk/LabelButton(Clone)");
+            }
+            Need(RunUntil(() => GameStateManager.UserData.Value.IsCompletedTutorial() && Application.loadedLevelName == "Top", 900));
+            Settle();
+        }
+
+        static void Need(bool reached) { if (!reached) throw new Exception("the tutorial stopped at " + Step + " in " + Application.loadedLevelName); }
+
         /// <summary>Runs on until no request has been in flight for 10 frames (the game sends one at a time, as a player waits).</summary>
         public void Settle()
         {
@@ -99,15 +149,21 @@ namespace Game.Tests
             RunUntil(() => (quiet = Host.Awaiting() ? 0 : quiet + 1) > 10, 900);
         }
 
-        /// <summary>A club past its tutorial: a new player's first start, the server's record marked as having
-        /// finished the tutorial (the test's own call), then a second start of the same player to Top.</summary>
-        public static GameHarness ClubOnTop()
+        /// <summary>A club past its tutorial on Top: a new player's first start and the whole tutorial (the club named
+        /// clubName), then setup on the server's world and this account (what the game cannot reach in a test's time: other
+        /// clubs, a day gone by, riches), then a second start of the same player, which reads it at login.</summary>
+        public static GameHarness Club(Action<GameServer.Server, GameServer.Account> setup = null, string clubName = "Home FC", GameServer.Server server = null)
         {
-            var server = new GameServer.Server(0) { Quiet = true };
-            server.Start();
+            if (server == null) { server = new GameServer.Server(0) { Quiet = true }; server.Start(); }
             string runDir;
-            using (var first = new GameHarness(null, server)) { if (!first.StartToTop()) throw new Exception("first start did not reach Top"); runDir = first.RunDir; }
-            foreach (var a in server.World.Accounts) a.User.tutorial = -1;
+            using (var first = new GameHarness(null, server))
+            {
+                if (!first.StartToTop()) throw new Exception("first start did not reach Top");
+                first.PlayTutorial(clubName);
+                runDir = first.RunDir;
+            }
+            if (setup != null) setup(server, server.World.Accounts.Single());
+            server.Received.Clear();
             var g = new GameHarness(runDir, server) { ownServer = true };
             if (!g.StartToTop()) throw new Exception("second start did not reach Top");
             return g;

@@ -30,7 +30,7 @@ namespace Game.Tests
         [Fact]
         public void TopShowsTheClubAndItsButtonsLeadToTheirScreens()
         {
-            using (var g = GameHarness.ClubOnTop())
+            using (var g = GameHarness.Club())
             {
                 var acc = g.Server.World.Accounts.Single();
                 g.Run("frames 30");
@@ -58,7 +58,7 @@ namespace Game.Tests
         [Fact]
         public void MenuBarLeadsToScenesAndTheMoneyButtonOpensTheShopPointTab()
         {
-            using (var g = GameHarness.ClubOnTop())
+            using (var g = GameHarness.Club())
             {
                 foreach (var s in new[] { "Inbox", "PlayerList", "Top", "Inventory" }) Open(g, s, s);
                 g.Run("send GameStateManager(Clone)/GameStatusBar(Clone) OnButtonClickMoneyAdd");   // the status bar's money button
@@ -73,7 +73,7 @@ namespace Game.Tests
         [Fact]
         public void VipShowsProgressClaimsTheLevelGiftOnceAndChargeOpensTheShop()
         {
-            using (var g = GameHarness.ClubOnTop())
+            using (var g = GameHarness.Club())
             {
                 var acc = g.Server.World.Accounts.Single();
                 acc.PaidTotal = 150;   // paid orders worth 150: VIP 1 (100), VIP 2 at 500
@@ -102,7 +102,7 @@ namespace Game.Tests
         [Fact]
         public void DailyTabsTasksSignInLoginRewardHolidayAndInfo()
         {
-            using (var g = GameHarness.ClubOnTop())
+            using (var g = GameHarness.Club())
             {
                 var w = g.Server.World;
                 var acc = w.Accounts.Single();
@@ -149,7 +149,7 @@ namespace Game.Tests
         [Fact]
         public void LotteryFreeThenPaidSpinsGiveTheCellAndNoMoneyIsRefused()
         {
-            using (var g = GameHarness.ClubOnTop())
+            using (var g = GameHarness.Club())
             {
                 var w = g.Server.World;
                 var acc = w.Accounts.Single();
@@ -175,7 +175,7 @@ namespace Game.Tests
         [Fact]
         public void ChallengeBoardSavesItsStartAndJumpsToTheMissionSceneThroughChallengeBlank()
         {
-            using (var g = GameHarness.ClubOnTop())
+            using (var g = GameHarness.Club())
             {
                 var acc = g.Server.World.Accounts.Single();
                 const string board = "Tutorial2Manager(Clone)";
@@ -198,30 +198,20 @@ namespace Game.Tests
         [Fact]
         public void NewDayLoginBonusDialogsShowWhatTheServerGave()
         {
-            var server = new GameServer.Server(0) { Quiet = true };
-            server.Start();
-            try
+            int points = 0;
+            // The last login was yesterday: today's first login has a bonus.
+            using (var g = GameHarness.Club((s, acc) => { acc.LastLogin = DateTime.Now.AddDays(-1); points = acc.User.greeting_point; }))
             {
-                string runDir;
-                using (var first = new GameHarness(null, server)) { Assert.True(first.StartToTop()); runDir = first.RunDir; }
-                var acc = server.World.Accounts.Single();
-                acc.User.tutorial = -1;
-                acc.LastLogin = DateTime.Now.AddDays(-1);   // the last login was yesterday: today's first login has a bonus
-                int points = acc.User.greeting_point;
-                using (var g = new GameHarness(runDir, server))
+                var acc = g.Server.World.Accounts.Single();
+                Assert.Equal(1, acc.Items[1]);   // login day 2: login_bonus_items level 2, item 1 x1
+                Assert.Equal(points + 10, acc.User.greeting_point);   // LOGIN_BONUS_FRIEND_POINT
+                foreach (var text in new[] { "Loginbonus get friend point: 10", "Loginbonus get item: Training Drink 1" })
                 {
-                    Assert.True(g.StartToTop());
-                    Assert.Equal(1, acc.Items[1]);   // login day 2: login_bonus_items level 2, item 1 x1
-                    Assert.Equal(points + 10, acc.User.greeting_point);   // LOGIN_BONUS_FRIEND_POINT
-                    foreach (var text in new[] { "Loginbonus get friend point: 10", "Loginbonus get item: Training Drink 1" })
-                    {
-                        Assert.True(g.RunUntil(() => g.Tree().Contains(text), 300), text);
-                        foreach (SystemDialog d in UnityEngine.Object.FindObjectsOfType(typeof(SystemDialog))) d.SendMessage("OnButtonClickOk");
-                        g.Run("frames 5");
-                    }
+                    Assert.True(g.RunUntil(() => g.Tree().Contains(text), 300), text);
+                    foreach (SystemDialog d in UnityEngine.Object.FindObjectsOfType(typeof(SystemDialog))) d.SendMessage("OnButtonClickOk");
+                    g.Run("frames 5");
                 }
             }
-            finally { server.Stop(); }
         }
     }
 }

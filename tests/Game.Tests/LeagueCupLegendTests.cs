@@ -9,16 +9,7 @@ namespace Game.Tests
     public class LeagueCupLegendTests
     {
         /// <summary>A club past its tutorial on Top; arrange changes the world, then the game starts again to Top (so the login chain reads it).</summary>
-        static GameHarness Club(Action<World, Account> arrange)
-        {
-            GameHarness g = GameHarness.ClubOnTop();
-            World w = g.Server.World;
-            Account me = w.Accounts.Single();
-            me.User.club_name = "Home FC";
-            arrange(w, me);
-            if (!g.StartToTop()) throw new Exception("did not reach Top");
-            return g;
-        }
+        static GameHarness Club(Action<World, Account> arrange) { return GameHarness.Club((s, a) => arrange(s.World, a)); }
 
         static Account Rival(World w, string name)
         {

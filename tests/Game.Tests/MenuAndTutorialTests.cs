@@ -25,22 +25,11 @@ namespace Game.Tests
             foreach (var key in keys) server.Masters.Csv["texts"] = server.Masters.Csv["texts"].Replace("1," + key + ",0", "1," + key + ",1");
         }
 
-        // A player back for another session: the first start made the account; the server's copy is then set up.
-        GameHarness Returning(int tutorial)
-        {
-            string runDir;
-            using (var first = new GameHarness(null, server)) { Assert.True(first.StartToTop()); runDir = first.RunDir; }
-            User.tutorial = tutorial;
-            var g = new GameHarness(runDir, server);
-            Assert.True(g.StartToTop());
-            return g;
-        }
-
         [Fact]
         public void HiddenMenuItemsShiftTheLaterOnesOntoTheirOwnScenes()
         {
             Lock("L_CAMPAIGN2_LOCK", "L_LEGEND_LOCK", "L_BARCODE_LOCK");
-            using (var g = Returning(-1))
+            using (var g = GameHarness.Club(null, "Home FC", server))
             {
                 g.Run("frames 5");
                 var list = ((GameMenuBar)UnityEngine.Object.FindObjectOfType(typeof(GameMenuBar))).menuList;
@@ -58,7 +47,7 @@ namespace Game.Tests
         public void ALockedPlaceShowsItsDescriptionInsteadOfOpening()
         {
             Lock("L_LEGEND_LOCK");
-            using (var g = Returning(-1))
+            using (var g = GameHarness.Club(null, "Home FC", server))
             {
                 // A daily mission's go-button for the Legend, as DailyScene wires it (InitGo with the mission's target 5).
                 var mission = new GameObject("DailyMission").AddComponent<DailyMissionTemplate>();
@@ -73,55 +62,18 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ANewPlayerOnTopIsSentToTheLeagueForTheFirstMatch()
+        public void DuringTheTutorialTheMenuOpensOnlyTheGacha()
         {
             using (var g = new GameHarness(null, server))
             {
                 Assert.True(g.StartToTop());
-                Assert.True(g.RunUntilScene("League", 30));
-                Assert.Equal(ShortTutorialState.PURPOSE, GameStateManager.UserData.Value.GetShortTutorial());
-                Assert.True(g.RunUntil(() => User.tutorial == Saved(ShortTutorialState.PURPOSE), 30));
-                Assert.NotNull(GameObject.Find(ShortTutorialManager.COVER_OBJECT_NAME));
-            }
-        }
-
-        [Fact]
-        public void DuringTheTutorialTheMenuOpensOnlyTheGacha()
-        {
-            using (var g = Returning(Saved(ShortTutorialState.TOP_PUSH_ICON_GACHAPON)))
-            {
+                g.PlayTutorial("Home FC", ShortTutorialState.TOP_PUSH_ICON_GACHAPON);
                 Assert.True(g.RunUntil(() => GameObject.Find(Menu + "Gachapon/PushIcon") != null, 30));
                 g.Run("click " + Menu + "Shop", "frames 30");
                 Assert.Equal("Top", Application.loadedLevelName);
                 g.Run("click " + Menu + "Gachapon");
                 Assert.True(g.RunUntilScene("Gachapon", 60));
                 Assert.True(g.RunUntil(() => User.tutorial == Saved(ShortTutorialState.GACHAPON_PUSH_BUTTON_PREMIUM), 60));
-            }
-        }
-
-        [Fact]
-        public void CreatingTheClubLeadsThroughTwoMessagesToTheEndOfTheTutorial()
-        {
-            using (var g = Returning(Saved(ShortTutorialState.CREATECLUB)))
-            {
-                CreateClubScene club = null;
-                Assert.True(g.RunUntil(() => (club = UnityEngine.Object.FindObjectOfType(typeof(CreateClubScene)) as CreateClubScene) != null, 30));
-                // The player picks an area and a town from the two lists and types a name.
-                club.areaChoice.list.SetSelectedItem(1);
-                g.Run("send CreateClub(Clone) OnChoicePanelNameArea");
-                club.townChoice.list.SetSelectedItem(1);
-                g.Run("send CreateClub(Clone) OnChoicePanelNameTown", "text CreateClub(Clone)/nameInputField Tutorial_FC",
-                    "send CreateClub(Clone) OnFieldInputPanelName", "send CreateClub(Clone) OnButtonClickPanelNameDecide");
-                Assert.True(g.RunUntil(() => User.tutorial == Saved(ShortTutorialState.SUMMARY), 60));
-                Assert.Equal("Tutorial_FC", User.club_name);
-                foreach (var step in new[] { ShortTutorialState.SUMMARY, ShortTutorialState.GUIDE_TOUR })
-                {
-                    string message = "\"" + TextDataManager.Change("C_SHORT_TUTORIAL_MESSAGE_" + step) + "\"";
-                    Assert.True(g.RunUntil(() => g.Tree().Contains(message), 30));
-                    g.Run("send SystemDialog(Clone) OnButtonClickOk");
-                }
-                Assert.True(g.RunUntil(() => User.tutorial == -1, 60));
-                Assert.True(GameStateManager.UserData.Value.IsCompletedTutorial());
             }
         }
     }

@@ -14,19 +14,7 @@ namespace Game.Tests
         const string Code = "4901234567894";   // a valid EAN-13
 
         /// <summary>A club past its tutorial on Top; its server record set up by the test before the second start.</summary>
-        static GameHarness Club(Action<Account> setup)
-        {
-            var server = new Server(0) { Quiet = true };
-            server.Start();
-            string runDir;
-            using (var first = new GameHarness(null, server)) { Assert.True(first.StartToTop()); runDir = first.RunDir; }
-            Account acc = server.World.Accounts.Single();
-            acc.User.tutorial = -1;
-            setup(acc);
-            var g = new GameHarness(runDir, server);
-            Assert.True(g.StartToTop());
-            return g;
-        }
+        static GameHarness Club(Action<Account> setup) { return GameHarness.Club((s, a) => setup(a)); }
 
         static void Menu(GameHarness g, string item, string scene)
         {
@@ -154,7 +142,7 @@ namespace Game.Tests
             {
                 Account acc = g.Server.World.Accounts.Single();
                 Menu(g, "PlayerList", "PlayerList");
-                Assert.True(g.RunUntil(() => Rows().Count == 16, 300));
+                Assert.True(g.RunUntil(() => Rows().Count == acc.Footballers.Count, 300));
                 Footballer sold = acc.Footballers.First(f => f.id == acc.Team.user_footballer_id_bench1);
                 Footballer cup = acc.Footballers.First(f => f.id == acc.Team.user_footballer_id_bench2);
                 int price = MasterData.Int(g.Server.Masters.Rows("pc_footballers").First(p => MasterData.Int(p, "id") == sold.footballer_id), "sell_price");
@@ -172,7 +160,8 @@ namespace Game.Tests
                 Send(g, All<PlayerSaleWindow>().Single(), "OnClickSaleButton");
                 Assert.Equal("Playerlist message confirm sell: " + price, Answer(g, "OnButtonClickYes"));
                 Assert.Equal("Playerlist message sucess sell", Answer(g, "OnButtonClickOk"));
-                Assert.True(g.RunUntil(() => Rows().Count == 15, 120));
+                int owned = acc.Footballers.Count;
+                Assert.True(g.RunUntil(() => Rows().Count == owned, 120));
                 Assert.DoesNotContain(sold, acc.Footballers);
                 Assert.Null(acc.Team.user_footballer_id_bench1);
                 Assert.Equal(price, acc.User.game_point);
@@ -242,7 +231,7 @@ namespace Game.Tests
 
                 Menu(g, "PlayerList", "PlayerList");
                 Assert.True(g.RunUntil(() => Rows().Any(r => r.nameLabel.Text == "Taro"), 300));
-                Assert.Equal(17, Rows().Count);
+                Assert.Equal(acc.Footballers.Count, Rows().Count);
             }
         }
 

@@ -14,19 +14,8 @@ namespace Game.Tests
         {
             public GameHarness G;
             public GameServer.Account Acc { get { return G.Server.World.Accounts.Single(); } }
-            public Club(Action<GameServer.Account> setup)
-            {
-                var server = new GameServer.Server(0) { Quiet = true };
-                server.Start();
-                string runDir;
-                using (var first = new GameHarness(null, server)) { Assert.True(first.StartToTop()); runDir = first.RunDir; }
-                var a = server.World.Accounts.Single();
-                a.User.tutorial = -1;
-                setup(a);
-                G = new GameHarness(runDir, server);
-                Assert.True(G.StartToTop());
-            }
-            public void Dispose() { G.Dispose(); G.Server.Stop(); }
+            public Club(Action<GameServer.Account> setup) { G = GameHarness.Club((s, a) => setup(a)); }
+            public void Dispose() { G.Dispose(); }
 
             public T Open<T>(string menuItem, string scene) where T : Component
             {
@@ -162,8 +151,6 @@ namespace Game.Tests
                 SaveDataManager.Data.shopReceipt = "receipt-1";
                 SaveDataManager.Save();
                 c.G.Server.World.MarkOrderPaid("receipt-1", c.Acc.User.id, 300);
-                c.G.Dispose();
-                c.G = new GameHarness(c.G.RunDir, c.G.Server);
                 Assert.True(c.G.StartToTop());
                 Assert.Contains("purchase_money", c.G.Server.Received);
                 Assert.Equal(300, c.Acc.User.money);
@@ -294,7 +281,9 @@ namespace Game.Tests
             return gacha;
         }
 
-        static int Drawn(Club c, int before, int count) { Assert.True(c.G.RunUntil(() => c.Acc.Footballers.Count == before + count, 600)); c.G.Run("wait 3"); return before + count; }
+        // The draws the server has recorded (each joins the team, levels up an owned footballer, or is exchanged).
+        static int Drawn(Club c, int before, int count) { Assert.True(c.G.RunUntil(() => Draws(c).Count == before + count, 600)); c.G.Run("wait 3"); return before + count; }
+        static System.Collections.Generic.List<int> Draws(Club c) { return c.Acc.GachaPlays.Where(p => p.Id > 0).Select(p => p.PcFootballerId).ToList(); }
 
         [Fact]
         public void GachaDrawsOneFreeThenForPointsAndElevenAtOnceAndListsTheHistory()
@@ -302,13 +291,12 @@ namespace Game.Tests
             using (var c = new Club(a => a.User.money = 5000))
             {
                 var gacha = OpenGacha(c);
-                int n = c.Acc.Footballers.Count;
+                int n = Draws(c).Count;
                 Assert.Equal("可免费抽取一次", gacha.TimeLabel.Text);           // the premium gacha's free draw is ready
                 c.G.Run("send GachaScene onClick_Category01", "frames 5", "send GachaScene onClick_GachaStart");
                 n = Drawn(c, n, 1);
                 Assert.Equal(5000, c.Acc.User.money);
-                var got = c.Acc.Footballers.Last();
-                Assert.Contains(PcFootballerDataManager.Get(got.footballer_id).name, c.G.Tree());   // the new player is presented
+                Assert.Contains(PcFootballerDataManager.Get(Draws(c).Last()).name, c.G.Tree());   // the drawn player is presented
                 Assert.StartsWith("剩余:", gacha.TimeLabel.Text);                // the next free draw counts down
 
                 c.G.Run("send GachaScene onClick_GachaRestart");                 // again, now for 300 points
@@ -318,7 +306,12 @@ namespace Game.Tests
                 n = Drawn(c, n, 11);                                             // eleven at once: 2700 points the first time
                 Assert.Equal(2000, c.Acc.User.money);
                 var lineUp = c.G.Server.Masters.Rows("gachas").Where(r => GameServer.MasterData.Int(r, "gacha_group_id") <= 2).Select(r => GameServer.MasterData.Int(r, "pc_footballer_id"));
-                Assert.All(c.Acc.Footballers.Skip(n - 13), f => Assert.Contains(f.footballer_id, lineUp));   // from the gachas' line-ups
+                Assert.All(Draws(c).Skip(n - 13), id => Assert.Contains(id, lineUp));   // from the gachas' line-ups
+                // A footballer drawn again is not owned twice: the owned one levels up, on the server and in the game.
+                Assert.Equal(c.Acc.Footballers.Count, c.Acc.Footballers.Select(f => f.footballer_id).Distinct().Count());
+                Assert.Contains(c.Acc.Footballers, f => f.level > 1);
+                Assert.Equal(c.Acc.Footballers.OrderBy(f => f.id).Select(f => f.id + ":" + f.level),
+                    GameStateManager.OwnedFootballerData.Value.Values.OrderBy(d => d.id).Select(d => d.id + ":" + d.level));
                 c.G.Run("send GachaScene ClickHistoryTab", "frames 30");
                 Assert.Contains("get_gacha_footballer_histories", c.G.Server.Received);
             }

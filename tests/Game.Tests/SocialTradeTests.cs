@@ -13,25 +13,22 @@ namespace Game.Tests
     {
         const string Dialog = "DialogManager(Clone)/SystemDialog(Clone)";
 
-        /// <summary>A club past its tutorial ("Home FC", this device's account) and a second club ("Rival FC") in the server
-        /// stand-in's world; setup runs on both before the game starts from Logo to Top.</summary>
-        static GameHarness TwoClubs(out Account me, out Account rival, Action<GameHarness, Account, Account> setup = null)
+        /// <summary>A club past its tutorial ("Home FC", this device's account, made by playing) and a second club ("Rival FC")
+        /// in the server stand-in's world; setup runs on both before the game starts again from Logo to Top.</summary>
+        static GameHarness TwoClubs(out Account me, out Account rival, Action<Server, Account, Account> setup = null)
         {
-            var g = new GameHarness();
-            Directory.CreateDirectory(Path.Combine(g.RunDir, "persistent"));
-            File.WriteAllText(Path.Combine(g.RunDir, "persistent", "sdk_user_id.txt"), "home-device");
-            me = Club(g, "home-device", "Home FC");
-            rival = Club(g, "rival-device", "Rival FC");
-            if (setup != null) setup(g, me, rival);
-            Assert.True(g.StartToTop());
+            Account other = null;
+            var g = GameHarness.Club((s, a) => { other = Club(s.World, "rival-device", "Rival FC"); if (setup != null) setup(s, a, other); });
+            me = g.Server.World.Accounts[0];
+            rival = other;
             return g;
         }
 
-        static Account Club(GameHarness g, string device, string name)
+        static Account Club(World w, string device, string name)
         {
             var field = new UniformItems { shirt_item_id = 121, pants_item_id = 122, socks_item_id = 123, shoes_item_id = 124, gloves_item_id = 125 };
             var keeper = new UniformItems { shirt_item_id = 131, pants_item_id = 132, socks_item_id = 133, shoes_item_id = 134, gloves_item_id = 135 };
-            var a = g.Server.World.CreateUser(device, new User { club_name = name, emblem_id = 1, hometown_id = 1, field_uniform_items = field, keeper_uniform_items = keeper }, DateTime.Now);
+            var a = w.CreateUser(device, new User { club_name = name, emblem_id = 1, hometown_id = 1, field_uniform_items = field, keeper_uniform_items = keeper }, DateTime.Now);
             a.User.tutorial = -1;
             a.User.use_agreement = 1;
             return a;
@@ -92,7 +89,7 @@ namespace Game.Tests
             Account me, rival;
             using (var g = TwoClubs(out me, out rival))
             {
-                var third = Club(g, "third-device", "Third FC");
+                var third = Club(g.Server.World, "third-device", "Third FC");
                 third.Inviting.Add(me.User.id); me.Invited.Add(third.User.id);
                 g.Server.World.AddActivity(me, third.User.id, "Hello!", DateTime.Now);
                 Menu(g, "Friends", "FriendList");
@@ -167,7 +164,7 @@ namespace Game.Tests
         public void InboxPagesFiftyAtATime()
         {
             Account me, rival;
-            using (var g = TwoClubs(out me, out rival, (h, a, b) => { for (int i = 0; i < 51; i++) h.Server.World.GiveToBox(a, 1, 0, 1, DateTime.Now.AddMinutes(-i)); }))
+            using (var g = TwoClubs(out me, out rival, (h, a, b) => { for (int i = 0; i < 51; i++) h.World.GiveToBox(a, 1, 0, 1, DateTime.Now.AddMinutes(-i)); }))
             {
                 Menu(g, "Inbox", "Inbox");
                 g.Settle();
@@ -240,7 +237,7 @@ namespace Game.Tests
                 a.SupporterTotal = b.SupporterTotal = 100000;
                 a.User.game_point = 5000;
                 a.User.money = 1000;
-                h.Server.World.AddFootballer(a, h.Server.Masters.Rows("pc_footballers").Single(r => MasterData.Int(r, "id") == 20));   // outside the team
+                h.World.AddFootballer(a, h.Masters.Rows("pc_footballers").Single(r => MasterData.Int(r, "id") == 20));   // outside the team
             }))
             {
                 var world = g.Server.World;
@@ -265,7 +262,9 @@ namespace Game.Tests
 
                 // Own players outside the team are listed on the second tab; one goes on sale at a price within its stars' range.
                 Press(g, "click " + T + "tab2.BtnSearch");
-                Press(g, "click " + T + "tab2.panel(Clone)/wrap/row0/ownedFootballerItem/button");
+                string own = MasterData.Cell(g.Server.Masters.Rows("pc_footballers").Single(r => MasterData.Int(r, "id") == 20), "name");
+                int row = Enumerable.Range(0, 4).First(i => Texts(T + "tab2.panel(Clone)/wrap/row" + i).Contains(own));
+                Press(g, "click " + T + "tab2.panel(Clone)/wrap/row" + row + "/ownedFootballerItem/button");
                 Press(g, "click " + T + "info.BtnOK");
                 g.Run("text " + T + "guapaiInputDialog.input 500");
                 Press(g, "click " + T + "guapaiInputDialog.BtnOK");
@@ -278,12 +277,12 @@ namespace Game.Tests
         }
 
         /// <summary>The other club's own request to the server stand-in (its session, the command as the client sends it).</summary>
-        static string AsClub(GameHarness g, Account club, string command)
+        static string AsClub(Server server, Account club, string command)
         {
             using (var http = new System.Net.Http.HttpClient())
             {
-                var req = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Get, g.Server.BaseUrl + "/api/v1/" + command);
-                req.Headers.Add("X-SOLMELOR-SessionId", g.Server.World.NewSession(club));
+                var req = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Get, server.BaseUrl + "/api/v1/" + command);
+                req.Headers.Add("X-SOLMELOR-SessionId", server.World.NewSession(club));
                 return http.SendAsync(req).Result.Content.ReadAsStringAsync().Result;
             }
         }
@@ -333,7 +332,7 @@ namespace Game.Tests
                 a.SupporterTotal = b.SupporterTotal = 100000;
                 a.TotalLoginCount = b.TotalLoginCount = 5;
                 a.Friends.Add(b.User.id); b.Friends.Add(a.User.id);
-                r1 = h.Server.World.NewFootballer(a, 1, 30); r2 = h.Server.World.NewFootballer(a, 1, 31);   // two reserves
+                r1 = h.World.NewFootballer(a, 1, 30); r2 = h.World.NewFootballer(a, 1, 31);   // two reserves
             }))
             {
                 const string Request = "click TradeScene/friendList/TradeListGeneratorRow(Clone)/LabelButton(Clone)";
@@ -354,7 +353,7 @@ namespace Game.Tests
 
                 // The friend answers with one of theirs; the proposer sees the answer and accepts: the players change clubs.
                 var theirs = rival.Footballers.First(f => !World.InEleven(rival.Team, f.id));
-                Assert.Contains("\"result_code\":0", AsClub(g, rival, "accept_trade?trade_id=" + deal.Trade.Id + "&user_footballer_id1=" + theirs.id));
+                Assert.Contains("\"result_code\":0", AsClub(g.Server, rival, "accept_trade?trade_id=" + deal.Trade.Id + "&user_footballer_id1=" + theirs.id));
                 Ok(g);
                 Application.LoadLevel("Trade");
                 Assert.True(g.RunUntilScene("Trade"));
@@ -402,10 +401,10 @@ namespace Game.Tests
             {
                 a.SupporterTotal = 100000;
                 a.User.game_point = 100000;
-                pcs.AddRange(h.Server.Masters.Rows("pc_footballers"));
+                pcs.AddRange(h.Masters.Rows("pc_footballers"));
                 // 21 players of the other club on sale (20 a page): ids 1..21 of pc_footballers.
                 for (int i = 0; i < 21; i++)
-                    h.Server.World.Market.Add(new Listing { Id = i + 1, SellerId = b.User.id, Price = 100, Start = DateTime.Now,
+                    h.World.Market.Add(new Listing { Id = i + 1, SellerId = b.User.id, Price = 100, Start = DateTime.Now,
                         Footballer = new Footballer { id = 1000 + i, user_id = b.User.id, footballer_type = 1, footballer_id = MasterData.Int(pcs[i], "id"), level = 1 } });
             }))
             {

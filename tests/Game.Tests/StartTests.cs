@@ -24,26 +24,35 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AReturningPlayerLogsStraightInAndTopShowsTheClubFromTheServer()
+        public void ANewPlayerPlaysTheWholeTutorialAndThenLogsStraightInToTheFullMenu()
         {
             string runDir;
             var server = new GameServer.Server(0) { Quiet = true };
             server.Start();
-            using (var g = new GameHarness(null, server)) { Assert.True(g.StartToTop()); runDir = g.RunDir; }
-            var user = server.World.Accounts.Single().User;
-            user.tutorial = -1;
-            user.club_name = "Harness Rovers";
-            user.money = 4321;
+            using (var g = new GameHarness(null, server))
+            {
+                Assert.True(g.StartToTop());
+                g.PlayTutorial("Boot Rovers");
+                runDir = g.RunDir;
+            }
+            var account = server.World.Accounts.Single();
+            Assert.Equal(-1, account.User.tutorial);
+            Assert.Equal("Boot Rovers", account.User.club_name);
+            // The first match is started but never saved, and costs no match point.
+            Assert.Contains("start_league_match", server.Received);
+            Assert.DoesNotContain("save_league_match", server.Received);
+            Assert.Equal(account.Match.Max, account.Match.Value);
+            Assert.Equal(3, server.Received.Count(x => x == "play_gacha"));
             server.Received.Clear();
             using (var g = new GameHarness(runDir, server))
             {
                 Assert.True(g.StartToTop());
-                Assert.True(g.RunUntil(() => g.Tree().Contains("\"Harness Rovers\""), 60));
-                Assert.Equal("Top", Application.loadedLevelName);
-                Assert.Contains("\"4321\"", g.Tree());
                 Assert.DoesNotContain("save_use_agreement2", server.Received);
-                Assert.Single(server.World.Accounts);
+                Assert.Contains("\"Boot Rovers\"", g.Tree());
+                g.Run("click GameStateManager(Clone)/GameMenuBar(Clone)/menuList/Shop");
+                Assert.True(g.RunUntilScene("Shop", 300));
             }
+            server.Stop();
         }
     }
 }

@@ -15,18 +15,7 @@ namespace Game.Tests
         /// <summary>A club past its tutorial on Top; the server's account set up before the second start.</summary>
         static void Play(Action<GameServer.Account> setup, Action<GameHarness, GameServer.Account> body)
         {
-            var server = new GameServer.Server(0) { Quiet = true };
-            server.Start();
-            try
-            {
-                string runDir;
-                using (var first = new GameHarness(null, server)) { Assert.True(first.StartToTop()); runDir = first.RunDir; }
-                var acc = server.World.Accounts.Single();
-                acc.User.tutorial = -1;
-                setup(acc);
-                using (var g = new GameHarness(runDir, server)) { Assert.True(g.StartToTop()); g.Run("frames 30"); body(g, acc); }
-            }
-            finally { server.Stop(); }
+            using (var g = GameHarness.Club((s, a) => setup(a))) { g.Run("frames 30"); body(g, g.Server.World.Accounts.Single()); }
         }
 
         static SystemDialog Dialog()
