@@ -1,4 +1,4 @@
-// Stand-in for NGUI's event plumbing (EventDelegate, UIEventListener, UIButton, UICamera, here NGUI-prefixed): a click (OnClick, as the host's `click` sends it) selects the object and runs its delegates.
+// Stand-in for NGUI's event plumbing (EventDelegate, UIEventListener, UIButton, UICamera, here NGUI-prefixed): a click (OnClick, as the host's `click` sends it) selects the object and runs its delegates; a disabled button takes none.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -90,8 +90,11 @@ public class NGUIEventListener : MonoBehaviour
         return listener;
     }
 
+    /// <summary>A click; none reaches a disabled button (its collider is off, as in NGUI).</summary>
     public void OnClick()
     {
+        NGUIButton button = GetComponent<NGUIButton>();
+        if (button != null && !button.isEnabled) return;
         NGUICamera.selectedObject = gameObject;
         if (onClick != null) onClick(gameObject);
     }
