@@ -2,8 +2,10 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 namespace PlayerHost
@@ -84,13 +86,17 @@ namespace PlayerHost
                     foreach (var c in go.GetComponents<Component>()) if (SetText(c, value)) n++;
                     return n > 0 ? "" : "no text field at " + words[1];
                 }
+                case "back":   // the device's back key, down for one frame
+                    Input.PressKey(KeyCode.Escape);
+                    Frames(1);
+                    return "";
                 case "scan":   // the camera reads a barcode (EasyCodeScanner stand-in), while the game's scanner is open
                     return EasyCodeScanner.Scan(rest) ? "" : "no scanner open";
                 case "quit":
                     HostWorld.Quit();
                     return "";
                 default:
-                    return "unknown command: " + cmd + " (frames N | wait SECONDS | tree [active] | click PATH | send PATH METHOD [ARG] | text PATH VALUE | scan CODE | quit)";
+                    return "unknown command: " + cmd + " (frames N | wait SECONDS | tree [active] | click PATH | send PATH METHOD [ARG] | text PATH VALUE | back | scan CODE | quit)";
             }
         }
 
@@ -111,7 +117,26 @@ namespace PlayerHost
             return manager != null && s_requests != null && (int)s_requests.GetValue(manager, null) > 0;
         }
 
-        static GameObject Target(string path) { return GameObject.Find(path); }
+        /// <summary>The active object at path, as GameObject.Find has it; a step "name[N]" is the Nth (from 1) of the active
+        /// objects so named: among the live objects for the first step, among the children for the others.</summary>
+        static GameObject Target(string path)
+        {
+            var steps = path.Trim('/').Split('/');
+            if (!Array.Exists(steps, x => s_nth.IsMatch(x))) return GameObject.Find(path);
+            IEnumerable<GameObject> here = HostWorld.Objects;
+            for (int i = 0; i < steps.Length; i++)
+            {
+                var m = s_nth.Match(steps[i]);
+                string name = m.Success ? m.Groups[1].Value : steps[i];
+                var found = new List<GameObject>();
+                foreach (var go in here) if (go.name == name && go.activeInHierarchy) found.Add(go);
+                if (m.Success) found = found.Skip(int.Parse(m.Groups[2].Value) - 1).Take(1).ToList();
+                if (i == steps.Length - 1) return found.FirstOrDefault();
+                here = found.SelectMany(go => go.transform.Cast<Transform>().Select(t => t.gameObject)).ToList();
+            }
+            return null;
+        }
+        static readonly Regex s_nth = new Regex(@"^(.*)\[(\d+)\]$");
 
         /// <summary>The live objects, indented: name, (inactive), component types, and each component's `text`.</summary>
         public string Tree() { return Tree(false); }

@@ -899,7 +899,7 @@ namespace UnityEngine
             Objects.Clear(); s_behaviours.Clear(); s_coroutines.Clear(); s_invokes.Clear(); s_destroys.Clear();
             s_fresh.Clear(); s_suspend = 0; s_templateMode = 0; s_pendingLoad = null; s_assets.Clear();
             s_clock = 0; s_fixedClock = 0; s_levelLoadTime = 0;
-            Time.Reset(); Random.Reset(); Screen.Reset(); PlayerPrefs.Forget();
+            Time.Reset(); Random.Reset(); Screen.Reset(); Input.Reset(); PlayerPrefs.Forget();
             Application.s_loadedLevelName = ""; Application.s_loadedLevel = -1;
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         }

@@ -110,23 +110,29 @@ namespace UnityEngine
     public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
     public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
-    /// <summary>No pointer or keyboard headless: nothing is pressed (the host clicks through SendMessage).</summary>
+    /// <summary>No pointer headless (the host clicks through SendMessage); a key is down only for the one frame the host
+    /// presses it (PressKey; the device's back key is Escape).</summary>
     public static class Input
     {
+        static KeyCode s_key;
+        static int s_frame = -1;
+        /// <summary>Holds the key down for the next frame: GetKey and GetKeyDown see it then, GetKeyUp the frame after.</summary>
+        public static void PressKey(KeyCode key) { s_key = key; s_frame = Time.frameCount + 1; }
+        internal static void Reset() { s_frame = -1; }
         public static Vector3 mousePosition { get; set; }
         public static int touchCount { get { return 0; } }
         public static Touch[] touches { get { return new Touch[0]; } }
         public static bool multiTouchEnabled { get; set; }
-        public static bool anyKey { get { return false; } }
-        public static bool anyKeyDown { get { return false; } }
+        public static bool anyKey { get { return Time.frameCount == s_frame; } }
+        public static bool anyKeyDown { get { return anyKey; } }
         public static Vector3 acceleration { get { return Vector3.zero; } }
         public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
         public static bool GetMouseButton(int button) { return false; }
         public static bool GetMouseButtonDown(int button) { return false; }
         public static bool GetMouseButtonUp(int button) { return false; }
-        public static bool GetKey(KeyCode key) { return false; }
-        public static bool GetKeyDown(KeyCode key) { return false; }
-        public static bool GetKeyUp(KeyCode key) { return false; }
+        public static bool GetKey(KeyCode key) { return key == s_key && anyKey; }
+        public static bool GetKeyDown(KeyCode key) { return GetKey(key); }
+        public static bool GetKeyUp(KeyCode key) { return key == s_key && Time.frameCount == s_frame + 1; }
         public static bool GetKey(string name) { return false; }
         public static bool GetKeyDown(string name) { return false; }
         public static bool GetKeyUp(string name) { return false; }
