@@ -146,6 +146,20 @@ namespace PlayerHost
             Prefab("LegendMission/LegendDialog", typeof(LegendDialog));
             Prefab("LegendMission/StampMove", typeof(ProgressStampMove));
             Prefab("RepresentationGame/Player Information Window", typeof(PlayerInformationWindow));
+            Prefab("Host/PlayerGetScene", root =>                                    // the footballer reveal (gacha, barcode) plays to its end by itself: the
+            {                                                                        // runner (PPath1..4) passes Trigger1..4, the kicked ball (BPath1) Trigger5,
+                Build(root, new List<Root> { R("", typeof(PlayerGetScene)) });      // the camera ("Main Camera") and the shine report their moves' end, and
+                var s = root.GetComponent<PlayerGetScene>();                         // the info view slides in (WPath1)
+                foreach (var mover in new[] { s.playerObject.gameObject, s.ballObject }) { Parts(mover, typeof(BoxCollider), typeof(Rigidbody)); mover.GetComponent<Rigidbody>().isKinematic = true; }
+                for (int i = 1; i <= 4; i++) { Way(root, "PPath" + i, new Vector3(10f * i - 10f, 0f, 0f), new Vector3(10f * i, 0f, 0f)); Spot(root, "Trigger" + i, new Vector3(i < 4 ? 10f * i : 35f, 0f, 0f)); }
+                Way(root, "BPath1", new Vector3(30f, 5f, 0f), new Vector3(50f, 5f, 0f));
+                Spot(root, "Trigger5", new Vector3(50f, 5f, 0f));
+                Way(root, "WPath1", new Vector3(-700f, 0f, 0f), Vector3.zero);
+                s.playerCamera.name = "Main Camera";
+                s.shineView.name = "GetMessageShine";
+                Parts(s.playerCamera.gameObject, typeof(ActionPlayer));
+                Parts(s.shineView, typeof(ActionPlayer));
+            });
             Prefab("Campaign/NCampaignManager", typeof(NCampaignScene));
             Prefab("Campaign/Campaign2Manager", typeof(Campaign2Scene));
             Prefab("Host/TP_ChangeCommentView", root =>                              // OptionScene.changeCommentPrefab: each phrase Choice drops down its own phrase list
@@ -311,6 +325,32 @@ namespace PlayerHost
             return list;
         }
 
+        /// <summary>A prefab whose root is a button aimed at the handler of its other component.</summary>
+        static void Tapped(string resourcePath, Type button, Type script, string method)
+        {
+            Prefab(resourcePath, root =>
+            {
+                Build(root, new List<Root> { R("", button, script) });
+                var b = (UIButton)root.GetComponent(button);
+                b.scriptWithMethodToInvoke = (MonoBehaviour)root.GetComponent(script);
+                b.methodToInvoke = method;
+            });
+        }
+
+        /// <summary>A named iTween path through the nodes; a trigger area (ActionTrigger) at a point.</summary>
+        static void Way(GameObject root, string name, params Vector3[] nodes)
+        {
+            var p = HostWorld.CreateObject(name, root.transform, typeof(iTweenPath)).GetComponent<iTweenPath>();
+            p.pathName = name;
+            p.nodes.AddRange(nodes);
+        }
+        static void Spot(GameObject root, string name, Vector3 at)
+        {
+            var go = HostWorld.CreateObject(name, root.transform, typeof(ActionTrigger), typeof(BoxCollider));
+            go.transform.position = at;
+            go.GetComponent<BoxCollider>().isTrigger = true;
+        }
+
         /// <summary>A scroll panel whose first child is a wrap content of 4 rows carrying rowType (NGUITransfer's market lists).</summary>
         static void WrapRows(GameObject panel, Type rowType)
         {
@@ -453,6 +493,8 @@ namespace PlayerHost
             var script = button.GetType().GetField("scriptWithMethodToInvoke");
             var method = button.GetType().GetField("methodToInvoke");
             if (script == null || method == null || script.GetValue(button) != null) return;
+            string handler;
+            if (s_handlers.TryGetValue(owner.GetType().Name + "." + field, out handler)) { script.SetValue(button, owner); method.SetValue(button, handler); return; }
             string sfx = s_buttonName.Match(field).Groups["s"].Value;
             if (sfx.Length == 0) return;
             foreach (var name in new[] { "OnButtonClick" + sfx, "OnClick" + sfx, "OnClick_" + sfx, "OnClick" + sfx + "Button", "Click" + sfx + "Button" })
@@ -465,6 +507,14 @@ namespace PlayerHost
                             return;
                         }
         }
+
+        /// <summary>Buttons whose handler is not named after the field → the handler on the owner.</summary>
+        static readonly Dictionary<string, string> s_handlers = new Dictionary<string, string>
+        {
+            { "SystemDialog.buttonOkRed", "OnButtonClickOk" },    // warning dialogs' red OK finishes as OK does
+            { "GameResultScreen.closeButton", "HideIt" },
+            { "PlayerGetScene.skipButton", "SkipAction" },
+        };
 
         /// <summary>Unity-object fields inside a [Serializable] class field get placeholders too (child "field.sub").</summary>
         static void Nested(Component owner, string path, object v, List<Component> roots, int depth, int level)

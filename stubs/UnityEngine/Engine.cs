@@ -1,5 +1,6 @@
 // Stand-in for Unity's engine (UnityEngine): the player loop — object registry, life cycle, messages, invokes,
-// coroutines, deferred destroy, level loading, Instantiate (clone with remapped references), scene wiring, resources.
+// coroutines, deferred destroy, level loading, Instantiate (clone with remapped references), scene wiring, resources,
+// trigger contacts.
 #pragma warning disable SYSLIB0050 // Unity's serialization rules read the [Serializable]/[NonSerialized] flags
 using System;
 using System.Collections;
@@ -109,6 +110,7 @@ namespace UnityEngine
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
             go.m_components.Add(c);
             if (c is MonoBehaviour && go.m_inWorld) s_behaviours.Add((MonoBehaviour)c);
+            if (c is Collider && go.m_inWorld) s_colliders.Add((Collider)c);
             return c;
         }
 
@@ -406,6 +408,7 @@ namespace UnityEngine
                     }
                 }
                 finally { Time.s_inFixed = false; }
+                Triggers();
                 Pass("Update");
                 RunInvokes();
                 RunCoroutines(false);
@@ -417,6 +420,30 @@ namespace UnityEngine
                 RunDestroys();
             }
             finally { s_inFrame = false; }
+        }
+
+        static readonly List<Collider> s_colliders = new List<Collider>();
+        static HashSet<Tuple<Collider, Collider>> s_touching = new HashSet<Tuple<Collider, Collider>>();
+
+        /// <summary>The physics step's trigger contacts: two enabled colliders of active objects, one of them a trigger and one
+        /// on a Rigidbody, whose bounds come to overlap each get OnTriggerEnter with the other, once until they part.</summary>
+        static void Triggers()
+        {
+            s_colliders.RemoveAll(c => c.m_destroyed);
+            var live = s_colliders.FindAll(c => c.enabled && c.m_gameObject.activeInHierarchy);
+            var body = live.ConvertAll(c => (object)c.attachedRigidbody != null);
+            var now = new HashSet<Tuple<Collider, Collider>>();
+            if (body.Contains(true))
+                for (int i = 0; i < live.Count; i++)
+                    for (int j = i + 1; j < live.Count; j++)
+                    {
+                        Collider a = live[i], b = live[j];
+                        if (!a.isTrigger && !b.isTrigger || !body[i] && !body[j] || !a.bounds.Intersects(b.bounds)) continue;
+                        if (!now.Add(Tuple.Create(a, b)) || s_touching.Contains(Tuple.Create(a, b))) continue;
+                        Send(a.m_gameObject, "OnTriggerEnter", b, true, SendMessageOptions.DontRequireReceiver, 0);
+                        Send(b.m_gameObject, "OnTriggerEnter", a, true, SendMessageOptions.DontRequireReceiver, 0);
+                    }
+            s_touching = now;
         }
 
         static bool Ready(MonoBehaviour mb)
@@ -896,7 +923,7 @@ namespace UnityEngine
             {
                 try { DestroyNow(root); } catch (Exception e) { Debug.LogException(e); }
             }
-            Objects.Clear(); s_behaviours.Clear(); s_coroutines.Clear(); s_invokes.Clear(); s_destroys.Clear();
+            Objects.Clear(); s_behaviours.Clear(); s_colliders.Clear(); s_touching.Clear(); s_coroutines.Clear(); s_invokes.Clear(); s_destroys.Clear();
             s_fresh.Clear(); s_suspend = 0; s_templateMode = 0; s_pendingLoad = null; s_assets.Clear();
             s_clock = 0; s_fixedClock = 0; s_levelLoadTime = 0;
             Time.Reset(); Random.Reset(); Screen.Reset(); Input.Reset(); PlayerPrefs.Forget();
