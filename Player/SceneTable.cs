@@ -144,6 +144,9 @@ namespace PlayerHost
             Prefab("NGUI/NGUIGuess", typeof(NGUIGuess));
             Prefab("CrossOver/DownloadProgress", typeof(DownloadProgress));
             Prefab("LegendMission/LegendDialog", typeof(LegendDialog));
+            Tapped("Host/MemberListItem", typeof(UIListItem), typeof(MemberListItem), "OnClickPanel");   // a self-training member row: a tap selects him
+            Tapped("Host/CLegendAppearanceScene", typeof(UIButton), typeof(CLegendAppearanceScene), "DestroyObj");   // the legend's appearance: a tap
+                                                                                     // once it has played ends it
             Prefab("LegendMission/StampMove", typeof(ProgressStampMove));
             Prefab("RepresentationGame/Player Information Window", typeof(PlayerInformationWindow));
             Prefab("Host/PlayerGetScene", root =>                                    // the footballer reveal (gacha, barcode) plays to its end by itself: the
@@ -169,13 +172,19 @@ namespace PlayerHost
                 v.phraseChoice1.list = v.phraseList1; v.phraseChoice2.list = v.phraseList2; v.phraseChoice3.list = v.phraseList3;
             });
             Prefab("Login/UserPolicyListItem", root => { Fill(root, new List<Component> { root.AddComponent<UIListItem>() }); HostWorld.CreateObject("Label", root.transform, typeof(Label)); });
-            Prefab("GUI/TopMenuListItemChallenge", root => { Fill(root, new List<Component> { root.AddComponent<UIListItem>() }); HostWorld.CreateObject("Mask", root.transform); });
+            Prefab("GUI/TopMenuListItemChallenge", root => { Fill(root, new List<Component> { root.AddComponent<UIListItem>() }); HostWorld.CreateObject("Mask", root.transform, typeof(MeshRenderer)); });
             Prefab("Top/TP_ButtonChallenge_Rookie", typeof(UIButton));
             Prefab("Top/TP_ButtonChallenge_Young", typeof(UIButton));
             Prefab("Top/TP_Banner", typeof(MeshRenderer));
 
             // Short tutorial
-            Prefab("Tutorial/CreateClub", typeof(CreateClubScene));                  // "CreateClubScene#Awake": the club-creation panels
+            Prefab("Tutorial/CreateClub", root =>                                    // "CreateClubScene#Awake": the club-creation panels; a row picked
+            {                                                                        // from the area or town drop-down is reported to OnChoicePanelNameArea/Town
+                Build(root, new List<Root> { R("", typeof(CreateClubScene)) });
+                var c = root.GetComponent<CreateClubScene>();
+                c.areaChoice.scriptWithMethodToInvoke = c; c.areaChoice.methodToInvokeOnChoice = "OnChoicePanelNameArea";
+                c.townChoice.scriptWithMethodToInvoke = c; c.townChoice.methodToInvokeOnChoice = "OnChoicePanelNameTown";
+            });
             Prefab("Tutorial/ShortTutorialCover", typeof(MeshRenderer));
             Prefab("Tutorial/PushIcon", typeof(MeshRenderer));
 
@@ -696,7 +705,6 @@ namespace PlayerHost
             { "Player Information Window", new[] { typeof(PlayerInformationWindow) } },
             { "ListItem", new[] { typeof(UIListItem) } },
             { "CoverFlowListItem", new[] { typeof(CoverFlowListItem) } },
-            { "MemberListItem", new[] { typeof(UIListItem), typeof(MemberListItem) } },
             { "PlayerListItem", new[] { typeof(UIListItem), typeof(PlayerListItem) } },
             { "LabelListItem", new[] { typeof(LabelListItem) } },
         };
