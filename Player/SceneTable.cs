@@ -477,6 +477,7 @@ namespace PlayerHost
                         if (s_parts.TryGetValue(key, out extra) || s_parts.TryGetValue(go.name + "." + f.Name, out extra)) AddParts(placeholder, extra, roots, depth);
                         if (s_disabled.Contains(key)) { if (v is Behaviour) ((Behaviour)v).enabled = false; else placeholder.SetActive(false); }
                         if (v is UIButton || v is LabelButtonWrapper) Target(c, f.Name, (MonoBehaviour)v);
+                        if (v is PlayerParameterRenderer) ((PlayerParameterRenderer)v).index = Shown(f.Name, -1);
                     }
                 }
             }
@@ -585,9 +586,23 @@ namespace PlayerHost
                 var go = HostWorld.CreateObject(prefix + i, c.transform, types);
                 if (s_parts.TryGetValue(c.GetType().Name + "." + f.Name, out parts)) AddParts(go, parts, roots, depth);
                 a.SetValue(et == typeof(GameObject) ? (object)go : et == typeof(Transform) ? go.transform : (object)go.GetComponent(et), i);
+                if (et == typeof(PlayerParameterRenderer)) go.GetComponent<PlayerParameterRenderer>().index = Shown(f.Name, i);
                 Tidy(go, roots, depth + 1);
             }
         }
+
+        /// <summary>The parameter a footballer window's number label shows: a field named after one (parametersLevel, exp,
+        /// allocatablePt), the field player's parameters in their order, the keeper's five (GoalKeeperParameters).</summary>
+        static PlayerParameterRenderer.paramIndex Shown(string field, int i)
+        {
+            if (field == "GoalKeeperParameters") return s_keeperShown[i];
+            if (i >= 0) return (PlayerParameterRenderer.paramIndex)i;
+            foreach (PlayerParameterRenderer.paramIndex p in Enum.GetValues(typeof(PlayerParameterRenderer.paramIndex)))
+                if (field.EndsWith(p.ToString(), StringComparison.OrdinalIgnoreCase)) return p;
+            return default(PlayerParameterRenderer.paramIndex);
+        }
+        static readonly PlayerParameterRenderer.paramIndex[] s_keeperShown = { PlayerParameterRenderer.paramIndex.Jump, PlayerParameterRenderer.paramIndex.Toughness,
+            PlayerParameterRenderer.paramIndex.Saving, PlayerParameterRenderer.paramIndex.Stamina, PlayerParameterRenderer.paramIndex.Defense };
 
         static bool IsPrefabField(FieldInfo f)
         {
@@ -758,6 +773,7 @@ namespace PlayerHost
             { "TopScene.TexTop3List", 2 }, { "NCampaignScene.panelList", 9 },   // "panelList must hold at least 9 sprites"
             { "Tutorial2Scene.objectPanel", 10 }, { "Tutorial2Scene.buttonPanel", 10 }, { "Tutorial2Scene.path_Ball", 10 },   // panels 1..9 (and 10..18 reuse 1..9)
             { "CMainSlotGUI.m_cBlueEffectGroup", 4 }, { "CMainSlotGUI.m_fBlueEffectGroup", 4 },   // "Four is fixed here"
+            { "PlayerInformationWindow.FieldPlayerParameters", 19 }, { "PlayerInformationWindow.GoalKeeperParameters", 5 },   // Kick .. Tactics; the keeper's five
         };
 
         /// <summary>Array elements the scripts know by name → the name before the index (default: the field's name).</summary>
