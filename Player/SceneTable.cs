@@ -62,7 +62,13 @@ namespace PlayerHost
             Scene("NightRepresentationGame", typeof(NightRepresentationGameScene), typeof(FD_FriendDataManager));
             Scene("LegendMissionScene", typeof(LegendMissionScene));                 // label == class
             Scene("Market", typeof(NGUITransfer), R("NGUITransfer/info.BtnOK/label", typeof(NGUILabel)), (Action)(() => { var t = Find<NGUITransfer>(); WrapRows(t.tab1.panel, typeof(NGUIFootballerItem)); WrapRows(t.tab2.panel, typeof(OwnTemplate)); })); // NGUITransfer logs "MarketScene#Awake"; each tab clones its panel and binds the rows of its first child (a wrap content)
-            Scene("Shop", R("SceneState", typeof(ShopScene)));                       // "ShopScene.Awake"; status bar/VIP send SetSOLMELORPointTab to "SceneState"
+            Scene("Shop", R("SceneState", typeof(ShopScene)), (Action)(() =>         // "ShopScene.Awake"; status bar/VIP send SetSOLMELORPointTab to "SceneState"
+            {                                                                        // the item count picker: a tap opens its rows 1..10 (the count is the
+                var n = Find<ShopScene>().m_NumSelect;                               // index + 1), a row picked is reported to OnNumSelect
+                for (int i = 0; i < n.m_strList.Length; i++) n.m_strList[i] = (i + 1).ToString();
+                n.m_List.scriptWithMethodToInvoke = n; n.m_List.methodToInvokeOnSelect = "OnNumSelect";
+                var b = n.gameObject.AddComponent<UIButton>(); b.scriptWithMethodToInvoke = n; b.methodToInvoke = "OnClickNumSelect";
+            }));
             Scene("Inventory", typeof(ItemScene), (Action)(() =>                     // item screen (SceneJumpToShop, item id delivery); each tab and pane is a panel
             {                                                                        // it BringIns by GetComponent<UIPanel>(); a tab's pane (mItemTabPanelChildActivator) is its detail view
                 var s = Find<ItemScene>();
@@ -702,7 +708,7 @@ namespace PlayerHost
             { "DialogManager.prefabDialog", "SystemDialog" }, { "DialogManager.prefabScreenMask", "ScreenMask" },
             { "DialogManager.prefabScreenMaskForDisable", "ScreenMaskForDisable" }, { "DialogManager.prefabMarkNetworkAccess", "MarkNetworkAccess" },
             { "PlayerInformationButton.theWindow", "Player Information Window" },
-            { "ScrollListForPrefab.m_ListItemPrefab", "ListItem" },
+            { "ScrollListForPrefab.m_ListItemPrefab", "NumberListItem" },   // the number picker's rows (NumSelector's SetItem(typeof(NumberListItem)))
             { "CoverFlowList.m_ListItemPrefab", "CoverFlowListItem" },   // shop, emblem lists: SetItem(typeof(CoverFlowListItem)) GetComponents it on each clone
             { "FormationList.itemPrefab", "LabelListItem" }, { "FormationList.topLabel", "LabelListItem" }, { "FormationMenu.itemPrefab", "LabelListItem" },
             { "SelfTrainingMemberList.listItem", "MemberListItem" }, { "SelectStartingLinup.listItem", "PlayerListItem" },
@@ -719,6 +725,7 @@ namespace PlayerHost
             { "SystemDialog", new[] { typeof(SystemDialog) } },
             { "Player Information Window", new[] { typeof(PlayerInformationWindow) } },
             { "ListItem", new[] { typeof(UIListItem) } },
+            { "NumberListItem", new[] { typeof(UIListItem), typeof(NumberListItem), typeof(Label) } },
             { "CoverFlowListItem", new[] { typeof(CoverFlowListItem) } },
             { "PlayerListItem", new[] { typeof(UIListItem), typeof(PlayerListItem) } },
             { "LabelListItem", new[] { typeof(LabelListItem) } },
