@@ -589,7 +589,9 @@ namespace PlayerHost
                 var types = et == typeof(GameObject) || et == typeof(Transform) ? new[] { typeof(MeshRenderer) } : new[] { et };
                 string prefix;
                 if (!s_arrayNames.TryGetValue(c.GetType().Name + "." + f.Name, out prefix)) prefix = f.Name;
-                var go = HostWorld.CreateObject(prefix + i, c.transform, types);
+                var row = c.transform;
+                if (s_rowed.Contains(c.GetType().Name + "." + f.Name)) { row = HostWorld.CreateObject(prefix + i + "Row", row).transform; HostWorld.CreateObject("name", row, typeof(Label)); }
+                var go = HostWorld.CreateObject(prefix + i, row, types);
                 if (s_parts.TryGetValue(c.GetType().Name + "." + f.Name, out parts)) AddParts(go, parts, roots, depth);
                 a.SetValue(et == typeof(GameObject) ? (object)go : et == typeof(Transform) ? go.transform : (object)go.GetComponent(et), i);
                 if (et == typeof(PlayerParameterRenderer)) go.GetComponent<PlayerParameterRenderer>().index = Shown(f.Name, i);
@@ -782,6 +784,10 @@ namespace PlayerHost
             { "CMainSlotGUI.m_cBlueEffectGroup", 4 }, { "CMainSlotGUI.m_fBlueEffectGroup", 4 },   // "Four is fixed here"
             { "PlayerInformationWindow.FieldPlayerParameters", 19 }, { "PlayerInformationWindow.GoalKeeperParameters", 5 },   // Kick .. Tactics; the keeper's five
         };
+
+        /// <summary>Label arrays whose labels each sit in a row of their own beside the row's name label (the scripts reach
+        /// the row as the label's parent, to name it or hide it).</summary>
+        static readonly HashSet<string> s_rowed = new HashSet<string> { "GachaResultPanel.mPlayerParams", "ItemTabPanelChildPlayerDetail.mPlayerParams" };
 
         /// <summary>Array elements the scripts know by name → the name before the index (default: the field's name).</summary>
         static readonly Dictionary<string, string> s_arrayNames = new Dictionary<string, string>

@@ -233,7 +233,7 @@ public class GachaCategoryPanel : MonoBehaviour
 		if( ShortTutorialManager.IsExec() && groupData.id == 3 ){
 			return;
 		}
-		Label[]		items	= this.mCategoryItems[ itemNo ].GetComponentsInChildren<Label>();
+		Label[]		items	= this.mCategoryItems[ itemNo ].GetComponentsInChildren<Label>(true);
 		UserData	userData	= GameStateManager.UserData.Value;
 
 		bool	invalidPrice	= false;
