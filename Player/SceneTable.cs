@@ -60,7 +60,8 @@ namespace PlayerHost
             { var m = Find<LeagueManager>(); m.startButton.name = "Locker Room Button"; m.startButton.scriptWithMethodToInvoke = m; m.startButton.methodToInvoke = "GoToLockerRoom"; }));
             Scene("RepresentationGame", typeof(RepresentationGameScene), typeof(FD_FriendDataManager)); // "RepresentationGameScene#Awake"
             Scene("NightRepresentationGame", typeof(NightRepresentationGameScene), typeof(FD_FriendDataManager));
-            Scene("LegendMissionScene", typeof(LegendMissionScene));                 // label == class
+            Scene("LegendMissionScene", typeof(LegendMissionScene), (Action)(() =>   // label == class; its pLegendData is the editor's serialized (empty) schedule
+                Find<LegendMissionScene>().pLegendData = (LegendScheduleData)Activator.CreateInstance(typeof(LegendScheduleData), true)));   // until the legend's own is read
             Scene("Market", typeof(NGUITransfer), R("NGUITransfer/info.BtnOK/label", typeof(NGUILabel)), (Action)(() => { var t = Find<NGUITransfer>(); WrapRows(t.tab1.panel, typeof(NGUIFootballerItem)); WrapRows(t.tab2.panel, typeof(OwnTemplate)); })); // NGUITransfer logs "MarketScene#Awake"; each tab clones its panel and binds the rows of its first child (a wrap content)
             Scene("Shop", R("SceneState", typeof(ShopScene)), (Action)(() =>         // "ShopScene.Awake"; status bar/VIP send SetSOLMELORPointTab to "SceneState"
             {                                                                        // the item count picker: a tap opens its rows 1..10 (the count is the
