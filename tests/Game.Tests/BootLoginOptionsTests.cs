@@ -8,8 +8,6 @@ namespace Game.Tests
     // Login screen, its error paths, the club creation screens and the option screen, as a player reaches them.
     public class BootLoginOptionsTests
     {
-        const string Dialog = "DialogManager(Clone)/SystemDialog(Clone)";
-
         /// <summary>From Logo to the Login screen with the server picked, then Start pressed.</summary>
         static void PressStart(GameHarness g)
         {
@@ -33,7 +31,7 @@ namespace Game.Tests
                 g.Server.ClientVersion = 32;
                 PressStart(g);
                 Assert.True(Shows(g, "Network message error version"));
-                g.Run("send " + Dialog + " OnButtonClickOk");
+                Assert.Equal("", g.Answer("Ok"));
                 Assert.Contains(g.Server.BaseUrl + "/", HostWorld.OpenedUrls);
                 Assert.DoesNotContain("login", g.Server.Received);
 
@@ -43,7 +41,7 @@ namespace Game.Tests
                 // The first request after Start is the device's id change (MessageUiidSend); refused, the game offers
                 // a retry and the Login screen's server list and Start again; nothing was sent past it.
                 Assert.True(Shows(g, "重试", 1500));
-                g.Run("send " + Dialog + " OnButtonClickOk");
+                Assert.Equal("", g.Answer("Ok"));
                 Assert.True(NStart.Instance.gameObject.activeSelf && NLogin.Instance.gameObject.activeSelf);
                 Assert.False(DialogManager.Instance.IsExistSystemDialog);
                 Assert.DoesNotContain("login", g.Server.Received);
@@ -63,7 +61,8 @@ namespace Game.Tests
                 Assert.Equal("Login", Application.loadedLevelName);
                 Assert.DoesNotContain("get_user", g.Server.Received);
                 // The news button shows the login_before page of url_web_view (stage address in this debug build).
-                g.Run("send " + Dialog + " OnButtonClickOk", "send LoginScene OnButtonClickNews");
+                Assert.Equal("", g.Answer("Ok"));
+                g.Run("send LoginScene OnButtonClickNews");
                 var web = NewsView.Instance.GetComponentInChildren<WebViewObject>();
                 Assert.True(NewsView.Instance.IsOpen() && web.visible);
                 Assert.Equal("https://web.example/sta/login_before", web.url);
@@ -86,7 +85,7 @@ namespace Game.Tests
                 Assert.True(g.RunUntilScene("Option"));
                 g.Run("send OptionScene OnButtonClickSerial", "text OptionScene/serialView/inputField WELCOME", "send OptionScene/serialView OnButtonClickOK");
                 Assert.True(Shows(g, "Network message error session"));
-                g.Run("send " + Dialog + " OnButtonClickOk");
+                Assert.Equal("", g.Answer("Ok"));
                 Assert.True(g.RunUntilScene("Login", 300));
                 Assert.Empty(g.Server.World.UsedSerials);
             }
@@ -121,19 +120,20 @@ namespace Game.Tests
                 const string Scene = "CreateClub(Clone)";
                 g.Run("send " + Scene + " OnButtonClickPanelNameDecide");
                 Assert.True(Shows(g, "Createclub message error nothing clubname"));
-                g.Run("send " + Dialog + " OnButtonClickOk", "text " + Scene + "/nameInputField Forbidden FC", "send " + Scene + " OnFieldInputPanelName",
-                    "send " + Scene + " OnButtonClickPanelNameDecide");
+                Assert.Equal("", g.Answer("Ok"));   // a warning's red OK closes it
+                Assert.Null(UnityEngine.Object.FindObjectOfType(typeof(SystemDialog)));
+                g.Run("text " + Scene + "/nameInputField Forbidden FC", "send " + Scene + " OnFieldInputPanelName", "send " + Scene + " OnButtonClickPanelNameDecide");
                 Assert.True(Shows(g, "Createclub message error wrong clubname"));
-                g.Run("send " + Dialog + " OnButtonClickOk", "text " + Scene + "/nameInputField Harbour Athletic", "send " + Scene + " OnFieldInputPanelName");
+                Assert.Equal("", g.Answer("Ok"));
+                g.Run("text " + Scene + "/nameInputField Harbour Athletic", "send " + Scene + " OnFieldInputPanelName");
                 Assert.True(Shows(g, "Createclub message inputname max over: 12"));
                 Assert.Contains("\"Harbour Athl\"", g.Tree());
-                // With a name and a town (area, then town, from the choice lists) the club is signed up with the preset kit and emblem.
-                g.Run("send " + Dialog + " OnButtonClickOk");
-                Pick(g, Scene + "/areaChoice", "Area 1");
-                g.Run("send " + Scene + " OnChoicePanelNameArea");
-                Pick(g, Scene + "/townChoice", "Hometown 2");
-                g.Run("send " + Scene + " OnChoicePanelNameTown", "text " + Scene + "/nameInputField Harbour FC", "send " + Scene + " OnFieldInputPanelName",
-                    "send " + Scene + " OnButtonClickPanelNameDecide");
+                // With a name and a town (area, then town, from the choice lists: their rows share one name, the first is the
+                // prompt) the club is signed up with the preset kit and emblem.
+                Assert.Equal("", g.Answer("Ok"));
+                Assert.Equal("", Pick(g, Scene + "/areaChoice", Scene + "/areaChoice/list", 2) + Pick(g, Scene + "/townChoice", Scene + "/townChoice/list", 3));
+                Assert.Contains("townChoice {LabelButton, Choice, MeshRenderer} \"Hometown 2\"", g.Tree());
+                g.Run("text " + Scene + "/nameInputField Harbour FC", "send " + Scene + " OnFieldInputPanelName", "send " + Scene + " OnButtonClickPanelNameDecide");
                 Assert.True(g.RunUntil(() => user.club_name == "Harbour FC", 300));
                 Assert.Equal(2, user.hometown_id);
             }
@@ -155,13 +155,10 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>Opens a Choice's list and clicks the item showing that text (the items share one name).</summary>
-        static void Pick(GameHarness g, string choice, string text)
+        /// <summary>Opens a Choice's list and taps its nth row; what the taps printed.</summary>
+        static string Pick(GameHarness g, string choice, string list, int n)
         {
-            g.Run("click " + choice, "frames 2");
-            var item = GameObject.Find(choice).GetComponent<Choice>().list.GetComponentsInChildren<UIListItem>().First(i => i.Text == text);
-            item.gameObject.SendMessage("OnClick");
-            g.Run("frames 2");
+            return g.Run("click " + choice, "frames 2", "click " + list + "/ListItem(Clone)[" + n + "]", "frames 2");
         }
 
         [Fact]
@@ -181,8 +178,8 @@ namespace Game.Tests
                 Assert.Contains("{UIListItem} \"Matches\"", g.Tree());   // help_menus
                 g.Run("send OptionScene/helpView ClickCloseButton", "send OptionScene OnButtonClickClubPhraseChange", "frames 2");
                 const string Phrases = "TP_ChangeCommentView(Clone)";
-                Pick(g, Phrases + "/phraseChoice1", "Welcome");
-                g.Run("send " + Phrases + " OnChoicePanelPhrase1", "send " + Phrases + " OnClickButtonOK");
+                Assert.Equal("", Pick(g, Phrases + "/phraseChoice1", Phrases + "/phraseList1", 4));   // "Welcome"
+                g.Run("send " + Phrases + " OnClickButtonOK");
                 Assert.True(g.RunUntil(() => acc.User.club_phrases_id1 == 14, 300));
                 Assert.Equal(21, acc.User.club_phrases_id2);
                 g.Run("send OptionScene OnButtonClickBack_Option");
@@ -211,7 +208,8 @@ namespace Game.Tests
                 // ...and the recheck clears the saved check, so the next start checks every bundle again.
                 g.Run("click GameStateManager(Clone)/GameMenuBar(Clone)/menuList/Config");
                 Assert.True(g.RunUntilScene("Option"));
-                g.Run("send OptionScene OnButtonClickRecheck", "frames 2", "send DialogManager(Clone)/SystemDialog(Clone) OnButtonClickYes", "frames 2");
+                g.Run("send OptionScene OnButtonClickRecheck", "frames 2");
+                Assert.Equal("", g.Answer("Yes"));
                 Assert.Equal("", PlayerPrefs.GetString("check"));
                 Assert.True(g.StartToTop());
                 Assert.True(System.IO.File.Exists(bundle));
@@ -229,13 +227,15 @@ namespace Game.Tests
                 Assert.True(g.RunUntilScene("Option"));
                 g.Run("send OptionScene OnButtonClickSerial", "send OptionScene/serialView OnButtonClickOK");
                 Assert.True(Shows(g, "Campaign warnning serial input", 5));
-                g.Run("send " + Dialog + " OnButtonClickOk", "text OptionScene/serialView/inputField NOSUCHCODE", "send OptionScene/serialView OnButtonClickOK");
+                Assert.Equal("", g.Answer("Ok"));
+                g.Run("text OptionScene/serialView/inputField NOSUCHCODE", "send OptionScene/serialView OnButtonClickOK");
                 Assert.True(Shows(g, "Campaign error serial"));
-                g.Run("send " + Dialog + " OnButtonClickOk", "text OptionScene/serialView/inputField WELCOME", "send OptionScene/serialView OnButtonClickOK");
+                Assert.Equal("", g.Answer("Ok"));
+                g.Run("text OptionScene/serialView/inputField WELCOME", "send OptionScene/serialView OnButtonClickOK");
                 Assert.True(Shows(g, "Campaign success"));
                 Assert.Equal(drinks + 3, acc.Items[2]);
-                g.Run("send " + Dialog + " OnButtonClickOk", "send OptionScene OnButtonClickSerial", "text OptionScene/serialView/inputField WELCOME",
-                    "send OptionScene/serialView OnButtonClickOK");
+                Assert.Equal("", g.Answer("Ok"));
+                g.Run("send OptionScene OnButtonClickSerial", "text OptionScene/serialView/inputField WELCOME", "send OptionScene/serialView OnButtonClickOK");
                 Assert.True(Shows(g, "Campaign error performed"));
                 Assert.Equal(drinks + 3, acc.Items[2]);
             }

@@ -11,8 +11,6 @@ namespace Game.Tests
     // UnionSDK (UnionSDKCallBackClz) and the vendor SDKs (Android_Utils → <Vendor>_CallbackMessage).
     public class ChannelPathsTests
     {
-        const string Dialog = "DialogManager(Clone)/SystemDialog(Clone)";
-
         static GameHarness OnChannel(string channel, string uid)
         {
             Environment.SetEnvironmentVariable("SDK_CHANNEL", channel);
@@ -37,12 +35,14 @@ namespace Game.Tests
                     var sent = g.Server.Received.ToList();
                     Assert.InRange(sent.IndexOf("change_uuid"), 0, sent.IndexOf("create_dummy_user"));
                     Assert.Equal("oppo-union-1", g.Server.World.Accounts.Single().Uuid);
-                    // Back key on Top: a channel other than 8008 asks first; Yes asks the SDK to exit, which quits.
-                    Android_Core.Android_AskQuitApp();
-                    g.Run("frames 3");
+                    // The device's back key on the Login screen of the next start: a channel other than 8008 asks first; Yes
+                    // asks the SDK to exit, which quits.
+                    g.Start();
+                    Assert.True(g.RunUntilScene("Login"));
+                    g.Run("frames 10", "back", "frames 3");
                     Assert.Contains(TextDataManager.Change("C_EXITGAME_MESSAGE_CONFIRM_CANCEL"), g.Run("tree active"));
                     Assert.False(HostWorld.QuitRequested);
-                    g.Run("send " + Dialog + " OnButtonClickYes");
+                    Assert.Equal("", g.Answer("Yes"));
                     Assert.True(g.RunUntil(() => HostWorld.QuitRequested, 30));
                 }
             }

@@ -105,7 +105,7 @@ namespace Game.Tests
             Run("click \"Locker Room Button\"");
             PlayBothHalves();
             Need(RunUntil(() => GameObject.Find("Result Screen(Clone)") != null, 900));
-            Run("send \"Result Screen(Clone)\" HideIt");
+            Run("click \"Result Screen(Clone)/closeButton\"");
             Need(RunUntil(() => Step == ShortTutorialState.TOP_PUSH_ICON_GACHAPON && Application.loadedLevelName == "Top", 900));
             Settle();
             if (until == ShortTutorialState.TOP_PUSH_ICON_GACHAPON) return;
@@ -119,17 +119,16 @@ namespace Game.Tests
                 Run(next == ShortTutorialState.GACHAPON_PUSH_BUTTON_PLAY_MF ? "send GachaScene onClick_GachaStart" : "send GachaScene onClick_GachaRestart");
                 const string reveal = "GachaScene/mGachaponPanel/PlayerGetScene(Clone)";
                 Need(RunUntil(() => GameObject.Find(reveal) != null, 900));
-                Run("send " + reveal + " SkipAction", "wait 3", "click " + reveal + "/screenButton");
+                Run("click " + reveal + "/skipButton", "wait 3", "click " + reveal + "/screenButton");
                 Need(RunUntil(() => Step == next, 900));
             }
-            CreateClubScene club = null;
-            Need(RunUntil(() => (club = (CreateClubScene)UnityEngine.Object.FindObjectOfType(typeof(CreateClubScene))) != null, 300));
+            Need(RunUntil(() => UnityEngine.Object.FindObjectOfType(typeof(CreateClubScene)) != null, 300));
             Settle();
             if (until == ShortTutorialState.CREATECLUB) return;
-            club.areaChoice.list.SetSelectedItem(2);
-            Run("send CreateClub(Clone) OnChoicePanelNameArea");
-            club.townChoice.list.SetSelectedItem(1);
-            Run("send CreateClub(Clone) OnChoicePanelNameTown", "text CreateClub(Clone)/nameInputField " + clubName,
+            // the area list's third row, the town list's second (the rows share one name)
+            Run("click CreateClub(Clone)/areaChoice", "frames 2", "click CreateClub(Clone)/areaChoice/list/ListItem(Clone)[3]", "frames 2",
+                "click CreateClub(Clone)/townChoice", "frames 2", "click CreateClub(Clone)/townChoice/list/ListItem(Clone)[2]", "frames 2",
+                "text CreateClub(Clone)/nameInputField " + clubName,
                 "send CreateClub(Clone) OnFieldInputPanelName", "send CreateClub(Clone) OnButtonClickPanelNameDecide");
             foreach (var message in new[] { ShortTutorialState.SUMMARY, ShortTutorialState.GUIDE_TOUR })
             {
@@ -141,6 +140,19 @@ namespace Game.Tests
         }
 
         static void Need(bool reached) { if (!reached) throw new Exception("the tutorial stopped at " + Step + " in " + Application.loadedLevelName); }
+
+        /// <summary>Taps a button of the system dialog once it is on screen and drawn (a frame on), "Ok" (a warning's red OK too),
+        /// "Yes" or "No", and runs the two frames its handler is called in; what the tap printed ("" when the button was there).</summary>
+        public string Answer(string button)
+        {
+            const string Dialog = "SystemDialog(Clone)/button";
+            RunUntil(() => UnityEngine.Object.FindObjectOfType(typeof(SystemDialog)) != null, 60);
+            Host.Frames(1);
+            string r = Run("click " + Dialog + button + "/LabelButton(Clone)");
+            if (r.Length > 0 && button == "Ok") r = Run("click " + Dialog + "OkRed/LabelButton(Clone)");
+            Host.Frames(2);
+            return r;
+        }
 
         /// <summary>Runs on until no request has been in flight for 10 frames (the game sends one at a time, as a player waits).</summary>
         public void Settle()

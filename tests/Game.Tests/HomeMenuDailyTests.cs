@@ -61,6 +61,8 @@ namespace Game.Tests
             using (var g = GameHarness.Club())
             {
                 foreach (var s in new[] { "Inbox", "PlayerList", "Top", "Inventory" }) Open(g, s, s);
+                g.Run("back");   // the device's back key leads home
+                Assert.True(g.RunUntilScene("Top", 600));
                 g.Run("send GameStateManager(Clone)/GameStatusBar(Clone) OnButtonClickMoneyAdd");   // the status bar's money button
                 Assert.True(g.RunUntilScene("Shop", 600));
                 g.Run("frames 20");
@@ -91,9 +93,9 @@ namespace Game.Tests
                 Assert.Equal(1, acc.Items[2]);   // level 1 gift of C_VIP_LEVEL_ITEMS: item 2 x1, item 1 x1
                 Assert.Equal("领取VIP2礼包", Label("VIPScene/labelBtnGift"));   // nothing left to claim: next level's preview, disabled
                 Assert.False(HostWorld.Find("VIPScene/ButtonGift", false).GetComponent<NGUIButton>().isEnabled);
-                g.Run("click VIPScene/ButtonGift");   // pos is 0 now: the server refuses
-                g.Run("frames 20");
-                Assert.Equal(1, acc.Items[1]);
+                g.Run("click VIPScene/ButtonGift", "frames 20");   // a disabled button takes no tap: nothing is sent
+                Assert.Equal(1, g.Server.Received.Count(c => c == "save_vip_award"));
+                Assert.Equal("Vip", Application.loadedLevelName);
                 g.Run("click VIPScene/ButtonCharge");
                 Assert.True(g.RunUntilScene("Shop", 600));
             }
@@ -116,7 +118,7 @@ namespace Game.Tests
                 Assert.True(g.RunUntil(() => rows().Length == 3, 600));
                 // logged in: claimable; sign in: the first unfinished task, it jumps; the league match: locked behind it
                 Assert.Equal(new[] { "[i][b]领取奖励!", "[i][b]去完成任务!", "[i][b][666666]未开启任务" }, Enumerable.Range(0, 3).Select(state).ToArray());
-                rows().Single(t => t.MissionInfo.text.StartsWith(tasks[0])).Button.SendMessage("OnClick");
+                Assert.Equal("", g.Run("click DailyScene/tabDaily.grid/tabDaily.template(Clone)[1]/Button"));   // the first row: logged in
                 Assert.True(g.RunUntil(() => DialogShown("礼物盒") && state(0) == "[i][b]已领取", 600), state(0) + "|" + (OKDialog.Instance == null ? "no dialog" : OKDialog.Instance.label.text + OKDialog.Instance.transform.localPosition) + "|" + string.Join(",", g.Server.Received.Skip(g.Server.Received.Count - 4)));
                 Assert.Contains(w.Gifts, x => x.ToUserId == acc.User.id && x.ItemId == 1 && !x.Received);
 
@@ -175,8 +177,11 @@ namespace Game.Tests
         [Fact]
         public void ChallengeBoardSavesItsStartAndJumpsToTheMissionSceneThroughChallengeBlank()
         {
+            var menuErrors = new System.Collections.Generic.List<string>();
+            Action<LogType, string> log = (t, m) => { if (t == LogType.Exception && m.Contains("GameMenuBar")) menuErrors.Add(m); };
             using (var g = GameHarness.Club())
             {
+                HostWorld.LogMessage += log;
                 var acc = g.Server.World.Accounts.Single();
                 const string board = "Tutorial2Manager(Clone)";
                 Assert.True(g.RunUntil(() => HostWorld.Find(board, false) != null, 300));   // a club that has not started its challenges gets the board on Top
@@ -191,6 +196,8 @@ namespace Game.Tests
                     "send " + board + " OnClickChallengeButton");
                 Assert.True(g.RunUntilScene("ChallengeBlank", 300));
                 Assert.True(g.RunUntilScene("Inbox", 600));
+                HostWorld.LogMessage -= log;
+                Assert.Empty(menuErrors);   // the menu's challenge item blinks while a challenge is under way
                 GameStateManager.RequestChallengeGuidance = ChallengeGuidanceId.NONE;   // a static the next test's world would inherit (the guidance was not played out)
             }
         }
@@ -208,7 +215,7 @@ namespace Game.Tests
                 foreach (var text in new[] { "Loginbonus get friend point: 10", "Loginbonus get item: Training Drink 1" })
                 {
                     Assert.True(g.RunUntil(() => g.Tree().Contains(text), 300), text);
-                    foreach (SystemDialog d in UnityEngine.Object.FindObjectsOfType(typeof(SystemDialog))) d.SendMessage("OnButtonClickOk");
+                    Assert.Equal("", g.Answer("Ok"));
                     g.Run("frames 5");
                 }
             }

@@ -27,11 +27,10 @@ namespace Game.Tests
             return l == null ? null : l.Text;
         }
 
-        /// <summary>Presses OK on the open system dialogs (their buttons' OnClick, as a tap does).</summary>
+        /// <summary>Taps OK on the open system dialog.</summary>
         static void Ok(GameHarness g)
         {
-            foreach (SystemDialog d in UnityEngine.Object.FindObjectsOfType(typeof(SystemDialog)))
-                foreach (LabelButton b in d.GetComponentsInChildren<LabelButton>()) b.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+            Assert.Equal("", g.Answer("Ok"));
             g.Run("frames 30");
         }
 
@@ -78,12 +77,12 @@ namespace Game.Tests
                 g.Settle();
                 var ended = typeof(CLegendAppearanceScene).GetField("m_isEffectEnd", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
                 Assert.True(g.RunUntil(() => Find<CLegendAppearanceScene>() != null && (bool)ended.GetValue(Find<CLegendAppearanceScene>()), 1500));
-                g.Run("send CLegendAppearanceScene(Clone) DestroyObj", "frames 10");
+                Assert.Equal("", g.Run("click CLegendAppearanceScene(Clone)", "frames 10"));
                 Assert.Equal("Legend message mission start: Legend Player 33", Text("LegendDialog(Clone)/m_mainTextLabel"));
                 g.Run("send LegendDialog(Clone) OnClickOK");
                 Assert.True(g.RunUntil(() => g.Server.World.Accounts[0].LegendCircles[1].EntryViewed, 300));
                 g.Settle();
-                g.Run("send \"Result Screen(Clone)\" HideIt");
+                Assert.Equal("", g.Run("click \"Result Screen(Clone)/closeButton\""));
                 Assert.True(g.RunUntil(() => Text("LeagueManager/gamePointsR") == points.ToString(), 900));
             }
         }
@@ -116,7 +115,7 @@ namespace Game.Tests
                 Assert.Equal(GameResult.playerTeamScore - GameResult.opposingTeamScore, rec.GoalDiff);
                 Assert.True(g.RunUntil(() => Find<GameResultScreen>() != null, 300));
                 g.Settle();
-                g.Run("send GameResultScreen(Clone) HideIt");
+                Assert.Equal("", g.Run("click GameResultScreen(Clone)/closeButton"));
                 g.Settle();
                 g.Run("send RepresentationGameScene OnClickNextButton");
                 string record = string.Format("Cup value record4: {0} {1} {2} {3} {4}", rec.Win, rec.Lose, rec.Draw, 3 * rec.Win + rec.Draw, rec.GoalDiff);
@@ -158,7 +157,7 @@ namespace Game.Tests
                 g.Settle();
                 g.Run("send RepresentationGameScene OnClickItemButton", "frames 5");
                 Assert.Contains("\"Cup message confirm use item\"", g.Tree());
-                g.Run("send DialogManager(Clone)/SystemDialog(Clone) OnButtonClickYes");
+                Assert.Equal("", g.Answer("Yes"));
                 Assert.True(g.RunUntilScene("Inventory"));
             }
         }
@@ -241,14 +240,13 @@ namespace Game.Tests
                 Assert.Equal("Night FC", Text("NightRepresentationGameScene/LabelOpponentCulbName"));
                 Assert.Equal("1", Text("NightRepresentationGameScene/ValueMyLose"));
                 g.Run("send NightRepresentationGameScene OnClickMatchStart", "frames 30");
-                Ok(g);
                 g.PlayBothHalves();
                 Assert.True(g.RunUntilScene("NightRepresentationGame", 1500));
                 var rec = g.Server.World.CupRecordOf(g.Server.World.Accounts[0].User.id, "night_cup", 1, false);   // save_night_cup_match
                 Assert.Equal(2, rec.Win + rec.Lose + rec.Draw);
                 Assert.True(g.RunUntil(() => Find<GameResultScreen>() != null, 300));
                 g.Settle();
-                g.Run("send GameResultScreen(Clone) HideIt");
+                Assert.Equal("", g.Run("click GameResultScreen(Clone)/closeButton"));
                 g.Settle();
                 g.Run("send NightRepresentationGameScene OnClickNextButton", "frames 100", "send NightRepresentationGameScene OnClickNextButton");
                 Assert.True(g.RunUntil(() => Text("NightRepresentationGameScene/ValueMyLose") == rec.Lose.ToString() && Text("NightRepresentationGameScene/ValueMyWin") == rec.Win.ToString(), 600));
@@ -276,6 +274,18 @@ namespace Game.Tests
                 g.Run("frames 60", "send ScoutButton ScoutOpponent");
                 Assert.True(g.RunUntil(() => me.LegendTeam != null, 300));
                 Assert.Equal(me.Team.user_footballer_id_keeper, me.LegendTeam.user_footballer_id_keeper);
+            }
+        }
+
+        [Fact]
+        public void Legend_OpenedBeforeTheLeagueHasAnnouncedIt_WaitsForTheChallenge()
+        {
+            using (var g = Club((w, a) => { }))
+            {
+                Menu(g, "Legend", "LegendMissionScene");
+                g.Settle();
+                Assert.True(GameObject.Find("LegendMissionScene/NotNextButton") != null && GameObject.Find("LegendMissionScene/NextButton") == null);
+                Assert.Contains("get_legend_helpers", g.Server.Received);
             }
         }
 
@@ -312,11 +322,8 @@ namespace Game.Tests
                 Menu(g, "Config", "Option");
                 g.Run("send OptionScene OnButtonClickClubPhraseChange", "frames 30", "click TP_ChangeCommentView(Clone)/phraseChoice1", "frames 5");
                 // The first phrase list opens; pick its second phrase.
-                var view = (TP_ChangeCommentView)UnityEngine.Object.FindObjectOfType(typeof(TP_ChangeCommentView));
-                Assert.True(view.phraseList1.gameObject.activeInHierarchy, "list shown");
-                GameObject pick = view.phraseList1.transform.GetChild(2).gameObject;
-                Assert.Equal("Nice to meet you", pick.GetComponent<UIListItem>().Text);
-                pick.SendMessage("OnClick");
+                Assert.Contains("ListItem(Clone) {UIListItem} \"Nice to meet you\"", g.Tree());
+                Assert.Equal("", g.Run("click TP_ChangeCommentView(Clone)/phraseList1/ListItem(Clone)[2]"));
                 g.Run("frames 5", "send TP_ChangeCommentView(Clone) OnClickButtonOK");
                 Assert.True(g.RunUntil(() => me.User.club_phrases_id1 == 12, 300), string.Join(",", g.Server.Received.Skip(g.Server.Received.Count - 4)));
             }

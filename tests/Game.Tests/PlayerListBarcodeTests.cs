@@ -29,7 +29,7 @@ namespace Game.Tests
             Menu(g, "Barcode", "Barcode");
             Assert.True(g.RunUntil(() => g.Server.Received.Contains("get_device_model_info"), 120));
             g.Run("frames 30");
-            Answer(g, "OnButtonClickOk");
+            Answer(g, "Ok");
         }
 
         static T[] All<T>() where T : Component
@@ -48,14 +48,15 @@ namespace Game.Tests
 
         static string Name(Footballer f) { return "Player " + f.footballer_id; }
 
-        /// <summary>Presses a button of the open dialog; returns its message (null when none is open).</summary>
+        /// <summary>Taps a button ("Ok", "Yes") of the open dialog; returns its message (null when none is open).</summary>
         static string Answer(GameHarness g, string button)
         {
             g.RunUntil(() => All<SystemDialog>().Length > 0, 150);
             var d = All<SystemDialog>().FirstOrDefault();
             if (d == null) return null;
             string m = d.listMessage.Where(l => l != null).Select(l => l.Text).FirstOrDefault(t => !string.IsNullOrEmpty(t));
-            g.Run("send \"" + HostWorld.PathOf(d.gameObject) + "\" " + button, "frames 20");
+            Assert.Equal("", g.Answer(button));
+            g.Run("frames 20");
             return m;
         }
 
@@ -114,6 +115,11 @@ namespace Game.Tests
                 Send(g, Row(Name(bonus)), "OnClickInfoButton");
                 var info = All<PlayerInformationWindow>().Single();
                 Assert.Equal(Name(bonus), info.theName.GetComponent<Label>().Text);
+                // Each number label shows its own parameter (the master's kick and speed, nothing allocated yet).
+                Func<PlayerParameterRenderer, string> shown = r => r.GetComponent<Label>().Text;
+                var master = PcFootballerDataManager.Get(bonus.footballer_id);
+                Assert.Equal(new[] { bonus.level.ToString(), "3", master.kick.ToString(), master.speed.ToString() },
+                    new[] { shown(info.parametersLevel), shown(info.allocatablePt), shown(info.FieldPlayerParameters[0]), shown(info.FieldPlayerParameters[4]) });
                 // An own footballer has no club affiliation to show.
                 Assert.True(info.affiliationButton == null && info.allocateButton != null);
 
@@ -151,15 +157,15 @@ namespace Game.Tests
                 acc.CupDecks[1] = new GameServer.Team { user_footballer_id1 = cup.id };
                 Send(g, Row(Name(cup)), "OnClickSaleButton");
                 Send(g, All<PlayerSaleWindow>().Single(), "OnClickSaleButton");
-                Assert.StartsWith("Playerlist message confirm sell", Answer(g, "OnButtonClickYes"));
-                Assert.Equal("Playerlist message not sell this player", Answer(g, "OnButtonClickOk"));
+                Assert.StartsWith("Playerlist message confirm sell", Answer(g, "Yes"));
+                Assert.Equal("Playerlist message not sell this player", Answer(g, "Ok"));
                 Assert.Contains(cup, acc.Footballers);
                 Send(g, All<PlayerSaleWindow>().Single(), "CloseTheWindow");
 
                 Send(g, Row(Name(sold)), "OnClickSaleButton");
                 Send(g, All<PlayerSaleWindow>().Single(), "OnClickSaleButton");
-                Assert.Equal("Playerlist message confirm sell: " + price, Answer(g, "OnButtonClickYes"));
-                Assert.Equal("Playerlist message sucess sell", Answer(g, "OnButtonClickOk"));
+                Assert.Equal("Playerlist message confirm sell: " + price, Answer(g, "Yes"));
+                Assert.Equal("Playerlist message sucess sell", Answer(g, "Ok"));
                 int owned = acc.Footballers.Count;
                 Assert.True(g.RunUntil(() => Rows().Count == owned, 120));
                 Assert.DoesNotContain(sold, acc.Footballers);
@@ -190,11 +196,11 @@ namespace Game.Tests
                 Assert.True(g.RunUntil(() => Rows().Count == 11, 300));
                 Send(g, Row(Name(field)), "OnClickSaleButton");
                 Send(g, All<PlayerSaleWindow>().Single(), "OnClickSaleButton");
-                Assert.Equal("Playerlist message not sell member11", Answer(g, "OnButtonClickOk"));
+                Assert.Equal("Playerlist message not sell member11", Answer(g, "Ok"));
                 Send(g, All<PlayerSaleWindow>().Single(), "CloseTheWindow");
                 Send(g, Row(Name(keeper)), "OnClickSaleButton");
                 Send(g, All<PlayerSaleWindow>().Single(), "OnClickSaleButton");
-                Assert.Equal("Playerlist message not sell keeper", Answer(g, "OnButtonClickOk"));
+                Assert.Equal("Playerlist message not sell keeper", Answer(g, "Ok"));
                 Assert.DoesNotContain("sell_item", g.Server.Received);
                 Assert.Equal(11, g.Server.World.Accounts.Single().Footballers.Count);
             }
@@ -209,19 +215,19 @@ namespace Game.Tests
                 EnterBarcode(g);
                 g.Run("send BarcodeScene OnButtonClickInput", "text BarcodeScene/m_pBarcodeInputWindow/inputField " + Code,
                     "send BarcodeScene/m_pBarcodeInputWindow OnButtonClickOK", "frames 10");
-                Assert.Equal("Barcode message confirm create: 100", Answer(g, "OnButtonClickYes"));
+                Assert.Equal("Barcode message confirm create: 100", Answer(g, "Yes"));
                 Assert.True(g.RunUntil(() => GameObject.Find("BarcodeScene/windowRename") != null, 120));
                 Assert.Contains("check_barcode_id", g.Server.Received);
 
                 // An empty name and an NG word are refused on the device; nothing is sent.
                 g.Run("text BarcodeScene/fieldName \" \"", "send BarcodeScene OnFieldInputName", "send BarcodeScene OnButtonClickConfirm");
-                Assert.Equal("Barcode message error nothing name", Answer(g, "OnButtonClickOk"));
+                Assert.Equal("Barcode message error nothing name", Answer(g, "Ok"));
                 g.Run("text BarcodeScene/fieldName MYbadword", "send BarcodeScene OnFieldInputName", "send BarcodeScene OnButtonClickConfirm");
-                Assert.Equal("Barcode message error wrong name", Answer(g, "OnButtonClickOk"));
+                Assert.Equal("Barcode message error wrong name", Answer(g, "Ok"));
                 Assert.DoesNotContain("create_barcode_footballer", g.Server.Received);
 
                 g.Run("text BarcodeScene/fieldName Taro", "send BarcodeScene OnFieldInputName", "send BarcodeScene OnButtonClickConfirm");
-                Assert.Equal("Barcode message confirm name final check: Taro", Answer(g, "OnButtonClickYes"));
+                Assert.Equal("Barcode message confirm name final check: Taro", Answer(g, "Yes"));
                 Assert.True(g.RunUntil(() => acc.Footballers.Any(f => f.footballer_type == 2), 300));
                 var record = g.Server.World.Barcodes.Values.Single();
                 Assert.Equal(new object[] { Code, "Taro" }, new[] { record["code"], record["name"] });
@@ -246,7 +252,7 @@ namespace Game.Tests
                 g.Server.World.Barcodes[7] = new Dictionary<string, object>(Known) { { "id", 7 } };
                 EnterBarcode(g);
                 Assert.Equal("", g.Run("send BarcodeScene OnButtonClickConfirm", "frames 5", "scan " + Code, "frames 5"));   // the camera reads the code
-                Assert.Equal("Barcode message confirm create: 100", Answer(g, "OnButtonClickYes"));
+                Assert.Equal("Barcode message confirm create: 100", Answer(g, "Yes"));
                 Assert.True(g.RunUntil(() => acc.Footballers.Any(f => f.footballer_type == 2), 300));
                 Assert.Equal(7, acc.Footballers.Single(f => f.footballer_type == 2).footballer_id);
                 Assert.Equal(900, acc.User.game_point);
@@ -255,8 +261,8 @@ namespace Game.Tests
 
                 // The same code again: the club has him already, nothing is charged.
                 Assert.Equal("", g.Run("send BarcodeScene OnButtonClickConfirm", "frames 5", "scan " + Code, "frames 5"));   // the camera reads the code
-                Assert.Equal("Barcode message confirm create: 100", Answer(g, "OnButtonClickYes"));
-                Assert.Equal("Barcode message error same footballer", Answer(g, "OnButtonClickOk"));
+                Assert.Equal("Barcode message confirm create: 100", Answer(g, "Yes"));
+                Assert.Equal("Barcode message error same footballer", Answer(g, "Ok"));
                 Assert.Equal(1, acc.Footballers.Count(f => f.footballer_type == 2));
                 Assert.Equal(900, acc.User.game_point);
             }
@@ -279,18 +285,18 @@ namespace Game.Tests
                 Assert.Equal(SystemInfo.deviceModel, g.Server.World.Accounts.Single().DeviceModel);
                 EnterBarcode(g);
                 g.Run("send BarcodeScene OnButtonClickConfirm");
-                Assert.Equal("Barcode input barcode read error device", Answer(g, "OnButtonClickOk"));
+                Assert.Equal("Barcode input barcode read error device", Answer(g, "Ok"));
                 Assert.False(EasyCodeScanner.IsScanning);
                 // The input window is open instead of the scanner.
                 g.Run("text BarcodeScene/m_pBarcodeInputWindow/inputField 49A", "send BarcodeScene/m_pBarcodeInputWindow OnButtonClickOK");
-                Assert.Equal("Barcode input invalid code error", Answer(g, "OnButtonClickOk"));
+                Assert.Equal("Barcode input invalid code error", Answer(g, "Ok"));
                 g.Run("send BarcodeScene OnButtonClickInput", "send BarcodeScene/m_pBarcodeInputWindow OnButtonClickOK");
-                Assert.Equal("Barcode input input error", Answer(g, "OnButtonClickOk"));
+                Assert.Equal("Barcode input input error", Answer(g, "Ok"));
                 // A wrong check digit: the server answers INVALID_BARCODE.
                 g.Run("send BarcodeScene OnButtonClickInput", "text BarcodeScene/m_pBarcodeInputWindow/inputField 4901234567890",
                     "send BarcodeScene/m_pBarcodeInputWindow OnButtonClickOK", "frames 10");
-                Assert.Equal("Barcode message confirm create: 100", Answer(g, "OnButtonClickYes"));
-                Assert.Equal("Barcode input invalid barcode error", Answer(g, "OnButtonClickOk"));
+                Assert.Equal("Barcode message confirm create: 100", Answer(g, "Yes"));
+                Assert.Equal("Barcode input invalid barcode error", Answer(g, "Ok"));
                 Assert.Empty(g.Server.World.Barcodes);
                 Assert.Equal(100, g.Server.World.Accounts.Single().User.game_point);
             }

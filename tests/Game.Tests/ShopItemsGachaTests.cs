@@ -33,12 +33,14 @@ namespace Game.Tests
 
         static string Text(string key) { return TextDataManager.Change(key); }
 
-        // Picks entry i of the shop's current list (the player swipes the cover flow) and buys count of it.
+        // Picks entry i of the shop's current list (the player swipes the cover flow) and buys count of it: an item's count is
+        // tapped in the number picker (its rows share one name).
         static void Buy(Club c, ShopScene shop, CoverFlowList list, int i, int count = 1)
         {
             list.SelectIndex = i;
             c.G.Run("frames 3");
-            shop.m_NumSelect.Index = count - 1;
+            if (shop.m_NumSelect.gameObject.activeInHierarchy)
+                Assert.Equal("", c.G.Run("click SceneState/m_NumSelect", "frames 2", "click SceneState/m_NumSelect/m_List/NumberListItem(Clone)[" + count + "]", "frames 2"));
             c.G.Run("send SceneState OnClickBuy", "frames 3", "send SceneState OnClickBuyOk");
         }
 
@@ -50,6 +52,7 @@ namespace Game.Tests
                 var shop = c.Open<ShopScene>("Shop", "Shop");
                 Assert.Equal("Match Drink", shop.m_labelName.Text);
                 Buy(c, shop, shop.m_ItemCoverFlowList, 0, 3);
+                Assert.Equal("3", shop.m_NumSelect.m_Number.Text);
                 Assert.True(c.G.RunUntil(() => shop.m_labelResult.Text != "", 300));
                 Assert.Equal(Text("C_SHOP_TEXT_BUY_SUCCESS"), shop.m_labelResult.Text);
                 Assert.Equal(700, c.Acc.User.money);
@@ -73,17 +76,17 @@ namespace Game.Tests
                 Buy(c, shop, shop.m_ItemCoverFlowList, 0, 2);   // 998 + 2 > MAX_ITEM_STACK 999
                 var d = c.Dialog();
                 Assert.Equal(string.Format(Text("C_SHOP_TEXT_OVER_LIMIT"), 999), c.DialogText(d));
-                d.gameObject.SendMessage("OnButtonClickOk");
+                Assert.Equal("", c.G.Answer("Ok"));
                 c.G.Run("frames 10", "send SceneState OnClickBuyCancel", "frames 5");
                 Buy(c, shop, shop.m_ItemCoverFlowList, 1);      // Training Drink: 500 club money, the club has none
                 d = c.Dialog();
                 Assert.Equal(Text("C_SHOP_TEXT_NOT_ENOUGH_MONEY"), c.DialogText(d));
-                d.gameObject.SendMessage("OnButtonClickOk");
+                Assert.Equal("", c.G.Answer("Ok"));
                 c.G.Run("frames 10", "send SceneState OnClickBuyCancel", "frames 5");
                 Buy(c, shop, shop.m_ItemCoverFlowList, 0);      // Match Drink: 100 premium points, the club has 50
                 d = c.Dialog();
                 Assert.Equal(Text("C_SHOP_TEXT_NOT_ENOUGH_BFBPOINT"), c.DialogText(d));
-                d.gameObject.SendMessage("OnButtonClickYes");   // → the point tab
+                Assert.Equal("", c.G.Answer("Yes"));   // → the point tab
                 c.G.Run("frames 10");
                 Assert.Equal("Premium Point x100", shop.m_labelName.Text == "" ? ((System.Collections.Hashtable)shop.m_SOLMELORPointCoverFlowList.GetItem(0))["Name"] : shop.m_labelName.Text);
                 Assert.DoesNotContain("purchase_shop_item", c.G.Server.Received);
@@ -111,7 +114,7 @@ namespace Game.Tests
                 Buy(c, shop, shop.m_AvaterCoverFlowList, 0);     // owned already: the confirmation says so and the buy is refused
                 Assert.True(shop.m_labelConfAlreadyHave.gameObject.activeSelf);
                 Assert.Equal(Text("C_SHOP_TEXT_ALREADY_HAVE"), c.DialogText(c.Dialog()));
-                c.Dialog().gameObject.SendMessage("OnButtonClickOk");
+                Assert.Equal("", c.G.Answer("Ok"));
                 c.G.Run("frames 5", "send SceneState OnClickEmblemTab", "frames 3");
                 Buy(c, shop, shop.m_EmblemCoverFlowList, 0);     // Emblem 6 for 10 friend points
                 Assert.True(c.G.RunUntil(() => c.Acc.Emblems.Contains(6), 300));
@@ -180,17 +183,17 @@ namespace Game.Tests
                 c.G.Run("send ItemScene/ItemDetail onCLickOk");
                 Assert.True(c.G.RunUntil(() => c.Acc.Have(2) == 0, 300));
                 Assert.Equal(max, c.Acc.Match.Value);
-                c.Dialog().gameObject.SendMessage("OnButtonClickOk");
+                Assert.Equal("", c.G.Answer("Ok"));
                 c.G.Run("frames 10");
                 Assert.Equal(max, GameStateManager.UserData.Value.match_point);
 
                 Pick(c, inv.mItemTabPanelItem, 0, "Level Up Ticket");   // sold for 10 club money
                 c.G.Run("send ItemScene/ItemDetail onCLickSale");
-                c.Dialog().gameObject.SendMessage("OnButtonClickYes");
+                Assert.Equal("", c.G.Answer("Yes"));
                 Assert.True(c.G.RunUntil(() => c.Acc.Have(5) == 1, 300));
                 Assert.Equal(10, c.Acc.User.game_point);
                 c.G.Run("frames 5");
-                c.Dialog().gameObject.SendMessage("OnButtonClickOk");
+                Assert.Equal("", c.G.Answer("Ok"));
 
                 c.G.Run("frames 10", "send ItemScene onSelectedTabEmblem", "frames 3");
                 Pick(c, inv.mItemTabPanelEmblem, 0, "Emblem 2");
@@ -261,7 +264,7 @@ namespace Game.Tests
                 c.G.Run("send ItemScene/ItemDetail onCLickOk");
                 Assert.True(c.G.RunUntil(() => c.Acc.Have(24) == 1, 300));
                 Assert.True(c.Acc.PlayerExpUntil > DateTime.Now);
-                c.Dialog().gameObject.SendMessage("OnButtonClickOk");
+                Assert.Equal("", c.G.Answer("Ok"));
                 c.G.Run("frames 10");
 
                 Pick(c, inv.mItemTabPanelItem, 0, "Player Exp Up");
@@ -318,6 +321,37 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void GachaRevealsPlayToTheirEndAKeepersResultShowsHisStatsAndTheBannersComeBackUpdated()
+        {
+            using (var c = new Club(a => a.User.money = 5000))
+            {
+                var gacha = OpenGacha(c);
+                c.G.Run("send GachaScene onClick_Category01", "frames 5", "send GachaScene onClick_GachaStart");
+                // Premium draws until a goalkeeper comes (the server's draws are seeded): each reveal plays to its end by
+                // itself, where a tap on the screen shows the result.
+                PcFootballerData drawn = null;
+                for (int n = Draws(c).Count, i = 0; i < 8 && (drawn == null || drawn.position_id != FootballerPositionType.GK); i++)
+                {
+                    if (i > 0) c.G.Run("send GachaScene onClick_GachaRestart");
+                    n = Drawn(c, n, 1);
+                    c.G.Run("wait 10");
+                    Assert.Equal("", c.G.Run("click GachaScene/mGachaponPanel/PlayerGetScene(Clone)/screenButton", "wait 2"));
+                    drawn = PcFootballerDataManager.Get(Draws(c).Last());
+                }
+                Assert.Equal(FootballerPositionType.GK, drawn.position_id);
+                // His keeper stats are shown (jump, toughness, saving, stamina, defense); the five rows below are hidden, the
+                // scene is not.
+                var rows = gacha.GetComponent<GachaResultPanel>().mPlayerParams;
+                Assert.Equal(new[] { drawn.jump, drawn.toughness, drawn.saving, drawn.stamina, drawn.defense }.Select(x => x.ToString()), rows.Take(5).Select(l => l.Text));
+                Assert.Equal(new[] { true, true, true, true, true, false, false, false, false, false }, rows.Take(10).Select(l => l.gameObject.activeInHierarchy));
+                // Back to the banners: the premium banner shows the points now left.
+                c.G.Run("send GachaScene onClick_Finish", "frames 5");
+                Assert.Contains("\"" + string.Format(Text("C_GACHA_LABEL_OWN_POINT"), c.Acc.User.money) + "\"", c.G.Tree());
+                Assert.True(c.Acc.User.money < 5000);
+            }
+        }
+
+        [Fact]
         public void GachaWithoutEnoughPointsDrawsNothingAndOffersTheShopsPointTab()
         {
             using (var c = new Club(a => a.FreeGachaAt = DateTime.Now.AddHours(1)))
@@ -326,10 +360,12 @@ namespace Game.Tests
                 c.G.Run("send GachaScene onClick_Category01", "frames 5", "send GachaScene onClick_GachaStart");
                 var d = c.Dialog();
                 Assert.Equal(Text("C_GACHA_MESSAGE_LESS_SOLMELOR_POINT"), c.DialogText(d));   // not enough premium points
-                d.gameObject.SendMessage("OnButtonClickOk");
-                c.G.Run("frames 5");
-                d = c.Dialog();
-                d.gameObject.SendMessage("OnButtonClickYes");                    // go and buy some
+                Assert.Equal("", c.G.Answer("Ok"));
+                Assert.Equal("", c.G.Answer("No"));                     // not now: the banners again
+                Assert.Null(Object.FindObjectOfType(typeof(SystemDialog)));
+                c.G.Run("frames 5", "send GachaScene onClick_Category01", "frames 5", "send GachaScene onClick_GachaStart");
+                Assert.Equal("", c.G.Answer("Ok"));
+                Assert.Equal("", c.G.Answer("Yes"));                    // go and buy some
                 Assert.True(c.G.RunUntilScene("Shop", 600));
                 c.G.Run("frames 10");
                 var shop = (ShopScene)Object.FindObjectOfType(typeof(ShopScene));

@@ -11,8 +11,6 @@ namespace Game.Tests
     // second club in the server stand-in (the test's own call on the world) as the other side.
     public class SocialTradeTests
     {
-        const string Dialog = "DialogManager(Clone)/SystemDialog(Clone)";
-
         /// <summary>A club past its tutorial ("Home FC", this device's account, made by playing) and a second club ("Rival FC")
         /// in the server stand-in's world; setup runs on both before the game starts again from Logo to Top.</summary>
         static GameHarness TwoClubs(out Account me, out Account rival, Action<Server, Account, Account> setup = null)
@@ -53,7 +51,9 @@ namespace Game.Tests
             return string.Join("|", go.GetComponentsInChildren<Label>().Select(l => l.Text).Concat(go.GetComponentsInChildren<NGUILabel>().Select(l => l.text)));
         }
 
-        static void Ok(GameHarness g) { g.Run("send " + Dialog + " OnButtonClickOk"); g.Settle(); }
+        static void Ok(GameHarness g) { Assert.Equal("", g.Answer("Ok")); g.Settle(); }
+
+        static void Yes(GameHarness g) { g.Settle(); Assert.Equal("", g.Answer("Yes")); g.Settle(); }
 
         /// <summary>Presses (click or send) once the game is idle, then lets it answer.</summary>
         static void Press(GameHarness g, string command) { g.Settle(); g.Run(command); g.Settle(); }
@@ -127,7 +127,7 @@ namespace Game.Tests
                 Menu(g, "Friends", "FriendList");
                 Press(g, "send " + Row + " OnClickPanel");
                 Press(g, "send FD_UserDetailedInfoView(Clone) OnClickFriendCancelButton");
-                Press(g, "send " + Dialog + " OnButtonClickYes");
+                Yes(g);
                 Assert.True(Shows(g, "Friend message complete remove: Rival FC"));
                 Assert.Empty(me.Friends); Assert.Empty(rival.Friends);
             }
@@ -210,7 +210,7 @@ namespace Game.Tests
 
                 // The present (newest first) sold for club money at its present_sale_price.
                 Press(g, "send " + Row + " onClick_Sale");
-                Press(g, "send " + Dialog + " OnButtonClickYes");
+                Yes(g);
                 Assert.True(g.RunUntil(() => me.User.game_point == price && present.Received, 300));
                 g.Settle();
                 Assert.DoesNotContain("Legend Player 30", Texts("InBoxScene/mInBoxScrollList"));
@@ -218,7 +218,7 @@ namespace Game.Tests
                 // The item goes to the club's stacks.
                 Press(g, "send " + Row + " onClick_Received");
                 Assert.True(g.RunUntil(() => me.Items.ContainsKey(1) && me.Items[1] == 3, 300));
-                Ok(g);
+                g.Settle();
 
                 Press(g, "send InBoxScene ClickHistoryTab");
                 Assert.True(Shows(g, "Present sale recevied"));
@@ -314,7 +314,7 @@ namespace Game.Tests
                 Assert.Equal(TradeScene.CONFIRM_TYPE.REPLY, scene.currentConfirmType);
 
                 Press(g, "send TradeScene OnClickConfirmCancel");
-                Press(g, "send " + Dialog + " OnButtonClickYes");
+                Yes(g);
                 Assert.True(Shows(g, "Trade to stop popup message"));
                 Assert.Null(g.Server.World.OpenDeal(me.User.id));
                 Assert.Equal(0, offered.trade);
@@ -346,7 +346,7 @@ namespace Game.Tests
                 foreach (var p in checkable) p.gameObject.SendMessage("onClickCheckBox");
                 Press(g, "send TradeScene onClickPlayerDeci");
                 Press(g, "send TradeScene OnClickConfirmOk");
-                Press(g, "send " + Dialog + " OnButtonClickYes");
+                Yes(g);
                 Assert.True(Shows(g, "Trade request success message"));
                 var deal = g.Server.World.OpenDeal(me.User.id);
                 Assert.Equal(new[] { r1.id, r2.id }, deal.From.OrderBy(x => x).ToArray());
@@ -362,7 +362,7 @@ namespace Game.Tests
                 Press(g, Request);
                 Assert.Equal(TradeScene.CONFIRM_TYPE.DECI, ((TradeScene)UnityEngine.Object.FindObjectOfType(typeof(TradeScene))).currentConfirmType);
                 Press(g, "send TradeScene OnClickConfirmOk");
-                Press(g, "send " + Dialog + " OnButtonClickYes");
+                Yes(g);
                 Assert.True(Shows(g, "Trade complete message"));
                 Assert.True(new[] { r1.id, r2.id }.All(id => rival.Footballers.Any(f => f.id == id)));
                 Assert.Contains(me.Footballers, f => f.id == theirs.id);

@@ -23,14 +23,12 @@ namespace Game.Tests
             return UnityEngine.Object.FindObjectsOfType(typeof(SystemDialog)).Cast<SystemDialog>().LastOrDefault(d => d.gameObject.activeInHierarchy);
         }
 
-        /// <summary>Presses OK on every open dialog (level-up reports, confirmations).</summary>
+        /// <summary>Taps OK (or Yes) on every open dialog (level-up reports, confirmations).</summary>
         static void CloseDialogs(GameHarness g)
         {
-            int count = 0;
-            for (SystemDialog d = Dialog(); d != null && count++ < 10; d = Dialog())
+            for (int count = 0; Dialog() != null && count < 10; count++)
             {
-                var b = new[] { "buttonOk", "buttonOkRed", "buttonYes" }.Select(n => d.transform.Find(n)).First(t => t != null && t.gameObject.activeInHierarchy);
-                b.GetComponentInChildren<LabelButton>().SendMessage("OnClick");
+                if (g.Answer("Ok").Length > 0) Assert.Equal("", g.Answer("Yes"));
                 g.Run("frames 5");
             }
         }
@@ -159,7 +157,8 @@ namespace Game.Tests
             return int.Parse(rest.Substring(0, rest.IndexOf(' ')));
         }
 
-        static void SelfTraining(GameHarness g)
+        /// <summary>Self training from the menu for the member in the nth row of the list (the rows share one name); his name.</summary>
+        static string SelfTraining(GameHarness g, int row = 1)
         {
             g.Run(Menu + "Training");
             Assert.True(g.RunUntilScene("Training"));
@@ -167,7 +166,9 @@ namespace Game.Tests
             g.Run("send TrainingScene OnButtonClickCommonSelfTraining");
             Assert.True(g.RunUntilScene("SelfTraining"));
             g.Settle();
-            g.Run("frames 10", "send SelfTrainingScene OnClickSelectPlayer", "frames 5", "send SelfTrainingScene OnClickConfirmTraining");
+            Assert.Equal("", g.Run("frames 10", "click SelfTrainingScene/memberList/list/MemberListItem(Clone)[" + row + "]", "frames 5"));
+            g.Run("send SelfTrainingScene OnClickSelectPlayer", "frames 5", "send SelfTrainingScene OnClickConfirmTraining");
+            return Find<SelfTrainingScene>().memberList.GetComponentsInChildren<MemberListItem>()[row - 1].labelName.Text;
         }
 
         [Fact]
@@ -176,7 +177,7 @@ namespace Game.Tests
             Play(a => a.User.game_point = 100, (g, acc) =>
             {
                 int points = acc.Training.Value;
-                SelfTraining(g);
+                string chosen = SelfTraining(g, 2);
                 // begin/start_individual_training pay the level's game points and training points; the
                 // mini-game plays out its time and save_individual_training brings its experience back.
                 Assert.True(g.RunUntilScene("MiniGame", 300));
@@ -186,6 +187,7 @@ namespace Game.Tests
                 Assert.True(g.RunUntilScene("SelfTraining", 3000));
                 Assert.True(g.RunUntil(() => !string.IsNullOrEmpty(Find<SelfTrainingScene>().labelResultExp.Text), 300));
                 var player = acc.Footballers.Single(f => f.id == MinigameMain.PlayerId);
+                Assert.Equal(chosen, "Player " + player.footballer_id);   // the member of the tapped row
                 Assert.Equal(string.Format("{0}×1 = {0}", player.experience), Find<SelfTrainingScene>().labelResultExp.Text);
                 Assert.Equal(new[] { "begin_individual_training_transaction", "start_individual_training", "save_individual_training" },
                     g.Server.Received.Where(c => c.Contains("individual")).ToArray());
