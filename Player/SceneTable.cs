@@ -60,9 +60,16 @@ namespace PlayerHost
             { var m = Find<LeagueManager>(); m.startButton.name = "Locker Room Button"; m.startButton.scriptWithMethodToInvoke = m; m.startButton.methodToInvoke = "GoToLockerRoom"; }));
             Scene("RepresentationGame", typeof(RepresentationGameScene), typeof(FD_FriendDataManager)); // "RepresentationGameScene#Awake"
             Scene("NightRepresentationGame", typeof(NightRepresentationGameScene), typeof(FD_FriendDataManager));
-            Scene("LegendMissionScene", typeof(LegendMissionScene));                 // label == class
+            Scene("LegendMissionScene", typeof(LegendMissionScene), (Action)(() =>   // label == class; its pLegendData is the editor's serialized (empty) schedule
+                Find<LegendMissionScene>().pLegendData = (LegendScheduleData)Activator.CreateInstance(typeof(LegendScheduleData), true)));   // until the legend's own is read
             Scene("Market", typeof(NGUITransfer), R("NGUITransfer/info.BtnOK/label", typeof(NGUILabel)), (Action)(() => { var t = Find<NGUITransfer>(); WrapRows(t.tab1.panel, typeof(NGUIFootballerItem)); WrapRows(t.tab2.panel, typeof(OwnTemplate)); })); // NGUITransfer logs "MarketScene#Awake"; each tab clones its panel and binds the rows of its first child (a wrap content)
-            Scene("Shop", R("SceneState", typeof(ShopScene)));                       // "ShopScene.Awake"; status bar/VIP send SetSOLMELORPointTab to "SceneState"
+            Scene("Shop", R("SceneState", typeof(ShopScene)), (Action)(() =>         // "ShopScene.Awake"; status bar/VIP send SetSOLMELORPointTab to "SceneState"
+            {                                                                        // the item count picker: a tap opens its rows 1..10 (the count is the
+                var n = Find<ShopScene>().m_NumSelect;                               // index + 1), a row picked is reported to OnNumSelect
+                for (int i = 0; i < n.m_strList.Length; i++) n.m_strList[i] = (i + 1).ToString();
+                n.m_List.scriptWithMethodToInvoke = n; n.m_List.methodToInvokeOnSelect = "OnNumSelect";
+                var b = n.gameObject.AddComponent<UIButton>(); b.scriptWithMethodToInvoke = n; b.methodToInvoke = "OnClickNumSelect";
+            }));
             Scene("Inventory", typeof(ItemScene), (Action)(() =>                     // item screen (SceneJumpToShop, item id delivery); each tab and pane is a panel
             {                                                                        // it BringIns by GetComponent<UIPanel>(); a tab's pane (mItemTabPanelChildActivator) is its detail view
                 var s = Find<ItemScene>();
@@ -144,8 +151,25 @@ namespace PlayerHost
             Prefab("NGUI/NGUIGuess", typeof(NGUIGuess));
             Prefab("CrossOver/DownloadProgress", typeof(DownloadProgress));
             Prefab("LegendMission/LegendDialog", typeof(LegendDialog));
+            Tapped("Host/MemberListItem", typeof(UIListItem), typeof(MemberListItem), "OnClickPanel");   // a self-training member row: a tap selects him
+            Tapped("Host/CLegendAppearanceScene", typeof(UIButton), typeof(CLegendAppearanceScene), "DestroyObj");   // the legend's appearance: a tap
+                                                                                     // once it has played ends it
             Prefab("LegendMission/StampMove", typeof(ProgressStampMove));
             Prefab("RepresentationGame/Player Information Window", typeof(PlayerInformationWindow));
+            Prefab("Host/PlayerGetScene", root =>                                    // the footballer reveal (gacha, barcode) plays to its end by itself: the
+            {                                                                        // runner (PPath1..4) passes Trigger1..4, the kicked ball (BPath1) Trigger5,
+                Build(root, new List<Root> { R("", typeof(PlayerGetScene)) });      // the camera ("Main Camera") and the shine report their moves' end, and
+                var s = root.GetComponent<PlayerGetScene>();                         // the info view slides in (WPath1)
+                foreach (var mover in new[] { s.playerObject.gameObject, s.ballObject }) { Parts(mover, typeof(BoxCollider), typeof(Rigidbody)); mover.GetComponent<Rigidbody>().isKinematic = true; }
+                for (int i = 1; i <= 4; i++) { Way(root, "PPath" + i, new Vector3(10f * i - 10f, 0f, 0f), new Vector3(10f * i, 0f, 0f)); Spot(root, "Trigger" + i, new Vector3(i < 4 ? 10f * i : 35f, 0f, 0f)); }
+                Way(root, "BPath1", new Vector3(30f, 5f, 0f), new Vector3(50f, 5f, 0f));
+                Spot(root, "Trigger5", new Vector3(50f, 5f, 0f));
+                Way(root, "WPath1", new Vector3(-700f, 0f, 0f), Vector3.zero);
+                s.playerCamera.name = "Main Camera";
+                s.shineView.name = "GetMessageShine";
+                Parts(s.playerCamera.gameObject, typeof(ActionPlayer));
+                Parts(s.shineView, typeof(ActionPlayer));
+            });
             Prefab("Campaign/NCampaignManager", typeof(NCampaignScene));
             Prefab("Campaign/Campaign2Manager", typeof(Campaign2Scene));
             Prefab("Host/TP_ChangeCommentView", root =>                              // OptionScene.changeCommentPrefab: each phrase Choice drops down its own phrase list
@@ -155,13 +179,19 @@ namespace PlayerHost
                 v.phraseChoice1.list = v.phraseList1; v.phraseChoice2.list = v.phraseList2; v.phraseChoice3.list = v.phraseList3;
             });
             Prefab("Login/UserPolicyListItem", root => { Fill(root, new List<Component> { root.AddComponent<UIListItem>() }); HostWorld.CreateObject("Label", root.transform, typeof(Label)); });
-            Prefab("GUI/TopMenuListItemChallenge", root => { Fill(root, new List<Component> { root.AddComponent<UIListItem>() }); HostWorld.CreateObject("Mask", root.transform); });
+            Prefab("GUI/TopMenuListItemChallenge", root => { Fill(root, new List<Component> { root.AddComponent<UIListItem>() }); HostWorld.CreateObject("Mask", root.transform, typeof(MeshRenderer)); });
             Prefab("Top/TP_ButtonChallenge_Rookie", typeof(UIButton));
             Prefab("Top/TP_ButtonChallenge_Young", typeof(UIButton));
             Prefab("Top/TP_Banner", typeof(MeshRenderer));
 
             // Short tutorial
-            Prefab("Tutorial/CreateClub", typeof(CreateClubScene));                  // "CreateClubScene#Awake": the club-creation panels
+            Prefab("Tutorial/CreateClub", root =>                                    // "CreateClubScene#Awake": the club-creation panels; a row picked
+            {                                                                        // from the area or town drop-down is reported to OnChoicePanelNameArea/Town
+                Build(root, new List<Root> { R("", typeof(CreateClubScene)) });
+                var c = root.GetComponent<CreateClubScene>();
+                c.areaChoice.scriptWithMethodToInvoke = c; c.areaChoice.methodToInvokeOnChoice = "OnChoicePanelNameArea";
+                c.townChoice.scriptWithMethodToInvoke = c; c.townChoice.methodToInvokeOnChoice = "OnChoicePanelNameTown";
+            });
             Prefab("Tutorial/ShortTutorialCover", typeof(MeshRenderer));
             Prefab("Tutorial/PushIcon", typeof(MeshRenderer));
 
@@ -311,6 +341,32 @@ namespace PlayerHost
             return list;
         }
 
+        /// <summary>A prefab whose root is a button aimed at the handler of its other component.</summary>
+        static void Tapped(string resourcePath, Type button, Type script, string method)
+        {
+            Prefab(resourcePath, root =>
+            {
+                Build(root, new List<Root> { R("", button, script) });
+                var b = (UIButton)root.GetComponent(button);
+                b.scriptWithMethodToInvoke = (MonoBehaviour)root.GetComponent(script);
+                b.methodToInvoke = method;
+            });
+        }
+
+        /// <summary>A named iTween path through the nodes; a trigger area (ActionTrigger) at a point.</summary>
+        static void Way(GameObject root, string name, params Vector3[] nodes)
+        {
+            var p = HostWorld.CreateObject(name, root.transform, typeof(iTweenPath)).GetComponent<iTweenPath>();
+            p.pathName = name;
+            p.nodes.AddRange(nodes);
+        }
+        static void Spot(GameObject root, string name, Vector3 at)
+        {
+            var go = HostWorld.CreateObject(name, root.transform, typeof(ActionTrigger), typeof(BoxCollider));
+            go.transform.position = at;
+            go.GetComponent<BoxCollider>().isTrigger = true;
+        }
+
         /// <summary>A scroll panel whose first child is a wrap content of 4 rows carrying rowType (NGUITransfer's market lists).</summary>
         static void WrapRows(GameObject panel, Type rowType)
         {
@@ -428,6 +484,7 @@ namespace PlayerHost
                         if (s_parts.TryGetValue(key, out extra) || s_parts.TryGetValue(go.name + "." + f.Name, out extra)) AddParts(placeholder, extra, roots, depth);
                         if (s_disabled.Contains(key)) { if (v is Behaviour) ((Behaviour)v).enabled = false; else placeholder.SetActive(false); }
                         if (v is UIButton || v is LabelButtonWrapper) Target(c, f.Name, (MonoBehaviour)v);
+                        if (v is PlayerParameterRenderer) ((PlayerParameterRenderer)v).index = Shown(f.Name, -1);
                     }
                 }
             }
@@ -453,6 +510,8 @@ namespace PlayerHost
             var script = button.GetType().GetField("scriptWithMethodToInvoke");
             var method = button.GetType().GetField("methodToInvoke");
             if (script == null || method == null || script.GetValue(button) != null) return;
+            string handler;
+            if (s_handlers.TryGetValue(owner.GetType().Name + "." + field, out handler)) { script.SetValue(button, owner); method.SetValue(button, handler); return; }
             string sfx = s_buttonName.Match(field).Groups["s"].Value;
             if (sfx.Length == 0) return;
             foreach (var name in new[] { "OnButtonClick" + sfx, "OnClick" + sfx, "OnClick_" + sfx, "OnClick" + sfx + "Button", "Click" + sfx + "Button" })
@@ -465,6 +524,14 @@ namespace PlayerHost
                             return;
                         }
         }
+
+        /// <summary>Buttons whose handler is not named after the field → the handler on the owner.</summary>
+        static readonly Dictionary<string, string> s_handlers = new Dictionary<string, string>
+        {
+            { "SystemDialog.buttonOkRed", "OnButtonClickOk" },    // warning dialogs' red OK finishes as OK does
+            { "GameResultScreen.closeButton", "HideIt" },
+            { "PlayerGetScene.skipButton", "SkipAction" },
+        };
 
         /// <summary>Unity-object fields inside a [Serializable] class field get placeholders too (child "field.sub").</summary>
         static void Nested(Component owner, string path, object v, List<Component> roots, int depth, int level)
@@ -523,12 +590,28 @@ namespace PlayerHost
                 var types = et == typeof(GameObject) || et == typeof(Transform) ? new[] { typeof(MeshRenderer) } : new[] { et };
                 string prefix;
                 if (!s_arrayNames.TryGetValue(c.GetType().Name + "." + f.Name, out prefix)) prefix = f.Name;
-                var go = HostWorld.CreateObject(prefix + i, c.transform, types);
+                var row = c.transform;
+                if (s_rowed.Contains(c.GetType().Name + "." + f.Name)) { row = HostWorld.CreateObject(prefix + i + "Row", row).transform; HostWorld.CreateObject("name", row, typeof(Label)); }
+                var go = HostWorld.CreateObject(prefix + i, row, types);
                 if (s_parts.TryGetValue(c.GetType().Name + "." + f.Name, out parts)) AddParts(go, parts, roots, depth);
                 a.SetValue(et == typeof(GameObject) ? (object)go : et == typeof(Transform) ? go.transform : (object)go.GetComponent(et), i);
+                if (et == typeof(PlayerParameterRenderer)) go.GetComponent<PlayerParameterRenderer>().index = Shown(f.Name, i);
                 Tidy(go, roots, depth + 1);
             }
         }
+
+        /// <summary>The parameter a footballer window's number label shows: a field named after one (parametersLevel, exp,
+        /// allocatablePt), the field player's parameters in their order, the keeper's five (GoalKeeperParameters).</summary>
+        static PlayerParameterRenderer.paramIndex Shown(string field, int i)
+        {
+            if (field == "GoalKeeperParameters") return s_keeperShown[i];
+            if (i >= 0) return (PlayerParameterRenderer.paramIndex)i;
+            foreach (PlayerParameterRenderer.paramIndex p in Enum.GetValues(typeof(PlayerParameterRenderer.paramIndex)))
+                if (field.EndsWith(p.ToString(), StringComparison.OrdinalIgnoreCase)) return p;
+            return default(PlayerParameterRenderer.paramIndex);
+        }
+        static readonly PlayerParameterRenderer.paramIndex[] s_keeperShown = { PlayerParameterRenderer.paramIndex.Jump, PlayerParameterRenderer.paramIndex.Toughness,
+            PlayerParameterRenderer.paramIndex.Saving, PlayerParameterRenderer.paramIndex.Stamina, PlayerParameterRenderer.paramIndex.Defense };
 
         static bool IsPrefabField(FieldInfo f)
         {
@@ -628,7 +711,7 @@ namespace PlayerHost
             { "DialogManager.prefabDialog", "SystemDialog" }, { "DialogManager.prefabScreenMask", "ScreenMask" },
             { "DialogManager.prefabScreenMaskForDisable", "ScreenMaskForDisable" }, { "DialogManager.prefabMarkNetworkAccess", "MarkNetworkAccess" },
             { "PlayerInformationButton.theWindow", "Player Information Window" },
-            { "ScrollListForPrefab.m_ListItemPrefab", "ListItem" },
+            { "ScrollListForPrefab.m_ListItemPrefab", "NumberListItem" },   // the number picker's rows (NumSelector's SetItem(typeof(NumberListItem)))
             { "CoverFlowList.m_ListItemPrefab", "CoverFlowListItem" },   // shop, emblem lists: SetItem(typeof(CoverFlowListItem)) GetComponents it on each clone
             { "FormationList.itemPrefab", "LabelListItem" }, { "FormationList.topLabel", "LabelListItem" }, { "FormationMenu.itemPrefab", "LabelListItem" },
             { "SelfTrainingMemberList.listItem", "MemberListItem" }, { "SelectStartingLinup.listItem", "PlayerListItem" },
@@ -645,8 +728,8 @@ namespace PlayerHost
             { "SystemDialog", new[] { typeof(SystemDialog) } },
             { "Player Information Window", new[] { typeof(PlayerInformationWindow) } },
             { "ListItem", new[] { typeof(UIListItem) } },
+            { "NumberListItem", new[] { typeof(UIListItem), typeof(NumberListItem), typeof(Label) } },
             { "CoverFlowListItem", new[] { typeof(CoverFlowListItem) } },
-            { "MemberListItem", new[] { typeof(UIListItem), typeof(MemberListItem) } },
             { "PlayerListItem", new[] { typeof(UIListItem), typeof(PlayerListItem) } },
             { "LabelListItem", new[] { typeof(LabelListItem) } },
         };
@@ -700,7 +783,12 @@ namespace PlayerHost
             { "TopScene.TexTop3List", 2 }, { "NCampaignScene.panelList", 9 },   // "panelList must hold at least 9 sprites"
             { "Tutorial2Scene.objectPanel", 10 }, { "Tutorial2Scene.buttonPanel", 10 }, { "Tutorial2Scene.path_Ball", 10 },   // panels 1..9 (and 10..18 reuse 1..9)
             { "CMainSlotGUI.m_cBlueEffectGroup", 4 }, { "CMainSlotGUI.m_fBlueEffectGroup", 4 },   // "Four is fixed here"
+            { "PlayerInformationWindow.FieldPlayerParameters", 19 }, { "PlayerInformationWindow.GoalKeeperParameters", 5 },   // Kick .. Tactics; the keeper's five
         };
+
+        /// <summary>Label arrays whose labels each sit in a row of their own beside the row's name label (the scripts reach
+        /// the row as the label's parent, to name it or hide it).</summary>
+        static readonly HashSet<string> s_rowed = new HashSet<string> { "GachaResultPanel.mPlayerParams", "ItemTabPanelChildPlayerDetail.mPlayerParams" };
 
         /// <summary>Array elements the scripts know by name → the name before the index (default: the field's name).</summary>
         static readonly Dictionary<string, string> s_arrayNames = new Dictionary<string, string>
