@@ -288,11 +288,11 @@ public class ShortTutorialManager : MonoBehaviour
 			}
 			break;
 		case ShortTutorialState.MATCH_END:
-			// The match's result is shown on the league screen; once it is closed, back to the top.
+			// The match's result, on the league screen, leads to the top.
 			if (IsHost(typeof(TopScene))) {
 				EndTutorialState(state);
 			} else if (IsHost(typeof(LeagueManager))) {
-				StartCoroutine(GotoTopAfterResult());
+				GameStateManager.GotoScene(GameScene.Top);
 			}
 			break;
 		case ShortTutorialState.TOP_PUSH_ICON_GACHAPON:
@@ -350,19 +350,6 @@ public class ShortTutorialManager : MonoBehaviour
 			}
 			break;
 		}
-	}
-
-	private IEnumerator GotoTopAfterResult()
-	{
-		LeagueManager league = FindObjectOfType(typeof(LeagueManager)) as LeagueManager;
-		GameResultScreen result = FindObjectOfType(typeof(GameResultScreen)) as GameResultScreen;
-		if (result != null && result.closeButton != null) {
-			PointAt(result.closeButton.gameObject);
-		}
-		while (league != null && league.resultScreenIsOpen) {
-			yield return null;
-		}
-		GameStateManager.GotoScene(GameScene.Top);
 	}
 
 	private void ShowCover()

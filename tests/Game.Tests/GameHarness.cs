@@ -95,7 +95,7 @@ namespace Game.Tests
         static ShortTutorialState Step { get { return GameStateManager.UserData.Value.GetShortTutorial(); } }
 
         /// <summary>A new player's short tutorial from Top, as the player presses: the league's start, both halves of the
-        /// first match, its result closed, the three tutorial draws, the club's area, town and name, the two closing
+        /// first match (its result leads to Top), the three tutorial draws, the club's area, town and name, the two closing
         /// messages, until the tutorial is complete and Top is shown; or only until the step `until` is reached (on Top
         /// for the gacha menu icon, in the gacha for club creation).</summary>
         public void PlayTutorial(string clubName, ShortTutorialState until = ShortTutorialState.START)
@@ -104,8 +104,6 @@ namespace Game.Tests
             Settle();
             Run("click \"Locker Room Button\"");
             PlayBothHalves();
-            Need(RunUntil(() => GameObject.Find("Result Screen(Clone)") != null, 900));
-            Run("click \"Result Screen(Clone)/closeButton\"");
             Need(RunUntil(() => Step == ShortTutorialState.TOP_PUSH_ICON_GACHAPON && Application.loadedLevelName == "Top", 900));
             Settle();
             if (until == ShortTutorialState.TOP_PUSH_ICON_GACHAPON) return;
