@@ -180,16 +180,19 @@ namespace Game.Tests
                 c.G.Run("send ItemScene/ItemDetail onCLickOk");
                 Assert.True(c.G.RunUntil(() => c.Acc.Have(2) == 0, 300));
                 Assert.Equal(max, c.Acc.Match.Value);
+                Assert.Contains("Item message used ok: Match Drink", c.DialogText(c.Dialog()));
                 c.Dialog().gameObject.SendMessage("OnButtonClickOk");
                 c.G.Run("frames 10");
                 Assert.Equal(max, GameStateManager.UserData.Value.match_point);
 
                 Pick(c, inv.mItemTabPanelItem, 0, "Level Up Ticket");   // sold for 10 club money
+                Assert.Equal("Item label owned count: 2", ((ItemTabPanelChildItemDetail)Object.FindObjectOfType(typeof(ItemTabPanelChildItemDetail))).mItemCount.Text);
                 c.G.Run("send ItemScene/ItemDetail onCLickSale");
                 c.Dialog().gameObject.SendMessage("OnButtonClickYes");
                 Assert.True(c.G.RunUntil(() => c.Acc.Have(5) == 1, 300));
                 Assert.Equal(10, c.Acc.User.game_point);
                 c.G.Run("frames 5");
+                Assert.Contains("Item message sold ok: Level Up Ticket", c.DialogText(c.Dialog()));
                 c.Dialog().gameObject.SendMessage("OnButtonClickOk");
 
                 c.G.Run("frames 10", "send ItemScene onSelectedTabEmblem", "frames 3");
