@@ -6,7 +6,8 @@ using UnityEngine;
 /// legend_point for legend missions).
 /// With isCheck true nothing is taken: it answers whether the cost can be paid and, when it
 /// cannot, shows a shortage dialog whose closing calls callback. With isCheck false the cost is
-/// taken from the cached user data (the server's reply replaces it later); false means the
+/// taken from the cached user data through GameStateManager's cost methods, which also run its
+/// recovery clock (the server's reply replaces both later); false means the
 /// points were short and nothing was taken. While a shortage dialog is open every call answers
 /// false.
 /// </summary>
@@ -60,7 +61,12 @@ public class CostProcess
 		}
 		if (!isCheck)
 		{
-			SetPoint(user, type, have - cost);
+			switch (type)
+			{
+			case CostType.Training: GameStateManager.UserDataAddCostTraining(-cost); break;
+			case CostType.Legend: GameStateManager.UserDataAddCostLegend(-cost); break;
+			default: GameStateManager.UserDataAddCostMatch(-cost); break;
+			}
 		}
 		return true;
 	}
@@ -72,16 +78,6 @@ public class CostProcess
 		case CostType.Training: return user.training_Point;
 		case CostType.Legend: return user.legend_point;
 		default: return user.match_point;
-		}
-	}
-
-	private static void SetPoint(UserData user, CostType type, int value)
-	{
-		switch (type)
-		{
-		case CostType.Training: user.training_Point = value; break;
-		case CostType.Legend: user.legend_point = value; break;
-		default: user.match_point = value; break;
 		}
 	}
 

@@ -1283,6 +1283,14 @@ public class GameStateManager : MonoBehaviour
         }
         else
         {
+            // The scene's hook is asked on this path too (a training result still to be saved is sent first).
+            nextScene = next;
+            nextDeliveryData = delivery;
+            if (OnChangeScene != null && !OnChangeScene(next))
+            {
+                UpdateNowScene();
+                return;
+            }
             PurchaseRecoveryScene.setNextScene(next);
             LoadLevelAndEffect("PurchaseRecoveryScene");
         }

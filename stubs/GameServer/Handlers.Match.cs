@@ -122,7 +122,8 @@ namespace GameServer
         }
 
         /// <summary>The sums of n sessions of an unlocked drill (n: the fewest that can give them): n × its training points
-        /// are paid, each sum kept within n × the drill's max; the drill's supporters rise up to its target.</summary>
+        /// are paid, or what the client's own gauge shows spent (its seconds until full, sent with the sums) when that is more;
+        /// each sum kept within n × the drill's max; the drill's supporters rise up to its target.</summary>
         int SaveTactical(Request r, MatchTransaction t, Dictionary<string, object> o)
         {
             Account a = r.Account;
@@ -133,7 +134,8 @@ namespace GameServer
             int n = Math.Max(1, new[] { CeilDiv(exp, MasterData.Int(d, "max_experience")), CeilDiv(gp, MasterData.Int(d, "max_game_point")),
                 CeilDiv(sup, MasterData.Int(d, "max_supporter_cnt")) }.Max());
             World.Refresh(a, r.Now);
-            int cost = n * MasterData.Int(d, "training_point");
+            int cost = Math.Max(n * MasterData.Int(d, "training_point"),
+                a.Training.Value - (a.Training.Max - CeilDiv(r.Int("seconds_to_recover_training_point"), a.Training.Seconds)));
             if (a.Training.Value < cost) return MatchCode.NotEnoughTrainingPoint;
             a.Training.Value -= cost;
             foreach (Footballer f in a.Footballers) World.AddExperience(f, Math.Min(exp, n * MasterData.Int(d, "max_experience")));

@@ -47,14 +47,15 @@ namespace GameServer
 
         public Points(int max, int seconds, DateTime now) { Value = max; Max = max; Seconds = Math.Max(1, seconds); Since = now; }
 
-        /// <summary>Brings the value up to date; returns the seconds until the next point (0 when full).</summary>
+        /// <summary>Brings the value up to date; returns the seconds until the gauge is full (0 when full), the client's
+        /// seconds_to_recover_*.</summary>
         public int Refresh(DateTime now)
         {
             if (Value >= Max) { Since = now; return 0; }
             int gained = (int)((now - Since).TotalSeconds / Seconds);
             if (gained > 0) { Value = Math.Min(Max, Value + gained); Since = Since.AddSeconds((double)gained * Seconds); }
             if (Value >= Max) { Since = now; return 0; }
-            return Math.Max(1, Seconds - (int)(now - Since).TotalSeconds);
+            return Math.Max(1, (Max - Value) * Seconds - (int)(now - Since).TotalSeconds);
         }
     }
 

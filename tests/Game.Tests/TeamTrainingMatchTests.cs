@@ -107,6 +107,47 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DrillsLeftThroughTheMenuAreSavedFirst_TheGaugeCountsToFull_AndDrillsBeyondThePointsAreRefused()
+        {
+            Play(a => { }, (g, acc) =>
+            {
+                g.Run(Menu + "Training");
+                Assert.True(g.RunUntilScene("Training"));
+                g.Settle();
+                // Two sessions level nobody up: they wait on the device, which has paid their points and added their club money.
+                g.Run("send TrainingScene OnButtonClickTeamStartTraining", "frames 10", "send TrainingScene OnButtonClickTeamStartTraining", "frames 10");
+                Assert.DoesNotContain("save_tactical_training_state", g.Server.Received);
+                var user = GameStateManager.UserData.Value;
+                Assert.Equal(8, user.training_Point);
+                long money = user.game_point;
+                // Leaving through the menu sends them first (the scene's hook), then goes on.
+                g.Run(Menu + "Friends");
+                Assert.True(g.RunUntilScene("FriendList", 600));
+                g.Settle();
+                Assert.Equal(1, g.Server.Received.Count(c => c == "save_tactical_training_state"));
+                Assert.Equal(money, acc.User.game_point);
+                // The server's gauge and the status bar agree: 8 of 10, full again in two points' time (600 s a point).
+                user = GameStateManager.UserData.Value;
+                Assert.Equal(new[] { 8, 8 }, new[] { acc.Training.Value, user.training_Point });
+                Assert.InRange(user.seconds_to_recover_training_point, 2 * 600 - 60, 2 * 600);
+                var bar = Find<GameStatusBar>();
+                g.Run("frames 30");
+                Assert.Contains(": 8 10", bar.costTrainingValue.Text);
+                int left = user.seconds_to_recover_training_point;
+                Assert.Equal(TextDataManager.Change("C_STATUSBAR_LABEL_HEAL_COST_VALUE").Replace("{0}", "0").Replace("{1}", (left / 60).ToString()).Replace("{2}", (left % 60).ToString()),
+                    bar.healTrainingValue.Text);
+
+                // Sums that need more sessions than the points left are refused (10, NOT_ENOUGH_TRAINING_POINT), nothing paid.
+                var t = Send(g, new MessageBeginTacticalTrainingTransaction(x => true)).TransactionId;
+                var save = Send(g, new MessageSaveTacticalTrainingState(x => true, new MessageSaveTacticalTrainingState.SendParameter
+                    { transaction_id = t, tactical_training_id = 1, experience = 9 * 20, seconds_to_recover_training_point = left }));
+                Assert.False(save.IsSuccess);
+                Assert.Equal((int)StatusCode.NOT_ENOUGH_TRAINING_POINT, Answer(g, "save_tactical_training_state"));
+                Assert.Equal(8, acc.Training.Value);
+            });
+        }
+
+        [Fact]
         public void TheTeamFromTheMenuKeepsAChosenFormationAndSavesItWhenLeaving()
         {
             Play(a => a.Formations.Add(2), (g, acc) =>
