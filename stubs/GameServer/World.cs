@@ -263,6 +263,7 @@ namespace GameServer
                 u.friend_list = string.Join(",", acc.Friends);
                 u.inviting_list = string.Join(",", acc.Inviting);
                 u.invited_list = string.Join(",", acc.Invited);
+                u.greeted_list = string.Join(",", acc.GreetedAt.Where(g => g.Value.Date == now.Date).Select(g => g.Key));
                 u.user_box_cnt = Gifts.Count(g => g.ToUserId == u.id && !g.Received);
                 return u;
             }

@@ -80,6 +80,16 @@ namespace Game.Tests
                 Assert.True(g.RunUntil(() => me.User.greeting_point == g.Server.GreetingPoint, 300));
                 Assert.Equal("Hello!", rival.Activities.Single().Message);
                 Assert.True(Shows(g, "Friend message complete greeting2: 0 10"));
+                // Greeted today (the user's greeted_list): the row shows so instead of the greet button; a second greeting is refused (70).
+                Assert.Equal(rival.User.id.ToString(), GameStateManager.UserData.Value.greeted_list);
+                Ok(g);
+                Assert.True(g.RunUntil(() => Texts(Row).Contains("Friend label greeted"), 300));
+                Assert.False(GameObject.Find(Row + "/button") != null && GameObject.Find(Row + "/button").activeInHierarchy);
+                var again = new Network.MessageGreeting(x => true, rival.User.id, 1);
+                again.Send();
+                Assert.True(g.RunUntil(() => again.IsDone, 300));
+                Assert.True(again.IsAlreadySend);
+                Assert.Single(rival.Activities);
             }
         }
 
