@@ -17,9 +17,10 @@ namespace GameServer
         /// <summary>Barcode footballers by id: the record the client sent at creation (keys as BarcodeFootballerData), id and
         /// user_id set by the server. A code is made into a footballer once; later scans of it get a copy of that one.</summary>
         public readonly Dictionary<int, Dictionary<string, object>> Barcodes = new Dictionary<int, Dictionary<string, object>>();
-        /// <summary>Device model → barcode_input_type (1 the camera reads barcodes, 2 it cannot: typed input only).
-        /// A model not listed answers 0 (unknown: the player is asked).</summary>
-        public readonly Dictionary<string, int> DeviceInputTypes = new Dictionary<string, int>();
+        /// <summary>Device model → barcode_input_type (1 the camera reads barcodes, 2 it cannot: typed input only), from the
+        /// setting GAME_SERVER_BARCODE_INPUT ("model=type" pairs split by ';'). A model not listed answers 0 (unknown: the player is asked).</summary>
+        public readonly Dictionary<string, int> DeviceInputTypes = (Environment.GetEnvironmentVariable("GAME_SERVER_BARCODE_INPUT") ?? "")
+            .Split(';').Select(p => p.Split('=')).Where(p => p.Length == 2 && p[0].Trim().Length > 0).ToDictionary(p => p[0].Trim(), p => int.Parse(p[1]));
 
         public Dictionary<string, object> BarcodeByCode(string code)
         {

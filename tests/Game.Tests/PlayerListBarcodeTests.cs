@@ -273,9 +273,15 @@ namespace Game.Tests
         [Fact]
         public void Barcode_DeviceWithoutCameraReading_TypedCodesChecked()
         {
+            // The server's setting names this device as one whose camera cannot read barcodes.
+            Environment.SetEnvironmentVariable("GAME_SERVER_BARCODE_INPUT", "Other Device=1;" + SystemInfo.deviceModel + "=2");
+            try { Typed(); } finally { Environment.SetEnvironmentVariable("GAME_SERVER_BARCODE_INPUT", null); }
+        }
+
+        static void Typed()
+        {
             using (var g = Club(a => a.User.game_point = 100))
             {
-                g.Server.World.DeviceInputTypes[SystemInfo.deviceModel] = 2;
                 Assert.Equal(SystemInfo.deviceModel, g.Server.World.Accounts.Single().DeviceModel);
                 EnterBarcode(g);
                 g.Run("send BarcodeScene OnButtonClickConfirm");
