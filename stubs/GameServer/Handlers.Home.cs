@@ -8,6 +8,13 @@ using System.Text.Json;
 
 namespace GameServer
 {
+    /// <summary>The challenge missions by the client's numbers (Tutorial2State.MISSION, its board's go-button targets).</summary>
+    public static class Mission
+    {
+        public const int LoginBonus = 1, TeamTraining = 2, MemberChange = 3, LeagueWin = 4, BonusPoints = 5, Greeting = 6, FriendGacha = 7,
+            SelfTraining = 8, Formation442Diamond = 9;
+    }
+
     public partial class Server
     {
         /// <summary>Daily tasks: {id, type (1 log in, 2 sign in, 3 league match), goal, jump target, award item, count}.</summary>
@@ -173,23 +180,7 @@ namespace GameServer
                 l.Cells = NewCells();
                 return Code.Success;
             });
-            // ---- challenge missions (Tutorial2): mission 1 is a team of a keeper and ten field players
-            Add("save_team_established", (r, o) =>
-            {
-                Account a = r.Account;
-                Team t = a.Team;
-                bool full = t.user_footballer_id_keeper.HasValue && new[] { t.user_footballer_id1, t.user_footballer_id2, t.user_footballer_id3,
-                    t.user_footballer_id4, t.user_footballer_id5, t.user_footballer_id6, t.user_footballer_id7, t.user_footballer_id8,
-                    t.user_footballer_id9, t.user_footballer_id10 }.All(x => x.HasValue);
-                if (full && (a.User.tutorial2.status & 1) == 0)
-                {
-                    a.User.tutorial2.status |= 1;
-                    foreach (var aw in Masters.Rows("challenge_event_awards").Where(x => MasterData.Int(x, "challenge_type") == 1 && MasterData.Int(x, "event_no") == 1))
-                        World.GiveToBox(a, MasterData.Int(aw, "item_id"), 0, MasterData.Int(aw, "cnt", 1), r.Now);
-                }
-                o["user"] = World.Refresh(a, r.Now);
-                return Code.Success;
-            });
+            // ---- challenge missions (Tutorial2): each clears where the play it names is saved (World.ClearMission, Mission)
             Add("get_user_challenge_status", (r, o) =>
             {
                 Tutorial2 t2 = r.Account.User.tutorial2;

@@ -112,6 +112,9 @@ namespace GameServer
                 int agreement;
                 if (agreed.TryGetValue(uuid, out agreement)) { acc.User.use_agreement = agreement; agreed.Remove(uuid); }
                 Write("new user " + acc.User.id + " '" + name + "' for uuid " + uuid + " with " + acc.Footballers.Count + " footballers");
+                // The first login's bonus (login_bonus_items of level LOGIN_BONUS_FIRST_ID, which the client shows) waits in the box.
+                foreach (var row in Masters.Rows("login_bonus_items").Where(x => MasterData.Int(x, "level") == Masters.Constant("LOGIN_BONUS_FIRST_ID", 1)))
+                    World.GiftReasons[World.GiveToBox(acc, MasterData.Int(row, "item_id"), MasterData.Int(row, "footballer_id"), Math.Max(1, MasterData.Int(row, "amount")), r.Now).Id] = 3;
                 o["session_id"] = World.NewSession(acc);
             }
             else

@@ -103,9 +103,17 @@ namespace GameServer
             if (set.Any(id => a.Footballers.All(f => f.id != id))) return MatchCode.FootballerNotFound;
             team.user_id = a.User.id;
             int cup = r.Int("cup_number");
+            // A footballer new to the eleven (field and keeper) is the member change the challenge asks for.
+            if (cup == 0 && Eleven(team).Except(Eleven(a.Team)).Any()) World.ClearMission(a, Mission.MemberChange, r.Now);
             if (cup != 0) a.CupDecks[cup] = team; else a.Team = team;
             o["user"] = World.Refresh(a, r.Now);
             return Code.Success;
+        }
+
+        static IEnumerable<long?> Eleven(Team t)
+        {
+            return new[] { t.user_footballer_id1, t.user_footballer_id2, t.user_footballer_id3, t.user_footballer_id4, t.user_footballer_id5, t.user_footballer_id6,
+                t.user_footballer_id7, t.user_footballer_id8, t.user_footballer_id9, t.user_footballer_id10, t.user_footballer_id_keeper }.Where(i => i.HasValue);
         }
 
         Dictionary<string, string> Drill(int id)
@@ -145,6 +153,7 @@ namespace GameServer
                 sup = (int)(sup * SupporterRatio());
             a.Tactical[id][1] = Math.Min(MasterData.Int(d, "target_point"), a.Tactical[id][1] + sup);
             a.User.tactical_training_id = id;
+            World.ClearMission(a, Mission.TeamTraining, r.Now);
             o["user_tactical_training_state"] = DrillState(a, id);
             return Code.Success;
         }
@@ -190,6 +199,7 @@ namespace GameServer
                 a.Tactical[id][0] = 2;
                 int formation = MasterData.Int(d, "formation_id");
                 if (!a.Formations.Contains(formation)) a.Formations.Add(formation);
+                if (MasterData.Cell(Masters.Row("formations", formation), "name") == "4-4-2 diamond") World.ClearMission(a, Mission.Formation442Diamond, r.Now);
                 var drills = Masters.Rows("tactical_trainings");
                 foreach (var rank in Masters.Rows("tactical_training_ranks"))
                 {
@@ -259,6 +269,7 @@ namespace GameServer
             int max = (int)(per * t.Value) * MasterData.Int(row, "ball_cnt");
             int exp = Math.Max(0, Math.Min(r.Int("experience"), max));
             World.AddExperience(f, r.Now < a.PlayerExpUntil ? exp * 2 : exp);
+            World.ClearMission(a, Mission.SelfTraining, r.Now);
             o["user_footballer"] = f;
             return Code.Success;
         }
@@ -309,6 +320,7 @@ namespace GameServer
                 UserScorer = r.Str("user_scorer_footballer_name"), OpponentScorer = r.Str("opponent_scorer_footballer_name"), CreatedAt = r.Now,
             };
             World.Matches.Add(m);
+            if (us > them) World.ClearMission(a, Mission.LeagueWin, r.Now);
             World.AddRewards(a, MasterData.Int(league, "award_game_point"), MasterData.Int(league, "award_" + result + "_supporter_cnt"));
             object list;
             if (r.Body.TryGetValue("experiences", out list) && list is List<object>)

@@ -42,6 +42,7 @@ namespace GameServer
                     field.SetValue(f, (int)field.GetValue(f) + add[i]);
                 }
                 f.bonus_point -= add.Sum();
+                World.ClearMission(r.Account, Mission.BonusPoints, r.Now);
                 o["user_footballer"] = f;
                 return Code.Success;
             });

@@ -202,6 +202,7 @@ namespace GameServer
                 if (code != Code.Success) return code;
                 var drawn = Draw(a, MasterData.Int(g, "id"), GachaCurrency(MasterData.Int(g, "category_id")), r.Int("cost"), r.Now);
                 if (drawn == null) return 46;   // FAILED_GACHA
+                if (GachaCurrency(MasterData.Int(g, "category_id")) == 3) World.ClearMission(a, Mission.FriendGacha, r.Now);
                 foreach (var kv in drawn) o[kv.Key] = kv.Value;
                 o["user_team"] = a.Team; o["user"] = World.Refresh(a, r.Now);
                 return Code.Success;

@@ -103,6 +103,7 @@ namespace GameServer
                 a.GreetedAt[b.User.id] = r.Now;
                 a.User.greeting_point = Math.Min(Masters.Constant("MAX_FRIEND_POINT", 99999), a.User.greeting_point + GreetingPoint);
                 World.AddActivity(b, a.User.id, MasterData.Cell(comment, "comment"), r.Now);
+                World.ClearMission(a, Mission.Greeting, r.Now);
                 return Code.Success;
             }));
             Add("get_activity", (r, o) =>
@@ -216,6 +217,7 @@ namespace GameServer
                 }
                 g.Received = true;
                 World.ReceivedGifts[g.Id] = r.Now;
+                if (Reason(g) == 3) World.ClearMission(a, Mission.LoginBonus, r.Now);
                 o["user_team"] = a.Team;
                 o["user_footballer"] = got;
                 o["barcode_footballer"] = null;

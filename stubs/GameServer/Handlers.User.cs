@@ -161,7 +161,8 @@ namespace GameServer
             u.club_phrases_id1 = from.club_phrases_id1; u.club_phrases_id2 = from.club_phrases_id2; u.club_phrases_id3 = from.club_phrases_id3;
             u.help = from.help;
             u.tutorial = from.tutorial;
-            if (from.tutorial2 != null) u.tutorial2 = from.tutorial2;
+            // The challenge's progress and the clears whose effect was shown; which missions are cleared stays the server's.
+            if (from.tutorial2 != null) { u.tutorial2.progress = from.tutorial2.progress; u.tutorial2.effect_status = from.tutorial2.effect_status; }
             u.notified_cup_schedule_id = from.notified_cup_schedule_id;
             if (from.nickname != null) u.nickname = from.nickname;
             u.user_nickname_id = from.user_nickname_id;

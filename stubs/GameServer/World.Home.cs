@@ -62,6 +62,28 @@ namespace GameServer
             }
         }
 
+        /// <summary>Challenge mission n (1-9, the client's Tutorial2State.MISSION) done while the challenge is under way (progress 1):
+        /// its status bit, and its challenge_event_awards (the first board's) into the box as a reward (reason 1); the ninth
+        /// mission cleared puts the board's challenge_awards there too (item_type 1 a footballer).</summary>
+        public void ClearMission(Account a, int mission, DateTime now)
+        {
+            lock (Sync)
+            {
+                Tutorial2 t = a.User.tutorial2;
+                int bit = 1 << (mission - 1), all = (1 << 9) - 1;
+                if (t.progress != 1 || (t.status & bit) != 0) return;
+                t.status |= bit;
+                foreach (var aw in masters.Rows("challenge_event_awards").Where(x => MasterData.Int(x, "challenge_type") == 1 && MasterData.Int(x, "event_no") == mission))
+                    GiftReasons[GiveToBox(a, MasterData.Int(aw, "item_id"), 0, MasterData.Int(aw, "cnt", 1), now).Id] = 1;
+                if ((t.status & all) != all) return;
+                foreach (var aw in masters.Rows("challenge_awards").Where(x => MasterData.Int(x, "challenge_type") == 1))
+                {
+                    bool player = MasterData.Int(aw, "item_type") == 1;
+                    GiftReasons[GiveToBox(a, player ? 0 : MasterData.Int(aw, "item_id"), player ? MasterData.Int(aw, "item_id") : 0, MasterData.Int(aw, "cnt", 1), now).Id] = 1;
+                }
+            }
+        }
+
         /// <summary>Items straight into the user's stacks.</summary>
         public void AddItem(Account a, int itemId, int count)
         {

@@ -183,7 +183,7 @@ namespace Game.Tests
                 // the start window: a touch once it has faded in marks the intro seen (progress 1) on the server
                 Assert.True(g.RunUntil(() => { g.Run("send " + board + " OnClickScreenButton", "frames 5"); return acc.User.tutorial2.progress == 1; }, 300));
                 g.Run("frames 10", "send " + board + " OnClick_Panel1", "frames 10");
-                Assert.Contains("labelMissionName {MeshFilter, MeshRenderer, SystemFontRendererAutoBind, Label} \"Mission 1\"", g.Tree());
+                Assert.Contains("labelMissionName {MeshFilter, MeshRenderer, SystemFontRendererAutoBind, Label} \"Login Bonus\"", g.Tree());
                 g.Run("send " + board + " OnClickChallengeButton");
                 Assert.True(g.RunUntilScene("Inbox", 600));   // mission 1's target
                 // from the target scene itself (the menu bar's challenge item), the jump goes through ChallengeBlank
@@ -192,6 +192,69 @@ namespace Game.Tests
                 Assert.True(g.RunUntilScene("ChallengeBlank", 300));
                 Assert.True(g.RunUntilScene("Inbox", 600));
                 GameStateManager.RequestChallengeGuidance = ChallengeGuidanceId.NONE;   // a static the next test's world would inherit (the guidance was not played out)
+            }
+        }
+
+        const string Board = "Tutorial2Manager(Clone)";
+
+        /// <summary>Plays a mission's clear (and the board's completion) as a player taps through it: the screen, each award's OK.</summary>
+        static void TapThrough(GameHarness g, Func<bool> done)
+        {
+            Assert.True(g.RunUntil(() =>
+            {
+                g.Run("send " + Board + " OnClickScreenButton", "frames 20");
+                foreach (SystemDialog d in UnityEngine.Object.FindObjectsOfType(typeof(SystemDialog))) d.SendMessage("OnButtonClickOk");
+                return done();
+            }, 1500));
+        }
+
+        [Fact]
+        public void AChallengeMissionClearsFromPlay_ItsClearPlaysAndItsAwardWaitsInTheInbox()
+        {
+            using (var g = GameHarness.Club())
+            {
+                var w = g.Server.World;
+                var acc = w.Accounts.Single();
+                Assert.True(g.RunUntil(() => HostWorld.Find(Board, false) != null, 300));
+                Assert.True(g.RunUntil(() => { g.Run("send " + Board + " OnClickScreenButton", "frames 5"); return acc.User.tutorial2.progress == 1; }, 300));
+                // Mission 1 (login bonus): its go button leads to the inbox, where the first login's bonus waits; receiving it clears the mission.
+                g.Run("frames 10", "send " + Board + " OnClick_Panel1", "frames 10", "send " + Board + " OnClickChallengeButton");
+                Assert.True(g.RunUntilScene("Inbox", 600));
+                g.Settle();
+                Assert.Contains("Inbox label reason 3", string.Join("|", GameObject.Find("InBoxScene/mInBoxScrollList").GetComponentsInChildren<Label>().Select(l => l.Text)));
+                g.Run("send InBoxScene/mInBoxScrollList/InBoxListGeneratorRow(Clone) onClick_Received");
+                Assert.True(g.RunUntil(() => acc.User.tutorial2.status == 1, 300));
+                Assert.Equal(1, acc.Have(2));   // the bonus: a match drink
+                // Its clear plays over the inbox; its award (challenge_event_awards: a match drink) is shown and waits in the box as a reward.
+                Assert.True(g.RunUntil(() => UnityEngine.Object.FindObjectOfType(typeof(T2_MissionClear)) != null, 600));
+                TapThrough(g, () => acc.User.tutorial2.effect_status == 1);
+                Assert.Contains(w.Gifts, x => x.ToUserId == acc.User.id && x.ItemId == 2 && !x.Received && w.GiftReasons[x.Id] == 1);
+                // Done once: receiving the award clears nothing more.
+                g.Settle();
+                g.Run("send InBoxScene/mInBoxScrollList/InBoxListGeneratorRow(Clone) onClick_Received");
+                Assert.True(g.RunUntil(() => acc.Have(2) == 2, 300));
+                Assert.Equal(1, acc.User.tutorial2.status);
+            }
+        }
+
+        [Fact]
+        public void TheLastChallengeMissionCompletesTheBoard_ItsAwardWaitsAndTheChallengeEnds()
+        {
+            // The other eight missions done before (a league win and a won training match take longer than a test).
+            using (var g = GameHarness.Club((s, a) => a.User.tutorial2 = new GameServer.Tutorial2 { progress = 1, status = 511 & ~1, effect_status = 511 & ~1 }))
+            {
+                var w = g.Server.World;
+                var acc = w.Accounts.Single();
+                Open(g, "Inbox", "Inbox");
+                g.Settle();
+                g.Run("send InBoxScene/mInBoxScrollList/InBoxListGeneratorRow(Clone) onClick_Received");
+                Assert.True(g.RunUntil(() => acc.User.tutorial2.status == 511, 300));
+                // Mission 1's clear, then the board's completion and its award (challenge_awards: a gold ticket, in the box);
+                // the challenge ends (progress 2) and the daily tasks open.
+                Assert.Contains(w.Gifts, x => x.ToUserId == acc.User.id && x.ItemId == 12 && w.GiftReasons[x.Id] == 1);
+                TapThrough(g, () => Application.loadedLevelName == "Daily");
+                Assert.Equal(new[] { 2, 511, 511 }, new[] { acc.User.tutorial2.progress, acc.User.tutorial2.status, acc.User.tutorial2.effect_status });
+                Assert.Contains("get_user_challenge_status", g.Server.Received);
             }
         }
 

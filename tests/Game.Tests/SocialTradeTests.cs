@@ -163,8 +163,8 @@ namespace Game.Tests
                 Assert.True(Shows(g, "Option success inviting"));
                 Assert.Equal(1, me.User.was_invited);
                 Assert.Equal(1, rival.User.invitation_count);
-                // invite_awards: type 2 (3 of item 1) to the new player, type 1 (3 of item 2) to the inviter, in their inboxes.
-                Assert.Equal(new[] { 1, 3 }, g.Server.World.Gifts.Where(x => x.ToUserId == me.User.id).Select(x => new[] { x.ItemId, x.Count }).Single());
+                // invite_awards: type 2 (3 of item 1) to the new player (beside its first login bonus), type 1 (3 of item 2) to the inviter, in their inboxes.
+                Assert.Equal(new[] { 1, 3 }, g.Server.World.Gifts.Where(x => x.ToUserId == me.User.id).Skip(1).Select(x => new[] { x.ItemId, x.Count }).Single());
                 Assert.Equal(new[] { 2, 3 }, g.Server.World.Gifts.Where(x => x.ToUserId == rival.User.id).Select(x => new[] { x.ItemId, x.Count }).Single());
                 Assert.Contains(me.User.id, rival.Invited);
             }
@@ -174,7 +174,7 @@ namespace Game.Tests
         public void InboxPagesFiftyAtATime()
         {
             Account me, rival;
-            using (var g = TwoClubs(out me, out rival, (h, a, b) => { for (int i = 0; i < 51; i++) h.World.GiveToBox(a, 1, 0, 1, DateTime.Now.AddMinutes(-i)); }))
+            using (var g = TwoClubs(out me, out rival, (h, a, b) => { for (int i = 0; i < 50; i++) h.World.GiveToBox(a, 1, 0, 1, DateTime.Now.AddMinutes(-i)); }))   // and the first login's bonus
             {
                 Menu(g, "Inbox", "Inbox");
                 g.Settle();
