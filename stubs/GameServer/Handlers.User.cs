@@ -185,7 +185,6 @@ namespace GameServer
         {
             Account a = r.Account;
             int[] s = Schedule(kind + "_schedules", r.Now);
-            HashSet<int> entries = kind == "cup" ? a.CupEntries : a.NightCupEntries;
             o["current_" + kind + "_schedule_id"] = s[0];
             o["current_" + kind + "_result"] = CupResultFor(a, kind, s[0]);
             o["previous_" + kind + "_schedule_id"] = s[1];
@@ -198,8 +197,9 @@ namespace GameServer
             o["league_ranking_in_hometown"] = 1 + league.Count(x => x.hometown_id == me.hometown_id && x.supporter_cnt > me.supporter_cnt);
             if (kind == "cup")
             {
-                o["current_cup_schedule_registration_state"] = s[0] == 0 ? 0 : entries.Contains(s[0]) ? 2 : 1;
-                o["next_cup_schedule_registration_state"] = s[2] == 0 ? 0 : entries.Contains(s[2]) ? 2 : 1;
+                // 1 registration open, 2 the club's deck is registered for that schedule's cup.
+                o["current_cup_schedule_registration_state"] = s[0] == 0 ? 0 : a.CupDecks.ContainsKey(CupNumber(kind, s[0])) ? 2 : 1;
+                o["next_cup_schedule_registration_state"] = s[2] == 0 ? 0 : a.CupDecks.ContainsKey(CupNumber(kind, s[2])) ? 2 : 1;
             }
             o["user"] = me;
             return Code.Success;

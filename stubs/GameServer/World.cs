@@ -23,7 +23,6 @@ namespace GameServer
         public HashSet<int> Invited = new HashSet<int>();
         /// <summary>cup number → the deck registered for it</summary>
         public Dictionary<int, Team> CupDecks = new Dictionary<int, Team>();
-        public HashSet<int> CupEntries = new HashSet<int>(), NightCupEntries = new HashSet<int>();
         /// <summary>tactical training id → {status (0 lock, 1 unlock, 2 master), supporter_cnt}</summary>
         public Dictionary<int, int[]> Tactical = new Dictionary<int, int[]>();
         /// <summary>Awards waiting to be collected (the Top tips).</summary>

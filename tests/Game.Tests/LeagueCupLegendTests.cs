@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using GameServer;
 using UnityEngine;
@@ -89,47 +90,10 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Cup_MyPageShowsTheServerRecord_TheOtherEntrantIsTheOpponent_ThenTheMatchIsPlayedAndCounts()
-        {
-            using (var g = Club((w, me) =>
-            {
-                Account rival = Rival(w, "Rival FC");
-                me.CupDecks[1] = me.Team;
-                rival.CupDecks[1] = rival.Team;
-                w.CupRecordOf(me.User.id, "cup", 11, true).Win = 2;
-            }))
-            {
-                Menu(g, "RepresentationGame", "RepresentationGame");
-                g.Run("send RepresentationGameScene OnClickNextButton", "frames 100");
-                // win, lose, draw, points, goal difference of the current phase
-                Assert.Equal("Cup value record4: 2 0 0 6 0", Text("RepresentationGameScene/LabelMyPageNowCupRecord"));
-                g.Run("send RepresentationGameScene OnClickNextButton", "frames 100");
-                Assert.Equal("Rival FC", Text("RepresentationGameScene/LabelOpponentCulbName"));
-                Assert.Equal("2", Text("RepresentationGameScene/ValueMyWin"));
-                g.Run("send RepresentationGameScene OnClickMatchStart", "frames 30");
-                Ok(g);
-                g.PlayBothHalves();
-                Assert.True(g.RunUntilScene("RepresentationGame", 1500));
-                // save_cup_match: the phase's record counts the match; the result screen, then my page with the new record.
-                var rec = g.Server.World.CupRecordOf(g.Server.World.Accounts[0].User.id, "cup", 11, false);
-                Assert.Equal(3, rec.Win + rec.Lose + rec.Draw);
-                Assert.Equal(GameResult.playerTeamScore - GameResult.opposingTeamScore, rec.GoalDiff);
-                Assert.True(g.RunUntil(() => Find<GameResultScreen>() != null, 300));
-                g.Settle();
-                g.Run("send GameResultScreen(Clone) HideIt");
-                g.Settle();
-                g.Run("send RepresentationGameScene OnClickNextButton");
-                string record = string.Format("Cup value record4: {0} {1} {2} {3} {4}", rec.Win, rec.Lose, rec.Draw, 3 * rec.Win + rec.Draw, rec.GoalDiff);
-                Assert.True(g.RunUntil(() => Text("RepresentationGameScene/LabelMyPageNowCupRecord") == record, 900), Text("RepresentationGameScene/LabelMyPageNowCupRecord"));
-            }
-        }
-
-        [Fact]
         public void Cup_NewsPagesOldRecordsByYearAndTheHealItemButtonLeadsToTheInventory()
         {
             using (var g = Club((w, me) =>
             {
-                me.CupDecks[1] = me.Team;
                 w.CupRecordOf(me.User.id, "cup", 11, true).Win = 2;
                 me.Match.Value = 1;
                 me.AddItem(2, 1);   // a match drink
@@ -151,7 +115,7 @@ namespace Game.Tests
                 // Old records (get_user_cup_results): a tab for each year, the cups of the year listed under it.
                 g.Run("send RepresentationGameScene OnClickRecord");
                 g.Settle();
-                Assert.Equal("2020", GameObject.Find("RepresentationGameScene/TabButtons0").GetComponent<LabelButton>().Text);
+                Assert.Equal("2036", GameObject.Find("RepresentationGameScene/TabButtons0").GetComponent<LabelButton>().Text);
                 Assert.Equal("■Cup 1", Text("RepresentationGameScene/ListGame/CupMatchListGeneratorRow(Clone)/labelName"));
                 // The heal button: with a drink in stock and the gauge not full, it offers the inventory.
                 g.Run("send RepresentationGameScene OnClickBackButton");
@@ -195,15 +159,53 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>A server on its own copy of the master data, so that a test can let time pass on the cup's calendar.</summary>
+        static Server OwnCalendar()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            foreach (string f in Directory.GetFiles(MasterData.FindDir())) File.Copy(f, Path.Combine(dir, Path.GetFileName(f)));
+            var s = new Server(0, dir) { Quiet = true };
+            s.Start();
+            return s;
+        }
+
+        /// <summary>Time passes until Cup 1's first phase has begun (its rows start a minute ago), then the player starts the game
+        /// again (the master data is read at login).</summary>
+        static GameHarness CupBegins(GameHarness g)
+        {
+            string p = Path.Combine(g.Server.Masters.Dir, "cup_schedules.csv.txt");
+            File.WriteAllText(p, File.ReadAllText(p).Replace("2036-01-01 00:00:00", DateTime.Now.AddMinutes(-1).ToString("yyyy-MM-dd HH:mm:ss")));
+            g.Server.Masters.Reload();
+            return StartAgain(g);
+        }
+
+        /// <summary>The same player starts the game again.</summary>
+        static GameHarness StartAgain(GameHarness g)
+        {
+            Server s = g.Server;
+            string run = g.RunDir;
+            g.Dispose();
+            s.Stop();
+            s.Start();
+            var next = new GameHarness(run, s);
+            Assert.True(next.StartToTop());
+            return next;
+        }
+
         [Fact]
-        public void Cup_TheDeckIsSignedUpFromTheTeamScreen()
+        public void Cup_ANewClubSignsUpItsDeckBeforeTheCup_ThenPlaysTheOtherEntrantAndTheRecordCounts()
         {
             Account me = null;
-            using (var g = Club((w, a) => me = a))
+            Server server = OwnCalendar();
+            GameHarness g = GameHarness.Club((s, a) => me = a, server: server);
+            try
             {
+                // Before Cup 1's first phase (its registration time) the page offers the deck sign-up; the team screen registers it.
                 Menu(g, "RepresentationGame", "RepresentationGame");
                 g.Settle();
                 Ok(g);   // the first visit's guidance
+                Assert.True(Find<RepresentationGameScene>().TeamSignUpButton.gameObject.activeInHierarchy);
                 Assert.False(me.CupDecks.ContainsKey(1));
                 g.Run("send RepresentationGameScene OnClickTeamSignUpButton");
                 Assert.True(g.RunUntilScene("Team"));
@@ -211,18 +213,40 @@ namespace Game.Tests
                 g.Run("frames 60", "send ScoutButton ScoutOpponent");
                 Assert.True(g.RunUntil(() => me.CupDecks.ContainsKey(1), 300));   // save_user_team with the cup's number
                 Assert.Equal(me.Team.user_footballer_id_keeper, me.CupDecks[1].user_footballer_id_keeper);
-            }
-        }
 
-        [Fact]
-        public void Cup_WithoutAnotherEntrantIsAWalkover_NoMatch()
-        {
-            using (var g = Club((w, me) => { Rival(w, "Rival FC"); me.CupDecks[1] = me.Team; }))
-            {
+                g = CupBegins(g);
+                // No other entrant: a walkover, no match.
                 Menu(g, "RepresentationGame", "RepresentationGame");
                 g.Run("send RepresentationGameScene OnClickNextButton", "frames 100", "send RepresentationGameScene OnClickNextButton", "frames 100");
                 Assert.Equal("get_cup_match_opponent", g.Server.Received.Last());
                 Assert.True(string.IsNullOrEmpty(Text("RepresentationGameScene/LabelOpponentCulbName")));
+
+                // Another club enters: it is the opponent; the match is played and counts in the phase's record (my page).
+                Account rival = Rival(server.World, "Rival FC");
+                rival.CupDecks[1] = rival.Team;
+                g = StartAgain(g);
+                Menu(g, "RepresentationGame", "RepresentationGame");
+                g.Run("send RepresentationGameScene OnClickNextButton", "frames 100", "send RepresentationGameScene OnClickNextButton", "frames 100");
+                Assert.Equal("Rival FC", Text("RepresentationGameScene/LabelOpponentCulbName"));
+                g.Run("send RepresentationGameScene OnClickMatchStart", "frames 30");
+                Ok(g);
+                g.PlayBothHalves();
+                Assert.True(g.RunUntilScene("RepresentationGame", 1500));
+                var rec = server.World.CupRecordOf(me.User.id, "cup", 11, false);
+                Assert.Equal(1, rec.Win + rec.Lose + rec.Draw);
+                Assert.Equal(GameResult.playerTeamScore - GameResult.opposingTeamScore, rec.GoalDiff);
+                Assert.True(g.RunUntil(() => Find<GameResultScreen>() != null, 300));
+                g.Settle();
+                g.Run("send GameResultScreen(Clone) HideIt");
+                g.Settle();
+                g.Run("send RepresentationGameScene OnClickNextButton");
+                string record = string.Format("Cup value record4: {0} {1} {2} {3} {4}", rec.Win, rec.Lose, rec.Draw, 3 * rec.Win + rec.Draw, rec.GoalDiff);
+                Assert.True(g.RunUntil(() => Text("RepresentationGameScene/LabelMyPageNowCupRecord") == record, 900), Text("RepresentationGameScene/LabelMyPageNowCupRecord"));
+            }
+            finally
+            {
+                g.Dispose();
+                server.Stop();
             }
         }
 
