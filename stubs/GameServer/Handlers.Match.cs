@@ -129,9 +129,10 @@ namespace GameServer
             return new Dictionary<string, object> { { "tactical_training_id", id }, { "status", s[0] }, { "supporter_cnt", s[1] } };
         }
 
-        /// <summary>The sums of n sessions of an unlocked drill (n: the fewest that can give them): n × its training points
-        /// are paid, or what the client's own gauge shows spent (its seconds until full, sent with the sums) when that is more;
-        /// each sum kept within n × the drill's max; the drill's supporters rise up to its target.</summary>
+        /// <summary>The sums of n sessions of an unlocked drill (n: the fewest that can give them), each kept within n × the drill's
+        /// max; the training points paid are what the device's gauge shows spent (its seconds until full, sent with the sums, give
+        /// the points it holds), refused when that gauge holds more than the server's (a point's turn, a second apart, aside);
+        /// the drill's supporters rise up to its target.</summary>
         int SaveTactical(Request r, MatchTransaction t, Dictionary<string, object> o)
         {
             Account a = r.Account;
@@ -142,9 +143,9 @@ namespace GameServer
             int n = Math.Max(1, new[] { CeilDiv(exp, MasterData.Int(d, "max_experience")), CeilDiv(gp, MasterData.Int(d, "max_game_point")),
                 CeilDiv(sup, MasterData.Int(d, "max_supporter_cnt")) }.Max());
             World.Refresh(a, r.Now);
-            int cost = Math.Max(n * MasterData.Int(d, "training_point"),
-                a.Training.Value - (a.Training.Max - CeilDiv(r.Int("seconds_to_recover_training_point"), a.Training.Seconds)));
-            if (a.Training.Value < cost) return MatchCode.NotEnoughTrainingPoint;
+            int cost = a.Training.Value - (a.Training.Max - CeilDiv(r.Int("seconds_to_recover_training_point"), a.Training.Seconds));
+            if (cost < -1) return MatchCode.NotEnoughTrainingPoint;
+            cost = Math.Max(0, cost);
             a.Training.Value -= cost;
             foreach (Footballer f in a.Footballers) World.AddExperience(f, Math.Min(exp, n * MasterData.Int(d, "max_experience")));
             sup = Math.Min(sup, n * MasterData.Int(d, "max_supporter_cnt"));

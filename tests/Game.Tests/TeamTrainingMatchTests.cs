@@ -137,10 +137,11 @@ namespace Game.Tests
                 Assert.Equal(TextDataManager.Change("C_STATUSBAR_LABEL_HEAL_COST_VALUE").Replace("{0}", "0").Replace("{1}", (left / 60).ToString()).Replace("{2}", (left % 60).ToString()),
                     bar.healTrainingValue.Text);
 
-                // Sums that need more sessions than the points left are refused (10, NOT_ENOUGH_TRAINING_POINT), nothing paid.
+                // A device whose gauge shows more points than the server holds (full: no seconds to recover) is refused
+                // (10, NOT_ENOUGH_TRAINING_POINT), nothing paid.
                 var t = Send(g, new MessageBeginTacticalTrainingTransaction(x => true)).TransactionId;
                 var save = Send(g, new MessageSaveTacticalTrainingState(x => true, new MessageSaveTacticalTrainingState.SendParameter
-                    { transaction_id = t, tactical_training_id = 1, experience = 9 * 20, seconds_to_recover_training_point = left }));
+                    { transaction_id = t, tactical_training_id = 1, experience = 20, seconds_to_recover_training_point = 0 }));
                 Assert.False(save.IsSuccess);
                 Assert.Equal((int)StatusCode.NOT_ENOUGH_TRAINING_POINT, Answer(g, "save_tactical_training_state"));
                 Assert.Equal(8, acc.Training.Value);
