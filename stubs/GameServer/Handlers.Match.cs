@@ -103,9 +103,17 @@ namespace GameServer
             if (set.Any(id => a.Footballers.All(f => f.id != id))) return MatchCode.FootballerNotFound;
             team.user_id = a.User.id;
             int cup = r.Int("cup_number");
+            // A footballer new to the eleven (field and keeper) is the member change the challenge asks for.
+            if (cup == 0 && Eleven(team).Except(Eleven(a.Team)).Any()) World.ClearMission(a, Mission.MemberChange, r.Now);
             if (cup != 0) a.CupDecks[cup] = team; else a.Team = team;
             o["user"] = World.Refresh(a, r.Now);
             return Code.Success;
+        }
+
+        static IEnumerable<long?> Eleven(Team t)
+        {
+            return new[] { t.user_footballer_id1, t.user_footballer_id2, t.user_footballer_id3, t.user_footballer_id4, t.user_footballer_id5, t.user_footballer_id6,
+                t.user_footballer_id7, t.user_footballer_id8, t.user_footballer_id9, t.user_footballer_id10, t.user_footballer_id_keeper }.Where(i => i.HasValue);
         }
 
         Dictionary<string, string> Drill(int id)
@@ -121,8 +129,10 @@ namespace GameServer
             return new Dictionary<string, object> { { "tactical_training_id", id }, { "status", s[0] }, { "supporter_cnt", s[1] } };
         }
 
-        /// <summary>The sums of n sessions of an unlocked drill (n: the fewest that can give them): n × its training points
-        /// are paid, each sum kept within n × the drill's max; the drill's supporters rise up to its target.</summary>
+        /// <summary>The sums of n sessions of an unlocked drill (n: the fewest that can give them), each kept within n × the drill's
+        /// max; the training points paid are what the device's gauge shows spent (its seconds until full, sent with the sums, give
+        /// the points it holds), refused when that gauge holds more than the server's (a point's turn, a second apart, aside);
+        /// the drill's supporters rise up to its target.</summary>
         int SaveTactical(Request r, MatchTransaction t, Dictionary<string, object> o)
         {
             Account a = r.Account;
@@ -133,8 +143,9 @@ namespace GameServer
             int n = Math.Max(1, new[] { CeilDiv(exp, MasterData.Int(d, "max_experience")), CeilDiv(gp, MasterData.Int(d, "max_game_point")),
                 CeilDiv(sup, MasterData.Int(d, "max_supporter_cnt")) }.Max());
             World.Refresh(a, r.Now);
-            int cost = n * MasterData.Int(d, "training_point");
-            if (a.Training.Value < cost) return MatchCode.NotEnoughTrainingPoint;
+            int cost = a.Training.Value - (a.Training.Max - CeilDiv(r.Int("seconds_to_recover_training_point"), a.Training.Seconds));
+            if (cost < -1) return MatchCode.NotEnoughTrainingPoint;
+            cost = Math.Max(0, cost);
             a.Training.Value -= cost;
             foreach (Footballer f in a.Footballers) World.AddExperience(f, Math.Min(exp, n * MasterData.Int(d, "max_experience")));
             sup = Math.Min(sup, n * MasterData.Int(d, "max_supporter_cnt"));
@@ -143,6 +154,7 @@ namespace GameServer
                 sup = (int)(sup * SupporterRatio());
             a.Tactical[id][1] = Math.Min(MasterData.Int(d, "target_point"), a.Tactical[id][1] + sup);
             a.User.tactical_training_id = id;
+            World.ClearMission(a, Mission.TeamTraining, r.Now);
             o["user_tactical_training_state"] = DrillState(a, id);
             return Code.Success;
         }
@@ -188,6 +200,7 @@ namespace GameServer
                 a.Tactical[id][0] = 2;
                 int formation = MasterData.Int(d, "formation_id");
                 if (!a.Formations.Contains(formation)) a.Formations.Add(formation);
+                if (MasterData.Cell(Masters.Row("formations", formation), "name") == "4-4-2 diamond") World.ClearMission(a, Mission.Formation442Diamond, r.Now);
                 var drills = Masters.Rows("tactical_trainings");
                 foreach (var rank in Masters.Rows("tactical_training_ranks"))
                 {
@@ -257,6 +270,7 @@ namespace GameServer
             int max = (int)(per * t.Value) * MasterData.Int(row, "ball_cnt");
             int exp = Math.Max(0, Math.Min(r.Int("experience"), max));
             World.AddExperience(f, r.Now < a.PlayerExpUntil ? exp * 2 : exp);
+            World.ClearMission(a, Mission.SelfTraining, r.Now);
             o["user_footballer"] = f;
             return Code.Success;
         }
@@ -307,6 +321,7 @@ namespace GameServer
                 UserScorer = r.Str("user_scorer_footballer_name"), OpponentScorer = r.Str("opponent_scorer_footballer_name"), CreatedAt = r.Now,
             };
             World.Matches.Add(m);
+            if (us > them) World.ClearMission(a, Mission.LeagueWin, r.Now);
             World.AddRewards(a, MasterData.Int(league, "award_game_point"), MasterData.Int(league, "award_" + result + "_supporter_cnt"));
             object list;
             if (r.Body.TryGetValue("experiences", out list) && list is List<object>)

@@ -23,7 +23,6 @@ namespace GameServer
         public HashSet<int> Invited = new HashSet<int>();
         /// <summary>cup number → the deck registered for it</summary>
         public Dictionary<int, Team> CupDecks = new Dictionary<int, Team>();
-        public HashSet<int> CupEntries = new HashSet<int>(), NightCupEntries = new HashSet<int>();
         /// <summary>tactical training id → {status (0 lock, 1 unlock, 2 master), supporter_cnt}</summary>
         public Dictionary<int, int[]> Tactical = new Dictionary<int, int[]>();
         /// <summary>Awards waiting to be collected (the Top tips).</summary>
@@ -47,14 +46,15 @@ namespace GameServer
 
         public Points(int max, int seconds, DateTime now) { Value = max; Max = max; Seconds = Math.Max(1, seconds); Since = now; }
 
-        /// <summary>Brings the value up to date; returns the seconds until the next point (0 when full).</summary>
+        /// <summary>Brings the value up to date; returns the seconds until the gauge is full (0 when full), the client's
+        /// seconds_to_recover_*.</summary>
         public int Refresh(DateTime now)
         {
             if (Value >= Max) { Since = now; return 0; }
             int gained = (int)((now - Since).TotalSeconds / Seconds);
             if (gained > 0) { Value = Math.Min(Max, Value + gained); Since = Since.AddSeconds((double)gained * Seconds); }
             if (Value >= Max) { Since = now; return 0; }
-            return Math.Max(1, Seconds - (int)(now - Since).TotalSeconds);
+            return Math.Max(1, (Max - Value) * Seconds - (int)(now - Since).TotalSeconds);
         }
     }
 
@@ -262,6 +262,7 @@ namespace GameServer
                 u.friend_list = string.Join(",", acc.Friends);
                 u.inviting_list = string.Join(",", acc.Inviting);
                 u.invited_list = string.Join(",", acc.Invited);
+                u.greeted_list = string.Join(",", acc.GreetedAt.Where(g => g.Value.Date == now.Date).Select(g => g.Key));
                 u.user_box_cnt = Gifts.Count(g => g.ToUserId == u.id && !g.Received);
                 return u;
             }

@@ -80,6 +80,16 @@ namespace Game.Tests
                 Assert.True(g.RunUntil(() => me.User.greeting_point == g.Server.GreetingPoint, 300));
                 Assert.Equal("Hello!", rival.Activities.Single().Message);
                 Assert.True(Shows(g, "Friend message complete greeting2: 0 10"));
+                // Greeted today (the user's greeted_list): the row shows so instead of the greet button; a second greeting is refused (70).
+                Assert.Equal(rival.User.id.ToString(), GameStateManager.UserData.Value.greeted_list);
+                Ok(g);
+                Assert.True(g.RunUntil(() => Texts(Row).Contains("Friend label greeted"), 300));
+                Assert.False(GameObject.Find(Row + "/button") != null && GameObject.Find(Row + "/button").activeInHierarchy);
+                var again = new Network.MessageGreeting(x => true, rival.User.id, 1);
+                again.Send();
+                Assert.True(g.RunUntil(() => again.IsDone, 300));
+                Assert.True(again.IsAlreadySend);
+                Assert.Single(rival.Activities);
             }
         }
 
@@ -153,8 +163,8 @@ namespace Game.Tests
                 Assert.True(Shows(g, "Option success inviting"));
                 Assert.Equal(1, me.User.was_invited);
                 Assert.Equal(1, rival.User.invitation_count);
-                // invite_awards: type 2 (3 of item 1) to the new player, type 1 (3 of item 2) to the inviter, in their inboxes.
-                Assert.Equal(new[] { 1, 3 }, g.Server.World.Gifts.Where(x => x.ToUserId == me.User.id).Select(x => new[] { x.ItemId, x.Count }).Single());
+                // invite_awards: type 2 (3 of item 1) to the new player (beside its first login bonus), type 1 (3 of item 2) to the inviter, in their inboxes.
+                Assert.Equal(new[] { 1, 3 }, g.Server.World.Gifts.Where(x => x.ToUserId == me.User.id).Skip(1).Select(x => new[] { x.ItemId, x.Count }).Single());
                 Assert.Equal(new[] { 2, 3 }, g.Server.World.Gifts.Where(x => x.ToUserId == rival.User.id).Select(x => new[] { x.ItemId, x.Count }).Single());
                 Assert.Contains(me.User.id, rival.Invited);
             }
@@ -164,7 +174,7 @@ namespace Game.Tests
         public void InboxPagesFiftyAtATime()
         {
             Account me, rival;
-            using (var g = TwoClubs(out me, out rival, (h, a, b) => { for (int i = 0; i < 51; i++) h.World.GiveToBox(a, 1, 0, 1, DateTime.Now.AddMinutes(-i)); }))
+            using (var g = TwoClubs(out me, out rival, (h, a, b) => { for (int i = 0; i < 50; i++) h.World.GiveToBox(a, 1, 0, 1, DateTime.Now.AddMinutes(-i)); }))   // and the first login's bonus
             {
                 Menu(g, "Inbox", "Inbox");
                 g.Settle();
