@@ -203,11 +203,13 @@ public class ShortTutorialManager : MonoBehaviour
 		if (!IsExec()) {
 			return;
 		}
-		TheGame game = FindObjectOfType(typeof(TheGame)) as TheGame;
-		if (state == ShortTutorialState.MATCH_PUSH_BUTTON_START && CurrentState == ShortTutorialState.MATCH_START && game != null && game.is2ndHalf) {
+		if (state == ShortTutorialState.MATCH_PUSH_BUTTON_START && CurrentState == ShortTutorialState.MATCH_START) {
 			// The start button at half time reports the step already past: it starts the second half.
-			ResetMask();
-			game.StartingGame();
+			TheGame game = FindObjectOfType(typeof(TheGame)) as TheGame;
+			if (game != null && game.is2ndHalf) {
+				ResetMask();
+				game.StartingGame();
+			}
 			return;
 		}
 		if (CurrentState != state) {
