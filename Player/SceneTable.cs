@@ -152,6 +152,8 @@ namespace PlayerHost
             Prefab("CrossOver/DownloadProgress", typeof(DownloadProgress));
             Prefab("LegendMission/LegendDialog", typeof(LegendDialog));
             Tapped("Host/MemberListItem", typeof(UIListItem), typeof(MemberListItem), "OnClickPanel");   // a self-training member row: a tap selects him
+            Tapped("Host/FD_FriendListGeneratorRow", typeof(UIListItem), typeof(FD_FriendPanel), "OnClickPanel");   // a friend row: a tap visits (friend list)
+            Tapped("Host/FM_FriendListGeneratorRow", typeof(UIListItem), typeof(FM_FriendPanel), "OnClickPanel");   // or challenges (friendly match)
             Tapped("Host/CLegendAppearanceScene", typeof(UIButton), typeof(CLegendAppearanceScene), "DestroyObj");   // the legend's appearance: a tap
                                                                                      // once it has played ends it
             Prefab("LegendMission/StampMove", typeof(ProgressStampMove));
@@ -531,6 +533,11 @@ namespace PlayerHost
             { "SystemDialog.buttonOkRed", "OnButtonClickOk" },    // warning dialogs' red OK finishes as OK does
             { "GameResultScreen.closeButton", "HideIt" },
             { "PlayerGetScene.skipButton", "SkipAction" },
+            { "ImageScreenForLevelUp.screenButton", "OnClickImage" },
+            { "GachaScene.backButtonGacha", "onClick_Finish" },
+            { "InBoxListItem.mButton", "onClick_Received" }, { "InBoxListItem.mSaleButton", "onClick_Sale" },
+            { "PlayerListPanel.infoButtonPrefabA", "OnClickInfoButton" }, { "PlayerListPanel.infoButtonPrefabB", "OnClickInfoButton" },
+            { "PlayerListPanel.saleButtonPrefab", "OnClickSaleButton" },   // button prefabs: the row sets their target when it clones them
         };
 
         /// <summary>Unity-object fields inside a [Serializable] class field get placeholders too (child "field.sub").</summary>
@@ -655,6 +662,8 @@ namespace PlayerHost
                 });
             var o = Resources.Load(path, typeof(GameObject)) as GameObject;
             if ((object)o == null) return null;
+            string handler;
+            if (o.GetComponent<UIButton>() != null && s_handlers.TryGetValue(owner.Name + "." + f.Name, out handler)) o.GetComponent<UIButton>().methodToInvoke = handler;
             if (f.FieldType == typeof(GameObject)) return o;
             return f.FieldType == typeof(Transform) ? (Object)o.transform : o.GetComponent(f.FieldType);
         }
@@ -718,6 +727,7 @@ namespace PlayerHost
             { "SelfTrainingMemberList.startingLineupsLabel", "LabelListItem" }, { "SelfTrainingMemberList.subLabel", "LabelListItem" },
             { "SelfTrainingMemberList.reserveLabel", "LabelListItem" }, { "SelectStartingLinup.startingLineupsLabel", "LabelListItem" },
             { "SelectStartingLinup.subLabel", "LabelListItem" }, { "SelectStartingLinup.reserveLabel", "LabelListItem" },
+            { "PlayerListPanel.infoButtonPrefabA", "InfoButton" }, { "PlayerListPanel.infoButtonPrefabB", "InfoButton" }, { "PlayerListPanel.saleButtonPrefab", "SaleButton" },
         };
         /// <summary>Template name → its components (default: the field's component type, or a blank renderer).</summary>
         static readonly Dictionary<string, Type[]> s_templates = new Dictionary<string, Type[]>

@@ -781,7 +781,7 @@ namespace UnityEngine
             {
                 var ft = f.FieldType;
                 if (f.GetValue(c) != null) continue;
-                if (!typeof(Object).IsAssignableFrom(ft)) { f.SetValue(c, EmptyValue(ft)); continue; }
+                if (!typeof(Object).IsAssignableFrom(ft)) { f.SetValue(c, EmptyValue(ft, 0)); continue; }
                 if (ft.IsAbstract || ft == typeof(Object) || ft == typeof(Component) || ft == typeof(Behaviour) || ft == typeof(MonoBehaviour)) continue;
                 if (ft == typeof(GameObject)) f.SetValue(c, Visible(Child(c, f.Name)));
                 else if (ft == typeof(Transform)) f.SetValue(c, Visible(Child(c, f.Name)).transform);
@@ -796,13 +796,19 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>As Unity's serializer leaves them: "" for strings, empty arrays and lists, new [Serializable] objects.</summary>
-        static object EmptyValue(Type t)
+        /// <summary>As Unity's serializer leaves them: "" for strings, empty arrays and lists, new [Serializable] objects
+        /// with their own such fields filled the same way (nested, as the serializer goes, 7 levels deep).</summary>
+        static object EmptyValue(Type t, int depth)
         {
             if (t == typeof(string)) return "";
             if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
-            try { return t.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(t) : null; }
+            object v;
+            try { v = t.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(t) : null; }
             catch (Exception) { return null; }
+            if (v != null && depth < 7 && !t.IsGenericType && Serializable(t, 0))
+                foreach (var f in SerializedFields(t))
+                    if (!typeof(Object).IsAssignableFrom(f.FieldType) && f.GetValue(v) == null) f.SetValue(v, EmptyValue(f.FieldType, depth + 1));
+            return v;
         }
 
         /// <summary>A scene object the scripts hold as a bare GameObject is mostly a textured quad: it gets a MeshRenderer.</summary>

@@ -229,7 +229,7 @@ namespace Game.Tests
                 Assert.True(g.RunUntilScene("Inbox", 600));
                 g.Settle();
                 Assert.Contains("Inbox label reason 3", string.Join("|", GameObject.Find("InBoxScene/mInBoxScrollList").GetComponentsInChildren<Label>().Select(l => l.Text)));
-                g.Run("send InBoxScene/mInBoxScrollList/InBoxListGeneratorRow(Clone) onClick_Received");
+                g.Run("click InBoxScene/mInBoxScrollList/InBoxListGeneratorRow(Clone)/mButton");
                 Assert.True(g.RunUntil(() => acc.User.tutorial2.status == 1, 300));
                 Assert.Equal(1, acc.Have(2));   // the bonus: a match drink
                 // Its clear plays over the inbox; its award (challenge_event_awards: a match drink) is shown and waits in the box as a reward.
@@ -238,7 +238,7 @@ namespace Game.Tests
                 Assert.Contains(w.Gifts, x => x.ToUserId == acc.User.id && x.ItemId == 2 && !x.Received && w.GiftReasons[x.Id] == 1);
                 // Done once: receiving the award clears nothing more.
                 g.Settle();
-                g.Run("send InBoxScene/mInBoxScrollList/InBoxListGeneratorRow(Clone) onClick_Received");
+                g.Run("click InBoxScene/mInBoxScrollList/InBoxListGeneratorRow(Clone)/mButton");
                 Assert.True(g.RunUntil(() => acc.Have(2) == 2, 300));
                 Assert.Equal(1, acc.User.tutorial2.status);
             }
@@ -254,7 +254,7 @@ namespace Game.Tests
                 var acc = w.Accounts.Single();
                 Open(g, "Inbox", "Inbox");
                 g.Settle();
-                g.Run("send InBoxScene/mInBoxScrollList/InBoxListGeneratorRow(Clone) onClick_Received");
+                g.Run("click InBoxScene/mInBoxScrollList/InBoxListGeneratorRow(Clone)/mButton");
                 Assert.True(g.RunUntil(() => acc.User.tutorial2.status == 511, 300));
                 // Mission 1's clear, then the board's completion and its award (challenge_awards: a gold ticket, in the box);
                 // the challenge ends (progress 2) and the daily tasks open.

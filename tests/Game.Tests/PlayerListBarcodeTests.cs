@@ -104,6 +104,9 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>A tap on a row's button (a clone of the row's button prefab), as `click` makes it.</summary>
+        static void Tap(GameHarness g, PlayerListPanel row, string button) { Send(g, row.transform.Find(button + "(Clone)"), "OnClick"); }
+
         [Fact]
         public void PlayerInformation_ShowsFootballer_AndStatusPointsAreSaved()
         {
@@ -112,7 +115,7 @@ namespace Game.Tests
             {
                 Menu(g, "PlayerList", "PlayerList");
                 Assert.True(g.RunUntil(() => Rows().Count > 11, 300));
-                Send(g, Row(Name(bonus)), "OnClickInfoButton");
+                Tap(g, Row(Name(bonus)), "InfoButton");
                 var info = All<PlayerInformationWindow>().Single();
                 Assert.Equal(Name(bonus), info.theName.GetComponent<Label>().Text);
                 // Each number label shows its own parameter (the master's kick and speed, nothing allocated yet).
@@ -155,14 +158,14 @@ namespace Game.Tests
 
                 // Entered in a cup meanwhile: the server refuses, the footballer stays.
                 acc.CupDecks[1] = new GameServer.Team { user_footballer_id1 = cup.id };
-                Send(g, Row(Name(cup)), "OnClickSaleButton");
+                Tap(g, Row(Name(cup)), "SaleButton");
                 Send(g, All<PlayerSaleWindow>().Single(), "OnClickSaleButton");
                 Assert.StartsWith("Playerlist message confirm sell", Answer(g, "Yes"));
                 Assert.Equal("Playerlist message not sell this player", Answer(g, "Ok"));
                 Assert.Contains(cup, acc.Footballers);
                 Send(g, All<PlayerSaleWindow>().Single(), "CloseTheWindow");
 
-                Send(g, Row(Name(sold)), "OnClickSaleButton");
+                Tap(g, Row(Name(sold)), "SaleButton");
                 Send(g, All<PlayerSaleWindow>().Single(), "OnClickSaleButton");
                 Assert.Equal("Playerlist message confirm sell: " + price, Answer(g, "Yes"));
                 Assert.Equal("Playerlist message sucess sell", Answer(g, "Ok"));
@@ -194,11 +197,11 @@ namespace Game.Tests
             {
                 Menu(g, "PlayerList", "PlayerList");
                 Assert.True(g.RunUntil(() => Rows().Count == 11, 300));
-                Send(g, Row(Name(field)), "OnClickSaleButton");
+                Tap(g, Row(Name(field)), "SaleButton");
                 Send(g, All<PlayerSaleWindow>().Single(), "OnClickSaleButton");
                 Assert.Equal("Playerlist message not sell member11", Answer(g, "Ok"));
                 Send(g, All<PlayerSaleWindow>().Single(), "CloseTheWindow");
-                Send(g, Row(Name(keeper)), "OnClickSaleButton");
+                Tap(g, Row(Name(keeper)), "SaleButton");
                 Send(g, All<PlayerSaleWindow>().Single(), "OnClickSaleButton");
                 Assert.Equal("Playerlist message not sell keeper", Answer(g, "Ok"));
                 Assert.DoesNotContain("sell_item", g.Server.Received);

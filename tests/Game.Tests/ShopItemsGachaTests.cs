@@ -308,7 +308,7 @@ namespace Game.Tests
                 c.G.Run("send GachaScene onClick_GachaRestart");                 // again, now for 300 points
                 n = Drawn(c, n, 1);
                 Assert.Equal(4700, c.Acc.User.money);
-                c.G.Run("send GachaScene onClick_Finish", "frames 5", "send GachaScene onClick_Category02", "frames 5", "send GachaScene onClick_GachaStart");
+                c.G.Run("click GachaScene/backButtonGacha", "frames 5", "send GachaScene onClick_Category02", "frames 5", "send GachaScene onClick_GachaStart");
                 n = Drawn(c, n, 11);                                             // eleven at once: 2700 points the first time
                 Assert.Equal(2000, c.Acc.User.money);
                 var lineUp = c.G.Server.Masters.Rows("gachas").Where(r => GameServer.MasterData.Int(r, "gacha_group_id") <= 2).Select(r => GameServer.MasterData.Int(r, "pc_footballer_id"));
@@ -348,7 +348,7 @@ namespace Game.Tests
                 Assert.Equal(new[] { drawn.jump, drawn.toughness, drawn.saving, drawn.stamina, drawn.defense }.Select(x => x.ToString()), rows.Take(5).Select(l => l.Text));
                 Assert.Equal(new[] { true, true, true, true, true, false, false, false, false, false }, rows.Take(10).Select(l => l.gameObject.activeInHierarchy));
                 // Back to the banners: the premium banner shows the points now left.
-                c.G.Run("send GachaScene onClick_Finish", "frames 5");
+                c.G.Run("click GachaScene/backButtonGacha", "frames 5");
                 Assert.Contains("\"" + string.Format(Text("C_GACHA_LABEL_OWN_POINT"), c.Acc.User.money) + "\"", c.G.Tree());
                 Assert.True(c.Acc.User.money < 5000);
             }

@@ -90,6 +90,13 @@ namespace Game.Tests
                 Assert.True(g.RunUntil(() => again.IsDone, 300));
                 Assert.True(again.IsAlreadySend);
                 Assert.Single(rival.Activities);
+                // In the friendly-match list his row has no button left that day: a tap on the row challenges him.
+                Menu(g, "FriendMatchList", "FriendMatchList");
+                const string Match = "FriendMatchScene/friendList/FM_FriendListGeneratorRow(Clone)";
+                Assert.True(Shows(g, "Rival FC"));
+                Assert.False(GameObject.Find(Match + "/button") != null && GameObject.Find(Match + "/button").activeInHierarchy);
+                Press(g, "click " + Match);
+                Assert.True(g.RunUntil(() => GameObject.Find("FM_CompetitionView(Clone)") != null, 300));
             }
         }
 
@@ -135,7 +142,7 @@ namespace Game.Tests
                 me.Friends.Add(rival.User.id); rival.Friends.Add(me.User.id);
                 Menu(g, "Top", "Top");
                 Menu(g, "Friends", "FriendList");
-                Press(g, "send " + Row + " OnClickPanel");
+                Press(g, "click " + Row);
                 Press(g, "send FD_UserDetailedInfoView(Clone) OnClickFriendCancelButton");
                 Yes(g);
                 Assert.True(Shows(g, "Friend message complete remove: Rival FC"));
@@ -219,14 +226,14 @@ namespace Game.Tests
                 Assert.True(Shows(g, "Training Drink x3"));
 
                 // The present (newest first) sold for club money at its present_sale_price.
-                Press(g, "send " + Row + " onClick_Sale");
+                Press(g, "click " + Row + "/mSaleButton");
                 Yes(g);
                 Assert.True(g.RunUntil(() => me.User.game_point == price && present.Received, 300));
                 g.Settle();
                 Assert.DoesNotContain("Legend Player 30", Texts("InBoxScene/mInBoxScrollList"));
 
                 // The item goes to the club's stacks.
-                Press(g, "send " + Row + " onClick_Received");
+                Press(g, "click " + Row + "/mButton");
                 Assert.True(g.RunUntil(() => me.Items.ContainsKey(1) && me.Items[1] == 3, 300));
                 g.Settle();
 
@@ -275,6 +282,10 @@ namespace Game.Tests
                 string own = MasterData.Cell(g.Server.Masters.Rows("pc_footballers").Single(r => MasterData.Int(r, "id") == 20), "name");
                 int row = Enumerable.Range(0, 4).First(i => Texts(T + "tab2.panel(Clone)/wrap/row" + i).Contains(own));
                 Press(g, "click " + T + "tab2.panel(Clone)/wrap/row" + row + "/ownedFootballerItem/button");
+                // His window: his skills and the listing deposit by his stars (the window's nested label groups are there).
+                var his = GameStateManager.OwnedFootballerData.Value.Values.Single(f => f.footballer_id == 20);
+                Assert.Equal(SkillDataManager.Get(his.skill_id1).name, Texts(T + "info.skills.skill1"));
+                Assert.Equal("挂牌保证金：400BFB点", Texts(T + "info.other"));
                 Press(g, "click " + T + "info.BtnOK");
                 g.Run("text " + T + "guapaiInputDialog.input 500");
                 Press(g, "click " + T + "guapaiInputDialog.BtnOK");

@@ -23,9 +23,12 @@ namespace Game.Tests
             return UnityEngine.Object.FindObjectsOfType(typeof(SystemDialog)).Cast<SystemDialog>().LastOrDefault(d => d.gameObject.activeInHierarchy);
         }
 
-        /// <summary>Taps OK (or Yes) on every open dialog (level-up reports, confirmations).</summary>
+        /// <summary>Taps the club's level-up screen once it asks for a tap, then OK (or Yes) on every open dialog
+        /// (level-up reports, confirmations).</summary>
         static void CloseDialogs(GameHarness g)
         {
+            if (Find<ImageScreenForLevelUp>() != null)
+                Assert.True(g.RunUntil(() => { g.Run("click ImageScreenForLevelUp(Clone)/screenButton"); return Find<ImageScreenForLevelUp>() == null; }, 600));
             for (int count = 0; Dialog() != null && count < 10; count++)
             {
                 if (g.Answer("Ok").Length > 0) Assert.Equal("", g.Answer("Yes"));
@@ -55,6 +58,7 @@ namespace Game.Tests
                 Assert.Equal(drill.target_point, acc.Tactical[1][1]);
                 Assert.InRange(acc.User.game_point, 50, 2000);
                 Assert.Equal(drill.target_point, GameStateManager.TrainingTeamState.Value[1].supporter_cnt);
+                Assert.Equal(2, acc.User.level);   // the club's supporters passed club level 1's 100 on the way
                 int points = acc.Training.Value;
 
                 // The match button: confirm, Team with the NPC club of the drill.
