@@ -485,7 +485,8 @@ namespace PlayerHost
                         string key = c.GetType().Name + "." + f.Name;
                         if (s_parts.TryGetValue(key, out extra) || s_parts.TryGetValue(go.name + "." + f.Name, out extra)) AddParts(placeholder, extra, roots, depth);
                         if (s_disabled.Contains(key)) { if (v is Behaviour) ((Behaviour)v).enabled = false; else placeholder.SetActive(false); }
-                        if (v is UIButton || v is LabelButtonWrapper) Target(c, f.Name, (MonoBehaviour)v);
+                        var button = (object)placeholder.GetComponent<UIButton>() != null ? (MonoBehaviour)placeholder.GetComponent<UIButton>() : placeholder.GetComponent<LabelButtonWrapper>();
+                        if ((object)button != null) Target(c, f.Name, button);
                         if (v is PlayerParameterRenderer) ((PlayerParameterRenderer)v).index = Shown(f.Name, -1);
                     }
                 }
@@ -511,7 +512,9 @@ namespace PlayerHost
         {
             var script = button.GetType().GetField("scriptWithMethodToInvoke");
             var method = button.GetType().GetField("methodToInvoke");
-            if (script == null || method == null || script.GetValue(button) != null) return;
+            if (script == null || method == null || !string.IsNullOrEmpty(method.GetValue(button) as string)) return;
+            var set = script.GetValue(button) as Object;
+            if ((object)set != null && set != owner) return;   // aimed elsewhere (its owner's code, or a linked scene script) already
             string handler;
             if (s_handlers.TryGetValue(owner.GetType().Name + "." + field, out handler)) { script.SetValue(button, owner); method.SetValue(button, handler); return; }
             string sfx = s_buttonName.Match(field).Groups["s"].Value;
@@ -794,6 +797,7 @@ namespace PlayerHost
             { "Tutorial2Scene.objectPanel", 10 }, { "Tutorial2Scene.buttonPanel", 10 }, { "Tutorial2Scene.path_Ball", 10 },   // panels 1..9 (and 10..18 reuse 1..9)
             { "CMainSlotGUI.m_cBlueEffectGroup", 4 }, { "CMainSlotGUI.m_fBlueEffectGroup", 4 },   // "Four is fixed here"
             { "PlayerInformationWindow.FieldPlayerParameters", 19 }, { "PlayerInformationWindow.GoalKeeperParameters", 5 },   // Kick .. Tactics; the keeper's five
+            { "PlayerGetScene.particles", 3 },                    // the reveal's shine for 3 stars and up (particles[0..2])
         };
 
         /// <summary>Label arrays whose labels each sit in a row of their own beside the row's name label (the scripts reach
@@ -853,6 +857,7 @@ namespace PlayerHost
             { "OP_FpsView.closeBtn", new[] { typeof(NGUIButton) } }, { "OP_FpsView.fps30", new[] { typeof(NGUIButton) } },
             { "OP_FpsView.fps60", new[] { typeof(NGUIButton) } },
             { "PlayerListItem.posLabel", new[] { typeof(PlayerPositionLabel) } },
+            { "PlayerSaleWindow.saleButton", new[] { typeof(UIButton) } },   // OnClickSaleButton
             { "SelfTrainingScene.m_objProgressBar", new[] { typeof(ProgressMeter) } },
             { "VIPNum.num1", new[] { typeof(NGUISprite) } },
             { "VIPScene.ButtonGift", new[] { typeof(NGUIButton) } },

@@ -159,14 +159,14 @@ namespace Game.Tests
                 // Entered in a cup meanwhile: the server refuses, the footballer stays.
                 acc.CupDecks[1] = new GameServer.Team { user_footballer_id1 = cup.id };
                 Tap(g, Row(Name(cup)), "SaleButton");
-                Send(g, All<PlayerSaleWindow>().Single(), "OnClickSaleButton");
+                Send(g, All<PlayerSaleWindow>().Single().saleButton.transform, "OnClick");
                 Assert.StartsWith("Playerlist message confirm sell", Answer(g, "Yes"));
                 Assert.Equal("Playerlist message not sell this player", Answer(g, "Ok"));
                 Assert.Contains(cup, acc.Footballers);
                 Send(g, All<PlayerSaleWindow>().Single(), "CloseTheWindow");
 
                 Tap(g, Row(Name(sold)), "SaleButton");
-                Send(g, All<PlayerSaleWindow>().Single(), "OnClickSaleButton");
+                Send(g, All<PlayerSaleWindow>().Single().saleButton.transform, "OnClick");
                 Assert.Equal("Playerlist message confirm sell: " + price, Answer(g, "Yes"));
                 Assert.Equal("Playerlist message sucess sell", Answer(g, "Ok"));
                 int owned = acc.Footballers.Count;
@@ -198,11 +198,11 @@ namespace Game.Tests
                 Menu(g, "PlayerList", "PlayerList");
                 Assert.True(g.RunUntil(() => Rows().Count == 11, 300));
                 Tap(g, Row(Name(field)), "SaleButton");
-                Send(g, All<PlayerSaleWindow>().Single(), "OnClickSaleButton");
+                Send(g, All<PlayerSaleWindow>().Single().saleButton.transform, "OnClick");
                 Assert.Equal("Playerlist message not sell member11", Answer(g, "Ok"));
                 Send(g, All<PlayerSaleWindow>().Single(), "CloseTheWindow");
                 Tap(g, Row(Name(keeper)), "SaleButton");
-                Send(g, All<PlayerSaleWindow>().Single(), "OnClickSaleButton");
+                Send(g, All<PlayerSaleWindow>().Single().saleButton.transform, "OnClick");
                 Assert.Equal("Playerlist message not sell keeper", Answer(g, "Ok"));
                 Assert.DoesNotContain("sell_item", g.Server.Received);
                 Assert.Equal(11, g.Server.World.Accounts.Single().Footballers.Count);
