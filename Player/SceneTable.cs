@@ -485,7 +485,8 @@ namespace PlayerHost
                         string key = c.GetType().Name + "." + f.Name;
                         if (s_parts.TryGetValue(key, out extra) || s_parts.TryGetValue(go.name + "." + f.Name, out extra)) AddParts(placeholder, extra, roots, depth);
                         if (s_disabled.Contains(key)) { if (v is Behaviour) ((Behaviour)v).enabled = false; else placeholder.SetActive(false); }
-                        var button = (object)placeholder.GetComponent<UIButton>() != null ? (MonoBehaviour)placeholder.GetComponent<UIButton>() : placeholder.GetComponent<LabelButtonWrapper>();
+                        MonoBehaviour button = placeholder.GetComponent<UIButton>();
+                        if ((object)button == null) button = placeholder.GetComponent<LabelButtonWrapper>();
                         if ((object)button != null) Target(c, f.Name, button);
                         if (v is PlayerParameterRenderer) ((PlayerParameterRenderer)v).index = Shown(f.Name, -1);
                     }
@@ -666,7 +667,8 @@ namespace PlayerHost
             var o = Resources.Load(path, typeof(GameObject)) as GameObject;
             if ((object)o == null) return null;
             string handler;
-            if (o.GetComponent<UIButton>() != null && s_handlers.TryGetValue(owner.Name + "." + f.Name, out handler)) o.GetComponent<UIButton>().methodToInvoke = handler;
+            var button = o.GetComponent<UIButton>();
+            if ((object)button != null && s_handlers.TryGetValue(owner.Name + "." + f.Name, out handler)) button.methodToInvoke = handler;
             if (f.FieldType == typeof(GameObject)) return o;
             return f.FieldType == typeof(Transform) ? (Object)o.transform : o.GetComponent(f.FieldType);
         }
