@@ -92,7 +92,6 @@ public class Android_Utils : MonoBehaviour {
 		Debug.LogError("w4e SpaceLeft="+spaceLeft);
         ZipInfo.SpaceType = spaceType;
         ZipInfo.SpaceLeft = long.Parse(spaceLeft);
-        ZipInfo.SpaceLeft = 1024 * 1024 * 500;
     }
     //提交uuid
     private void SenduuidMethods()
