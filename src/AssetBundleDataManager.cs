@@ -33,9 +33,10 @@ public class AssetBundleDataManager : ManagerBase<AssetBundleDataManager, AssetB
 					// range[0] is empty. For example, "_100_199" splits into "", "100" and "199".
 					string[] range = modelNumber.Split('_');
 					
-					// Both ends are inclusive. A name without two numeric parts makes int.Parse
-					// throw or the index go out of range.
-					if (id >= int.Parse(range[1]) && id <= int.Parse(range[2]))
+					// Both ends are inclusive. A name without two numeric parts is skipped.
+					int start, end;
+					if (range.Length > 2 && int.TryParse(range[1], out start) && int.TryParse(range[2], out end)
+						&& id >= start && id <= end)
 					{
 						return data.file_name;
 					}
