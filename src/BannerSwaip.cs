@@ -219,11 +219,11 @@ public class BannerSwaip : MonoBehaviour
 			//カーソルの設定
 			if (m_cursol == null)
 			{
-				m_cursol = new CursolController(0, in_bannerCount, false);
+				m_cursol = new CursolController(0, m_bannerList.Count, true);
 			}
 			else
 			{
-				m_cursol.setData(0, in_bannerCount, false);
+				m_cursol.setData(0, m_bannerList.Count, true);
 			}
 			
 			// The bundle is only needed while the icons load; it is unloaded and memory is
@@ -350,6 +350,7 @@ public class BannerSwaip : MonoBehaviour
 					}
 					// Blocks a new touch from starting until swaipMoveEnd sees every tween finish.
 					m_isAnimEnd = true;
+					m_callCount = 0;
 					//バナーの位置調整
 					for (sbyte i = 0; i < m_bannerList.Count; ++i)
 					{
