@@ -265,7 +265,12 @@ public class BarcodeScene : UnityEngine.MonoBehaviour
 				}
 			}
 		}
-		// When the reply is empty, StartCommon is never called from here.
+		// When the reply is empty, the screen still starts and the input type stays 0 (unknown).
+		if (pMessage != null && pMessage.IsSuccess)
+		{
+			StartCommon();
+			return true;
+		}
 		return false;
 	}
 
@@ -1036,7 +1041,7 @@ public class BarcodeScene : UnityEngine.MonoBehaviour
 			};
 			string message2 = null;
 			// For a duplicate, the existing owned footballer is shown if it is loaded. If it is
-			// missing, SetFootballerToWork gets null and reads commonData from it.
+			// missing, the screen goes back to Scan.
 			if (messageCreateBarcodeFootballer.IsHasSameBarcodeFootballer)
 			{
 				message2 = TextDataManager.Change("C_BARCODE_MESSAGE_ERROR_SAME_FOOTBALLER");
@@ -1052,8 +1057,15 @@ public class BarcodeScene : UnityEngine.MonoBehaviour
 					DebugTool.LogWarning("not found SameFootballerId=" + sameFootballerId);
 					footballer = null;
 				}
-				this.SetFootballerToWork(footballer);
-				this.step = Step.SameFootballer;
+				if (footballer != null)
+				{
+					this.SetFootballerToWork(footballer);
+					this.step = Step.SameFootballer;
+				}
+				else
+				{
+					this.step = Step.Scan;
+				}
 				this.UpdateView();
 				return true;
 			}
