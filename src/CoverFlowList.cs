@@ -222,17 +222,17 @@ public class CoverFlowList : MonoBehaviour {
 			// 加速度算出用のリストを更新する
 			if( m_nDletaCount >= nAddDeltaCount ){
 
-				// The sum is zeroed before it is stored, so the history slot always receives 0.
-				m_fAddDelta = 0;
+				// The sum is stored in the history slot and then zeroed for the next chunk.
 				m_nDletaCount = 0;
 				
 				// バッファをシフト
-				for( int i=0; i<m_fHistDelta.GetLength(0)-1; i++ ){
+				for( int i=m_fHistDelta.GetLength(0)-2; i>=0; i-- ){
 					m_fHistDelta[i+1] = m_fHistDelta[i];
 				}
 
 				// 加速度を算出する
 				m_fHistDelta[0] = m_fAddDelta;
+				m_fAddDelta = 0;
 			}
 			
 			// スライドを開始する
@@ -285,6 +285,7 @@ public class CoverFlowList : MonoBehaviour {
 				if( m_Renderer.bounds.Contains(vWPos) ){
 					m_bTouch = true;
 					m_vTouch = vPos;
+					m_vLastTouch = vPos;
 					m_fLastOffset = m_fOffset;
 					m_nTouchCount = 0;
 					m_nDletaCount = 0;
