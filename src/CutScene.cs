@@ -959,6 +959,10 @@ public class CutScene : MonoBehaviour
     // on the same screen side.
     if (theResult != null)
     {
+      if (stadium != null)
+      {
+        stadium.transform.localRotation = Quaternion.identity;
+      }
       if (!gameMaster.is2ndHalf)
       {
         if (theResult.team == opposingTeam)
