@@ -238,10 +238,10 @@ public class DailyScene : MonoBehaviour
             int startDay = data.value.Count > 0 ? DateTime.Parse(data.value[0].sginin_date).Day - 1:0;
             int today = DateTime.Now.Day;
             int todayItemValue = today - 1 - startDay;
-            // The range check comes first because of || short-circuiting, so data.value is only
-            // indexed when todayItemValue is below Count. The same-day check covers schedules that
+            // The range checks come first because of || short-circuiting, so data.value is only
+            // indexed when todayItemValue is from 0 to below Count. The same-day check covers schedules that
             // skip days.
-            if (todayItemValue >= data.value.Count || DateTime.Parse(data.value[todayItemValue].sginin_date).Day != today)
+            if (todayItemValue < 0 || todayItemValue >= data.value.Count || DateTime.Parse(data.value[todayItemValue].sginin_date).Day != today)
             {
                 button.GetComponent<NGUIButton>().isEnabled = false;
                 button.GetComponentInChildren<NGUILabel>().text = "[i][b]无签到";
