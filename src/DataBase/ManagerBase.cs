@@ -197,6 +197,7 @@ namespace DataBase
             string saveFilename = string.Format(DataDefine.SAVE_NAME, DatabaseName);
             bool result = Utility.EasyLoad(Utility.GetCachePath(), saveFilename, true, stream => {
                 IFormatter formatter = new BinaryFormatter();
+                formatter.Binder = new LoadBinder();
 
 		    	// マジック
 		    	string magic = (string)formatter.Deserialize( stream);
@@ -257,6 +258,26 @@ namespace DataBase
             }
 
 			return result;
+		}
+
+		//=====================================================================
+		/// <summary>
+		/// 読み込み時に復元できる型を制限する
+		/// </summary>
+		private sealed class LoadBinder : SerializationBinder
+		{
+			public override Type BindToType(string assemblyName, string typeName)
+			{
+				// Only the row type, primitives and string are allowed, as for the save data.
+				if(typeName == typeof(TData).FullName) {
+					return typeof(TData);
+				}
+				Type type = Type.GetType(typeName + ", " + assemblyName, false);
+				if(type != null && (type.IsPrimitive || type == typeof(string))) {
+					return type;
+				}
+				throw new SerializationException(managerName + " unexpected type=" + typeName);
+			}
 		}
 
 		//=====================================================================
