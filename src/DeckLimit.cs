@@ -256,6 +256,8 @@ public class DeckLimit : MonoBehaviour {
         mission_name[1] = String.Empty;
         mission_name[2] = String.Empty;
         mission_name[3] = String.Empty;
+        deck_cost = 0;
+        check_formation = 0;
 
         for (int i = 0; i < 4; i++ )
         {
