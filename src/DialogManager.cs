@@ -570,6 +570,13 @@ public class DialogManager : MonoBehaviour
         {
                 int index = (int)dialog.CallType;
 
+                // A dialog that was replaced in its slot releases only its own modal count.
+                if (objectDialog[index] != dialog.gameObject)
+                {
+                        SubModal();
+                        return;
+                }
+
                 // Destroy is still pending inside Dialog.Finish at this point.
                 objectDialog[index] = null;
 
