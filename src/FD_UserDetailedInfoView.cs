@@ -201,6 +201,7 @@ public class FD_UserDetailedInfoView : MonoBehaviour
 			this.leagueView.Text = text + text2;
 			if (!flag)
 			{
+				text2 = "−";
 				if (userData.hometown_id != 0)
 				{
 					HometownData hometownData = HometownDataManager.Get(userData.hometown_id);
