@@ -283,8 +283,8 @@ public class FriendScene : MonoBehaviour
         FD_FriendDataManager fm = FD_FriendDataManager.GetInstance();
         if (fm != null)
         {
-            // On failure the search data is cleared without rebuilding the list view, so the rows
-            // already on screen stay until the next SetupSearchList.
+            // On failure the search data is cleared and the list view is rebuilt from the empty
+            // data.
             if (_result== FD_FriendDataManager.RESULT.SUCCESS)
             {
                 //再取得
@@ -294,6 +294,7 @@ public class FriendScene : MonoBehaviour
             {
                 //再取得
                 fm.searchDataList.Clear();
+                SetupSearchList();
             }
         }
     }
