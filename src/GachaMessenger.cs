@@ -181,8 +181,8 @@ public class GachaMessenger
                     else if (playGachaMessage.GachaPcFootballerStatus == Network.MessagePlayGacha.Status.LEVEL_UP)
                     {
                         OwnedFootballerData data = playGachaMessage.OwnedFootballer;
-                        // This reads data.level before the null check just below it.
-                        newLevel = data.level; //新しい情報から新レベルを取得しておく
+                        // This reads data.level only when the footballer object is present.
+                        newLevel = (data != null) ? data.level : 0; //新しい情報から新レベルを取得しておく
                         if ((data != null) && (playGachaMessage.TeamData != null))
                         {
                             foreach (OwnedFootballerData d in GameStateManager.OwnedFootballerData.Value.Values)
@@ -318,7 +318,7 @@ public class GachaMessenger
                         else if (elevenData.gacha_result == (int)Network.MessagePlayGachaEleven.Status.LEVEL_UP)
                         {
                             OwnedFootballerData data = elevenData.user_footballer;
-                            newLevel = data.level; //新しい情報から新レベルを取得しておく
+                            newLevel = (data != null) ? data.level : 0; //新しい情報から新レベルを取得しておく
                             if ((data != null) && (playGachaElevenMessage.TeamData != null))
                             {
                                 foreach (OwnedFootballerData d in GameStateManager.OwnedFootballerData.Value.Values)
