@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Runtime.Serialization;
+using System.Globalization;
 
 /// <summary>
 /// One row of the "game_constants" table, a name/value pair kept as text. AfterSetup parses the
@@ -47,7 +48,7 @@ public class GameConstantData : DataBase.DataBasis
 		
 		try
 		{
-			floatValue = float.Parse(stringValue);
+			floatValue = float.Parse(stringValue, CultureInfo.InvariantCulture);
 		}
 		catch (Exception)
 		{
