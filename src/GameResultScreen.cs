@@ -329,6 +329,7 @@ public class GameResultScreen : MonoBehaviour
 						Destroy(m_appearanceLegendObj.gameObject);
 						m_appearanceLegendObj = null;
 					}
+					return true;
 				}
 				/// レジェンド募集終了していない
 				if (scheduleData.GetTimeSpanFromEnd(System.DateTime.Now).TotalSeconds < 0)
@@ -495,6 +496,10 @@ public class GameResultScreen : MonoBehaviour
 					LegendInfo currentInfoData = GameStateManager.LegendInfo.Value;
 
 					LegendScheduleData scheduleData = LegendScheduleDataManager.Get(currentInfoData.previous_legend_schedule_id);
+					if (scheduleData == null)
+					{
+						return;
+					}
 
 					string name = string.Empty;
 					if (scheduleData.manager_flg == 0)
@@ -547,6 +552,10 @@ public class GameResultScreen : MonoBehaviour
 						LegendInfo currentInfoData = in_info;
 
 						LegendScheduleData scheduleData = LegendScheduleDataManager.Get(currentInfoData.legend_schedule_id);
+						if (scheduleData == null)
+						{
+							return;
+						}
 						int captain_id = scheduleData.captain_id;
 
 						DebugTool.Log("<color=lime>StartT2MissionClear Start</color>");
