@@ -333,8 +333,8 @@ public class ImageScreenForLevelUp : MonoBehaviour {
 				if( next_x <= 0 ) {
 					next_x = 0;
 				
-					vecBgLocalPos = imageMask.transform.localPosition;
-					imageMask.transform.localPosition = new Vector3( vecBgLocalPos.x, vecBgLocalPos.y, -4 );
+					Vector3 vecMaskLocalPos = imageMask.transform.localPosition;
+					imageMask.transform.localPosition = new Vector3( vecMaskLocalPos.x, vecMaskLocalPos.y, -4 );
 					GameStateManager.DeactivateChildren( imageMask, false );
 					imageMask.SetActiveRecursively( false );
 					
