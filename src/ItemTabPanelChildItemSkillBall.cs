@@ -374,9 +374,12 @@ public class ItemTabPanelChildItemSkillBall : MonoBehaviour
 
         // The z of 780 puts the model at a fixed depth in front of the portrait camera.
         thisPlayer.transform.position = new Vector3(thisPlayer.transform.position.x, thisPlayer.transform.position.y, 780.0f);
-        // checkSkillBallSlot reads playerData without a null check, so this call needs playerData
-        // to be set. For an opponent or helper that has never set it, this line fails.
-        checkSkillBallSlot();
+        // checkSkillBallSlot reads playerData without a null check, so it is called only when
+        // playerData is set.
+        if (playerData != null)
+        {
+            checkSkillBallSlot();
+        }
     }
 
     private void SetUpBarcodeIcon()
