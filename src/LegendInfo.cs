@@ -396,8 +396,8 @@ public class LegendInfo {
 	/// </summary>
 	public void SetMissionSuccess()
 	{
-		// In the finish-pattern and skill branches, result_id is not reset when nothing matches,
-		// so an earlier value can remain.
+		// In the finish-pattern and skill branches, result_id is reset to 0 before the ids are
+		// checked.
 		for( int i = 0; i < 4; i ++ )
 		{
 			DebugTool.Log( "<color=lime>mission_id[i] = </color>" + mission_id[i] );
@@ -416,6 +416,7 @@ public class LegendInfo {
 			else if(	mission_id[i] > STAR_END_FINISH && 
 						mission_id[i] < FINISH_END_SKILL )
 			{
+				result_id[i] = 0;
 				foreach( int j in finish_pattern_ids )
 				{
 					DebugTool.Log( "<color=lime>finish_pattern_ids = </color>" + j );
@@ -435,6 +436,7 @@ public class LegendInfo {
 			else if(	mission_id[i] > FINISH_END_SKILL && 
 						mission_id[i] < SKILL_END )
 			{
+				result_id[i] = 0;
 				foreach( int j in skill_ids )
 				{
 					DebugTool.Log( "<color=lime>skill_ids = </color>" + j );
