@@ -551,6 +551,12 @@ public class LoginScene : MonoBehaviour
         {
             SystemDialog dlg = DialogManager.Instance.CallAppliDialog("请您在连接网络的环境下进行游戏。", SystemDialog.AppearanceType.Infomation, SystemDialog.ButtonType.Ok, delegate(Dialog dialog, int result)
             {
+                NGUILoadTips.Instance.Close();
+                if (NLogin.Instance != null)
+                {
+                    NLogin.Instance.gameObject.SetActive(true);
+                }
+                NStart.Instance.gameObject.SetActive(true);
             }, 0);
             dlg.SetButtonLabel(SystemDialog.Result.Ok, "重试");
         }
