@@ -271,6 +271,10 @@ public class NCampaignScene : MonoBehaviour
         // Escape, the back key on Android, closes the whole scene just as the back button does.
         if (Input.GetKeyDown(KeyCode.Escape))
         {
+            if (tempMission != null)
+            {
+                OnClickChallengeBackButton(null);
+            }
             OnClickNormalBackButton(null);
         }
     }
