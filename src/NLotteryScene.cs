@@ -576,6 +576,7 @@ public class LotteryScene : MonoBehaviour
 			refreshString = string.Format("[b]可免费刷新");
 			refreshIsFee = 0;
 			labelButtonRefresh.text = "[b]免费刷新";
+			ButtonRefresh.GetComponent<NGUIButton>().isEnabled = true;
 		}
 		else if (numInfo == null || numInfo.refresh_num_free_vip != "0")
 		{
@@ -589,8 +590,8 @@ public class LotteryScene : MonoBehaviour
 			refreshIsFee = 1;
 			int refreshNumFee = int.Parse(numInfo.refresh_num_fee);
 			int refreshNumFeeLimit = int.Parse(numInfo.limit_refresh_num_fee);
-			// Remaining paid and free refreshes used up disables the button; the button is never
-			// re-enabled in this class.
+			// Remaining paid and free refreshes used up disables the button; the button is
+			// re-enabled only when a free refresh is offered.
 			if (refreshNumFee == 0 && numInfo.refresh_num_free == "0")
 			{
 				labelButtonRefresh.text = "[b]刷新已用完";
