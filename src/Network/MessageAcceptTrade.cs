@@ -28,7 +28,7 @@ namespace Network
 				footBallerList[i] = 0;
 			}
 			
-			for (i = 0; i < _userFootBallerList.Count; i++)
+			for (i = 0; i < _userFootBallerList.Count && i < footBallerList.Length; i++)
 			{
 				footBallerList[i] = _userFootBallerList[i];
 			}
