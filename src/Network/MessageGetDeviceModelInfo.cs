@@ -71,8 +71,8 @@ namespace Network
 
             Dictionary<long, DeviceModelInfo> Dictionary = new Dictionary<long, DeviceModelInfo>();
 
-            // This loop has no null check on the array, unlike the other parsers.
-            foreach (object item in deviceModeInfo)
+            // A null array is treated as an empty list, like the other parsers.
+            foreach (object item in deviceModeInfo ?? new List<object>())
             {
                 IDictionary deviceModelInfoSource = item as IDictionary;
                 if (deviceModelInfoSource == null)
