@@ -83,6 +83,11 @@ namespace Network
             }
 			this.keeper_uniform_items = keeper_uniform_items;
 
+            // 作業用ユニフォームを更新
+            if( this.field_uniform_items != null && this.keeper_uniform_items != null) {
+                UpdateWorkUniform();
+            }
+
             return true;
         }
 
