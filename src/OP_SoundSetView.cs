@@ -88,6 +88,8 @@ public class OP_SoundSetView : MonoBehaviour
 		
 		isPushButton = true;
 
+		if( objectScreenMask != null ) Destroy( objectScreenMask );
+
 		GameStateManager.DeactivateChildren( gameObject, false );
 		
 		gameObject.SetActiveRecursively(false);
