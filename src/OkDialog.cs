@@ -44,14 +44,15 @@ public class OKDialog : MonoBehaviour
 		transform.localPosition = new Vector3(4096f, 4096f, 0);
 		Sound.PlaySe (BTNSE);
 
-        if (callback != null)
-        {
-            callback();
-            callback = null;
-        }
+        Callback cb = callback;
+        callback = null;
         NGUIEventListener listener = NGUIEventListener.Get(BtnOK);
         // Clears every click handler on BtnOK, not just OnBtnClick, so the next ShowDialog starts
         // with exactly one.
         listener.onClick = null;
+        if (cb != null)
+        {
+            cb();
+        }
 	}
 }
