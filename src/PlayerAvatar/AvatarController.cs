@@ -103,8 +103,8 @@ namespace PlayerAvatar
 		/// </summary>
 		public static void LoadMotion2 ()
 		{
-			Instantiate (Resources.Load ("Character/Motion/modelMotion"));
-			animetionData = FindObjectOfType (typeof(Animation)) as Animation;
+			GameObject motionObject = Instantiate (Resources.Load ("Character/Motion/modelMotion")) as GameObject;
+			animetionData = motionObject.GetComponentInChildren<Animation> ();
 
 			Animation playerAnime = animetionData;
 			Animation motionAnime = null;
