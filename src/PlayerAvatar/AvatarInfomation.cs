@@ -573,6 +573,9 @@ namespace PlayerAvatar
             AssetBundle assetBundle = null;
             GameObject bodyInstance = null;
             GameObject playerInstance = null;
+            GameObject hairObj = null;
+            GameObject headObj = null;
+            GameObject bodyObj = null;
 
             List<string> hairAssetList = new List<string>();
             List<string> headAssetList = new List<string>();
@@ -589,9 +592,6 @@ namespace PlayerAvatar
                 SkinnedMeshRenderer hairAllRenderer = null;
                 SkinnedMeshRenderer noseRenderer = null;
                 SkinnedMeshRenderer[] renderers = null;                
-                GameObject hairObj = null;
-                GameObject headObj = null;
-                GameObject bodyObj = null;
                 assetBundle = null;
                 string assetfileName = null;
 
@@ -894,6 +894,23 @@ namespace PlayerAvatar
                 {
                     Object.Destroy(bodyInstance.transform.gameObject);
                     bodyInstance = null;
+                }
+                if (hairObj != null)
+                {
+                    Object.Destroy(hairObj);
+                }
+                if (headObj != null)
+                {
+                    Object.Destroy(headObj);
+                }
+                if (bodyObj != null)
+                {
+                    Object.Destroy(bodyObj);
+                }
+                if (playerInstance != null)
+                {
+                    Object.Destroy(playerInstance);
+                    playerInstance = null;
                 }
             }
             return playerInstance;
