@@ -158,6 +158,7 @@ public class PlayerData : MonoBehaviour
 				else
 					player.transform.position = lastPos;
 
+				fieldPlayer.isDragged = false;
 				isDragging = false;
 			}
 		}
@@ -184,13 +185,18 @@ public class PlayerData : MonoBehaviour
 						isDragging = true;
 						FieldPlayer f = player2.GetComponent<FieldPlayer>();
 						f.isDragged = true;
+						fieldPlayer = f;
 					}
 				}
 			}
 		}
 		
 		else
+		{
+			if(isDragging && fieldPlayer)
+				fieldPlayer.isDragged = false;
 			isDragging = false;
+		}
 	}
 
 	private void MoveFieldPlayer(GameObject player, float distance)
