@@ -197,9 +197,11 @@ public class PlayerDragAndDrop : MonoBehaviour {
 				
 				if (nextPlayer != null){
 					nextPlayer.StopScaling();
+					nextPlayer = null;
 				}
 				if (nextKeeper != null){
 					nextKeeper.StopScaling();
+					nextKeeper = null;
 				}
 				
 				if (whoToChange.tag == "Field Player"){
