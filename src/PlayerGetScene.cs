@@ -210,7 +210,7 @@ public class PlayerGetScene : MonoBehaviour
 		{
 			for(int i = 0; i < starObject.Length; ++i)
 			{
-				Destroy( starObject[i] );
+				Destroy( starObject[i].gameObject );
 				starObject[i] = null;
 			}
 			starObject = null;
