@@ -21,6 +21,7 @@ public class PlayerListPanel : MonoBehaviour
 
 	LabelButton infoButtonObj;
 	LabelButton saleButtonObj;
+	System.Collections.Generic.List<GameObject> starObjs = new System.Collections.Generic.List<GameObject>();
 	int iInfoButtonType = -1;
 	
 	Callback callback = null;
@@ -69,9 +70,16 @@ public class PlayerListPanel : MonoBehaviour
 
 			int rarityCnt = rarityData.id;
 
+			foreach(GameObject oldStar in starObjs)
+			{
+				if(oldStar != null) Destroy(oldStar);
+			}
+			starObjs.Clear();
+
 			for(int i = 0; i < rarityCnt; ++i)
 			{
 				GameObject star = Instantiate(starPrefab) as GameObject;
+				starObjs.Add(star);
 				star.transform.parent = this.transform;
 				// Stars start 310 units left of the panel and 24 apart: the third star is at x =
 				// -262.
@@ -102,6 +110,11 @@ public class PlayerListPanel : MonoBehaviour
 				}else if( _data.commonData.IsState(FootballerInfoType.PRESENT_NG) ){
 					seteble = false;
 				}
+			}
+
+			if( saleButtonObj != null ){
+				Destroy(saleButtonObj.gameObject);
+				saleButtonObj = null;
 			}
 
 			// 売却ボタンを設置する.
