@@ -493,14 +493,16 @@ public class PlayerListScene : MonoBehaviour
 					bodyTextures = GameStateManager.Instance.GetGoalKeeperBodyTexture();
 				}
 				
-				// CreatePlayerAvatar can return null, yet the next lines use the result directly.
+				// CreatePlayerAvatar can return null, in which case the setup below is skipped.
 				avatarData = CreatePlayerAvatar( 1, _data, playerUniform, bodyTextures );
 					
+				if( avatarData != null ) {
 				avatarData.name = _data.commonData.name;
 				avatarData.gameObject.transform.localScale = new Vector3( 75, 75, 75  );
 				avatarData.gameObject.transform.localRotation = Quaternion.Euler( new Vector3(0, 200, 0 ) );
 				avatarData.PlayAnimation(PlayerAvatar.AnimationId.C_Select, PlayMode.StopSameLayer);
 				avatarData.gameObject.transform.localPosition = new Vector3(0, -45, 600);
+				}
 			}
 		}
 
@@ -576,9 +578,10 @@ public class PlayerListScene : MonoBehaviour
 			StartCoroutine( GetFieldPlayerPrameter( fieldPlayer, pData ) );
 			
 			fieldPlayer.NumberInTheClub = pData.id;
-			// formation_id is read here before the null check below, so TeamData must already be
-			// loaded.
-			fieldPlayer.formationID = GameStateManager.TeamData.Value.formation_id - 1;
+			// formation_id is read only when TeamData is already loaded.
+			if (GameStateManager.TeamData.Value != null) {
+				fieldPlayer.formationID = GameStateManager.TeamData.Value.formation_id - 1;
+			}
 			fieldPlayer.isNoGame = true;		
 			//メニュー　プレイヤー一覧の、フィールドプレイヤーのポジションIDを合わせるように変更
 			fieldPlayer.positionID = 12;
