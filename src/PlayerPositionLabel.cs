@@ -176,11 +176,14 @@ public class PlayerPositionLabel : MonoBehaviour
         }
         else
         {
-            // A keeper cannot take a starting field slot, so that case only logs and leaves the
-            // arrays untouched.
+            // A keeper cannot take a starting field slot, so that case logs, restores the friend
+            // effects and returns with the arrays untouched.
             if (myPosID < INDEX_START_BENCH)
             {
                 DebugTool.LogError("Trying to change a field player and the starting goal keeper.");
+                manager.SetFriendPlayerEffect(thisPlayer.gameObject, true);
+                manager.SetFriendPlayerEffect(player.gameObject, true);
+                return;
             }
             else if (myPosID < INDEX_START_RESERVER)
             {
