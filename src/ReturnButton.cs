@@ -332,12 +332,8 @@ public class ReturnButton : MonoBehaviour
 
                     if (tManager != null && !playerFound)
                     {
-                        // Reads exactly four names, so it relies on SubPlayerName holding at least
-                        // four entries whenever a player is missing.
-                        string messageText = "请将 " + SubPlayerName[0] +" "+
-                                                       SubPlayerName[1] +" "+
-                                                       SubPlayerName[2] +" "+
-                                                       SubPlayerName[3] +" 加入队伍后， "+
+                        // Lists every name recorded in SubPlayerName, separated by spaces.
+                        string messageText = "请将 " + string.Join(" ", SubPlayerName.ToArray()) +" 加入队伍后， "+
                                                        "再点击返回保存阵容。";
 
                         DialogManager dialog = DialogManager.Instance;
