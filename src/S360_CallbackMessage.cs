@@ -75,7 +75,7 @@ public class S360_CallbackMessage
             GameStateManager.ExitGame(false);
 			break;
 		default:
-            Duoku_Android_Sdk.Login();
+            S360_Android_SDK.Login();
 			break;
 		}
 	}
