@@ -25,6 +25,7 @@ public class SelectPlayerPanel : MonoBehaviour
 	private int starNum = 0;
 	private Callback callback = null;
 	private int position_id = -1;
+	private string selectLabelText = null;
 
 	private void Awake()
 	{
@@ -187,12 +188,22 @@ public class SelectPlayerPanel : MonoBehaviour
 			// of hiding it.
 			if(nopo)
 			{
+				Label selectLabel = buttonSelect.transform.FindChild("View").GetComponent<Label>();
+				if(null == selectLabelText)
+				{ selectLabelText = selectLabel.Text;}
 				buttonSelect.GetComponent<LabelButton>().enabled = false;
 				buttonSelect.GetComponent<MeshRenderer>().enabled = false;
-				buttonSelect.transform.FindChild("View").GetComponent<Label>().Text = LegendTextDataManager.Change("ITEM_NOT_USE");
+				selectLabel.Text = LegendTextDataManager.Change("ITEM_NOT_USE");
 			}
 			else
 			{
+				if(null != selectLabelText)
+				{
+					buttonSelect.GetComponent<LabelButton>().enabled = true;
+					buttonSelect.GetComponent<MeshRenderer>().enabled = true;
+					buttonSelect.transform.FindChild("View").GetComponent<Label>().Text = selectLabelText;
+					selectLabelText = null;
+				}
 				GameStateManager.DeactivateChildren(buttonSelect.gameObject, flag);
 				buttonSelect.gameObject.SetActiveRecursively(flag);
 			}
