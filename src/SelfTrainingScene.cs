@@ -672,11 +672,12 @@ public class SelfTrainingScene : MonoBehaviour {
 		m_objDescCostExText.Text = string.Format("x{0}", traning_point_ex);
 
 		//キャンペーン値の分だけ足しこむ。キャンペーン値 * 2する。
+		int magnification = m_magification;
 		if (GameStateManager.bPlayerExpItem) {
-			m_magification = m_magification * 2;
+			magnification = m_magification * 2;
 		}
 
-		m_objExpMagnificationText.Text = string.Format("{0}", m_magification);
+		m_objExpMagnificationText.Text = string.Format("{0}", magnification);
 		//**********************
 
 		//ｶﾎﾟｲﾝﾄの更新
@@ -726,7 +727,7 @@ public class SelfTrainingScene : MonoBehaviour {
 		// instead.
 		for(int i = 0; i < 10; ++i) {
 			if(teamData.fieldPlayers[i] == 0) {
-				return;
+				break;
 			}
 			player = footballerData[teamData.fieldPlayers[i]];
 			if(player != null) {
