@@ -37,13 +37,11 @@ public class TP_ChangeEmblemView : MonoBehaviour
 
 	public void Update()
 	{
-		// Names are read from MakeListForCreateClub by the shown index, not from the owned-emblem
-		// list the carousel is built from.
+		// Names are read by the shown index from the owned-emblem list the carousel is built from.
 		int index = emblemList.SelectIndex;
 		if ( index != oldIndex && index >= 0 )
 		{
-			EmblemData[] data = EmblemDataManager.MakeListForCreateClub();
-			emblemName.Text = data[index].name;
+			emblemName.Text = list[index].name;
 			oldIndex = index;
 		}
 	}
