@@ -135,6 +135,7 @@ public class Team : MonoBehaviour
 		}
 		
 		foreach (var player in subPlayers) {
+			if (!player) continue;
 			var renderers = player.GetComponentsInChildren<MeshRenderer> ();
 			foreach (var renderer in renderers) 
 			{
@@ -160,6 +161,7 @@ public class Team : MonoBehaviour
 		}
 		
 		foreach (var player in subPlayers) {
+			if (!player) continue;
 			var renderers = player.GetComponentsInChildren<MeshRenderer> ();
 			foreach (var renderer in renderers) 
 			{
@@ -256,10 +258,10 @@ public class Team : MonoBehaviour
 
 		// Cup sign-up and legend squads write to their own team data instead of the stored squad.
 		// If both flags are set, legend wins.
-		if (teamManager.teamSignUp) {
+		if (teamManager != null && teamManager.teamSignUp) {
 			team = teamManager.cupSaveTeamData;
 		}
-		if(teamManager.teamLegend){
+		if(teamManager != null && teamManager.teamLegend){
 			team = teamManager.LegendSaveTeamData;
 		}
 
@@ -293,11 +295,11 @@ public class Team : MonoBehaviour
 		}
 		// WorkToParam runs before the save, for every team variant.
 		team.WorkToParam ();
-		if (teamManager.teamSignUp) {
+		if (teamManager != null && teamManager.teamSignUp) {
 			
 				
 		} else {
-			if(teamManager.teamLegend){
+			if(teamManager != null && teamManager.teamLegend){
 
 			}else{
 				// Only the ordinary squad is written back to GameStateManager.
@@ -305,7 +307,7 @@ public class Team : MonoBehaviour
 			}
 			
 		}
-		DebugTool.Log ("Save:" + teamManager.isUpdated);
+		DebugTool.Log ("Save:" + (teamManager != null && teamManager.isUpdated));
 	}
 
 	/// <summary>
