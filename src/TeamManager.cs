@@ -450,6 +450,11 @@ public class TeamManager : MonoBehaviour
                 while (i < playerTeam.reserves.Length)
                 {
                     player = playerTeam.reserves[i];
+                    if (player == null)
+                    {
+                        i++;
+                        continue;
+                    }
                     startingLinups.AddStartingLinup(player);
 
                     if (player.tag == GOALKEEPER_TAG)
@@ -3680,6 +3685,11 @@ public class TeamManager : MonoBehaviour
         {
             foreach (GameObject reservePlayer in playerTeam.reserves)
             {
+                if (reservePlayer == null)
+                {
+                    continue;
+                }
+
                 if (IsPointAllocatable(reservePlayer))
                 {
                     return reservePlayer;
