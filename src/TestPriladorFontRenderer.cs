@@ -17,7 +17,7 @@ public class TestPriladorFontRenderer : MonoBehaviour
         DebugTool.Log("SystemFontRenderer=" + GetComponent<SystemFontRenderer>());
         DebugTool.LogWarning("-----------------------------------------------");
 
-        // With setAwake on, BindMaterial runs twice, once in Awake and again in Start.
+        // With setAwake on, BindMaterial runs in Awake; otherwise it runs in Start.
         if (setAwake == true)
         {
             GetComponent<SystemFontRenderer>().BindMaterial(renderer.material);
@@ -34,7 +34,7 @@ public class TestPriladorFontRenderer : MonoBehaviour
         DebugTool.Log("SystemFontRenderer=" + GetComponent<SystemFontRenderer>());
         DebugTool.LogWarning("-----------------------------------------------");
 
-        if (setAwake == true)
+        if (setAwake == false)
         {
             GetComponent<SystemFontRenderer>().BindMaterial(renderer.material);
         }
