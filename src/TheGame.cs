@@ -307,7 +307,7 @@ public class TheGame : MonoBehaviour
 
         // First half: charges the entry cost for the mode and, only if that succeeds, opens a
         // server transaction. The match itself starts from the transaction callbacks. A failed
-        // cost check sends nothing and leaves isStarting set.
+        // cost check sends nothing and clears isStarting.
         if (is2ndHalf == false) {
             switch(matchType) {
             case MatchType.OfficialLeague:
@@ -315,6 +315,8 @@ public class TheGame : MonoBehaviour
                         CostProcess.CostType.Match, gameCost, true, null)) {
                     DebugTool.LogWarning("League：MessageBeginLeagueMatchTransaction  Sent");
                     new Network.MessageBeginLeagueMatchTransaction(GetTransactionCallback).Send();
+                } else {
+                    isStarting = false;
                 }
                 break;
             
@@ -323,6 +325,8 @@ public class TheGame : MonoBehaviour
                         CostProcess.CostType.Training, gameCost, true, null)) {
                     DebugTool.LogWarning("Team Training : MessageBeginTrainingMatchTransaction  Sent");
                     new Network.MessageBeginTrainingMatchTransaction(GetTransactionCallback).Send();
+                } else {
+                    isStarting = false;
                 }
                 break;
             
@@ -331,6 +335,8 @@ public class TheGame : MonoBehaviour
                         CostProcess.CostType.Cup, gameCost, true, null)) {
                     DebugTool.LogWarning("Cup：MessageBeginCupMatchTransaction  Sent");
                     new Network.MessageBeginCupMatchTransaction(GetTransactionCallback).Send();
+                } else {
+                    isStarting = false;
                 }
                 break;
             
@@ -339,6 +345,8 @@ public class TheGame : MonoBehaviour
                         CostProcess.CostType.Cup, gameCost, true, null)) {
                     DebugTool.LogWarning("Cup：MessageBeginCupMatchTransaction  Sent");
                     new Network.MessageBeginNightCupMatchTransaction(GetTransactionCallback).Send();
+                } else {
+                    isStarting = false;
                 }
                 break;
 
@@ -347,6 +355,8 @@ public class TheGame : MonoBehaviour
                         CostProcess.CostType.Match, gameCost, true, null)) {
                     DebugTool.LogWarning("League：MessageBeginFriendMatchTransaction  Sent");
                     new Network.MessageBeginFriendMatchTransaction(GetTransactionCallback).Send();
+                } else {
+                    isStarting = false;
                 }
                 break;
 
@@ -358,6 +368,8 @@ public class TheGame : MonoBehaviour
 
                     // Cached here because LegendMissionAtMatch writes into ledInfo during play.
                     ledInfo = GameStateManager.LegendInfo.Value;
+                } else {
+                    isStarting = false;
                 }
                 break;
             }
@@ -751,8 +763,8 @@ public class TheGame : MonoBehaviour
         if (is2ndHalf == false) {
             yield return StartCoroutine(teamManager.ResetAnimationState());
             yield return StartCoroutine(teamManager.ReadyForCutScene());
-            // Stores a reference to the Chances array, not a copy.
-            GameResult.FirstHalfResults = Chances;
+            // Stores a copy of the Chances array, so the second half does not overwrite it.
+            GameResult.FirstHalfResults = (FinishPattern[])Chances.Clone();
             CutScene.isGoalScene = false;
             // Play bgm
             Sound.PlayBgm(BGM_INGAME);
