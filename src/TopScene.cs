@@ -1333,6 +1333,11 @@ public class TopScene : MonoBehaviour
 	public bool callBackGetState(Network.Message _message)
 	{
 		CupInfo cup_info = GameStateManager.CupInfo.Value;
+		if(cup_info == null)
+		{
+			getNigntCupState();
+			return true;
+		}
 
 		currentScheduleID = cup_info.current_cup_schedule_id;
 		nowSchedule = null;
@@ -1386,6 +1391,11 @@ public class TopScene : MonoBehaviour
 	public bool callBackGetNightCupState(Network.Message in_message)
 	{
 		NightCupInfo nightcup_info = GameStateManager.NightCupInfo.Value;
+		if(nightcup_info == null)
+		{
+			StartShowInfo();
+			return true;
+		}
 		
 		currentNightScheduleID = nightcup_info.current_night_cup_schedule_id;
 		nowSchedule_night = null;
