@@ -135,7 +135,7 @@ public class TradePanel : MonoBehaviour
 		GameObject icon = null;
 		string message = string.Empty;
 		string greeted = string.Empty;
-		// The button is created on every call, even when it is not placed below.
+		// The button is created on every call; one that is not placed is destroyed below.
 		button2 = Instantiate(buttonBluePrefab) as LabelButton;
 		stype2 = FM_FriendView.SHORTCUT_TYPE.INVITED_COMPETITION;
 		
@@ -218,6 +218,12 @@ public class TradePanel : MonoBehaviour
 			button2.scriptWithMethodToInvoke = this;
 			button2.methodToInvoke = "OnClickButton2";
 			
+		}
+		
+		if( button2 != null && !isCompleteIcon)
+		{
+			Destroy(button2.gameObject);
+			button2 = null;
 		}
 		
 		if( icon != null)
