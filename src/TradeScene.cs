@@ -467,7 +467,7 @@ public class TradeScene : MonoBehaviour
 		if(isShortCut || isOpenDetailed)return;
 		
 		if( friendDataList != null ) {
-			// _data is read below even when only _adata is set.
+			// _data is read below only when it is set.
 			if(_data == null && _adata == null)
 			{
 				return;
@@ -476,7 +476,10 @@ public class TradeScene : MonoBehaviour
 			TradeFriendData data = null;
 			ActivityData adata = null;
 			
-			target_UserData = _data.UserData;
+			if(_data != null)
+			{
+				target_UserData = _data.UserData;
+			}
 			switch(currentPanelType)
 			{
 			case PANEL_TYPE.PANEL_FRIEND:
@@ -2113,9 +2116,9 @@ public class TradeScene : MonoBehaviour
 			}
 			
 			int i;
-			// This indexes tradefootBallerList2 by the count of userFootBallerList2. It assumes
-			// every requested id was found in the target team, so both lists have the same length.
-			for( i = 0; i < userFootBallerList2.Count; i ++ ) {
+			// This walks every footballer that was found in the target team and added to
+			// tradefootBallerList2.
+			for( i = 0; i < tradefootBallerList2.Count; i ++ ) {
 				tradefootBallerList2[i].SetupOtherTeam( BarcodeFootballers );
 			}
 			
