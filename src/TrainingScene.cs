@@ -261,7 +261,7 @@ public class TrainingScene : MonoBehaviour
 					progress = Math.Min (0.99f, progress);
 			}
 			teamMeterProgress.Progress = progress;
-			teamLabelProgressValue.Text = string.Empty;
+			teamLabelProgressValue.Text = string.Format ("{0}/{1}", supporterCnt, maxValue);
 		
 			teamLabelSystemValue.Text = data.description;
 			if (data.rankData.unlockCriteria != 0) {
