@@ -1956,10 +1956,10 @@ public class Tutorial2Scene : MonoBehaviour {
 	private void OnClickChallengeButton()
 	{
 
-		// Both tables are indexed by the mission number. Entry 0 fills index 0, so missions 1..9
-		// read entries 1..9.
-		GameScene jumpScene = JUMP_LIST[selectMissionNo];
-		GameStateManager.RequestChallengeGuidance = GUIDANCE_ID[selectMissionNo];
+		// Both tables are indexed by the mission number folded into 1..9, as for the board panels.
+		// Entry 0 fills index 0, so missions 1..9 and 10..18 read entries 1..9.
+		GameScene jumpScene = JUMP_LIST[((selectMissionNo - 1) % 9) + 1];
+		GameStateManager.RequestChallengeGuidance = GUIDANCE_ID[((selectMissionNo - 1) % 9) + 1];
 
 		// Jumping to the current scene goes through ChallengeBlank, so the scene is entered again
 		// with the guidance request.
