@@ -10,6 +10,7 @@ public class UICameraControl : MonoBehaviour
 	// Use this for initialization
 	void Start () {
         cam = GetComponent<Camera>();
+        SetSize();
 	}
 	
 	// Update is called once per frame
