@@ -6,8 +6,8 @@ using UnityEngine;
 public class UniformViewList : MonoBehaviour {
 	public Transform uniformView;
 	/// <summary>
-	/// Static, so the built avatars outlive this instance and are not rebuilt while the field is
-	/// non-null.
+	/// Static, so the built avatars outlive this instance and are not rebuilt while they still
+	/// exist.
 	/// </summary>
 	public static PlayerAvatarController[]	uniformViewList = null;
 	
@@ -84,9 +84,9 @@ public class UniformViewList : MonoBehaviour {
 	}
 	
     public void SetupUniformViewList() {
-		if (uniformViewList == null) {
-			dataList = DataBase.ManagerBase <UniformSetDataManager,UniformSetData>.AllDataToArray;
-			uniformNum = dataList.Length;
+		dataList = DataBase.ManagerBase <UniformSetDataManager,UniformSetData>.AllDataToArray;
+		uniformNum = dataList.Length;
+		if (uniformViewList == null || uniformViewList.Length == 0 || uniformViewList[0] == null) {
 		
 			if (uniformNum > 0) {
 				uniformViewList = new PlayerAvatarController[uniformNum];
@@ -118,10 +118,12 @@ public class UniformViewList : MonoBehaviour {
 					vDelta.x += halfView;
 				}
 			}
+		} else {
+			uniformX = uniformViewList[0].transform.position.x;
 		}
 		
-		// When the static list already exists, uniformNum and dataList for this instance are never
-		// set, so this loop does not run.
+		// uniformNum and dataList are set above for every instance, so this loop also covers
+		// avatars built by an earlier instance.
 		for (int i = 0; i < uniformNum; i ++) {
 			uniformViewList[i].PlayAnimation (PlayerAvatar.AnimationId.F_Stand, PlayMode.StopAll);
 		}
