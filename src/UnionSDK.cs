@@ -681,7 +681,7 @@ public class UnionSDKCallBackClz : MonoBehaviour
 			// Built before the code is checked, so channelId, uid and token must be present even
 			// for LOGIN_ON_LOGIN. With channelId 5, uid u1 and token t it ends in
 			// /plloginnotify?plchid=5&pfuid=u1&token=t.
-			string url = ZalrarelCore.GetUrlDomainName (ZalrarelCore.PaymentQuery) + "/plloginnotify?plchid=" + (int)jd ["channelId"] + "&pfuid=" + (string)jd ["uid"] + "&token=" + (string)jd ["token"];
+			string url = ZalrarelCore.GetUrlDomainName (ZalrarelCore.PaymentQuery) + "/plloginnotify?plchid=" + (int)jd ["channelId"] + "&pfuid=" + Uri.EscapeDataString ((string)jd ["uid"]) + "&token=" + Uri.EscapeDataString ((string)jd ["token"]);
 	
 			// Guest and full login take the same steps. Only the order of SetList and the float
 			// button differs.
