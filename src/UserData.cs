@@ -410,6 +410,9 @@ public class UserData : ICloneable, IDataAfterSetup
 		notified_cup_schedule_id         = src.notified_cup_schedule_id;                          
 		played_at                        = src.played_at        ;       
 		device_token                     = src.device_token;
+		nickname                         = src.nickname;
+		use_agreement                    = src.use_agreement;
+		user_nickname_id                 = src.user_nickname_id;
 		clubLevelData                    = src.clubLevelData;
 		field_uniform                    = (UniformAvatarInfomation)src.field_uniform.Clone();
 		keeper_uniform                   = (UniformAvatarInfomation)src.keeper_uniform.Clone();
