@@ -19,7 +19,7 @@ namespace Network
         {
             to_user_id = _to_user_id;
             // The slots are fixed at three and zero-filled, so unused slots read as empty. A list
-            // longer than three would index past the array and throw.
+            // longer than three is cut to its first three ids.
             footBallerList = new long[3];
             int i = 0;
             for(i = 0; i < footBallerList.Length; i++)
@@ -27,7 +27,7 @@ namespace Network
                 footBallerList[i] = 0;
             }
 
-            for(i = 0; i < _userFootBallerList.Count;i++)
+            for(i = 0; i < _userFootBallerList.Count && i < footBallerList.Length;i++)
             {
                 footBallerList[i] = _userFootBallerList[i];
             }
