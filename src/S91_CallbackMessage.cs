@@ -58,7 +58,7 @@ public class S91_CallbackMessage
 
                 break;
             default:
-                Dangle_Android_Sdk.Login();
+                S91_Android_Sdk.Login();
                 break;
         }
     }
@@ -90,10 +90,10 @@ public class S91_CallbackMessage
 
                 break;
             case "FAIL":
-                Dangle_Android_Sdk.Login();
+                S91_Android_Sdk.Login();
                 break;
             default:
-                Dangle_Android_Sdk.Login();
+                S91_Android_Sdk.Login();
                 break;
         }
     }

@@ -103,11 +103,11 @@ public class WDJ_CallbackMessage
                 Android_Core.token = token ?? string.Empty;
                 break;
             case "FAIL":
-                Dangle_Android_Sdk.Login();
+                WDJ_Android_Sdk.Login();
                 break;
 
             default:
-                Dangle_Android_Sdk.Login();
+                WDJ_Android_Sdk.Login();
                 break;
 
         }
