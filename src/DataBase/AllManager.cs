@@ -207,7 +207,7 @@ namespace DataBase
                     if (fieldType.IsEnum)
                         value = Convert.ToInt32(source);
                     else
-                        value = Convert.ChangeType(source, fieldType);
+                        value = Convert.ChangeType(source, fieldType, System.Globalization.CultureInfo.InvariantCulture);
 
                     field.SetValue(obj, value);
                 }
