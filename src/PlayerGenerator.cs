@@ -99,6 +99,7 @@ public class PlayerGenerator : MonoBehaviour
 		//settling the subs
 		for (int i = 0; i < 5; i++)
 		{
+			if (!playerTeam.subPlayers[i]) continue;
 			playerTeam.subPlayers[i].transform.position = new Vector3(anchorPos.x - Formation.subsPossition[i].x * span, anchorPos.y + Formation.subsPossition[i].y*span,700);
 			FieldPlayer tsmp = playerTeam.subPlayers[i].GetComponent<FieldPlayer>();
 			// Subs and reserves without a FieldPlayer are skipped rather than failing.
@@ -112,6 +113,7 @@ public class PlayerGenerator : MonoBehaviour
 		{
 			for (int i = 0; i < playerTeam.reserves.Length; i++)
 			{
+				if (!playerTeam.reserves[i]) continue;
 				FieldPlayer tsmpp = playerTeam.reserves[i].GetComponent<FieldPlayer>();
                 if (tsmpp != null)
 				{
