@@ -8,19 +8,33 @@ namespace Game.Tests
     // Login screen, its error paths, the club creation screens and the option screen, as a player reaches them.
     public class BootLoginOptionsTests
     {
-        /// <summary>From Logo to the Login screen with the server picked, then Start pressed.</summary>
-        static void PressStart(GameHarness g)
+        /// <summary>From Logo to the Login screen with the server picked, then Start pressed (on the network given).</summary>
+        static void PressStart(GameHarness g, NetworkReachability network = NetworkReachability.ReachableViaLocalAreaNetwork)
         {
             g.Start();
             Assert.True(g.RunUntilScene("Login"));
             g.Run("send NGUILogin ShowList");
             Assert.True(Shows(g, "Server 1", 300));   // the list came (NLogin.hasServer is static: it may be left from an earlier run)
+            Application.internetReachability = network;
             g.Run("send LoginScene OnButtonClickStart");
         }
 
         static bool Shows(GameHarness g, string text, int frames = 600)
         {
             return g.RunUntil(() => g.Tree().Contains("\"" + text + "\""), frames);
+        }
+
+        [Fact]
+        public void WithoutANetworkStartAsksForOneAndOffersTheServerListAndStartAgain()
+        {
+            using (var g = new GameHarness())
+            {
+                PressStart(g, NetworkReachability.NotReachable);
+                Assert.True(Shows(g, "请您在连接网络的环境下进行游戏。"));
+                Assert.Equal("", g.Answer("Ok"));
+                Assert.True(NStart.Instance.gameObject.activeSelf && NLogin.Instance.gameObject.activeSelf);
+                Assert.DoesNotContain("login", g.Server.Received);
+            }
         }
 
         [Fact]
@@ -172,7 +186,10 @@ namespace Game.Tests
                 g.Run("send OptionScene OnButtonClickSound", "send OptionScene/soundView OnButtonClickBGM", "frames 2");
                 Assert.False(SaveDataManager.Data.soundBgmEnable);
                 Assert.Contains("\"背景音乐: 关\"", g.Tree());
-                g.Run("send OptionScene/soundView OnButtonClickCancel", "send OptionScene OnButtonClickSupport");
+                g.Run("send OptionScene/soundView OnButtonClickCancel", "send OptionScene OnButtonClickSound", "send OptionScene/soundView OnButtonClickCancel", "frames 2");
+                var sound = ((OptionScene)UnityEngine.Object.FindObjectOfType(typeof(OptionScene))).soundView;
+                Assert.DoesNotContain(sound.transform.Cast<Transform>(), c => c.name == sound.prefabScreenMask.name + "(Clone)");   // each closing takes its mask
+                g.Run("send OptionScene OnButtonClickSupport");
                 Assert.Contains(HostWorld.OpenedUrls, u => u.StartsWith("https://web.example/sta/support?id=" + CY_Encoder.GetEncodedString(acc.Uuid)));
                 g.Run("send OptionScene OnButtonClickHelp", "frames 2");
                 Assert.Contains("{UIListItem} \"Matches\"", g.Tree());   // help_menus

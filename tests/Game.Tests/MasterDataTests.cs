@@ -75,6 +75,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DecimalsAreReadWithTheirPointOnADeviceWhoseLocaleWritesAComma()
+        {
+            var locale = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                SetupAll();
+                Assert.Equal(1.5f, GameConstantDataManager.Get("SUPPORTERS_POINT_CAMPAIGN_RATIO").floatValue);
+                Assert.Equal(0.05f, ManagerBase<PositionBonusDataManager, PositionBonusData>.Get(0).kick);
+            }
+            finally { System.Globalization.CultureInfo.CurrentCulture = locale; }
+        }
+
+        [Fact]
         public void RowsAreTakenByTheirMarkerAndFieldsByTheHeaderNames()
         {
             datas["texts"] = "0,comment before the header\n9,text,unused,id\n1,Data text,x,K_DATA\n"

@@ -58,6 +58,7 @@ namespace Game.Tests
                 Assert.Equal(drill.target_point, acc.Tactical[1][1]);
                 Assert.InRange(acc.User.game_point, 50, 2000);
                 Assert.Equal(drill.target_point, GameStateManager.TrainingTeamState.Value[1].supporter_cnt);
+                Assert.Equal(drill.target_point + "/" + drill.target_point, Find<TrainingScene>().teamLabelProgressValue.Text);
                 Assert.Equal(2, acc.User.level);   // the club's supporters passed club level 1's 100 on the way
                 int points = acc.Training.Value;
 
