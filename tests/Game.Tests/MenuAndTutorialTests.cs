@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Issue 7: the menu bar's choice of scene (GameMenuBar.OnListSelectGotoScene → GameStateManager.GotoSceneFromMenuBar,
+    // The menu bar's choice of scene (GameMenuBar.OnListSelectGotoScene → GameStateManager.GotoSceneFromMenuBar,
     // with the L_*_LOCK texts of the server's master data) and the short tutorial as the scenes drive it
     // (ShortTutorialManager from TopScene, GachaScene and CreateClubScene; the state saved on the server).
     public class MenuAndTutorialTests : IDisposable
