@@ -128,30 +128,29 @@ public class FD_UserDetailedInfoView : MonoBehaviour
 		DebugTool.Log("SetupButtons:" + _type);
 		if (this.friendData != null)
 		{
-			bool flag = false;
-			flag = GameStateManager.UserData.Value.IsGreeting(this.friendData.UserData.id);
+			bool isGreeted = GameStateManager.UserData.Value.IsGreeting(this.friendData.UserData.id);
 			DebugTool.Log(this.friendData.FriendState.ToString());
 			switch (this.friendData.FriendState)
 			{
 			case FriendData.STATE.NONE:
 			case FriendData.STATE.STATUS_INITIAL:
 				GameStateManager.DeactivateChildren(this.buttonFriendApply.gameObject, true);
-				GameStateManager.DeactivateChildren(this.buttonGreeting.gameObject, !flag);
+				GameStateManager.DeactivateChildren(this.buttonGreeting.gameObject, !isGreeted);
 				this.buttonFriendApply.gameObject.SetActiveRecursively(true);
-				this.buttonGreeting.gameObject.SetActiveRecursively(!flag);
-				if (flag)
+				this.buttonGreeting.gameObject.SetActiveRecursively(!isGreeted);
+				if (isGreeted)
 				{
 					empty = TextDataManager.Change("C_FRIEND_LABEL_GREETED");
 				}
 				break;
 			case FriendData.STATE.STATUS_FRIEND:
 				GameStateManager.DeactivateChildren(this.buttonFriendRemove.gameObject, true);
-				GameStateManager.DeactivateChildren(this.buttonGreeting.gameObject, !flag);
+				GameStateManager.DeactivateChildren(this.buttonGreeting.gameObject, !isGreeted);
 				GameStateManager.DeactivateChildren(this.buttonPresent.gameObject, true);
 				this.buttonFriendRemove.gameObject.SetActiveRecursively(true);
-				this.buttonGreeting.gameObject.SetActiveRecursively(!flag);
+				this.buttonGreeting.gameObject.SetActiveRecursively(!isGreeted);
 				this.buttonPresent.gameObject.SetActiveRecursively(true);
-				if (flag)
+				if (isGreeted)
 				{
 					empty = TextDataManager.Change("C_FRIEND_LABEL_GREETED");
 				}
@@ -164,10 +163,10 @@ public class FD_UserDetailedInfoView : MonoBehaviour
 				break;
 			case FriendData.STATE.STATUS_INVITING:
 				GameStateManager.DeactivateChildren(this.buttonFriendApplyCancel.gameObject, true);
-				GameStateManager.DeactivateChildren(this.buttonGreeting.gameObject, !flag);
+				GameStateManager.DeactivateChildren(this.buttonGreeting.gameObject, !isGreeted);
 				this.buttonFriendApplyCancel.gameObject.SetActiveRecursively(true);
-				this.buttonGreeting.gameObject.SetActiveRecursively(!flag);
-				if (flag)
+				this.buttonGreeting.gameObject.SetActiveRecursively(!isGreeted);
+				if (isGreeted)
 				{
 					empty = TextDataManager.Change("C_FRIEND_LABEL_GREETED");
 				}
@@ -185,54 +184,54 @@ public class FD_UserDetailedInfoView : MonoBehaviour
 		UserData userData = this.friendData.UserData;
 		if (userData != null)
 		{
-			bool flag = this.friendData.FriendState == FriendData.STATE.STATUS_NPC;
-			string text = TextDataManager.Change("C_TOP_LABEL_SEPARATOR");
+			bool isNpc = this.friendData.FriendState == FriendData.STATE.STATUS_NPC;
+			string separator = TextDataManager.Change("C_TOP_LABEL_SEPARATOR");
 			this.nameView.Text = userData.club_name;
 			this.levelView.Text = "Lv." + userData.level;
-			string text2;
-			if (!flag)
+			string valueText;
+			if (!isNpc)
 			{
-				text2 = LeagueDataManager.Get(userData.league_id).name;
+				valueText = LeagueDataManager.Get(userData.league_id).name;
 			}
 			else
 			{
-				text2 = "−";
+				valueText = "−";
 			}
-			this.leagueView.Text = text + text2;
-			if (!flag)
+			this.leagueView.Text = separator + valueText;
+			if (!isNpc)
 			{
-				text2 = "−";
+				valueText = "−";
 				if (userData.hometown_id != 0)
 				{
 					HometownData hometownData = HometownDataManager.Get(userData.hometown_id);
 					if (hometownData != null)
 					{
-						text2 = hometownData.name;
+						valueText = hometownData.name;
 					}
 				}
 			}
 			else
 			{
-				text2 = "−";
+				valueText = "−";
 			}
-			this.hometownView.Text = text + text2;
-			if (!flag)
+			this.hometownView.Text = separator + valueText;
+			if (!isNpc)
 			{
-				text2 = userData.supporter_cnt.ToString();
+				valueText = userData.supporter_cnt.ToString();
 			}
 			else
 			{
-				text2 = "−";
+				valueText = "−";
 			}
-			text2 = string.Format(TextDataManager.Change("C_TOP_LABEL_SUPPORTER_VALUE"), text2);
-			this.supporterView.Text = text + text2;
+			valueText = string.Format(TextDataManager.Change("C_TOP_LABEL_SUPPORTER_VALUE"), valueText);
+			this.supporterView.Text = separator + valueText;
 			if (userData.emblem_id > 0)
 			{
 				EmblemData emblemData = EmblemDataManager.Get(userData.emblem_id);
 				this.emblemView.renderer.material.mainTexture = emblemData.LoadIcon();
 			}
 			int backgroundId = 1;
-			if (!flag)
+			if (!isNpc)
 			{
 				backgroundId = userData.clubLevelData.background_id;
 			}
@@ -241,15 +240,15 @@ public class FD_UserDetailedInfoView : MonoBehaviour
 				backgroundId = 1;
 			}
 			this.clubHouseView.gameObject.renderer.material.mainTexture = ClubLevelData.LoadBackground(backgroundId);
-			if (!flag)
+			if (!isNpc)
 			{
-				text2 = userData.CreateClubPhrase();
+				valueText = userData.CreateClubPhrase();
 			}
 			else
 			{
-				text2 = string.Empty;
+				valueText = string.Empty;
 			}
-			this.commentView.Text = text2;
+			this.commentView.Text = valueText;
 		}
 	}
 
@@ -280,46 +279,46 @@ public class FD_UserDetailedInfoView : MonoBehaviour
 
 	private void CallBackFriendPropose(FD_FriendDataManager.RESULT _result)
 	{
-		DialogManager instance = DialogManager.Instance;
+		DialogManager dialogManager = DialogManager.Instance;
 		if (_result == FD_FriendDataManager.RESULT.SUCCESS)
 		{
-			instance.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_COMPLETE_INVITING"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Infomation, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendPropose), 0f);
+			dialogManager.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_COMPLETE_INVITING"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Infomation, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendPropose), 0f);
 			this.removeFlag = true;
 		}
 		else if (_result == FD_FriendDataManager.RESULT.INVITER_OVER)
 		{
-			UserData value = GameStateManager.UserData.Value;
-			int num = value.friend_count + value.friend_inviting_count + value.friend_invited_count;
-			instance.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_INVITER_OVER"), num), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendPropose), 0f);
+			UserData userData = GameStateManager.UserData.Value;
+			int friendTotal = userData.friend_count + userData.friend_inviting_count + userData.friend_invited_count;
+			dialogManager.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_INVITER_OVER"), friendTotal), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendPropose), 0f);
 			this.removeFlag = false;
 		}
 		else if (_result == FD_FriendDataManager.RESULT.TARGET_OVER)
 		{
-			instance.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_TARGET_OVER"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendPropose), 0f);
+			dialogManager.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_TARGET_OVER"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendPropose), 0f);
 			this.removeFlag = true;
 		}
 		else if (_result == FD_FriendDataManager.RESULT.ALREADY_INVITING)
 		{
-			instance.CallAppliDialog(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_INVITING_ALREADY"), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendPropose), 0f);
+			dialogManager.CallAppliDialog(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_INVITING_ALREADY"), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendPropose), 0f);
 			this.removeFlag = true;
 		}
 		else if (_result == FD_FriendDataManager.RESULT.ALREADY_INVITED)
 		{
-			instance.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_INVITED_ALREADY"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendPropose), 0f);
+			dialogManager.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_INVITED_ALREADY"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendPropose), 0f);
 			this.removeFlag = true;
 		}
 		else if (_result == FD_FriendDataManager.RESULT.ALREADY_FRIEND)
 		{
-			instance.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_FRIEND_ALREADY"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendPropose), 0f);
+			dialogManager.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_FRIEND_ALREADY"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendPropose), 0f);
 			this.removeFlag = true;
 		}
 		else if (_result == FD_FriendDataManager.RESULT.NOT_FRIEND)
 		{
-			instance.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_NOT_FRIEND"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendPropose), 0f);
+			dialogManager.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_NOT_FRIEND"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendPropose), 0f);
 		}
 		else if (_result == FD_FriendDataManager.RESULT.INVALID_STATE)
 		{
-			instance.CallAppliDialog(TextDataManager.Change("C_FRIEND_MESSAGE_FAILED_INVITING"), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendPropose), 0f);
+			dialogManager.CallAppliDialog(TextDataManager.Change("C_FRIEND_MESSAGE_FAILED_INVITING"), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendPropose), 0f);
 			this.removeFlag = true;
 		}
 		else
@@ -359,40 +358,40 @@ public class FD_UserDetailedInfoView : MonoBehaviour
 
 	private void CallBackFriendProposeCancel(FD_FriendDataManager.RESULT _result)
 	{
-		DialogManager instance = DialogManager.Instance;
+		DialogManager dialogManager = DialogManager.Instance;
 		if (_result == FD_FriendDataManager.RESULT.SUCCESS)
 		{
-			instance.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_COMPLETE_INVITING_CANCEL"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Infomation, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeCancel), 0f);
+			dialogManager.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_COMPLETE_INVITING_CANCEL"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Infomation, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeCancel), 0f);
 		}
 		else if (_result == FD_FriendDataManager.RESULT.INVITER_OVER)
 		{
-			UserData value = GameStateManager.UserData.Value;
-			int num = value.friend_count + value.friend_inviting_count + value.friend_invited_count;
-			instance.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_INVITER_OVER"), num), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeCancel), 0f);
+			UserData userData = GameStateManager.UserData.Value;
+			int friendTotal = userData.friend_count + userData.friend_inviting_count + userData.friend_invited_count;
+			dialogManager.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_INVITER_OVER"), friendTotal), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeCancel), 0f);
 		}
 		else if (_result == FD_FriendDataManager.RESULT.TARGET_OVER)
 		{
-			instance.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_TARGET_OVER"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeCancel), 0f);
+			dialogManager.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_TARGET_OVER"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeCancel), 0f);
 		}
 		else if (_result == FD_FriendDataManager.RESULT.ALREADY_INVITING)
 		{
-			instance.CallAppliDialog(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_INVITING_ALREADY"), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeCancel), 0f);
+			dialogManager.CallAppliDialog(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_INVITING_ALREADY"), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeCancel), 0f);
 		}
 		else if (_result == FD_FriendDataManager.RESULT.ALREADY_INVITED)
 		{
-			instance.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_INVITED_ALREADY"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeCancel), 0f);
+			dialogManager.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_INVITED_ALREADY"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeCancel), 0f);
 		}
 		else if (_result == FD_FriendDataManager.RESULT.ALREADY_FRIEND)
 		{
-			instance.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_FRIEND_ALREADY"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeCancel), 0f);
+			dialogManager.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_FRIEND_ALREADY"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeCancel), 0f);
 		}
 		else if (_result == FD_FriendDataManager.RESULT.NOT_FRIEND)
 		{
-			instance.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_NOT_FRIEND"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeCancel), 0f);
+			dialogManager.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_NOT_FRIEND"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeCancel), 0f);
 		}
 		else if (_result == FD_FriendDataManager.RESULT.INVALID_STATE)
 		{
-			instance.CallAppliDialog(TextDataManager.Change("C_FRIEND_MESSAGE_FAILED"), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeCancel), 0f);
+			dialogManager.CallAppliDialog(TextDataManager.Change("C_FRIEND_MESSAGE_FAILED"), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeCancel), 0f);
 		}
 		else
 		{
@@ -414,8 +413,8 @@ public class FD_UserDetailedInfoView : MonoBehaviour
 			return;
 		}
 		this.isPushButton = true;
-		DialogManager instance = DialogManager.Instance;
-		instance.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_CHECK_REMOVE"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Confirm, SystemDialog.ButtonType.YesNo, new Dialog.Callback(this.CallbackDialogCheckFriendCancel), 0f);
+		DialogManager dialogManager = DialogManager.Instance;
+		dialogManager.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_CHECK_REMOVE"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Confirm, SystemDialog.ButtonType.YesNo, new Dialog.Callback(this.CallbackDialogCheckFriendCancel), 0f);
 	}
 
 	private void CallbackDialogCheckFriendCancel(Dialog _dialog, int _result)
@@ -436,40 +435,40 @@ public class FD_UserDetailedInfoView : MonoBehaviour
 
 	private void CallBackFriendCancel(FD_FriendDataManager.RESULT _result)
 	{
-		DialogManager instance = DialogManager.Instance;
+		DialogManager dialogManager = DialogManager.Instance;
 		if (_result == FD_FriendDataManager.RESULT.SUCCESS)
 		{
-			instance.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_COMPLETE_REMOVE"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Infomation, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendCancel), 0f);
+			dialogManager.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_COMPLETE_REMOVE"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Infomation, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendCancel), 0f);
 		}
 		else if (_result == FD_FriendDataManager.RESULT.INVITER_OVER)
 		{
-			UserData value = GameStateManager.UserData.Value;
-			int num = value.friend_count + value.friend_inviting_count + value.friend_invited_count;
-			instance.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_INVITER_OVER"), num), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendCancel), 0f);
+			UserData userData = GameStateManager.UserData.Value;
+			int friendTotal = userData.friend_count + userData.friend_inviting_count + userData.friend_invited_count;
+			dialogManager.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_INVITER_OVER"), friendTotal), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendCancel), 0f);
 		}
 		else if (_result == FD_FriendDataManager.RESULT.TARGET_OVER)
 		{
-			instance.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_TARGET_OVER"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendCancel), 0f);
+			dialogManager.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_TARGET_OVER"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendCancel), 0f);
 		}
 		else if (_result == FD_FriendDataManager.RESULT.ALREADY_INVITING)
 		{
-			instance.CallAppliDialog(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_INVITING_ALREADY"), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendCancel), 0f);
+			dialogManager.CallAppliDialog(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_INVITING_ALREADY"), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendCancel), 0f);
 		}
 		else if (_result == FD_FriendDataManager.RESULT.ALREADY_INVITED)
 		{
-			instance.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_INVITED_ALREADY"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendCancel), 0f);
+			dialogManager.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_INVITED_ALREADY"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendCancel), 0f);
 		}
 		else if (_result == FD_FriendDataManager.RESULT.ALREADY_FRIEND)
 		{
-			instance.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_FRIEND_ALREADY"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendCancel), 0f);
+			dialogManager.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_FRIEND_ALREADY"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendCancel), 0f);
 		}
 		else if (_result == FD_FriendDataManager.RESULT.NOT_FRIEND)
 		{
-			instance.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_NOT_FRIEND"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendCancel), 0f);
+			dialogManager.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_NOT_FRIEND"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendCancel), 0f);
 		}
 		else if (_result == FD_FriendDataManager.RESULT.INVALID_STATE)
 		{
-			instance.CallAppliDialog(TextDataManager.Change("C_FRIEND_MESSAGE_FAILED"), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendCancel), 0f);
+			dialogManager.CallAppliDialog(TextDataManager.Change("C_FRIEND_MESSAGE_FAILED"), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendCancel), 0f);
 		}
 		else
 		{
@@ -500,40 +499,40 @@ public class FD_UserDetailedInfoView : MonoBehaviour
 
 	private void CallBackFriendProposeAccept(FD_FriendDataManager.RESULT _result)
 	{
-		DialogManager instance = DialogManager.Instance;
+		DialogManager dialogManager = DialogManager.Instance;
 		if (_result == FD_FriendDataManager.RESULT.SUCCESS)
 		{
-			instance.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_COMPLETE_INVITED_ACCEPT"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Infomation, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeAccept), 0f);
+			dialogManager.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_COMPLETE_INVITED_ACCEPT"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Infomation, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeAccept), 0f);
 		}
 		else if (_result == FD_FriendDataManager.RESULT.INVITER_OVER)
 		{
-			UserData value = GameStateManager.UserData.Value;
-			int num = value.friend_count + value.friend_inviting_count + value.friend_invited_count;
-			instance.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_INVITER_OVER"), num), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeAccept), 0f);
+			UserData userData = GameStateManager.UserData.Value;
+			int friendTotal = userData.friend_count + userData.friend_inviting_count + userData.friend_invited_count;
+			dialogManager.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_INVITER_OVER"), friendTotal), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeAccept), 0f);
 		}
 		else if (_result == FD_FriendDataManager.RESULT.TARGET_OVER)
 		{
-			instance.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_TARGET_OVER"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeAccept), 0f);
+			dialogManager.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_TARGET_OVER"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeAccept), 0f);
 		}
 		else if (_result == FD_FriendDataManager.RESULT.ALREADY_INVITING)
 		{
-			instance.CallAppliDialog(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_INVITING_ALREADY"), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeAccept), 0f);
+			dialogManager.CallAppliDialog(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_INVITING_ALREADY"), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeAccept), 0f);
 		}
 		else if (_result == FD_FriendDataManager.RESULT.ALREADY_INVITED)
 		{
-			instance.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_INVITED_ALREADY"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeAccept), 0f);
+			dialogManager.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_INVITED_ALREADY"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeAccept), 0f);
 		}
 		else if (_result == FD_FriendDataManager.RESULT.ALREADY_FRIEND)
 		{
-			instance.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_FRIEND_ALREADY"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeAccept), 0f);
+			dialogManager.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_FRIEND_ALREADY"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeAccept), 0f);
 		}
 		else if (_result == FD_FriendDataManager.RESULT.NOT_FRIEND)
 		{
-			instance.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_NOT_FRIEND"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeAccept), 0f);
+			dialogManager.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_NOT_FRIEND"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeAccept), 0f);
 		}
 		else if (_result == FD_FriendDataManager.RESULT.INVALID_STATE)
 		{
-			instance.CallAppliDialog(TextDataManager.Change("C_FRIEND_MESSAGE_FAILED_INVITING"), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeAccept), 0f);
+			dialogManager.CallAppliDialog(TextDataManager.Change("C_FRIEND_MESSAGE_FAILED_INVITING"), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeAccept), 0f);
 		}
 		else
 		{
@@ -564,40 +563,40 @@ public class FD_UserDetailedInfoView : MonoBehaviour
 
 	private void CallBackFriendProposeDecline(FD_FriendDataManager.RESULT _result)
 	{
-		DialogManager instance = DialogManager.Instance;
+		DialogManager dialogManager = DialogManager.Instance;
 		if (_result == FD_FriendDataManager.RESULT.SUCCESS)
 		{
-			instance.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_COMPLETE_INVITED_DECLINE"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Infomation, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeDecline), 0f);
+			dialogManager.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_COMPLETE_INVITED_DECLINE"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Infomation, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeDecline), 0f);
 		}
 		else if (_result == FD_FriendDataManager.RESULT.INVITER_OVER)
 		{
-			UserData value = GameStateManager.UserData.Value;
-			int num = value.friend_count + value.friend_inviting_count + value.friend_invited_count;
-			instance.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_INVITER_OVER"), num), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeDecline), 0f);
+			UserData userData = GameStateManager.UserData.Value;
+			int friendTotal = userData.friend_count + userData.friend_inviting_count + userData.friend_invited_count;
+			dialogManager.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_INVITER_OVER"), friendTotal), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeDecline), 0f);
 		}
 		else if (_result == FD_FriendDataManager.RESULT.TARGET_OVER)
 		{
-			instance.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_TARGET_OVER"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeDecline), 0f);
+			dialogManager.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_TARGET_OVER"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeDecline), 0f);
 		}
 		else if (_result == FD_FriendDataManager.RESULT.ALREADY_INVITING)
 		{
-			instance.CallAppliDialog(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_INVITING_ALREADY"), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeDecline), 0f);
+			dialogManager.CallAppliDialog(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_INVITING_ALREADY"), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeDecline), 0f);
 		}
 		else if (_result == FD_FriendDataManager.RESULT.ALREADY_INVITED)
 		{
-			instance.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_INVITED_ALREADY"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeDecline), 0f);
+			dialogManager.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_INVITED_ALREADY"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeDecline), 0f);
 		}
 		else if (_result == FD_FriendDataManager.RESULT.ALREADY_FRIEND)
 		{
-			instance.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_FRIEND_ALREADY"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeDecline), 0f);
+			dialogManager.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_FRIEND_ALREADY"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeDecline), 0f);
 		}
 		else if (_result == FD_FriendDataManager.RESULT.NOT_FRIEND)
 		{
-			instance.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_NOT_FRIEND"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeDecline), 0f);
+			dialogManager.CallAppliDialog(string.Format(TextDataManager.Change("C_FRIEND_MESSAGE_ERROR_NOT_FRIEND"), this.friendData.UserData.club_name), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeDecline), 0f);
 		}
 		else if (_result == FD_FriendDataManager.RESULT.INVALID_STATE)
 		{
-			instance.CallAppliDialog(TextDataManager.Change("C_FRIEND_MESSAGE_FAILED_INVITING"), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeDecline), 0f);
+			dialogManager.CallAppliDialog(TextDataManager.Change("C_FRIEND_MESSAGE_FAILED_INVITING"), SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, new Dialog.Callback(this.CallbackDialogFriendProposeDecline), 0f);
 		}
 		else
 		{
@@ -628,10 +627,10 @@ public class FD_UserDetailedInfoView : MonoBehaviour
 		DebugTool.Log("CallbackGreeting");
 		if (_result != 0)
 		{
-			UserData value = GameStateManager.UserData.Value;
-			if (value != null)
+			UserData userData = GameStateManager.UserData.Value;
+			if (userData != null)
 			{
-				this.friendData.UserData.SetGreeting(value.id);
+				this.friendData.UserData.SetGreeting(userData.id);
 			}
 			GameStateManager.DeactivateChildren(this.buttonGreeting.gameObject, false);
 			this.buttonGreeting.gameObject.SetActiveRecursively(false);
@@ -650,16 +649,16 @@ public class FD_UserDetailedInfoView : MonoBehaviour
 			return;
 		}
 		this.isPushButton = true;
-		UserData value = GameStateManager.UserData.Value;
-		int num = GameStateManager.TotalLoginData.Value[0];
-		int intValue = GameConstantDataManager.Get("PRESENT_LIMIT_LOGIN_DAY").intValue;
-		int intValue2 = GameConstantDataManager.Get("PRESENT_LIMIT_CLUB_LEVEL").intValue;
-		int num2 = value.level;
-		if (num < intValue || num2 < intValue2)
+		UserData userData = GameStateManager.UserData.Value;
+		int loginDays = GameStateManager.TotalLoginData.Value[0];
+		int limitLoginDay = GameConstantDataManager.Get("PRESENT_LIMIT_LOGIN_DAY").intValue;
+		int limitClubLevel = GameConstantDataManager.Get("PRESENT_LIMIT_CLUB_LEVEL").intValue;
+		int clubLevel = userData.level;
+		if (loginDays < limitLoginDay || clubLevel < limitClubLevel)
 		{
-			string text = string.Format(TextDataManager.Change("C_PRESENT_LABEL_SEND_LIMIT_MESSAGE"), intValue, intValue2);
-			DialogManager instance = DialogManager.Instance;
-			instance.CallAppliDialog(text, SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, delegate(Dialog dialog, int result)
+			string message = string.Format(TextDataManager.Change("C_PRESENT_LABEL_SEND_LIMIT_MESSAGE"), limitLoginDay, limitClubLevel);
+			DialogManager dialogManager = DialogManager.Instance;
+			dialogManager.CallAppliDialog(message, SystemDialog.AppearanceType.Warning, SystemDialog.ButtonType.Ok, delegate(Dialog dialog, int result)
 			{
 				this.isPushButton = false;
 			}, 0f);
