@@ -175,7 +175,7 @@ namespace Game.Tests
         [Fact]
         public void InventoryUsesSellsAndWearsItems()
         {
-            using (var c = new Club(a => { a.AddItem(2, 1); a.AddItem(5, 2); a.AddItem(202, 1); a.Emblems.Add(2); a.Match.Value = 1; }))
+            using (var c = new Club(a => { a.AddItem(2, 1); a.AddItem(5, 2); a.AddItem(202, 1); a.Emblems.Add(2); a.Match.Value = 1; a.User.user_nickname_id = 3; }))
             {
                 var inv = c.Open<ItemScene>("Inventory", "Inventory");
                 int max = c.Acc.Match.Max;
@@ -202,6 +202,7 @@ namespace Game.Tests
                 Pick(c, inv.mItemTabPanelEmblem, 0, "Emblem 2");
                 c.G.Run("send ItemScene/EmblemDetail onCLickOk");
                 Assert.True(c.G.RunUntil(() => c.Acc.User.emblem_id == 2, 300));
+                Assert.Equal(3, c.Acc.User.user_nickname_id);   // the club saved whole, its nickname too
             }
         }
 
