@@ -204,8 +204,9 @@ namespace Game.Tests
             return int.Parse(rest.Substring(0, rest.IndexOf(' ')));
         }
 
-        /// <summary>Self training from the menu for the member in the nth row of the list (the rows share one name); his name.</summary>
-        static string SelfTraining(GameHarness g, int row = 1)
+        const string Members = "SelfTrainingScene/memberList/list/MemberListItem(Clone)";
+
+        static void OpenSelfTraining(GameHarness g)
         {
             g.Run(Menu + "Training");
             Assert.True(g.RunUntilScene("Training"));
@@ -213,9 +214,26 @@ namespace Game.Tests
             g.Run("send TrainingScene OnButtonClickCommonSelfTraining");
             Assert.True(g.RunUntilScene("SelfTraining"));
             g.Settle();
-            Assert.Equal("", g.Run("frames 10", "click SelfTrainingScene/memberList/list/MemberListItem(Clone)[" + row + "]", "frames 5"));
+        }
+
+        /// <summary>Self training from the menu for the member in the nth row of the list (the rows share one name); his name.</summary>
+        static string SelfTraining(GameHarness g, int row = 1)
+        {
+            OpenSelfTraining(g);
+            Assert.Equal("", g.Run("frames 10", "click " + Members + "[" + row + "]", "frames 5"));
             g.Run("send SelfTrainingScene OnClickSelectPlayer", "frames 5", "send SelfTrainingScene OnClickConfirmTraining");
             return Find<SelfTrainingScene>().memberList.GetComponentsInChildren<MemberListItem>()[row - 1].labelName.Text;
+        }
+
+        [Fact]
+        public void WhileThePlayerExpItemRunsSelfTrainingShowsTheDoubleRateForEachMemberChosen()
+        {
+            Play(a => a.PlayerExpUntil = DateTime.Now.AddHours(1), (g, acc) =>
+            {
+                OpenSelfTraining(g);
+                Assert.Equal("", g.Run("frames 10", "click " + Members + "[1]", "frames 5", "click " + Members + "[2]", "frames 5", "click " + Members + "[1]", "frames 5"));
+                Assert.Equal("2", Find<SelfTrainingScene>().m_objExpMagnificationText.Text);
+            });
         }
 
         [Fact]
