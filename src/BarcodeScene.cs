@@ -265,7 +265,8 @@ public class BarcodeScene : UnityEngine.MonoBehaviour
 				}
 			}
 		}
-		// When the reply is empty, the screen still starts and the input type stays 0 (unknown).
+		// When a successful reply is empty, the screen still starts and the input type stays 0 (unknown);
+		// a failed request goes on to the error dialog and callbackGetDeviceModelInfoError.
 		if (pMessage != null && pMessage.IsSuccess)
 		{
 			StartCommon();

@@ -6,8 +6,8 @@ using UnityEngine;
 public class UniformViewList : MonoBehaviour {
 	public Transform uniformView;
 	/// <summary>
-	/// Static, so the built avatars outlive this instance and are not rebuilt while they still
-	/// exist.
+	/// Static, so the list outlives this instance; its avatars are its children and are built again
+	/// once they are gone.
 	/// </summary>
 	public static PlayerAvatarController[]	uniformViewList = null;
 	
