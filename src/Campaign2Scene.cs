@@ -55,7 +55,7 @@ public class Campaign2Scene : MonoBehaviour
 	{
 		//	ローカルのアセットバンドルから読み込み
 		AssetBundle bundle = AssetBundleLoader.Instance.LoadAssetBundleFromLocal( "campaigns2" );
-		GameObject mainbundle = null;
+		GameObject mainbundle = Instantiate(bundle.mainAsset) as GameObject;
 		mainbundle.transform.parent = objectsBase.transform;
  
 		int missionMax = missionlist.Length;
@@ -65,9 +65,9 @@ public class Campaign2Scene : MonoBehaviour
 		for (int i = 1; i <= 9; i++) 
 		{
 			objectPanel[i]  = ((Transform)mainbundle.transform.FindChild("C2_Panel"+i)).gameObject;
-			if(i < missionMax)
+			if(i <= missionMax)
 			{
-				objectPanel[i].renderer.material.mainTexture = (AssetBundleDownloader.Load(bundle, missionlist[i].icon, typeof(Texture2D)) as Texture2D);
+				objectPanel[i].renderer.material.mainTexture = (AssetBundleDownloader.Load(bundle, missionlist[i-1].icon, typeof(Texture2D)) as Texture2D);
 			} else 
 			{
 				objectPanel[i].SetActive(false);
@@ -291,7 +291,7 @@ public class Campaign2Scene : MonoBehaviour
 	{
 		// The mission's target value indexes JUMP_LIST, so the order of that array decides where
 		// each mission leads.
-		GameScene nextScene = JUMP_LIST[missionlist[selectMissionNo].target];
+		GameScene nextScene = JUMP_LIST[missionlist[selectMissionNo-1].target];
 		if(GameStateManager.Scene != nextScene)
 		{
 			// When a ReturnButton exists, the scene change goes through its RetunCheck instead of
