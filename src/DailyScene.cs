@@ -21,7 +21,7 @@ using DataBase;
 public class DailyScene : MonoBehaviour
 {
     /// <summary>
-    /// The integer values of TASK to LOGIN are used as indexes into panelBtns in SetTabByFlag. NULL
+    /// SetTabByFlag clicks the button SetTab names for each tab (HOLIDAY 3, INFO 4, LOGIN 2). NULL
     /// means no pending tab switch.
     /// </summary>
     public enum Tabs
@@ -784,15 +784,15 @@ public class DailyScene : MonoBehaviour
                 break;
             case Tabs.HOLIDAY:
                 DELIVERY_FLAG = Tabs.NULL;
-                panelBtns[2].SendMessage("OnClick");
+                panelBtns[3].SendMessage("OnClick");
                 break;
             case Tabs.INFO:
                 DELIVERY_FLAG = Tabs.NULL;
-                panelBtns[3].SendMessage("OnClick");
+                panelBtns[4].SendMessage("OnClick");
                 break;
             case Tabs.LOGIN:
                 DELIVERY_FLAG = Tabs.NULL;
-                panelBtns[4].SendMessage("OnClick");
+                panelBtns[2].SendMessage("OnClick");
                 break;
             default:
                 break;

@@ -145,6 +145,10 @@ namespace Game.Tests
 
                 g.Run("click DailyScene/4", "frames 5");
                 Assert.Equal(TextDataManager.Change("C_DAILY_INFO"), Label("DailyScene/tabInfo.label"));
+
+                DailyScene.Instance.SetTabByFlag(DailyScene.Tabs.HOLIDAY);   // a tab delivered by another scene
+                g.Run("frames 5");
+                Assert.True(DailyScene.Instance.tabHoliday.root.activeSelf && !DailyScene.Instance.tabLogin.root.activeSelf);
             }
         }
 
