@@ -69,8 +69,8 @@ public class IapShopItemDataManager : DataBase.ManagerBase<IapShopItemDataManage
 	}
 	
     /// <summary>
-    /// With Both, every row is kept. Otherwise only rows whose client_type equals the target are
-    /// kept, so rows marked Both are left out. The result is sorted by ascending seq.
+    /// With Both, every row is kept. Otherwise rows whose client_type equals the target or Both are
+    /// kept. The result is sorted by ascending seq.
     /// </summary>
     public static IapShopItemData[] MakeList(IapShopItemData.Target _target = IapShopItemData.Target.Both)
 	{
@@ -78,7 +78,7 @@ public class IapShopItemDataManager : DataBase.ManagerBase<IapShopItemDataManage
 		
 		foreach (var group in AllData)
 		{
-			if (!(group.client_type == (int)_target || _target == IapShopItemData.Target.Both))
+			if (!(group.client_type == (int)_target || _target == IapShopItemData.Target.Both || group.client_type == (int)IapShopItemData.Target.Both))
 			{
 				continue;
 			}

@@ -89,6 +89,7 @@ namespace Game.Tests
                 Assert.Equal("", c.G.Answer("Yes"));   // → the point tab
                 c.G.Run("frames 10");
                 Assert.Equal("Premium Point x100", shop.m_labelName.Text == "" ? ((System.Collections.Hashtable)shop.m_SOLMELORPointCoverFlowList.GetItem(0))["Name"] : shop.m_labelName.Text);
+                Assert.Equal("Premium Point x300", ((System.Collections.Hashtable)shop.m_SOLMELORPointCoverFlowList.GetItem(2))["Name"]);   // listed for both platforms
                 Assert.DoesNotContain("purchase_shop_item", c.G.Server.Received);
                 Assert.Equal(50, c.Acc.User.money);
                 Assert.Equal(998, c.Acc.Have(2));
