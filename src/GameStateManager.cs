@@ -2339,11 +2339,9 @@ DebugTool.LogWarning("registration " + registration);
 								GotoSceneFromMenuBar(GameScene.Daily,DailyScene.Tabs.TASK);
 							}
                                 }
-                                // ret is set inside the dialog callback, after this method has
-                                // already returned.
-                                ret = true;
                             }
                         );
+                        ret = true;
                     }
                 }
             }
