@@ -297,9 +297,7 @@ public class CupAwardsWindow : MonoBehaviour {
 			if( _cup_number > 0 && cup_number == 0 ) {
 				bool check = false;
 				scheduleData = CupScheduleDataManager.GetData( _cup_number, 1 );
-				// scheduleData from the type 1 lookup is used without a null check, so that lookup
-				// must return data for _cup_number.
-				japan_cup_flag = scheduleData.japan_cup_flag;
+				if( scheduleData != null ) japan_cup_flag = scheduleData.japan_cup_flag;
 				if( japan_cup_flag == 0 ) {
 					scheduleData = CupScheduleDataManager.GetData( _cup_number, 4 );
 				}
